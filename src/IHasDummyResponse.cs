@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace President {
+    public interface IHasDummyResponse {
+        object GetDummyResponse();
+    }
+}

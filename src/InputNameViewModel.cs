@@ -1,0 +1,25 @@
+using UnityEngine;
+using President.ViewModels;
+using Message;
+
+namespace President
+{
+	namespace App
+	{
+        namespace MainStates
+        {
+            namespace SetUpStates
+            {
+                /// <summary>
+                /// Has no members of its own; it only carries the basic close and back events.
+                /// </summary>
+                public class InputNameViewModel : BasicViewModel
+                {
+                    public InputNameViewModel()
+                    {
+                    }
+                }
+            }
+		}
+	}
+}

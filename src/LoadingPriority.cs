@@ -1,0 +1,13 @@
+namespace President {
+    /// <summary>
+    /// Lower number means higher priority. END = 5 sits after every real level.
+    /// </summary>
+    public enum LoadingPriority {
+		IMMEDIATE = 0,
+        VERY_HIGH = 1,
+        HIGH = 2,
+        MIDDLE = 3,
+        LOW = 4,
+        END = 5,
+    }
+}

@@ -1,0 +1,10 @@
+namespace President.Models.Apis
+{
+	/// <summary>
+	/// セッション生成リクエスト
+	/// </summary>
+	[EntryPoint("/registers/create-session")]
+	public class CreateSession : Api<None>
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using WsTool.Core;
+
+namespace President.Models.Apis {
+	/// <summary>
+	/// Paging contract: offset is how many entries to skip, limit how many to return.
+	/// </summary>
+	public interface IHasLimitOffset {
+		int offset {get;set;}
+		int limit {get;set;}
+	}
+}

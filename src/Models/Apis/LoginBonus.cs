@@ -1,0 +1,12 @@
+using President.Networking;
+
+namespace President.Models.Apis
+{
+	/// <summary>
+	/// ログインボーナスの受取
+	/// </summary>
+	[EntryPoint("/users/login-bonus")]
+	public class LoginBonus : Api<LoginBonusModel>
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using President.Networking;
+
+namespace President.Models.Apis.MatchMaking
+{
+	/// <summary>
+	/// マッチメイキングをキャンセルする
+	/// </summary>
+	[EntryPoint("/user-matchings/cancel", "マッチメイキングをキャンセル")]
+	public class Cancel : Api<UpdateModel>
+	{
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using President.Networking;
+using LitJson;
+using FarmData;
+using President;
+
+namespace President.Models.Apis.MultiPlay
+{
+	/// <summary>
+	/// 単発のガチャを回す
+	/// </summary>
+	[EntryPoint("/user-multi-areas/get-single-coin")]
+	public class GetSingleCoin : Api<SingleCoinRequestModel>
+	{
+	}
+}

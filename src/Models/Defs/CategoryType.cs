@@ -1,0 +1,11 @@
+namespace President.Models.Defs {
+	/// <summary>
+	/// STORE is 0 and so the default value.
+	/// </summary>
+	public enum CategoryType {
+		STORE,
+		EVENT,
+		GACHA,
+		GACHAEVENT,
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using Chronic.Core.Parser;
+using Chronic.Core.Tagging;
+using Message;
+
+namespace President.Models.Defs
+{
+    /// <summary>
+    /// Adds a required configured range, which DiseaseHappeningDef returns from GetMaxRange.
+    /// </summary>
+    public abstract class RangedHappeningDef : HappeningDef
+    {
+        [SerializableField("range", "影響範囲")]
+        protected XorInt m_range ;
+        
+        protected RangedHappeningDef()
+        {
+        }
+    }
+}

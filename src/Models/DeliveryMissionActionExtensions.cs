@@ -1,0 +1,17 @@
+using President.Models;
+using President.Models.Defs;
+using President.Network;
+using President.Games;
+
+namespace President.Models
+{
+	static internal class DeliveryMissionActionExtensions
+	{
+		public static DeliveryMissionAction delivery( this IHasUserExecutor user, MissionModel model, DeliveryItemModel item )
+		{
+			// Sends the item def's id.
+			var action = new DeliveryMissionAction( model, item.item.id );
+			return UserActionExecutions.Execute( user, action );
+		}
+	}
+}

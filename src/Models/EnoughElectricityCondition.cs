@@ -1,0 +1,60 @@
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace President.Models
+{
+	/// <summary>
+	/// Met only when no road-connected building is short of power, and points the player at the
+	/// first such building.
+	/// </summary>
+	[SubClass(ConditionType.ENOUGH_ELECTRICITY)]
+	[StaticSerializable]
+	public class EnoughElectricityCondition : TargetUserCondtion, IStaticSerializable, IPlacementCondition
+	{
+		private static DicKey __id = new DicKey("id");
+		private static DicKey __m_value = new DicKey("value");
+		private static DicKey __incrementable = new DicKey("incrementable");
+		void IStaticSerializable.Deserialize(SerializationContext ctx, IDeserializationRoot dic)
+		{
+			IDeserializationRoot __obj = null;
+			if (dic.TryPush(__id))
+			{
+				__obj = dic;
+				this.id = __obj.intValue;
+				dic.Pop();
+			}
+			if (dic.TryPush(__m_value))
+			{
+				__obj = dic;
+				this.m_value = new XorInt(__obj.intValue, ctx);
+				dic.Pop();
+			}
+			if (dic.TryPush(__incrementable))
+			{
+				__obj = dic;
+				this.incrementable = __obj.boolValue;
+				dic.Pop();
+			}
+		}
+		public override int GetTargetValue()
+		{
+			return 1;
+		}
+		public override int GetCurrentValue(UserModel user)
+		{
+			// A single short building is enough to report 0.
+			if (user.buildings.GetShortPowerConnectedToRoadBuildings().Any<BuildingModel>())
+			{
+				return 0;
+			}
+			return 1;
+		}
+		/// <summary>
+		/// Returns null when nothing is short of power.
+		/// </summary>
+		public BuildingModel GetTarget(UserModel user)
+		{
+			return user.buildings.GetShortPowerConnectedToRoadBuildings().FirstOrDefault<BuildingModel>();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using President.Models;
+using President.Network;
+
+namespace President.Models
+{
+	static internal class FinishMissionActionExtensions
+	{
+		public static void FinishMission( this IHasUserExecutor user, MissionModel model )
+		{
+			// A finished mission sends nothing.
+			if( model.finished ) {
+				return;
+			}
+			var action = new FinishMissionAction( model );
+			UserActionExecutions.Execute( user, action );
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using President.Models.Actions;
+using WsTool.Core;
+
+namespace President.Models.Future {
+	/// <summary>
+	/// Setup must receive the user before the calculator is used.
+	/// </summary>
+	public interface IProxyableCalculator {
+		void Setup(UserModel user);
+	}
+}

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace President.Models
+{
+    /// <summary>
+    /// Speeds up coin collection on buildings of one definition that overlap the effect area, for
+    /// the skill's duration.
+    /// </summary>
+    [MultiPlayAction(true)]
+    [PresidentAction(ActionType.BuildingSkill_highSpeedCollectCoin)]
+    public class HighSpeedCollectCoinAction : SingleTargetAction<BuildingModel>
+    {
+        /// <summary>
+        /// Set only by the building constructor, so a deserialized instance has no skill and
+        /// ExecuteImpl depends on the instance that was built locally.
+        /// </summary>
+        Skills.HighSpeedCollectCoinSkill skill;
+
+        [Optional, SerializableField("buildingHashes")]
+        public List<SetBuildingAbility> highSpeedCollectBuildingList = new List<SetBuildingAbility>();
+
+        public HighSpeedCollectCoinAction()
+        {
+
+        }
+        public HighSpeedCollectCoinAction(BuildingModel building) : base(building)
+        {
+            skill = building.def.activeSkill as Skills.HighSpeedCollectCoinSkill;
+            var area = building.GetEffectArea();
+            var def = skill.skillParam.buildingDef;
+            // Only buildings owned by the session user are targeted.
+            var targetBuildings = Session.current.buildings.userBuildings[currentSession.user].
+                Where(x => x.def == def).
+                Where(x => x.GetArea().IsCollided(area));
+            highSpeedCollectBuildingList = targetBuildings
+                .Select(x => new SetBuildingAbility(new CollectionManager<BuildingModel>.Ref(x), HashGenerator.defaultGenerator.Generate())).ToList();
+        }
+
+        public override bool PrepareImpl(UserModel context)
+        {
+            // With no buildings in range, the action is rejected and no cooldown starts.
+            return highSpeedCollectBuildingList.Any();
+        }
+
+        public override bool ExecuteImpl(UserModel user)
+        {
+            foreach (var data in highSpeedCollectBuildingList)
+            {
+                var targetBuilding = data.buildingHash.GetValue(user.buildings);
+                // Buildings that were removed since the action was built are skipped.
+                if (targetBuilding != null)
+                {
+                    user.buildings.HighSpeedCollect(targetBuilding, TimeProvider.time, TimeProvider.time.Add(skill.skillParam.time), data.abilityHash, skill.skillParam.value);
+                }
+            }
+            var building = GetValue(user.buildings);
+            building.SetActiveSkillCoolTimeStart(TimeProvider.time);
+            user.Emit(UserModel.EventType.SKILL_INVOKE, new Grid.SkillInvokeContext(
+                building, null
+            ));
+            return true;
+        }
+    }
+
+    internal static class HighSpeedCollectCoinActionExtensions
+    {
+        public static HighSpeedCollectCoinAction HighSpeedCollectCoin(this IHasUserExecutor user, BuildingModel building)
+        {
+            return UserActionExecutions.Execute(user, new HighSpeedCollectCoinAction(building));
+        }
+    }
+}

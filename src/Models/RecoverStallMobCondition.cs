@@ -1,0 +1,67 @@
+using System;
+
+
+using President.Models.Defs;
+
+namespace President.Models {
+    /// <summary>
+    /// Counts stall recoveries done by mobs, optionally limited to one mob definition.
+    /// </summary>
+    [SubClassAttribute(ConditionType.MOB_RECOVER_STALL)]
+    [StaticSerializable]
+    public class RecoverStallMobCondition : MobCondition, IStaticSerializable {
+        
+        private static DicKey __m_mob = new DicKey("mobId");
+        private static DicKey __id = new DicKey("id");
+        private static DicKey __m_value = new DicKey("value");
+        private static DicKey __incrementable = new DicKey("incrementable");
+        
+        public RecoverStallMobCondition() {
+        }
+        
+        /// <summary>
+        /// Each key is optional; an absent key leaves the field's current value, and a null mobId
+        /// means any mob.
+        /// </summary>
+        void IStaticSerializable.Deserialize(SerializationContext ctx, IDeserializationRoot dic) {
+            if (dic.TryPush(__m_mob)) {
+                m_mob = !dic.isNull ? new Def<MobDef>.Ref(new XorInt(dic.intValue, ctx)) : null;
+                dic.Pop();
+            }
+            if (dic.TryPush(__id)) {
+                id = dic.intValue;
+                dic.Pop();
+            }
+            if (dic.TryPush(__m_value)) {
+                m_value = new XorInt(dic.intValue, ctx);
+                dic.Pop();
+            }
+            if (dic.TryPush(__incrementable)) {
+                incrementable = dic.boolValue;
+                dic.Pop();
+            }
+        }
+        
+        /// <summary>
+        /// The text without a specific mob is chosen when mob is null; value fills the count and
+        /// drives the plural.
+        /// </summary>
+        public override string GetDescription() {
+            string format = GameString.GetString(mob == null
+                ? Message.Common_msg.MISSION_TRIGGER_MOB_RECOVER_STALL_ANY
+                : Message.Common_msg.MISSION_TRIGGER_MOB_RECOVER_STALL);
+            return StringExtensions.AddPlural(string.Format(format, value), value, string.Empty);
+        }
+        
+        /// <summary>
+        /// Only RECOVER_STALL events pass; the base then checks the mob definition.
+        /// </summary>
+        public override bool CanProgress(object param) {
+            MobController.MobEvent mobEvent = param as MobController.MobEvent;
+            if (mobEvent == null || mobEvent.type != MobController.MobEvent.Type.RECOVER_STALL) {
+                return false;
+            }
+            return base.CanProgress(param);
+        }
+    }
+}

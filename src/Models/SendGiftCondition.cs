@@ -1,0 +1,50 @@
+namespace President.Models
+{
+	/// <summary>
+	/// The gift description and icon are fixed. The current value is always 0, so user state never
+	/// moves this condition forward here.
+	/// </summary>
+	[StaticSerializable, SubClass(ConditionType.SEND_GIFT)]
+	public class SendGiftCondition : TargetUserCondtion, IStaticSerializable
+	{
+		static new DicKey __id = new DicKey("id");
+		static new DicKey __m_value = new DicKey("value");
+		static new DicKey __incrementable = new DicKey("incrementable");
+		/// <summary>
+		/// Only keys present in the data are applied; the others keep their current values.
+		/// </summary>
+		void IStaticSerializable.Deserialize(SerializationContext ctx, IDeserializationRoot dic) {
+			IDeserializationRoot elem = null;
+			if(dic.TryPush(__id)) {
+				elem = dic;
+				id = elem.intValue;
+				dic.Pop();
+			}
+			if(dic.TryPush(__m_value)) {
+				elem = dic;
+				m_value = new XorInt(elem.intValue, ctx);
+				dic.Pop();
+			}
+			if(dic.TryPush(__incrementable)) {
+				elem = dic;
+				incrementable = elem.boolValue;
+				dic.Pop();
+			}
+		}
+
+		public override string GetDescription ()
+		{
+			return string.Format(GameString.GetString (Message.Common_msg.MISSION_TRIGGER_SEND_GIFT));
+		}
+		
+		public override SpriteRepresentation GetIcon ()
+		{
+			return SpriteRepresentation.UI ("CB_UI_Icon_Present01_A_001");
+		}
+		
+		public override int GetCurrentValue (UserModel user)
+		{
+			return 0;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace President.Models
+{
+	/// <summary>
+	/// NONE is 0 and so the default for an unset target.
+	/// </summary>
+	public enum SkillTargetType
+	{
+		NONE,
+		BUILDING,
+	}
+}

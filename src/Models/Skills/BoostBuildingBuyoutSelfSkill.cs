@@ -1,0 +1,48 @@
+using System.Linq;
+using President.Models.Defs;
+
+namespace President.Models.Skills
+{
+	/// <summary>
+	/// 建物買収時間短縮スキル
+	/// </summary>
+	[SubClass(BuildingActiveSkill.SkillType.BOOST_BUYOUT_COMPLETE)]
+	[StaticSerializable]
+	public class BoostBuildingBuyoutSelfSkill : DefalutBuildingActiveSkill
+	{
+		/// <summary>
+		/// スキルの種類
+		/// </summary>
+		public override SkillTargetType skillTargetType
+		{
+			get {return SkillTargetType.BUILDING;}
+		}
+		
+		/// <summary>
+		/// アクティブスキル発動
+		/// </summary>
+		/// <param name="user">発動者</param>
+		/// <param name="building">対象建物</param>
+		public override void Invoke (UserModel user, BuildingModel building)
+		{
+			// The latest buyout recorded for the target building is the one that gets hurried.
+			var buyout = Session.current.buyouts.GetLatestBuyoutModel(building);
+			user.BoostBuyoutComplete(building, buyout);
+		}
+		
+		/// <summary>
+		/// 発動出来るか判定
+		/// </summary>
+		/// <param name="invoker">発動者</param>
+		/// <param name="building">対象建物</param>
+		/// <returns>The invocables.</returns>
+		public override bool IsInvocable(UserModel invoker, BuildingModel building)
+		{
+			// True only when one of the invoker's buyout suppliers has a buyout in progress whose
+			// latest target hash equals this building's hash.
+			return invoker.buildings.buyoutSuppliers[invoker]
+			              .Where(x => Session.current.buyouts.IsBuyouting(x))
+			              .Any(x => building.hash == Session.current.buyouts.GetLatestBuyoutModel(x).targetHash.hash); 
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace President.Models.Skills
+{
+    using President.Models;
+    using President.Models.Defs;
+    using President.MonoBehaviours;
+    using President.Utils;
+
+    /// <summary>
+    /// コインの獲得効率を上昇させる
+    /// </summary>
+    [StaticSerializable]
+    [SubClass(PassiveSkillType.COLLECT_COIN_SPEED_UP)]
+    public class CollectCoinSpeedUpPassiveSkill : CollectCoinSpeedPassiveSkill
+    {
+    }
+}

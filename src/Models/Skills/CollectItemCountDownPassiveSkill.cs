@@ -1,0 +1,16 @@
+namespace President.Models.Skills
+{
+    using President.Models;
+    using President.Models.Defs;
+    using President.MonoBehaviours;
+    using President.Utils;
+
+    /// <summary>
+    /// アイテムの取得回数を減らす
+    /// </summary>
+    [SubClass(PassiveSkillType.COLLECT_ITEM_COUNT_DOWN)]
+    [StaticSerializable]
+    public class CollectItemCountDownPassiveSkill : CollectItemPassiveSkill
+    {
+    }
+}

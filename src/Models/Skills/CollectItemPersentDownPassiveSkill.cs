@@ -1,0 +1,16 @@
+namespace President.Models.Skills
+{
+    using President.Models;
+    using President.Models.Defs;
+    using President.MonoBehaviours;
+    using President.Utils;
+
+    /// <summary>
+    /// アイテムの取得確率を減らす / パーセント
+    /// </summary>
+    [StaticSerializable]
+    [SubClass(PassiveSkillType.COLLECT_ITEM_PERSENT_DOWN)]
+    public class CollectItemPersentDownPassiveSkill : CollectItemPassiveSkill
+    {
+    }
+}

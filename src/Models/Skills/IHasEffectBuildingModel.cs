@@ -1,0 +1,13 @@
+using President.Models.Defs.Internals;
+using WsTool.Core;
+
+namespace President.Models.Skills
+{
+	/// <summary>
+	/// Tells whether the effect applies to the given building.
+	/// </summary>
+	public interface IHasEffectBuildingModel
+	{
+		bool IsEffect(BuildingModel target);
+	}
+}

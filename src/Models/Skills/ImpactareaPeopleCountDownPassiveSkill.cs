@@ -1,0 +1,13 @@
+namespace President.Models.Skills
+{
+	using Makaretu;
+
+	/// <summary>
+	/// 居住数引下
+	/// </summary>
+	[StaticSerializable()]
+	[SubClass(PassiveSkillType.IMPACTAREA_PEOPLE_COUNT_DOWN)]
+	public class ImpactareaPeopleCountDownPassiveSkill : ImpactareaPeoplePassiveSkill
+	{
+	}
+}

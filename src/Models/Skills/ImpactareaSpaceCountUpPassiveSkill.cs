@@ -1,0 +1,13 @@
+namespace President.Models.Skills
+{
+    using Makaretu;
+
+    /// <summary>
+    /// 居住効率引上
+    /// </summary>
+    [StaticSerializable()]
+    [SubClass(PassiveSkillType.IMPACTAREA_SPACE_COUNT_UP)]
+    public class ImpactareaSpaceCountUpPassiveSkill : ImpactareaSpacePassiveSkill
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace President.Models.Skills
+{
+	using Makaretu;
+	
+	/// <summary>
+	/// 居住効率パーセンテージ
+	/// </summary>
+	[StaticSerializable()]
+	[SubClass(PassiveSkillType.IMPACTAREA_SPACE_PERSENT_DOWN)]
+	public class ImpactareaSpacePersentDownPassiveSkill : ImpactareaSpacePassiveSkill
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace President.Models.Skills
+{
+	/// <summary>
+	/// Returns an item rate; ItemCountUpPassiveSkill gives the flat amount.
+	/// </summary>
+	public interface ItemCountPercentUpPassiveSkill
+	{
+		int GetItemRate();
+	}
+}

@@ -1,0 +1,10 @@
+namespace President.Models.Skills
+{
+	/// <summary>
+	/// Returns a water rate; WaterCountUpPassiveSkill gives the flat amount.
+	/// </summary>
+	public interface WaterCountPercentUpPassiveSkill
+	{
+		int GetWaterRate();
+	}
+}

@@ -1,0 +1,15 @@
+using President.Models;
+using President.Network;
+
+namespace President.Models
+{
+	static internal class StartMissionActionExtensions
+	{
+		public static StartMissionAction StartMission( this IHasUserExecutor user, MissionModel mission )
+		{
+			var action = new StartMissionAction( mission );
+
+			return UserActionExecutions.Execute( user, action );
+		}
+	}
+}

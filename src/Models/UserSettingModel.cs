@@ -1,0 +1,23 @@
+using President.Networking;
+using BestHTTP;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+
+namespace President.Models
+{
+    // モデル定義
+    public class UserSettingModel
+    {
+        [SerializableField("setting")]
+        protected SettingModel m_setting;
+
+        public SettingModel setting
+        {
+            get
+            {
+                return m_setting;
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using President.Networking;
+using BestHTTP;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+
+namespace President.Models
+{
+    // モデル定義
+    public class UserShowModel
+    {
+        [SerializableField("buildings")]
+        private Buildings m_buildings;
+
+        public Buildings buildings
+        {
+            get
+            {
+                return m_buildings;
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using President.Views;
+using President.Pattern;
+using Fabric;
+using President.Models;
+
+/// <summary>
+/// No members; all behaviour comes from Panel and the two attributes.
+/// </summary>
+[UnselectGrid(), IgnoreWhenNotReady()]
+public class PanelChoose : Panel
+{    
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+using Elapsed;
+using Elapsed.Models;
+
+using App;
+using App.UTIL;
+
+using President.Models;
+using President.Grid;
+using President.Views;
+
+/// <summary>
+/// Has no members of its own; all behaviour comes from Panel and the attributes.
+/// </summary>
+[UnselectGrid]
+[IgnoreWhenNotReady]
+public class PanelLobby : Panel 
+{
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+namespace President{
+	public class Singleton<T> where T : new(){
+
+		/// <summary>
+		/// Value-type or class T gets one eagerly built instance; for MonoBehaviour types the
+		/// default is null.
+		/// </summary>
+		private static T s_instance = default(T) is MonoBehaviour ? default(T) : new T();
+
+		public static T Instance{get{return s_instance;}}
+
+		public static T I{get{return Instance;}}
+
+		/// <summary>
+		/// Replaces the instance with a fresh one; earlier references keep the old object.
+		/// </summary>
+		public static void Reset(){
+			s_instance = default(T) is MonoBehaviour ? default(T) : new T();			
+		}
+	}
+
+	public class SingletonBehaviour<T> : MonoBehaviour where T : MonoBehaviour{
+		protected static T instance;
+		public static bool hasInstance{get{return instance != null;}}
+		/// <summary>
+		/// Falls back to a scene search when no Awake has registered an instance yet.
+		/// </summary>
+		public static T Instance{
+			get{
+				if(instance == null){
+					instance = (T)FindObjectOfType(typeof(T));
+				}
+				return instance;
+			}
+		}
+
+		void Awake(){
+			instance = this as T;
+		}
+	}
+}

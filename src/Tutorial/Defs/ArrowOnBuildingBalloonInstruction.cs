@@ -1,0 +1,20 @@
+using President.Models;
+using System.Collections.Generic;
+using SocketIOClient;
+using SocketIOClient.Messages;
+using Json = System.Collections.Generic.Dictionary<string, object>;
+using Newtonsoft.Json;
+
+namespace President.Tutorial.Defs {
+    /// <summary>
+    /// Arrow on the balloon of a matched building. BuildingBalloonReceipter accepts this type.
+    /// </summary>
+    [SubClass( TutorialInstructionType.ARROW_ON_BUILDING_BALLOON )]
+    [Describe( "矢印/フィールド上の建物のバルーンに出す" )]
+    public class ArrowOnBuildingBalloonInstruction : ArrowInstruction {
+        [SerializableField( "matcher" )]
+        BuildingMatcher m_matcher;
+
+        public BuildingMatcher matcher { get { return m_matcher; } }
+    }
+}

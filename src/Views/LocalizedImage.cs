@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace President.Views
+{
+    public class LocalizedImage : MonoBehaviour
+    {
+        void Awake()
+        {
+            
+        }
+    }
+}
