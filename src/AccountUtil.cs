@@ -3,9 +3,7 @@ namespace President {
     using System.Collections.Generic;
     using System.Collections;
     using UnityEngine;
-    using SimpleJSON;
     using President.Models;
-    using President.Presenters;
 
     /// <summary>
     /// Wraps the platform game service sign-in, queueing callers while a sign-in or a credential

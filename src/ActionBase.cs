@@ -5,10 +5,7 @@ namespace President {
     using System.Collections;
     using UnityEngine;
     using President;
-    using SimpleJSON;
     using President.Models;
-    using President.Services;
-    using President.Executors;
 
     /// <summary>
     /// Base for queued actions: tracks state from INITIALIZED to SUCCEEDED or FAILED and notifies

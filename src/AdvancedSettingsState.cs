@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Models;
-using President.Models.Buildings;
 using President.Models.Defs;
 using President.ViewModels;
 using Message;

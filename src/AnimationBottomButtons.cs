@@ -2,12 +2,7 @@ using UnityEngine;
 using President.Grid;
 using President.Models;
 using President.App;
-using TcpProtocol.Event;
-using President.Events;
-using GameLocalization;
-using TcpProtocol;
 using System;
-using Core;
 
 public class AnimationBottomButtons : MonoBehaviour
 {

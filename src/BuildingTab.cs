@@ -2,15 +2,12 @@ using System;
 using Message;
 using President;
 using President.Models;
-using President.Sound;
 using President.Grid;
 using President.Models.Defs;
 using President.Tutorial;
 using President.ViewModels;
 using TM = President.Models;
-using Game.Scripts.TutorialStep;
 using Game.Scripts;
-using Game.Scripts.Conf;
 using President.UI;
 using UnityEngine;
 

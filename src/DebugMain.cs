@@ -1,11 +1,6 @@
 using UnityEngine;
-using Core;
-using MsgPack;
-using MsgPack.Serialization;
 using President.App;
-using Fabric;
 using President.Grid;
-using GameLocalization;
 using President.Models;
 
 namespace President

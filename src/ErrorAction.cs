@@ -1,5 +1,3 @@
-using MsgPack.Serialization;
-using UniRx;
 using President.Models;
 using President.Networking;
 using System;

@@ -7,7 +7,6 @@ using Facebook;
 
 using President.App;
 using President.Models;
-using President.Models.Api;
 
 namespace President
 {

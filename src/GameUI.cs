@@ -7,7 +7,6 @@ using System.Linq;
 using President;
 using President.Models;
 using President.Models.Defs;
-using President.Control;
 using President.Grid;
 using President.Views;
 using President.Tutorial;

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Net;
 using President.Networking;
-using President.Networking.Extentions;
 using President.Models;
 using President.Models.Apis;
 using President.Models.Apis.Responses;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using President.Views;
-using President.Pattern;
-using Fabric;
 using President.Models;
 
 /// <summary>

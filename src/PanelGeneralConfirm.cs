@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using App.UTIL;
 
 public class PanelGeneralConfirm : Panel
 {

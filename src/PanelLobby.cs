@@ -1,10 +1,6 @@
 using UnityEngine;
 
-using Elapsed;
-using Elapsed.Models;
 
-using App;
-using App.UTIL;
 
 using President.Models;
 using President.Grid;

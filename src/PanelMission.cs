@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using President;
-using President.QuestData;
 using President.Tweening;
 using President.ViewModels;
 using President.Views;

@@ -7,8 +7,6 @@ namespace President
 	using President.Models;
 	using President.Models.Apis;
 	using President.Models.Apis.MultiPlay;
-	using President.Models.DataStore;
-	using President.Commands;
 	
 	/// <summary>
 	/// Results panel driven by coroutines; the caller runs AppearModels, AppearResult and

@@ -5,9 +5,7 @@ using Assets.President.ViewModels;
 using President;
 using President.Views;
 using President.Models.Defs;
-using President.Grid.Persistence;
 using President.Models;
-using Extensions;
 using President.TalkChara;
 
     [UnselectGrid]

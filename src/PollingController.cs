@@ -5,7 +5,6 @@ using System.Collections;
 using President;
 using President.App;
 using President.Models.Defs;
-using President.UI.Compact;
 using President.Models;
 using President.Models.Apis;
 

@@ -1,11 +1,9 @@
-using HaiFuriLib;
 using MiniJSON;
 using President.Models;
 using President.Networking;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using UniRx;
 using UnityEngine;
 
 namespace President

@@ -3,7 +3,6 @@ using System;
 
 using President;
 using President.Models.Defs;
-using President.Presentation.Views;
 
 namespace President{
 	public class SpriteCollectionHolder : SingletonBehaviour<SpriteCollectionHolder> {

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using MsgPack.Decoder;
-using MsgPack.Encoder;
-using President.Entity;
 using President.Models;
 namespace President {
 public partial class StaticObjSerializer{

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using President.Models;
 using President.Models.Defs;
-using Bratemex.TcpNetwork;
 
 namespace President {
     public partial class StaticObjSerializer {

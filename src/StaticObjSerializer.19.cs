@@ -1,9 +1,4 @@
 using System.Collections.Generic;
-using PCLMsgPack.Deserializers;
-using PCLMsgPack.Serializers;
-using PCLMsgPack;
-using PCLMsgPack.Exceptions;
-using PCLMsgPack.Extensions;
 using President.Models.Skills;
 using President.Models.Skills.Passive;
 

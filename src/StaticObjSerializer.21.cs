@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Model.Serialization;
 #pragma warning disable 1591
 namespace President
 {

@@ -1,5 +1,3 @@
-using GameDataEditor;
-using GExtensions;
 
 namespace President
 {

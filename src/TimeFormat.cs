@@ -1,12 +1,6 @@
 using UnityEngine;
-using Core;
 using President.Models;
 using President.App;
-using TcpProtocol;
-using TcpProtocol.Event;
-using TcpClientImplementation;
-using RankCalculation;
-using TcpProtocol.Multi;
 
 /// <summary>
 /// Formats seconds with one decimal place, truncated rather than rounded: 3.76 gives "3.7" and 1234

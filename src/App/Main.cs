@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using President.Networking;
-using GameUIElement;
 using President.Models;
 using President.Models.Defs;
 using President.Models.Future;
@@ -13,9 +12,7 @@ using President.Batchings;
 using President.SpritePacker;
 using President.App.MainStates;
 using President.Tutorial;
-using President.MultiPlay;
 using President.Assets;
-using President.Assets.Data;
 
 namespace President.App
 {

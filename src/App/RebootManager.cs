@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using President.Networking;
-using President.Networking.Requests;
 
 
 // 放置検出

@@ -6,7 +6,6 @@ using President.ViewModels;
 using President.Views;
 using President.Models;
 using President.Models.Defs;
-using President.Models.Managers;
 
 namespace President.Game {
 	[RequireComponent(typeof(UIObject))]

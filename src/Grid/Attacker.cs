@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Parabole.TaskManagement;
-using President.Attackers;
 using President.Models;
 using President.Models.Defs;
 

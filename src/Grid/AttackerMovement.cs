@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Lockstep.Unity;
 using UnityEngine;
-using UnityEngine.Assertions;
 using President.Models;
-using President.Attackers;
 
 namespace President.Grid
 {

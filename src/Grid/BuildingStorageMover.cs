@@ -1,5 +1,5 @@
 using UnityEngine;
-using System;using System.Collections.Generic;using System.Linq;using President.App;using President.Models;using President.Models.Defs;using President.Grid.BuildingHandlers;
+using System;using System.Collections.Generic;using System.Linq;using President.App;using President.Models;using President.Models.Defs;
 
 namespace President.Grid {
 	/// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using President.Network;
 
 namespace President.Grid
 {

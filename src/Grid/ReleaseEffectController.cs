@@ -3,7 +3,6 @@ using System.Collections;
 using President.Models;
 using President.Models.Defs;
 using System.Linq;
-using President.Models.Mission;
 
 namespace President.Grid
 {

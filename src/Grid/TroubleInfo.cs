@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using President.Models.Defs;
-using Caldevex;
-using Caldevex.Assertion;
-using Extensions;
 
 namespace President.Grid {
     // トラブルインフォ

@@ -7,7 +7,6 @@ using UnityEngine;
 using President.Binders;
 using President.ViewModels;
 using President.Networking;
-using President.Apis;
 using President.Views;
 using System.Linq;
 

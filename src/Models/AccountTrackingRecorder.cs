@@ -568,10 +568,6 @@ namespace President.Models {
     /// The lowest version that the implementer works with, for comparing against VersionNumber
     /// constants.
     /// </summary>
-    public interface IHasCompatibleVersion {
-        int compatibleVersion { get; }
-    }
-
     interface IHasEventTriggerBuilding {
         bool isTrigger(Defs.BuildingParameterDef param);
     }
@@ -605,10 +601,6 @@ namespace President.Models {
 
     public interface IHasRate {
         float rate { get; }
-    }
-
-    public interface IHasTeamId {
-        int teamId { get; }
     }
 
     public interface IHasUserExecutor {

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using President.Extensions;
 using President.Models.Defs;
 
 namespace President.Models

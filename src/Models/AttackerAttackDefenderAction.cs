@@ -1,7 +1,6 @@
 namespace President.Models
 {
     using System.Linq;
-    using Extensions;
 
     /// <summary>
     /// Applies the attacker's level damage to each target attacker, ending any whose hp reaches

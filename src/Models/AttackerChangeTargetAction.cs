@@ -1,6 +1,5 @@
 namespace President.Models
 {
-    using Extensions;
 
     [PresidentAction(ActionType.Attacker_changeTarget, "アタッカーの目標を変更")]
     [MultiPlayAction(false)]

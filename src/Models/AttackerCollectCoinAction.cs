@@ -1,4 +1,3 @@
-using President.Extensions;
 using President.Grid;
 
 namespace President.Models

@@ -1,7 +1,6 @@
 namespace President.Models
 {
     using Defs;
-    using Extensions;
     using UnityEngine;
 
     [PresidentAction(ActionType.Attacker_generate, "アタッカーを生成")]

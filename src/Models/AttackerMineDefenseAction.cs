@@ -1,7 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using President.Extensions;
-using App;
 
 namespace President.Models
 {

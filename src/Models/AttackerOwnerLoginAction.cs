@@ -1,4 +1,3 @@
-using President.Extensions;
 
 namespace President.Models
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using StateJson;
 using System.Collections.Generic;
 using President.Models;
 using President.Models.Defs;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using StateJson;
-using President.Extensions;
 using President.Models;
 
 namespace President.Models

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-using Grid;
 using President.Models;
 using President.Models.Skills;
 using President.Grid;
-using BackEnd;
-using UIGlossary;
 
 namespace President.Models
 {

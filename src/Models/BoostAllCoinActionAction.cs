@@ -1,5 +1,4 @@
 using UnityEngine;
-using StateJson;
 using System.Collections.Generic;
 using System.Linq;
 using President.Models;

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Grid;
-using Shop;
-using UIGlossary;
 using President.Models.Skills;
 using President.Grid;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using StateJson;
 using President.Models;
 
 namespace President.Models

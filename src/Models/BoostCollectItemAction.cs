@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using StateJson;
 using President.Models;
 using President.Models.Defs;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using StateJson;
-using President.Extensions;
 using President.Models;
 
 namespace President.Models

@@ -1,5 +1,4 @@
 using UnityEngine;
-using StateJson;
 using President.Models;
 
 namespace President.Models

@@ -4,7 +4,6 @@ namespace President.Models
     using System.Linq;
     using System.Collections.Generic;
 
-    using Galdavia.Network.API.TreeConversation;
 
     using President.Models.Defs;
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using StateJson;
 using System.Collections.Generic;
 using System.Linq;
 using President.Models;
-using President.Extensions;
 
 namespace President.Models
 {

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using President.Models;
 using President.Models.Skills;
-using Grid;
-using Shop;
 using President.Grid;
-using UIGlossary;
 
-using BackEnd;
 
 namespace President.Models
 {

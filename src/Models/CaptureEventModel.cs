@@ -1,4 +1,3 @@
-using President.Application;
 using President.Models.Defs;
 using President.Networking;
 using System.Collections.Generic;

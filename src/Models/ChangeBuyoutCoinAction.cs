@@ -1,12 +1,8 @@
 using System;
 using UnityEngine;
-using UIGlossary;
 
-using Grid;
-using Shop;
 using President.Grid;
 using President.Models.Skills;
-using BackEnd;
 
 namespace President.Models
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Models.Defs;
-using President.View;
 using System;
 
 namespace President.Models

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Grid;
-using Shop;
 using President.Grid;
-using BackEnd;
-using UIGlossary;
 
 namespace President.Models
 {

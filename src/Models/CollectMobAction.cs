@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using UniRx;
 using President.Models;
 using President.Models.Defs;
-using President.Model;
 using President.Grid;
 using President.Networking;
 

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UIGlossary;
 
-using BackEnd;
-using Shop;
 using President.Models;
-using Grid;
 using President.Grid;
 
 namespace President.Models

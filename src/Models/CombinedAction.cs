@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MsgPack.Serialization;
-using UniRx;
 using President.Models.Defs;
 
 namespace President.Models

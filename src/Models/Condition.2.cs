@@ -1,6 +1,4 @@
 using System.Linq;
-using NetworkCommon;
-using President.Extentions;
 using President.Models;
 using President.Models.Defs;
 using UnityEngine;

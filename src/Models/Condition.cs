@@ -2,7 +2,7 @@ using System;
 
 using UnityEngine;
 
-using C = President.Message.Common_msg;
+using C = Message.Common_msg;
 
 namespace President.Models
 {

@@ -1,6 +1,4 @@
-using ObleDor;
 using President.Models.Skills;
-using President.Models.Skills.SkillParam;
 
 namespace President.Models
 {

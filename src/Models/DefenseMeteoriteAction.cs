@@ -1,9 +1,7 @@
 using System.Linq;
-using ObleDor;
 using System.Collections.Generic;
 using President.Grid;
 using President.Models.Skills;
-using President.Models.Skills.SkillParam;
 
 namespace President.Models
 {

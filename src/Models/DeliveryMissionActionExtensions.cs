@@ -1,7 +1,5 @@
 using President.Models;
 using President.Models.Defs;
-using President.Network;
-using President.Games;
 
 namespace President.Models
 {

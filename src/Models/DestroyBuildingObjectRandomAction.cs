@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ObleDor;
 using President.Grid;
 using President.Models.Defs;
 using President.Models.Skills;
-using President.Models.Skills.SkillParam;
 using President.Tweening;
 
 namespace President.Models

@@ -1,6 +1,5 @@
 namespace President.Models
 {
-    using Extensions;
 
     /// <summary>
     /// Records a coin-paid land extension as both the previous and the new rectangle, so that the

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using President.Grid;
 using President.Models.Defs;
 using President.Models.Skills;
-using President.Models.Skills.SkillParam;
 using UnityEngine;
 
 namespace President.Models

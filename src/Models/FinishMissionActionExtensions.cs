@@ -1,5 +1,4 @@
 using President.Models;
-using President.Network;
 
 namespace President.Models
 {

@@ -1,8 +1,6 @@
 using System;
-using ObleDor;
 using President.Grid;
 using President.Models.Skills;
-using President.Models.Skills.SkillParam;
 
 namespace President.Models
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using ObleDor;
 using President.Grid;
 using President.Models.Skills;
-using President.Models.Skills.SkillParam;
 
 namespace President.Models
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ObleDor;
 using President.Grid;
 using President.Models.Skills;
-using President.Models.Skills.SkillParam;
 using UnityEngine;
 
 namespace President.Models

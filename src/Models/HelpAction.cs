@@ -1,6 +1,4 @@
 using System;
-using MsgPack.Serialization;
-using UniRx;
 using President.Grid;
 
 namespace President.Models

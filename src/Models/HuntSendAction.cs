@@ -1,5 +1,3 @@
-using MsgPack.Serialization;
-using UniRx;
 
 namespace President.Models
 {

@@ -1,5 +1,3 @@
-using MsgPack.Serialization;
-using UniRx;
 using President.Networking;
 
 namespace President.Models

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using President.Models;
-using President.Model;
 using President.Grid;
 using President.Networking;
-using President.Games;
 using UnityEngine;
 
 namespace President.Models

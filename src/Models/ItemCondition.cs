@@ -1,6 +1,6 @@
 using System;
 
-using C = President.Message.Common_msg;
+using C = Message.Common_msg;
 using SystemString = System.String;
 
 namespace President.Models

@@ -1,5 +1,4 @@
 using System;
-using President.Models.Apis.Attack;
 using AttackLogModel = President.Models.Apis.Attack.AttackLogModel;
 
 namespace President.Models

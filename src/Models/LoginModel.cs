@@ -3,7 +3,6 @@ namespace President.Models
     using System;
     using System.Collections.Generic;
     using President.App;
-    using President.Executables;
     using President.Models.Defs;
     using President.Tutorial;
 

@@ -2,7 +2,6 @@ namespace President.Models
 {
     using System.Collections.Generic;
     using System.Linq;
-    using Extensions;
 
     /// <summary>
     /// The list of buildings to destroy is computed once, when the action is built locally, and

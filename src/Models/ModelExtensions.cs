@@ -3,7 +3,6 @@ namespace President.Models {
 	using System.Linq.Expressions;
 	using System.Collections;
 	using President.Models.Defs;
-	using UnityEngine.SocialPlatforms;
 
 	public static class ModelExtensions {
 		/// <summary>

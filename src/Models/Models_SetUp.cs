@@ -1,4 +1,3 @@
-using System.Support;
 using President.Networking;
 using President.Models;
 using President.Models.Apis.SetUp;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-using C = President.Message.Common_msg;
+using C = Message.Common_msg;
 
 namespace President.Models
 {

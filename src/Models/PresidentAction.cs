@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Reflection;
 using System.Text;
-using MsgPack.Serialization;
-using UniRx;
 using President.Grid;
 using President.Networking;
 using UnityEngine;

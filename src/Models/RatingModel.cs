@@ -1,4 +1,3 @@
-using System.Support;
 using President.Models.Defs;
 
 namespace President.Models {

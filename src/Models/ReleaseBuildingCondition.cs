@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using C9;
 
 namespace President.Models
 {

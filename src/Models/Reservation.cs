@@ -1,9 +1,6 @@
 using President.Models;
 using President.Models.Defs;
-using System.Support;
 using President.Networking;
-using President.Runtime;
-using Mono.Linq;
 
 namespace President.Models
 {

@@ -1,4 +1,4 @@
-using C = President.Message.Common_msg;
+using C = Message.Common_msg;
 using President.Tutorial;
 
 namespace President.Models

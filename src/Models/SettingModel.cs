@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 namespace President.Models
 {

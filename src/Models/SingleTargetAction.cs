@@ -1,4 +1,3 @@
-using MsgPack.Serialization;
 
 namespace President.Models
 {

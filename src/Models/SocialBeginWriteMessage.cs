@@ -1,6 +1,5 @@
 using President.Models;
 using President.Models.Defs;
-using President.Model;
 using President.Grid;
 using President.Networking;
 

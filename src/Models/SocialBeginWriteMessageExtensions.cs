@@ -1,4 +1,3 @@
-using UniRx;
 
 namespace President.Models
 {

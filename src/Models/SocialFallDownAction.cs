@@ -1,5 +1,4 @@
 using President.Models;
-using President.Model;
 using President.Grid;
 using President.Networking;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using President.Models.Defs;
-using Extensions;
 
 
 namespace President.Models

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using President.Models;
-using President.Network;
 
 namespace President.Models
 {

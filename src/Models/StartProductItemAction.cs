@@ -1,5 +1,4 @@
 using President.Models.Defs;
-using President.View;
 
 namespace President.Models
 {

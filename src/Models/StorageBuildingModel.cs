@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Support;
 using President.Models.Defs;
 
 namespace President.Models {

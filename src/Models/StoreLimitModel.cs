@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using President.Models.Defs;
 using System.Linq;
 

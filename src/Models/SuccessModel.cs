@@ -1,6 +1,4 @@
 using UnityEngine;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 /************************************************************
 /// お願い処理に対する結果を返す

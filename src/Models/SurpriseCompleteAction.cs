@@ -1,6 +1,5 @@
 using System;
 using President.Models;
-using President.Model;
 using President.Grid;
 using President.Networking;
 

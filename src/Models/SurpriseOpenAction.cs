@@ -1,7 +1,4 @@
 using President.Models;
-using President.Network;
-using President.Games;
-using President.Model;
 using President.Grid;
 using President.Networking;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 namespace President.Models
 {

@@ -1,12 +1,9 @@
-using UniRx;
 using UnityEngine;
 using System.Diagnostics;
 using President.Models;
 using President.Models.Defs;
-using President.Network;
 using President.Grid;
 using Stopwatch = System.Diagnostics.Stopwatch;
-using President.Model;
 
 namespace President.Models
 {

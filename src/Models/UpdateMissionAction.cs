@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using President.Models;
-using President.Network;
-using President.Model;
 using President.Models.Defs;
 using President.Grid;
 

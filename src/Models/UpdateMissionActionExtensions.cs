@@ -1,9 +1,7 @@
-using UniRx;
 using UnityEngine;
 using System.Diagnostics;
 using President.Models;
 using President.Models.Defs;
-using President.Network;
 using President.Grid;
 using Stopwatch = System.Diagnostics.Stopwatch;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 /************************************************************
 /// 耐久値更新処理時に受け取るユーザー情報

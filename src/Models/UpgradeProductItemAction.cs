@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using President.Models.Defs;
-using President.View;
 
 namespace President.Models
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 /************************************************************
 /// 新規登録時に受け取るユーザー情報

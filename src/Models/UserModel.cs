@@ -1,11 +1,8 @@
-using GameUtil;
-using Save;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using President.Models.Defs;
-using President.Models.Managers;
 using UnityEngine;
 
 namespace President.Models

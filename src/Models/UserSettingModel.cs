@@ -1,8 +1,4 @@
 using President.Networking;
-using BestHTTP;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using Newtonsoft.Json.Serialization;
 
 namespace President.Models
 {

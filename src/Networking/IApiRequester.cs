@@ -1,5 +1,4 @@
 using System;
-using WsTool.Core;
 using UnityEngine;
 
 namespace President.Networking

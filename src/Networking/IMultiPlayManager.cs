@@ -1,5 +1,4 @@
 using System;
-using WsTool.Core;
 using President.Models;
 
 namespace President.Networking {

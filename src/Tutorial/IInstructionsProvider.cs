@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using President.Models;
 using President.Tutorial.Defs;
-using WsTool.Core;
 
 namespace President.Tutorial {
 	/// <summary>

@@ -1,4 +1,3 @@
-using WsTool.Core;
 
 namespace President.Tutorial {
 	/// <summary>

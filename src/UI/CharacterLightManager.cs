@@ -1,5 +1,4 @@
 using UnityEngine;
-using President.UI.Models;
 using President.Models;
 
 namespace President.UI

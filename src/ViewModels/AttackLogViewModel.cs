@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using President.Models;
-using President.Models.Apis.Attack;
 
 namespace President.ViewModels
 {

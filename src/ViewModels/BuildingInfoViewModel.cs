@@ -14,7 +14,6 @@ using ViewModels = President.ViewModels;
 using President.Models;
 using President.Models.Defs;
 using President.Models.Skills;
-using President.Models.Users;
 using Message;
 
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using President.Models;
-using President.Models.Views;
 
 namespace President.ViewModels
 {

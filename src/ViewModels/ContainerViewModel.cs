@@ -1,6 +1,5 @@
 namespace President.ViewModels
 {
-	using InfiniteLoopScrollView;
 	using President.Models;
 	using President.Models.Defs;
 	using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using President.Models;
-using President.Models.Items;
 
 namespace President.ViewModels
 {

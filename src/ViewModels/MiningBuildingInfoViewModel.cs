@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using President.App.MainStates;
-using President.Models.Geometry;
 
 namespace President.ViewModels
 {

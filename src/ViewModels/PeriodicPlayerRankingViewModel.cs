@@ -1,8 +1,6 @@
 namespace President.ViewModels
 {
-	using InfiniteLoopScrollView;
 	using President.Models;
-	using President.Models.Apis.PeriodicPlayerRanking;
 	using System.Collections.Generic;
 	using System.Linq;
 	using UnityEngine;

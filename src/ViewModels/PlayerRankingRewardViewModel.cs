@@ -1,7 +1,6 @@
 namespace President.ViewModels
 {
     using Models;
-    using Models.Apis.RankingReward;
     using System.Collections.Generic;
     using System.Linq;
     using UnityEngine;

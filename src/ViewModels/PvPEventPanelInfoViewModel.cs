@@ -1,6 +1,5 @@
 using Message;
 using President.Models;
-using President.Models.Buildings;
 using President.Grid;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using President.Models;
-using President.LocalizeMessage;
 using Message;
-using UnityEngine.Assertions;
 
 namespace President.ViewModels
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using President.Models;
 using President.Models.Defs;
-using President.Screens;
 
 using Message = Message.Common_msg;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using President.Models;
-using President.Screens;
 using President.ViewModels;
 
 namespace President.ViewModels

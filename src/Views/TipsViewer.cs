@@ -1,5 +1,4 @@
 using UnityEngine;
-using President.Utils;
 using President.Binders;
 using President.ViewModels;
 

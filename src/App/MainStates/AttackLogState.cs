@@ -1,13 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using President.Actors;
 using President.Binders;
 using President.Grid;
-using President.Library.Extensions;
 using President.Models;
 using President.Models.Apis;
-using President.Models.Apis.Attack;
 using President.Models.Defs;
 using President.Networking;
 using President.Tutorial;

@@ -5,13 +5,10 @@ using System.Collections.Generic;
 
 using President.Models;
 using President.Binders;
-using President.Extensions;
 using President.Models.Apis;
-using President.Models.Apis.Attack;
 using President.Models.Defs;
 using President.Networking;
 using President.Tweening;
-using President.Timeline;
 
 using President.Grid;
 using President.ViewModels;

@@ -6,10 +6,6 @@ using President.Models.WebPage;
 using President.Assets;
 using President.Binders;
 using President.Grid;
-using President.Extensions;
-using President.Library.Extensions;
-using President.Library.Utils;
-using President.Models.Apis.AuthAuth;
 using President.Networking;
 using President.Tutorial;
 using President.ViewModels;
@@ -18,7 +14,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using President.Objects;
 using ViewModel = President.ViewModels.ViewModel;
 
 namespace President.App.MainStates

@@ -11,7 +11,6 @@ namespace President.App.MainStates
 	using President.Models.Apis;
 	using President.Models.Defs;
 	using President.Networking;
-	using President.Serialization;
 	using President.ViewModels;
 	using President.Views;
 

@@ -4,7 +4,6 @@ namespace President.App.MainStates
 	using President.Models;
 	using President.Models.Apis;
 	using President.Models.Defs;
-	using President.Serialization;
 	using President.ViewModels;
 	using President.Views;
 

@@ -4,7 +4,6 @@ using President.Common;
 using President.Models;
 using President.Models.Apis;
 using President.Networking;
-using President.Utils;
 using President.ViewModels;
 using UnityEngine;
 

@@ -5,11 +5,8 @@ using President.Grid;
 using President.Views;
 using President.ViewModels;
 using President.Networking;
-using President.Notices;
-using President.Actions;
 using President.Binders;
 using President.Common;
-using Message = President.Common.Message;
 
 namespace President.App.MainStates
 {

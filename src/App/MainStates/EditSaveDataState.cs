@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using President.Common;
 using President.Models;
-using President.Models.Managers;
 using President.Grid;
 using President.ViewModels;
 using President.Views;

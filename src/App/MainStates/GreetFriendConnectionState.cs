@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.Models;
-using TinyFsm;
 
 namespace President.App.MainStates
 {

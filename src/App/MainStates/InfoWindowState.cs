@@ -1,11 +1,8 @@
-using UniLinq;
 using UnityEngine;
 using President.ViewModels;
 using President.Grid;
-using President.Kvs;
 using President.Models;
 using President.Models.Defs;
-using ObjectModel;
 
 namespace President.App.MainStates
 {

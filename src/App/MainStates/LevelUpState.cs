@@ -5,7 +5,6 @@ using President.TalkChara;
 using President.Tutorial;
 using President.Models.Defs;
 using President.Grid;
-using UniLinq;
 using UnityEngine;
 
 namespace President.App.MainStates

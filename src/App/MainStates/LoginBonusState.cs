@@ -4,7 +4,6 @@ using President.Models;
 using President.ViewModels;
 using UnityEngine;
 using President.Models.Defs;
-using UniLinq;
 using President.Grid;
 
 namespace President.App.MainStates

@@ -1,7 +1,6 @@
 using System;
 using President.Models;
 using President.ViewModels;
-using ObjectModel;
 
 namespace President.App.MainStates
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using President.Grid;
-using President.Kvs;
 using President.Models;
 using President.Tweening;
 using President.ViewModels;

@@ -7,7 +7,6 @@ using President.Binders;
 using President.Models;
 using President.Models.Apis;
 using President.ViewModels;
-using President.ProgressHandling;
 using President.Networking;
 using President.App.MainStates.MatchingStates;
 using Apis = President.Models.Apis;

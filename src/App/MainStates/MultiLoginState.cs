@@ -4,7 +4,6 @@ using President.Grid;
 using President.Models;
 using President.Models.Apis;
 using President.Networking;
-using President.Shops;
 
 namespace President.App.MainStates
 {

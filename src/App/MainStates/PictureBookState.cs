@@ -1,5 +1,4 @@
 using Message;
-using SmartLocalization;
 using UnityEngine;
 using President.Binders;
 using President.Models;

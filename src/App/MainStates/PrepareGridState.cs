@@ -3,8 +3,6 @@ using UnityEngine;
 using President.Models;
 using President.Grid;
 using Message;
-using President.Shops;
-using SmartLocalization;
 
 namespace President.App.MainStates
 {

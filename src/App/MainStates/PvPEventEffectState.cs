@@ -1,11 +1,9 @@
-using Elapsed.Logging;
 using President.Grid;
 using President.Models;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Profiling;
 
 namespace President.App.MainStates
 {

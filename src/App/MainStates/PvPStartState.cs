@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using Elapsed.Logging;
 using UnityEngine;
 using President.Views;
 using President.Models;

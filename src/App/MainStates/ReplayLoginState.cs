@@ -3,9 +3,7 @@ using System.Collections;
 using President.Models;
 using President.Models.Defs;
 using President.Models.Apis;
-using President.Util;
 using President.Networking;
-using President.Exceptions;
 
 namespace President.App.MainStates {
 	public class ReplayLoginState : LoginState {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using President.Views;
 using President.Models;
-using President.Util;
 using President.Models.Apis;
 using President.Models.Apis.MultiPlay;
 using President.Models.Defs;

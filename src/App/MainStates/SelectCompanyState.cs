@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using President.Util;
 using President.ViewModels;
 using President.Models.Defs;
 using Ease = iTween.EaseType;

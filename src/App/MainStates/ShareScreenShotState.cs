@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using President.Models;
 using President.ViewModels;
 using Message;
-using Mission;
 using Error = President.Models.Error;
 
 namespace President.App.MainStates

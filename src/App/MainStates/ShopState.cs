@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using President.Infrastructures.Web;
 using President.Models;
 using President.Models.WebPage;
 using President.ViewModels;

@@ -10,7 +10,6 @@ using Stopwatch = System.Diagnostics.Stopwatch;
 using President.Tutorial;
 using President.Networking;
 using President.Assets;
-using President.ViewModels.PanelShiyakusho;
 
 namespace President.App.MainStates
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using President.Networking;
 using President.Models;
-using President.Networking.Requests;
 using System.Collections.Generic;
-using President.Networking.Responses;
 
 namespace President.App.MainStates {
 	/// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using President.Models;
 using President.ViewModels;
-using Message = President.Message;
 using President.Models.Defs;
 using President.ViewModels.PanelStorage;
 using President.Binders;

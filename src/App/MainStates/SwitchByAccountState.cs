@@ -7,7 +7,6 @@ using President.Models.Apis;
 using President.Networking;
 using President.Models.Defs;
 using President.UI;
-using Message = President.Message;
 
 namespace President.App.MainStates
 {

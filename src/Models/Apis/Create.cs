@@ -1,7 +1,5 @@
 using UnityEngine;
 using President.Networking;
-using LitJson;
-using FarmData;
 using President;
 using President.Models.Defs;
 

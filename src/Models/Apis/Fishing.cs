@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using President.Networking;
-using LitJson;
-using FarmData;
 using President;
 
 namespace President.Models.Apis

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using President.Networking;
-using LitJson;
 
 namespace President.Models.Apis
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LitJson;
 using President;
 using President.Networking;
 using UnityEngine;

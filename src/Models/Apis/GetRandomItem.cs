@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using President.Networking;
-using LitJson;
-using FarmData;
 using President;
 using President.Models.Defs;
 

@@ -1,4 +1,3 @@
-using WsTool.Core;
 
 namespace President.Models.Apis {
 	/// <summary>

@@ -1,6 +1,4 @@
-using BestHTTP;
 using President.Networking;
-using Newtonsoft.Json;
 
 namespace President.Models.Apis
 {

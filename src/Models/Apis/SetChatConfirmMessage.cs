@@ -1,6 +1,4 @@
 using President.Networking;
-using Newtonsoft.Json;
-using BestHTTP;
 
 namespace President.Models.Apis
 {

@@ -1,9 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Collections.Generic;
-using President.Models.Actors;
 using President.Models.Skills;
-using President.Models.Tutorial;
 using President.Models.Skills.Passive;
 using UnityEngine;
 using System.Text.RegularExpressions;

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Extensions;
 using UnityEngine;
-using President.Models.BalanceModels;
 using President.Models.Defs;
-using President.Models.EntityModels;
 using President.Models.Future;
-using President.Models.ValueTypes;
 
 
 namespace President.Models.Defs {

@@ -3,8 +3,6 @@ using Super = President.Models.Defs.RangedHappeningDef;
 using President.Models;
 using System;
 using System.Collections.Generic;
-using Chronic.Core.Parser;
-using Chronic.Core.Tagging;
 using Message;
 
 namespace President.Models.Defs

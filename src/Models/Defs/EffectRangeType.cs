@@ -1,4 +1,3 @@
-using WsTool.Core;
 
 namespace President.Models.Defs {
 	// マス目が持つ効果範囲参照タイプ

@@ -3,8 +3,6 @@ using President.Models;
 using Message;
 using System;
 using System.Collections.Generic;
-using Chronic.Core.Parser;
-using Chronic.Core.Tagging;
 
 namespace President.Models.Defs
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Chronic.Core.Parser;
-using Chronic.Core.Tagging;
 using Message;
 
 namespace President.Models.Defs

@@ -3,8 +3,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Text;
-using Chronic.Core.Parser;
-using Chronic.Core.Tagging;
 using Message;
 
 namespace President.Models.Defs

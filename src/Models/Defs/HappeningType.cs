@@ -1,5 +1,3 @@
-using President.Models.Listener;
-using WsTool.Core;
 
 namespace President.Models.Defs {
 	/// <summary>

@@ -1,4 +1,3 @@
-using President.Types;
 
 namespace President.Models.Defs {
 	public class Indexer<T> : Indexer

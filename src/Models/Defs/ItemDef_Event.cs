@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using President.Types;
 namespace President.Models.Defs
 {
 	/// <summary>

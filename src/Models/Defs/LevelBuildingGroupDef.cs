@@ -1,6 +1,5 @@
 namespace President.Models.Defs
 {
-    using Modules.Serialize;
     using System.Collections.Generic;
     using System.Linq;
 

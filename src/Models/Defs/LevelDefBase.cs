@@ -1,7 +1,6 @@
 namespace President.Models.Defs
 {
     using System.Collections.Generic;
-    using Modules.Serialize;
 
 
     /// <summary>

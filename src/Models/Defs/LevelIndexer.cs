@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using President.Types;
 
 namespace President.Models.Defs
 {

@@ -1,7 +1,6 @@
 namespace President.Models.Defs
 {
     using System.Linq;
-    using Modules.Serialize;
     using System.Collections.Generic;
 
 

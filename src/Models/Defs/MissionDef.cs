@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 #if !UNITY_IPHONE || UNITY_EDITOR || PRESIDENT_SERVER_DLL
 
-using President.Requests;
-using President.Endings;
 using President.Grid;
-using President.Buildings;
 
 namespace President.Models.Defs
 {

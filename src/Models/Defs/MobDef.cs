@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using President.Grid;
-using President.Endings;
 
 namespace President.Models.Defs
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using President.Models;
 using System;
 using System.Collections.Generic;
-using Chronic.Core.Parser;
-using Chronic.Core.Tagging;
 using Message;
 
 namespace President.Models.Defs

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Chronic.Core.Parser;
-using Chronic.Core.Tagging;
 using Message;
 
 namespace President.Models.Defs

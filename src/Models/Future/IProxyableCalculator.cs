@@ -1,5 +1,4 @@
 using President.Models.Actions;
-using WsTool.Core;
 
 namespace President.Models.Future {
 	/// <summary>

@@ -2,8 +2,6 @@ namespace President.Models.Skills
 {
     using President.Models;
     using President.Models.Defs;
-    using President.MonoBehaviours;
-    using President.Utils;
 
     /// <summary>
     /// アイテムの取得回数を減らす

@@ -2,8 +2,6 @@ namespace President.Models.Skills
 {
     using President.Models;
     using President.Models.Defs;
-    using President.MonoBehaviours;
-    using President.Utils;
 
     /// <summary>
     /// アイテムの取得確率 を上昇させる / パーセント

@@ -2,7 +2,6 @@ namespace President.Models.Skills
 {
 	using Defs;
 	
-	using Makaretu;
 
 	using UnityEngine;
 	

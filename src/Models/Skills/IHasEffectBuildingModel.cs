@@ -1,5 +1,4 @@
 using President.Models.Defs.Internals;
-using WsTool.Core;
 
 namespace President.Models.Skills
 {

@@ -1,7 +1,6 @@
 namespace President.Models.Skills
 {
 	using Defs;
-	using Makaretu;
 	
 	/// <summary>
 	/// 居住効率上昇

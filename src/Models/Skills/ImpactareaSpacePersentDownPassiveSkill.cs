@@ -1,6 +1,5 @@
 namespace President.Models.Skills
 {
-	using Makaretu;
 	
 	/// <summary>
 	/// 居住効率パーセンテージ

@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace President.Models.Skills
 {
-	using Presidents.Utils;
 
 	public static class SnatchSkillParameterPassiveSkillExtensions
 	{

@@ -1,5 +1,3 @@
-using Models.Def;
-using Newtonsoft.Json;
 using President.Grid;
 using President.Models;
 using President.Models.Defs;

@@ -1,7 +1,4 @@
-using SocketIOClient;
-using SocketIOClient.Messages;
 using Json = System.Collections.Generic.Dictionary<string, object>;
-using Newtonsoft.Json;
 using UnityEngine;
 
 namespace President.Tutorial.Defs {

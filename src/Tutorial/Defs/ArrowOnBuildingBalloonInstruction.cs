@@ -1,9 +1,6 @@
 using President.Models;
 using System.Collections.Generic;
-using SocketIOClient;
-using SocketIOClient.Messages;
 using Json = System.Collections.Generic.Dictionary<string, object>;
-using Newtonsoft.Json;
 
 namespace President.Tutorial.Defs {
     /// <summary>

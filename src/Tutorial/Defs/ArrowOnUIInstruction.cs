@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using SocketIOClient;
-using SocketIOClient.Messages;
 using Json = System.Collections.Generic.Dictionary<string, object>;
-using Newtonsoft.Json;
 
 namespace President.Tutorial.Defs {
     /// <summary>

@@ -1,11 +1,7 @@
-using Models.Def;
-using Newtonsoft.Json;
 using President.Grid;
 using President.Models;
 using President.Models.Defs;
 using President.Tutorial.Defs;
-using SocketIOClient;
-using SocketIOClient.Messages;
 using System.Collections.Generic;
 using System.Linq;
 using Json = System.Collections.Generic.Dictionary<string, object>;

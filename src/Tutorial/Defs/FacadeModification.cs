@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using President.Models;
 using President.Models.Defs;
-using President.Http;
 
 
 namespace President.Tutorial.Defs

@@ -12,7 +12,7 @@ using President.Grid;
 using President.Models;
 using President.Views;
 using President.Networking;
-using P;
+using P = President;
 
 namespace President.Tutorial.Defs
 {

@@ -4,11 +4,9 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using President.App;
-using President.Http;
 using President.Models;
 using President.Models.Defs;
 using President.Views;
-using President.Utils;
 
 #pragma warning disable 219
 #pragma warning disable 165

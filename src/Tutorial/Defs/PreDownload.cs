@@ -7,7 +7,6 @@ using President.App;
 using President.Grid;
 using President.Models;
 using President.Models.Defs;
-using President.Http;
 
 namespace President.Tutorial.Defs
 {

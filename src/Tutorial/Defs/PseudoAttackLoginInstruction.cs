@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using President.Models;
-using Singleton;
 using President.Views;
 using President.App;
 using President.Models.Defs;

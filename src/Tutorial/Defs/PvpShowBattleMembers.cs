@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Singleton;
 using President.Views;
 using President.ViewModels;
 using President.App;

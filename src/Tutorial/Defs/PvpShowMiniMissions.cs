@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using President.Models.Defs;
-using Singleton;
 using President.App;
 using President.Models;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Linq;
 using President.Grid;
 using President.Models;
-using Singleton;
 using Object = UnityEngine.Object;
 
 namespace President.Tutorial.Defs

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Diagnostics.Contracts;
-using Singleton;
 using President.Grid;
 using President.Models;
 using Rand = UnityEngine.Random;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Singleton;
 using President.App;
 using President.App.MainStates;
 using President.Models;

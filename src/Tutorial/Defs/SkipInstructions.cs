@@ -1,4 +1,3 @@
-using Singleton;
 using UnityEngine;
 using President.App;
 using President.Grid;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using President.TalkChara;
-using Singleton;
 
 namespace President.Tutorial.Defs {
     [Describe("サウンド/パートボイスを再生する")]

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Diagnostics.Contracts;
 using President.Grid;
-using President.Ui;
-using Singleton;
 using President.Views;
 using President.Models;
 using Object = UnityEngine.Object;

@@ -1,7 +1,6 @@
 using President.Grid;
 using President.Models;
 using President.Models.Defs;
-using President.Models.Users;
 using President.TalkChara;
 using President.Tweening;
 using System;

@@ -1,13 +1,8 @@
 using System.Linq;
 using President.Models;
 using System.Collections.Generic;
-using Activities;
-using DG.Tweening;
-using Quarilin;
-using President.Defs;
 using President.Grid;
 using President.Models.Defs;
-using President.Scheduling;
 using President.Tutorial.Defs;
 using President.Tweening;
 using President.Views;

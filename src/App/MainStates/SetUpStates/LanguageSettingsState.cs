@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Message = global::Message;
 using President.Models;
 using President.Models.Apis;
 using President.ViewModels;

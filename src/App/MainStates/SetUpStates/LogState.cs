@@ -4,7 +4,6 @@ using System.Linq;
 
 using President.Models;
 using President.Models.Apis;
-using President.Models.Apis.Attack;
 using President.Models.WebPage;
 using President.ViewModels;
 using President.ViewModels.PanelStorage;

@@ -3,7 +3,6 @@ using President.Networking;
 using President.ViewModels;
 using President.Models.Apis.SetUp;
 
-using Message = global::Message;
 
 
 namespace President.App.MainStates.SetUpStates

@@ -1,4 +1,3 @@
-using Message = global::Message;
 using President.Models.Apis;
 using M = President.Models;
 

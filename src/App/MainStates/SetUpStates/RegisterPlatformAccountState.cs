@@ -1,6 +1,5 @@
 using System.Collections;
 
-using Message = global::Message;
 using President.Models.Apis;
 using M = President.Models;
 

@@ -5,7 +5,6 @@ using President.Models.Apis;
 using President.Networking;
 using President.ViewModels;
 using PlayerPrefs = President.PlayerPrefs;
-using Message = President.Message;
 
 namespace President.App.MainStates.TitleStates
 {

@@ -4,7 +4,6 @@ using President.Views;
 using President.ViewModels;
 using President.Networking;
 using PlayerPrefs = President.PlayerPrefs;
-using Message = President.Message;
 
 namespace President.App.MainStates.TitleStates
 {

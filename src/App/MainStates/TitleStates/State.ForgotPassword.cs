@@ -2,9 +2,6 @@ using UnityEngine;
 using President.Models;
 using President.ViewModels;
 using President.Networking;
-using President.Networking.Requests;
-using President.Networking.Responses;
-using President.TMP;
 
 namespace President.App.MainStates.TitleStates{
 	/// <summary>

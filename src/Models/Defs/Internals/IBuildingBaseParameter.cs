@@ -1,4 +1,3 @@
-using WsTool.Core;
 using System.Collections.Generic;
 
 namespace President.Models.Defs.Internals {

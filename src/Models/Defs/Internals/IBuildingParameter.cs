@@ -1,5 +1,4 @@
 using UnityEngine;
-using WsTool.Core;
 using System.Collections.Generic;
 
 namespace President.Models.Defs.Internals {

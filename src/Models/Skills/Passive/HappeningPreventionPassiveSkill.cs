@@ -4,7 +4,6 @@ namespace President.Models.Skills.Passive
 
 	using President.Models.Defs;
 
-	using Makaretu;
 	
 	/// <summary>
 	///   禁忌予防能力機能

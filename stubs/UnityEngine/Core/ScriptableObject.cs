@@ -1,0 +1,13 @@
+// Stand-in for Unity's ScriptableObject: a data object outside any GameObject; it gets Awake and OnEnable when made.
+using System;
+
+namespace UnityEngine {
+	public class ScriptableObject : Object {
+		public static T CreateInstance<T>() where T : ScriptableObject {
+			var instance = (T)Activator.CreateInstance(typeof(T), true);
+			foreach (var message in new[] { "Awake", "OnEnable" })
+				Messages.Call(instance, Messages.Find(typeof(T), message, false, null), null);
+			return instance;
+		}
+	}
+}

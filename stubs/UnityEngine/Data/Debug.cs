@@ -1,0 +1,32 @@
+// Stand-in for Unity's Debug: writes messages to the console and passes them to Application's log callback.
+using System;
+using System.Diagnostics;
+
+namespace UnityEngine {
+	public static class Debug {
+		public static void Log(object message) { Write(LogType.Log, message); }
+		public static void Log(object message, Object context) { Write(LogType.Log, message); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message); }
+		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
+		public static void LogError(object message) { Write(LogType.Error, message); }
+		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
+
+		public static void LogException(Exception exception) {
+			string text = exception.GetType().Name + ": " + exception.Message;
+			Emit(LogType.Exception, text, exception.StackTrace ?? string.Empty);
+		}
+		public static void LogException(Exception exception, Object context) { LogException(exception); }
+
+		static void Write(LogType type, object message) {
+			string text = message == null ? "Null" : message.ToString();
+			Emit(type, text, new StackTrace(2, false).ToString());
+		}
+
+		// Warnings and errors go to stderr, plain messages to stdout.
+		static void Emit(LogType type, string text, string stackTrace) {
+			if (type == LogType.Log) Console.WriteLine(text);
+			else Console.Error.WriteLine(type + ": " + text);
+			Application.CallLogCallback(text, stackTrace, type);
+		}
+	}
+}
