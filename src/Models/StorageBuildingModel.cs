@@ -4,18 +4,6 @@ using President.Models.Defs;
 
 namespace President.Models {
 	/// <summary>
-	/// A storage building model.
-	/// </summary>
-	public class StorageBuildingModel : BuildingModel {
-		public StorageBuildingModel() {
-		}
-		
-		public StorageBuildingModel(BuildingParameterDef def, int num) 
-			: base(def, num) {
-		}
-	}
-
-	/// <summary>
 	/// 季節系建物モデル
 	/// </summary>
 	public class ReservedStorageBuildingModel : StorageBuildingModel {
