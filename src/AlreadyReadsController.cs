@@ -6,6 +6,7 @@ using UnityEngine;
 using President;
 using President.Models;
 using President.Models.Defs;
+using PlayerPrefs = President.PlayerPrefs;
 
 public class AlreadyReadsController : Singleton<AlreadyReadsController> {
 

@@ -18,15 +18,15 @@ public class MsgPackSerializer{
 	/// </summary>
 	public object Deserialize(System.Type type,byte[] buffer){
 		if(NativePlugins.initialized)
-			using(NativePureObjectRoot root = MsgPack.DeserializeAsPureObject(buffer)){
+			using(NativePureObjectRoot root = MsgPack.MsgPack.DeserializeAsPureObject(buffer)){
 				return ObjSerializer.Deserialize(type,root);
 			}
 		else
-			return ObjSerializer.Deserialize(type,new DeserializationRoot(MsgPack.Deserialize(buffer)));
+			return ObjSerializer.Deserialize(type,new DeserializationRoot(MsgPack.MsgPack.Deserialize(buffer)));
 	}
 	
 	public byte[] Serialize(object obj){
-		byte[] result = MsgPack.Serialize(ObjSerializer.Serialize(obj));
+		byte[] result = MsgPack.MsgPack.Serialize(ObjSerializer.Serialize(obj));
 		return result;
 	}
 	

@@ -1,3 +1,5 @@
+using President;
+
 public class PresidentDebugCommands
 {
 	private static Logger logger = new Logger ("debug");

@@ -41,3 +41,34 @@ namespace President{
 		}
 	}
 }
+
+/// <summary>
+/// Singleton of a scene component, for the classes outside namespace President (HttpManager,
+/// MobController, AlertLog, GameString, ...). The instance is the one that woke last, else the
+/// first found in the scene; null while the scene holds none.
+/// </summary>
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour{
+	private static T s_instance;
+
+	public static T Instance{get{return GetInstance();}}
+
+	public static T I{get{return GetInstance();}}
+
+	public static T GetInstance(){
+		if(s_instance == null){
+			s_instance = (T)FindObjectOfType(typeof(T));
+		}
+		return s_instance;
+	}
+
+	void Awake(){
+		s_instance = this as T;
+		Initialize();
+	}
+
+	/// <summary>
+	/// Called from Awake, once the instance is registered.
+	/// </summary>
+	protected virtual void Initialize(){
+	}
+}

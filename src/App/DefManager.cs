@@ -1,19 +1,11 @@
-using Core;
 using MsgPack;
-using MsgPack.Serialization;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using Serializer = MsgPack.Serialization.MessagePackSerializer;
-using SerializationException = MsgPack.Serialization.SerializationException;
-using ExceptionDebugger = Core.ExceptionDebugger;
 using BindingFlags = System.Reflection.BindingFlags;
-using AssertionException = Core.AssertionException;
-using ObjSerializer = MsgPack.Serialization.Serializer;
 using UnityEngine;
 
 namespace President.App
@@ -248,7 +240,7 @@ namespace President.App
                     // failed load.
                     if (list.Count == 0)
                     {
-                        Debug.LogWarning("empty def: {0}", type);
+                        Debug.LogWarning(string.Format("empty def: {0}", type));
                     }
                     
                     if (m_defLoadingContext != null)

@@ -1,0 +1,13 @@
+namespace President {
+	/// <summary>
+	/// Base of the references that hold a def by its id.
+	/// </summary>
+	public class Ref {
+		protected XorInt m_id;
+
+		public Ref() {
+		}
+
+		public int id { get { return m_id; } }
+	}
+}
