@@ -12,7 +12,6 @@ using President.Views;
 using President.Tutorial;
 using President.Tweening;
 using President.ViewModels;
-using Map = President.Grid.Map;
 using Binders = President.Binders;
 using Assets.Game.Scripts.System.UI;
 using Assets.President.ViewModels;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Scroller;
+using static Scroller;
 using President.Models;
 using System;
 

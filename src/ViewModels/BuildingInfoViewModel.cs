@@ -7,7 +7,6 @@ using Grid = President.Grid;
 using Models = President.Models;
 using Skills = President.Models.Skills;
 using Defs = President.Models.Defs;
-using Views = President.Models.Views;
 
 using ViewModels = President.ViewModels;
 

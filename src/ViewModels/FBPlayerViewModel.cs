@@ -2,7 +2,7 @@ using Message;
 using President.Models.Defs;
 using President.Models;
 using System;
-using FacebookController;
+using static President.FacebookController;
 using UnityEngine;
 
 namespace President.ViewModels 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using President.Models;
-using FacebookController;
 using President.Models.Defs;
 using Message;
 using President.Views;
@@ -62,7 +61,7 @@ namespace President.ViewModels
 				public PlayerRankingViewModel()
 				{
 						//FBフレンドログイン
-						FacebookController.FacebookController.Instance.OnFacebookLogin += this.OnFBLogin;
+						FacebookController.Instance.OnFacebookLogin += this.OnFBLogin;
 
 						// The ranking-open flag and the mission check both run only when missions
 						// are loaded.
@@ -84,7 +83,7 @@ bool showFBFriends { get { return m_state == State.FBFriends; } }
 /// Friend ranking is available only with a Facebook login and when the session has not disabled
 /// friend ranks.
 /// </summary>
-public bool isLoggedIn { get { return FacebookController.FacebookController.Instance.isLoggedIn && !Session.current.disableFb.friendsRank; } }
+public bool isLoggedIn { get { return FacebookController.Instance.isLoggedIn && !Session.current.disableFb.friendsRank; } }
 
 public bool isMyCompanyZach{ get { return Session.current.user.company.id == CompanyDef.Zach.id; } }
 
@@ -121,8 +120,8 @@ return m_isEos;
 
 public override void Dispose () {
 //FBログインコールバック破棄
-FacebookController.FacebookController.Instance.OnFacebookLogin -= this.OnFBLogin;
-FacebookController.FacebookController.Instance.ClearCache();
+FacebookController.Instance.OnFacebookLogin -= this.OnFBLogin;
+FacebookController.Instance.ClearCache();
 }
 
 public void SetEndAt( DateTime endAt ) { m_endAt = endAt; }
@@ -152,7 +151,7 @@ SetDirty();
 public void PopulateFBFriends()
 {
 // Adds to any friend rows already present; only ChangeState clears them.
-var friends = FacebookController.FacebookController.Instance.friends.Select(x => new FBPlayerViewModel(x)).ToList();
+var friends = FacebookController.Instance.friends.Select(x => new FBPlayerViewModel(x)).ToList();
 m_fbPlayers.AddRange(friends);
 RefreshFBPictures();
 SetDirty();

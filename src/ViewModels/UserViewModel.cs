@@ -6,12 +6,12 @@ using President.Grid;
 using President.Models;
 using President.Models.Defs;
 
-using Message = Message.Common_msg;
 
 using UnityEngine;
 
 namespace President.ViewModels
 {
+    using Message = Message.Common_msg;
     /// <summary>
     /// Screen-side wrapper around one relationship record; follow state can be overridden locally
     /// so the row updates before the server answers.

@@ -7,10 +7,10 @@ using System.Collections.Generic;
 using President.Models;
 using President.Models.Defs;
 
-using Message = Message.Common_msg;
 
 namespace President.ViewModels
 {
+    using Message = Message.Common_msg;
     public interface IViewModelHandler
     {
         void OnChange();
