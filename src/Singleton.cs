@@ -44,31 +44,21 @@ namespace President{
 
 /// <summary>
 /// Singleton of a scene component, for the classes outside namespace President (HttpManager,
-/// MobController, AlertLog, GameString, ...). The instance is the one that woke last, else the
-/// first found in the scene; null while the scene holds none.
+/// MobController, AlertLog, GameString, ...): President.SingletonBehaviour with the names these
+/// callers use, and an Initialize hook run from Awake once the instance is registered.
 /// </summary>
-public class Singleton<T> : MonoBehaviour where T : MonoBehaviour{
-	private static T s_instance;
-
-	public static T Instance{get{return GetInstance();}}
-
-	public static T I{get{return GetInstance();}}
+public class Singleton<T> : President.SingletonBehaviour<T> where T : MonoBehaviour{
+	public static T I{get{return Instance;}}
 
 	public static T GetInstance(){
-		if(s_instance == null){
-			s_instance = (T)FindObjectOfType(typeof(T));
-		}
-		return s_instance;
+		return Instance;
 	}
 
 	void Awake(){
-		s_instance = this as T;
+		instance = this as T;
 		Initialize();
 	}
 
-	/// <summary>
-	/// Called from Awake, once the instance is registered.
-	/// </summary>
 	protected virtual void Initialize(){
 	}
 }
