@@ -129,7 +129,7 @@ namespace President.Models.Defs
         /// <returns></returns>
         public MiningLevelDef GetLastLevel()
         {
-            return Indexer<LevelIndexer>().GetLast(this);
+            return Indexer<LevelIndexer>().GetLast<MiningLevelDef>(this.mining);
         }
 
         /// <summary>
