@@ -51,5 +51,39 @@ namespace President.Tests {
 			var back = ObjSerializer.Deserialize<List<XorFloat>>(new DeserializationRoot(tree));
 			Assert.Equal(0.25f, (float)back[0]);
 		}
+
+		[Fact]
+		public void PreparedTableReplacesRowsOnlyWhenLoadedFromPrepared() {
+			var reader = Serializer.jsonSerializer;
+			Def<AttributeDef>.Load(new List<AttributeDef> { reader.Deserialize<AttributeDef>("{\"id\": 1}") });
+			Def<AttributeDef>.Prepare(new List<AttributeDef> { reader.Deserialize<AttributeDef>("{\"id\": 2}") });
+			Assert.NotNull(Def<AttributeDef>.SafeGet(1));
+			Def<AttributeDef>.LoadFromPrepared();
+			Assert.Null(Def<AttributeDef>.SafeGet(1));
+			Assert.Equal(2, Def<AttributeDef>.Get(2).id);
+			// No table prepared since: the rows in use stay.
+			Def<AttributeDef>.LoadFromPrepared();
+			Assert.Equal(2, new Def<AttributeDef>.Ref(2).Value.id);
+			Def<AttributeDef>.Unload();
+			Assert.Throws<KeyNotFoundException>(() => Def<AttributeDef>.Get(2));
+		}
+
+		[Fact]
+		public void MessagePackKeepsTheShapeOfPlainTrees() {
+			var tree = new Dictionary<string, object> {
+				{ "name", "park" }, { "level", -3 }, { "big", 5000000000L }, { "rate", 0.5 },
+				{ "open", true }, { "none", null }, { "data", new byte[] { 1, 2 } }, { "list", new List<object> { 1, "a" } },
+			};
+			var root = new DeserializationRoot(MsgPack.MsgPack.Deserialize(MsgPack.MsgPack.Serialize(tree)));
+			Assert.Equal("park", root.Push(new DicKey("name")).stringValue); root.Pop();
+			Assert.Equal(-3, root.Push(new DicKey("level")).intValue); root.Pop();
+			Assert.Equal(5000000000L, root.Push(new DicKey("big")).longValue); root.Pop();
+			Assert.Equal(0.5, root.Push(new DicKey("rate")).doubleValue); root.Pop();
+			Assert.True(root.Push(new DicKey("open")).boolValue); root.Pop();
+			Assert.True(root.Push(new DicKey("none")).isNull); root.Pop();
+			Assert.Equal(new byte[] { 1, 2 }, root.Push(new DicKey("data")).rawValue); root.Pop();
+			Assert.Equal(2, root.Push(new DicKey("list")).listCount); root.Pop();
+			Assert.False(root.TryPush(new DicKey("missing")));
+		}
 	}
 }
