@@ -9,7 +9,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour {
 
 	[SerializeField] tk2dSpriteCollectionData collection;
 	[SerializeField] int _spriteId;
-	[SerializeField] string _spriteName;
 	[SerializeField] Color _color = Color.white;
 	[SerializeField] Vector3 _scale = Vector3.one;
 
@@ -25,9 +24,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour {
 		get { return _spriteId; }
 		set { SetSprite(collection, value); }
 	}
-
-	// The name last asked for, kept even when no collection holds it.
-	public string spriteName { get { return _spriteName; } }
 
 	public Color color {
 		get { return _color; }
@@ -60,11 +56,10 @@ public abstract class tk2dBaseSprite : MonoBehaviour {
 		return SetSprite(collection, spriteName);
 	}
 
-	// Looks the name up in the collection; the name is kept even when it is not found.
+	// Looks the name up in the collection; an unknown name leaves the sprite as it was.
 	public bool SetSprite(tk2dSpriteCollectionData newCollection, string spriteName) {
 		int id = newCollection == null ? -1 : newCollection.GetSpriteIdByName(spriteName, -1);
 		if (id >= 0) SetSprite(newCollection, id);
-		_spriteName = spriteName;
 		return id >= 0;
 	}
 
@@ -72,8 +67,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour {
 		bool changed = newCollection != collection || newSpriteId != _spriteId;
 		collection = newCollection;
 		_spriteId = newSpriteId;
-		var def = GetCurrentSpriteDef();
-		_spriteName = def == null ? null : def.name;
 		if (changed && SpriteChanged != null) SpriteChanged(this);
 	}
 
