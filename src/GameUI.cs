@@ -17,6 +17,8 @@ using Assets.Game.Scripts.System.UI;
 using Assets.President.ViewModels;
 using President.Game;
 using Assets.Game.Scripts;
+using TimeProvider = President.TimeProvider;
+using PanelGeneralAlert = PanelGeneralConfirm;
 
 public class GameUI : Panel, IHasStateHolder
 {

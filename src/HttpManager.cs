@@ -10,6 +10,7 @@ using President.Models.Apis;
 using President.Models.Apis.Responses;
 using President.Models.Defs;
 using President.App;
+using MultiPlay = President.Models.Apis.MultiPlay;
 
 
 /// <summary>
@@ -25,7 +26,7 @@ public class HttpManager : Singleton<HttpManager>
 	/// instead of logging in; after a successful sign-up the token is stored, so later starts take
 	/// the login path.
 	/// </summary>
-	public Api HttpManagerStart (Action<President.Error, SingleLoginModel> callback, Api previousApi, bool isFirstLogin, int companyId = 0, int recommendId = 0, bool waitSignal = false) {
+	public Api HttpManagerStart (Action<President.Error, SingleLoginModel> callback, Api previousApi, bool isFirstLogin = false, int companyId = 0, int recommendId = 0, bool waitSignal = false) {
 		if (string.IsNullOrEmpty(Main.Instance.playerPrefsModel.token)) {
 			return CreateUserData (callback, previousApi, companyId, recommendId, waitSignal);
 		}

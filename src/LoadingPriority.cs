@@ -9,5 +9,8 @@ namespace President {
         MIDDLE = 3,
         LOW = 4,
         END = 5,
+        // Names for the first and the last real level.
+        HIGHEST = IMMEDIATE,
+        LOWEST = LOW,
     }
 }

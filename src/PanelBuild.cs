@@ -16,6 +16,7 @@ using President.Tutorial;
 using President.ViewModels;
 using President.Views;
 using President.Tweening;
+using TimeProvider = President.TimeProvider;
 
 [UnselectGrid]
 [HideOthers]

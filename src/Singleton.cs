@@ -4,12 +4,13 @@ namespace President{
 	public class Singleton<T> where T : new(){
 
 		/// <summary>
-		/// Value-type or class T gets one eagerly built instance; for MonoBehaviour types the
-		/// default is null.
+		/// Value-type or class T gets one eagerly built instance; a MonoBehaviour T is the scene's
+		/// component, found on first use.
 		/// </summary>
-		private static T s_instance = default(T) is MonoBehaviour ? default(T) : new T();
+		private static readonly bool s_isBehaviour = typeof(MonoBehaviour).IsAssignableFrom(typeof(T));
+		private static T s_instance = s_isBehaviour ? default(T) : new T();
 
-		public static T Instance{get{return s_instance;}}
+		public static T Instance{get{if(s_isBehaviour && s_instance as Object == null) s_instance = (T)(object)Object.FindObjectOfType(typeof(T)); return s_instance;}}
 
 		public static T I{get{return Instance;}}
 
@@ -17,7 +18,7 @@ namespace President{
 		/// Replaces the instance with a fresh one; earlier references keep the old object.
 		/// </summary>
 		public static void Reset(){
-			s_instance = default(T) is MonoBehaviour ? default(T) : new T();			
+			s_instance = s_isBehaviour ? default(T) : new T();			
 		}
 	}
 

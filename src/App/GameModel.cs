@@ -363,7 +363,7 @@ namespace President.App
 		{
 			foreach (RemoteEntry remote in DefTypes.GetRemoteMasters())
 			{
-				Singleton<President.App.AssetVersionManager>
+				Singleton<AssetVersionManager>
 					.Instance.DeleteCache(AssetLocation.DefBundle("Def", remote.url));
 			}
 		}

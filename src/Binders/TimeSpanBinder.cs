@@ -1,6 +1,7 @@
 namespace President.Binders {
 	using UnityEngine;
 	using System;
+	using TimeProvider = President.TimeProvider;
 	using System.Collections.Generic;
 
 	/// <summary>

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using President.Models;
 using President.Models.Defs;
+using President.Attackers;
 
 namespace President.Grid
 {
@@ -11,7 +12,7 @@ namespace President.Grid
     /// Displays an attacker: loads its model, runs the state components, and reacts to the model's
     /// events with animation, HP bar and effects.
     /// </summary>
-    public class Attacker : MonoBehaviour
+    public partial class Attacker : MonoBehaviour
     {
         private static readonly Logger Logger = new Logger("attacker");
 

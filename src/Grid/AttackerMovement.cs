@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using President.Models;
+using President.Attackers;
 
 namespace President.Grid
 {

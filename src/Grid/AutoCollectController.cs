@@ -1,6 +1,7 @@
 namespace President.Grid
 {
     using System;
+    using TimeProvider = President.TimeProvider;
     using System.Linq;
     using System.Collections;
     using System.Collections.Generic;

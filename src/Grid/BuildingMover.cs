@@ -12,6 +12,7 @@ using President.Models.Defs;
 using President.Tutorial;
 using President.Tweening;
 using President.Views;
+using President.Grid.BuildingHandlers;
 
 namespace President.Grid {
 /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;using System.Collections.Generic;using System.Linq;using President.App;using President.Models;using President.Models.Defs;
+using President.Grid.BuildingHandlers;
 
 namespace President.Grid {
 	/// <summary>

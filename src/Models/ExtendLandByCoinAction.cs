@@ -60,7 +60,7 @@ namespace President.Models
         {
             Lock(user);
             if (IsManageable(user))
-                user.Pay(new PriceModel(m_coin));
+                user.Pay(new PriceModel(m_coin, 0, 0));
             return true;
         }
 

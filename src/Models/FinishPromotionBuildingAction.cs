@@ -25,7 +25,7 @@ namespace President.Models
 			
 			// Lottery panel actions run here only for v10-compatible, manageable sessions. For
 			// older versions this path does not run them.
-			if(VersionContext.IsCompatibleWith(Version.v10_0_0) && IsManageable(user)) {
+			if(VersionContext.IsCompatibleWith(App.VersionNumber.ChangeEventPanelLotteryPoint) && IsManageable(user)) {
 				foreach(var action in Session.current.LotteryEventPanel().NotNull()) {
 					user.Execute(action);
 				}

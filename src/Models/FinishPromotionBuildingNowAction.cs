@@ -50,7 +50,7 @@ namespace President.Models
 				user.missions.PromoteBuilding(building.def);
 			currentSession.SetDirty();
 
-			if(VersionContext.IsCompatibleWith(Version.v10_0_0) && IsManageable(user)) {
+			if(VersionContext.IsCompatibleWith(App.VersionNumber.ChangeEventPanelLotteryPoint) && IsManageable(user)) {
 				foreach(var action in Session.current.LotteryEventPanel().NotNull()) {
 					user.Execute(action);
 				}
@@ -95,7 +95,7 @@ namespace President.Models
 
 			// Pre-v10 sessions run lottery actions here, after the action. From v10 on,
 			// ExecuteImpl runs them instead, so each version runs them on one path only.
-			if(!VersionContext.IsCompatibleWith(Version.v10_0_0)) {
+			if(!VersionContext.IsCompatibleWith(App.VersionNumber.ChangeEventPanelLotteryPoint)) {
 				foreach(var lotteryAction in Session.current.LotteryEventPanel()) {
 					user.Execute(lotteryAction);
 				}

@@ -2,6 +2,7 @@ namespace President.Models
 {
 	using System;
 	using System.Collections.Generic;
+	using President.Models.Defs;
 
 	public class StorageBuildingModel : ModelBase, IHasBuildingParameter, IComparable<StorageBuildingModel>
 	{

@@ -2,6 +2,7 @@ namespace President.Models
 {
     using UnityEngine;
     using System;
+    using TimeProvider = President.TimeProvider;
 
     /// <summary>
     /// 時間の経過に比例して増減する値

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace President.Models
 {
-    public class UserModel : ILockable, IHasCompatibleVersion, IHasHash, IHasMoney,
+    public partial class UserModel : ILockable, IHasCompatibleVersion, IHasHash, IHasMoney,
                              IHasRank, IHasTeamId, IHasUserExecutor, IHasUserId, IMinimumUserModel,
                              IUserRelationshipModel
     {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using President.Models;
+using President.Models.Apis.Attack;
 
 namespace President.ViewModels
 {

@@ -5,6 +5,7 @@ namespace President.ViewModels
 	using System.Linq;
 	using UnityEngine;
 	using President.Models.Defs;
+	using ResponseModel = President.Models.Apis.PeriodicPlayerRanking.ResponseModel;
 
 	/// <summary>
 	/// View model for the weekly ranking result screen; every value is read from the response model

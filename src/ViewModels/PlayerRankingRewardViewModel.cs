@@ -4,6 +4,7 @@ namespace President.ViewModels
     using System.Collections.Generic;
     using System.Linq;
     using UnityEngine;
+    using RankingRewardModel = President.Models.Apis.RankingReward.RankingRewardModel;
 	/// <summary>
 	/// Ranking reward screen. Each list starts with a title row, followed by one row per rank
 	/// range.

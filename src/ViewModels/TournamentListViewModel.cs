@@ -13,6 +13,10 @@ namespace President.ViewModels
         public TournamentViewModel selectedTournament { get; private set; }
 		public Command OnForward = () => { };
 		public Command OnForwardWithFriends = () => { };
+		public Command OnDeckEdit = () => { };
+		public Command OnTutorial = () => { };
+		public Command OnInfo = () => { };
+		public Command onPlayStartComplete = () => { };
 
         public TournamentListViewModel(List<TournamentModel> list)
         {

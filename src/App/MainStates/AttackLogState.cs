@@ -5,6 +5,7 @@ using President.Binders;
 using President.Grid;
 using President.Models;
 using President.Models.Apis;
+using President.Models.Apis.Attack;
 using President.Models.Defs;
 using President.Networking;
 using President.Tutorial;

@@ -15,6 +15,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ViewModel = President.ViewModels.ViewModel;
+using PanelGeneralAlert = PanelGeneralConfirm;
 
 namespace President.App.MainStates
 {
@@ -378,7 +379,7 @@ namespace President.App.MainStates
 			{
 				// Leaving multi play releases the manager and clears attacker state. Friend visits
 				// disconnect instead.
-				Singleton<MultiPlayManager>.Instance.Release();
+				SingletonBehaviour<MultiPlayManager>.Instance.Release();
 				
 				Singleton<AttackerController>.Instance.CleanUp( );
 			}

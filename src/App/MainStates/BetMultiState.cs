@@ -1,6 +1,7 @@
 namespace President.App.MainStates
 {
 	using System;
+	using TimeProvider = President.TimeProvider;
 	using System.Collections;
 	using System.Collections.Generic;
 

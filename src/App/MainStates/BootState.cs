@@ -11,6 +11,7 @@ namespace President.App.MainStates
 	using President.Models;
 	using President.Networking;
 	using President.Views;
+	using PanelGeneralAlert = global::PanelGeneralConfirm;
 
 	/// <summary>
 	/// Start-up state: picks the language, fetches API regions, loads the asset index and

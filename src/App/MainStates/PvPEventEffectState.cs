@@ -157,7 +157,7 @@ namespace President.App.MainStates
 				foreach (var effectInfo in effectPair.Value)
 				{
 					// エフェクトを作成して再生
-					var effectObj = (GameObject)Instantiate(m_useEffectAssets[effectInfo.effectName].source);
+					var effectObj = (GameObject)Instantiate(m_useEffectAssets[effectInfo.effectName].asset);
 					effectObj.transform.parent = GridFacade.Instance.transform;
 					// Every effect is anchored on the first target building, so an empty
 					// targetBuildings list throws here.

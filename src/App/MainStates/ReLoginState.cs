@@ -14,7 +14,7 @@ namespace President.App.MainStates
 			get { return Session.current.isRivalCity ? SpriteRepresentation.Common("AirPlane002") : base.transportationImage; }
 		}
 
-		public void Setup(LoginState.Panel panel)
+		public void Setup(Panel panel)
 		{
 		}
 

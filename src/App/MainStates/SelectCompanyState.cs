@@ -5,7 +5,7 @@ using President.Models.Defs;
 using Ease = iTween.EaseType;
 
 namespace President.App.MainStates {
-	public class SelectCompanyState : President.App.Base {
+	public class SelectCompanyState : Base {
 		SelectCompanyViewModel m_viewModel;
 		PrefabHolder<GameObject> m_secretary;
 

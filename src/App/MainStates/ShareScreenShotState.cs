@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using President.Models;
 using President.ViewModels;
 using Message;
-using Error = President.Models.Error;
+using Error = President.Error;
 
 namespace President.App.MainStates
 {

@@ -65,7 +65,7 @@ namespace President.App.MainStates
 			manager.State<Main>().Enter<StartingState>((s) => s.Setup(loginType, m_visitors, true));
 		}
 
-		protected override void OnCompleteError(bool flag, global::President.Models.Error error)
+		protected override void OnCompleteError(bool flag, global::President.Error error)
 		{
 			// On error, the visitors are dropped and social mode ends before returning home.
 			m_visitors.Discard();

@@ -7,7 +7,7 @@ using President.ViewModels;
 
 namespace President.App.MainStates
 {
-	public class SimplePanelState : President.App.Base
+	public class SimplePanelState : Base
 	{
 		private Panel m_panel;
 

@@ -9,7 +9,7 @@ using President.Common;
 
 namespace President.App.MainStates
 {
-    public class SoftSleepState : President.App.Base
+    public class SoftSleepState : Base
     {
         private bool m_rebooted;
 

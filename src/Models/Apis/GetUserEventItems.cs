@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using President;
+using President.Networking;
 
 
 namespace President.Models.Apis

@@ -1,4 +1,5 @@
 using System;
+using President.Networking;
 
 namespace President.Models.Apis
 {

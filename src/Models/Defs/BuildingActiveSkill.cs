@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using MiniJSON;
 
 namespace President.Models.Defs
@@ -110,6 +111,47 @@ namespace President.Models.Defs
 		{
 			return true;
 		}
+
+		/// <summary>
+		/// One effect the staff cut-in plays when the skill is used.
+		/// </summary>
+		public class Effect
+		{
+			public enum Type
+			{
+				NONE,
+				COIN,
+			}
+
+			[SerializableField ("type")]
+			protected Type m_type;
+
+			public Type type { get { return m_type; } }
+		}
+
+		[SerializableField ("effects", "発動演出")]
+		[Optional]
+		protected List<Effect> m_effects = new List<Effect> ();
+
+		public List<Effect> effects { get { return m_effects; } }
+
+		/// <summary>
+		/// Coin effects that the cut-in does not play out one by one.
+		/// </summary>
+		[SerializableField ("effectCountCorrection")]
+		[Optional]
+		protected XorInt m_effectCountCorrection;
+
+		public int effectCountCorrection { get { return (int)m_effectCountCorrection; } }
+
+		/// <summary>
+		/// Target buildings the cut-in shows beyond the first.
+		/// </summary>
+		[SerializableField ("countCorrection")]
+		[Optional]
+		protected XorInt m_countCorrection;
+
+		public int countCorrection { get { return (int)m_countCorrection; } }
 
 		public virtual string GetDescription ()
 		{

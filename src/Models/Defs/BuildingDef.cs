@@ -559,7 +559,7 @@ namespace President.Models.Defs {
 			return passiveSkills.Any (x => x is AttackDefensePassiveSkill);
 		}
 		
-		public override IEnumerable<IValidatable> validatables {
+		public IEnumerable<IValidatable> validatables {
 			get { 
 			return m_passiveSkills.Cast<IValidatable>(); }
 		}

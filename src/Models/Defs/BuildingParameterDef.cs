@@ -14,7 +14,7 @@ namespace President.Models.Defs
 	/// </summary>
 	[StaticSerializable]
 
-	public class BuildingParameterDef : Def<BuildingParameterDef>, IStaticSerializable, ILevelable, IBuildingParameter
+	public class BuildingParameterDef : Def<BuildingParameterDef>, IStaticSerializable, ILevelable, IBuildingParameter, IHasBuildingParameter
 	{
 		#region Serialize target
 

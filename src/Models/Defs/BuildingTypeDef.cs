@@ -263,5 +263,11 @@ namespace President.Models.Defs
 		/// Only head office and branch categories count as attachable.
 		/// </summary>
 		public bool attachable { get { return m_isHead || m_isBranch; } }
+
+		/// <summary>
+		/// A staff's effect may pick buildings of this type; roads, water, objects and flags are
+		/// left out.
+		/// </summary>
+		public bool isSelectableForStaffs { get { return !m_isRoad && !m_isWater && !m_isBridge && !m_isObject && !m_isFlag; } }
 	}
 }

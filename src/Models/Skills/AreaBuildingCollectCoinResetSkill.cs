@@ -6,7 +6,7 @@ namespace President.Models.Skills
 	/// <summary>
 	/// エリア建造物金貨回収リセットスキル
 	/// </summary>
-	[SubClass(BuildingActiveSkill.SkillType.RESET_COLLECT_COIN_COMMERCIAL)]
+	[SubClass(SkillType.RESET_COLLECT_COIN_COMMERCIAL)]
 	[StaticSerializable]
 	public class AreaBuildingCollectCoinResetSkill : DefalutBuildingActiveSkill
 	{

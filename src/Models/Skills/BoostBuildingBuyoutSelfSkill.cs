@@ -6,7 +6,7 @@ namespace President.Models.Skills
 	/// <summary>
 	/// 建物買収時間短縮スキル
 	/// </summary>
-	[SubClass(BuildingActiveSkill.SkillType.BOOST_BUYOUT_COMPLETE)]
+	[SubClass(SkillType.BOOST_BUYOUT_COMPLETE)]
 	[StaticSerializable]
 	public class BoostBuildingBuyoutSelfSkill : DefalutBuildingActiveSkill
 	{

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Linq;
+using President.Models.Defs;
 
 namespace President.Models.Skills
 {

@@ -6,7 +6,7 @@ namespace President.Models.Skills
 	/// <summary>
 	/// ポストログスキル
 	/// </summary>
-	[SubClass(BuildingActiveSkill.SkillType.CREATE_EVENTPANEL)]
+	[SubClass(SkillType.CREATE_EVENTPANEL)]
 	[StaticSerializable]
 	public class CreateEventPanelSkill : BuildingActiveSkill
 	{

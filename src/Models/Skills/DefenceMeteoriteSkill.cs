@@ -6,7 +6,7 @@ namespace President.Models.Skills
 	/// <summary>
 	/// 隕石防災スキル
 	/// </summary>
-	[SubClass(BuildingActiveSkill.SkillType.PROTECT_METEORITE)]
+	[SubClass(SkillType.PROTECT_METEORITE)]
 	[StaticSerializable]
 	public class DefenceMeteoriteSkill : DefalutBuildingActiveSkill
 	{

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using President.Models.Defs;
 
 namespace President.Models.Skills
 {

@@ -9,7 +9,7 @@ namespace President.Models.Skills
 	/// <summary>
 	/// すべての建物からコインゲット
 	/// </summary>
-	[SubClass(BuildingActiveSkill.SkillType.GET_COIN_ALL_RANGE_COMMERCIAL)]
+	[SubClass(SkillType.GET_COIN_ALL_RANGE_COMMERCIAL)]
 	[StaticSerializable]
 	public class GetCoinAreaBuildingIdsSkill : BuildingActiveSkill
 	{

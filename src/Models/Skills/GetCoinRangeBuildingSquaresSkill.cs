@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using System;
+using President.Models.Defs;
 
 namespace President.Models.Skills
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using President.Models.Defs;
 
 namespace President.Models.Skills
 {

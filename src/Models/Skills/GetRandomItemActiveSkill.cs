@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using President.Models.Defs;
 
 namespace President.Models.Skills
 {

@@ -10,7 +10,7 @@ namespace President.Models.Skills
 	/// <summary>
 	/// 特定のhappeningを起こす
 	/// </summary>
-	[SubClass(BuildingActiveSkill.SkillType.TAKE_HAPPENING)]
+	[SubClass(SkillType.TAKE_HAPPENING)]
 	[StaticSerializable]
 	public class HappeningSkill : BuildingActiveSkill
 	{

@@ -7,7 +7,7 @@ namespace President.Models.Skills
 	/// <summary>
 	/// 周りの人災の医療技術スキル
 	/// </summary>
-	[SubClass(BuildingActiveSkill.SkillType.REDUCE_HAPPENING_HP)]
+	[SubClass(SkillType.REDUCE_HAPPENING_HP)]
 	[StaticSerializable]
 	public class ReduceHappeningHpSkill : HappeningBuildingActiveSkill
 	{		

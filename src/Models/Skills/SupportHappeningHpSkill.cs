@@ -6,7 +6,7 @@ namespace President.Models.Skills
 	/// <summary>
 	/// ログの医療技術スキル
 	/// </summary>
-	[SubClass(BuildingActiveSkill.SkillType.SUPPORT_HAPPENING)]
+	[SubClass(SkillType.SUPPORT_HAPPENING)]
 	[StaticSerializable]
 	public class SupportHappeningHpSkill : HappeningBuildingActiveSkill
 	{		

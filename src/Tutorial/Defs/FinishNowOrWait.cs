@@ -3,6 +3,7 @@ namespace President.Tutorial.Defs
 	using System.Collections;
 	using System.Linq;
 	using Grid;
+	using Models;
 
 	/// <summary>
 	/// Waits until the matched building is completed, and finishes it as soon as it becomes

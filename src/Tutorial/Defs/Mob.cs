@@ -191,7 +191,7 @@ namespace President.Tutorial.Defs
             Action<MobController.MobEvent> handler = (MobController.MobEvent e) =>
             {
                 if (e.mob.def == this.def){
-                    if (e.type == MobController.MobEvent.Type.ACTIVATE ||
+                    if (e.type == MobController.MobEvent.Type.OPEN_BALLOON ||
                         e.type == MobController.MobEvent.Type.TAP){
                         finished = true;
                     }

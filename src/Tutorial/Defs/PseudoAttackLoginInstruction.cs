@@ -55,7 +55,7 @@ namespace President.Tutorial.Defs {
                 user: m_user.Create(lastUser, m_duration),
                 buildings: new Buildings(models),
                 nextInstructions: m_nextInstructions,
-                lastUser: lastUser,
+                originalUser: lastUser,
                 scene: m_scene,
                 areaRange: m_areaRange,
                 attackers: m_attackers,

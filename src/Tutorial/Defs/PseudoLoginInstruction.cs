@@ -69,12 +69,12 @@ namespace President.Tutorial.Defs {
             var login = new PseudoLoginModel(
                 users: users,
                 buildings: new Buildings(models),
-                eventDataModel: new EventPanelDataModel(m_eventPanels),
+                eventPanel: new EventPanelDataModel(m_eventPanels),
                 inviolableAreas: m_inviolableAreas,
                 nextInstructions: m_nextInstructions,
-                setting: setting,
+                areaSetting: setting,
                 scene: m_scene,
-                lastUser: lastUser,
+                originalUser: lastUser,
                 teams: m_teams,
                 areaRange: m_areaRange);
             var session = new Session(login);

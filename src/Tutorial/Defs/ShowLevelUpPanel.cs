@@ -27,7 +27,7 @@ namespace President.Tutorial.Defs
 				yield return 0;
 
 			// Waits until the main state machine is in the in-game state.
-			while(Main.Instance.GetCurrentState<Main>() as MainStates.InGameState == null)
+			while(Main.Instance.GetCurrentState<Main>() as App.MainStates.InGameState == null)
 				yield return 0;
 
 			while(Main.Instance.eventQueue.IsLocked())

@@ -60,7 +60,7 @@ namespace President.Tutorial.Defs
         public virtual SpotlightShapeType shape
         {
             get {
-                if (m_shape == SpotlightShapeType.NONE)
+                if (m_shape == SpotlightShapeType.DEFAULT)
                     return GetDefaultShape();
                 return m_shape;
             }

@@ -106,6 +106,12 @@ namespace UnityEngine {
 			return current;
 		}
 		public Transform FindChild(string name) { return Find(name); }
+		public bool IsChildOf(Transform parent) {
+			for (var t = this; t != null; t = t.m_parent) if (t == parent) return true;
+			return false;
+		}
+		public Vector3 TransformPoint(Vector3 position) { return localToWorldMatrix.MultiplyPoint3x4(position); }
+		public Vector3 InverseTransformPoint(Vector3 position) { return worldToLocalMatrix.MultiplyPoint3x4(position); }
 		// Enumerates the children as they are now, so the loop may reparent or destroy them.
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 	}

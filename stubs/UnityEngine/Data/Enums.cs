@@ -52,6 +52,11 @@ namespace UnityEngine {
 		Self = 1
 	}
 
+	// Only the keys the game reads.
+	public enum KeyCode {
+		Escape = 27,
+	}
+
 	public enum SendMessageOptions {
 		RequireReceiver = 0,
 		DontRequireReceiver = 1

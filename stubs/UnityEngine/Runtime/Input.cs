@@ -11,6 +11,7 @@ namespace UnityEngine {
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
 
 		public static Touch GetTouch(int index) {
 			return s_noTouches[index];

@@ -73,7 +73,7 @@ namespace President.App.MainStates.MatchingStates
 		/// Party numbers are exactly this many digits; input stops accepting digits at this length.
 		/// </summary>
 		const int roomNum = 5;
-		BattleListViewModel m_listViewModel;
+		TournamentListViewModel m_listViewModel;
 		BattleSelectViewModel m_selectViewModel;
 		BattleInputNumberViewModel m_inputViewModel;
 		BattlePreviewViewModel m_previewViewModel;
@@ -126,7 +126,7 @@ namespace President.App.MainStates.MatchingStates
 
 		void OnList()
 		{
-			m_listViewModel = new BattleListViewModel(tournamentList);
+			m_listViewModel = new TournamentListViewModel(tournamentList);
 			m_listViewModel.OnForward += () =>
 			{
 				// Guards against stale view-model events firing after the child panel has changed.
@@ -162,7 +162,7 @@ namespace President.App.MainStates.MatchingStates
 				manager.CloseEventBalloon();
 				// The flag makes OnBack close this window instead of leaving the list.
 				var infoPanel = panels.Show<BasicPanel>("BattleRewardInfoWIndowPanel");
-				m_rewardInfoViewModel = new BattleRewardInfoViewModel(m_listViewModel.selectedTournament, Session.current.user);
+				m_rewardInfoViewModel = new BattleRewardInfoViewModel(m_listViewModel.selectedTournament.model, Session.current.user);
 
 				m_rewardInfoViewModel.OnRequestBack += () =>
 				{
@@ -198,7 +198,7 @@ namespace President.App.MainStates.MatchingStates
 
 		void OnSelectList()
 		{
-			selectedTournament = m_listViewModel.selectedTournament;
+			selectedTournament = m_listViewModel.selectedTournament.model;
 
 			manager.SetTournament(selectedTournament);
 			// One-on-one tournaments skip the select panel and go straight to deck choice and

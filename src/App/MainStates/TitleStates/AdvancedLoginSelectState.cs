@@ -5,6 +5,7 @@ using President.Models.Apis;
 using President.Networking;
 using President.ViewModels;
 using PlayerPrefs = President.PlayerPrefs;
+using SetUp = President.Models.Apis.SetUp;
 
 namespace President.App.MainStates.TitleStates
 {

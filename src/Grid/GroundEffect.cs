@@ -1,0 +1,7 @@
+namespace President.Grid
+{
+	/// <summary>A whole cell lit on the ground.</summary>
+	public class GroundEffect : GridEffect
+	{
+	}
+}

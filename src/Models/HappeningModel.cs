@@ -1,0 +1,8 @@
+// SHELL
+namespace President.Models
+{
+	public class HappeningModel : ModelBase
+	{
+		public class FriendReward { }
+	}
+}

@@ -1,0 +1,7 @@
+// SHELL
+namespace President.Models
+{
+	public class HuntingModel
+	{
+	}
+}

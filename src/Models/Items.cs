@@ -1,0 +1,8 @@
+// SHELL
+namespace President.Models
+{
+	public class Items
+	{
+		public Items(UserModel u) {}
+	}
+}

@@ -1,0 +1,8 @@
+// SHELL
+namespace President.Models
+{
+	public class MoveHappeningModel : HappeningModel
+	{
+		public class MoveHappeningStatus { }
+	}
+}

@@ -1,0 +1,7 @@
+namespace President.Models
+{
+	[SubClass(AreaAbilityType.NONE)]
+	public class NoneAreaAbilityModel : AreaAbilityModel
+	{
+	}
+}

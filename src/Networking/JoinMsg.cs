@@ -1,0 +1,9 @@
+namespace President.Networking
+{
+	/// <summary>
+	/// Someone joined the room.
+	/// </summary>
+	public abstract class JoinMsg : Msg
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace President.Networking
+{
+	[SubClass(MsgType.NONE)]
+	public class NoneMsg : Msg
+	{
+	}
+}
