@@ -73,14 +73,14 @@ public class BuildingBar : MonoBehaviour
 		   CompleteIcon.SetActive(false);
 	}
 
-	public void Complete()
+	public virtual void Complete()
 	{
 		this.IsComplete = true;
 		this.CompleteIcon.SetActive(true);
 		this.ProgressBar.gameObject.SetActive(false);
 	}
 
-	public void Reset()
+	public virtual void Reset()
 	{
 		this.IsComplete = false;
 		this.CompleteIcon.SetActive(false);

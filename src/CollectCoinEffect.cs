@@ -68,7 +68,7 @@ public class CollectCoinEffect : Singleton<CollectCoinEffect>
     {
         // Converts a grid world position to the matching point under the UI camera, so the label
         // appears over the tapped object.
-        var p = GridCamera.Instance.WorldToScreen(pos);
+        var p = President.Grid.GridCamera.Instance.WorldToScreen(pos);
         var worldpos = DisplayManager.Instance.UICamera.ScreenToWorldPoint(p);
 		// Z is zeroed before parenting so only x and y carry over from the conversion.
 		worldpos.z = 0;

@@ -515,7 +515,7 @@ public class FriendMessageLog : MonoBehaviour
 
         // Unlocking is skipped while rebooting, without a session or user, or in a rival city,
         // because the unlock callback dereferences Session.current.user.
-        if ( !App.Main.rebooting && Session.current != null && Session.current.user != null && !Session.current.isRivalCity)
+        if ( !President.App.Main.rebooting && Session.current != null && Session.current.user != null && !Session.current.isRivalCity)
             m_writingLock.TryUnlock();
     }
 }

@@ -22,7 +22,7 @@ namespace President
 		/// This is true only when nothing is running and no queued event passes the current filter.
 		/// </summary>
 		public bool isReadyForShow { get {
-				if(!m_queue.Where(x => IsPermission(x.permmison)).Any()
+				if(!m_queue.Where(x => this.IsPermission(x.permmison)).Any()
 				   && m_executing == null)
 					return true;
 				else
@@ -49,7 +49,7 @@ namespace President
 			
 			// The queue also waits for any panel shown outside it to close.
 			if(m_queue.Any() && m_executing == null && !Views.PanelManager.Instance.IsShowing) {	
-				m_executing = m_queue.Where(x => IsPermission(x.permmison)).FirstOrDefault();
+				m_executing = m_queue.Where(x => this.IsPermission(x.permmison)).FirstOrDefault();
 				if(m_executing != null){
 					
 					// Each event takes one lock on input and the UI, and Finish releases it. An

@@ -2141,7 +2141,7 @@ public class GameUI : Panel, IHasStateHolder
             var items = new List<ItemModel>();
             // Exactly one of the selected ticket is used, whatever stack is selected. With nothing
             // selected, OK does nothing and the panel stays open.
-            ItemModel ticket = new ItemModel(model.Item, 1);
+            ItemModel ticket = new ItemModel(model.item, 1);
             items.Add(ticket);
             if (onOk != null) onOk(items);
             panel.Hide();
@@ -2178,7 +2178,7 @@ public class GameUI : Panel, IHasStateHolder
             ItemModel model = viewModel.selectedItem.ticket;
             if (model == null) return;
             List<ItemModel> ticket = new List<ItemModel>();
-            ItemModel item = new ItemModel(model.Item, 1);
+            ItemModel item = new ItemModel(model.item, 1);
             ticket.Add(item);
             // Ticket use follows the same order as the boost paths: skill boost, promotion,
             // construction, product, generate item, coin. Only the first match is applied.

@@ -80,6 +80,19 @@ namespace President
 		}
 
 		/// <summary>
+		/// Empties the list and passes each element it held to the action (to release it).
+		/// </summary>
+		public static void Clear<T>(this List<T> list, Action<T> action)
+		{
+			var items = list.ToArray();
+			list.Clear();
+			foreach (var item in items)
+			{
+				action(item);
+			}
+		}
+
+		/// <summary>
 		/// The elements as text, for logs: "[a, b, c]".
 		/// </summary>
 		public static string Dumped<T>(this IEnumerable<T> source)

@@ -250,7 +250,7 @@ public class MobController : Singleton<MobController>, ILockable
     IEnumerator Add(IEnumerable<MobDef> mobdefs, BuildingModel building, MissionModel mission)
     {
         var defs = mobdefs
-            .OrderBy(m => m.type == MobType.NPC ? 1 : 0)
+            .OrderBy(m => m.type == MobType.MISSION ? 1 : 0)
             .ThenBy(_ => UnityEngine.Random.value)
             .Select((d, i) => new { d, i });
         foreach (var def in defs)

@@ -232,7 +232,9 @@ public abstract class Panel : PanelBase
 
 	private void ProcessInput()
 	{
-		if (isInputLocked || m_phase != Phase.Shown)
+		// No input while locked or while a show or hide animation plays (a panel that is simply
+		// active, as the HUD, takes input too).
+		if (isInputLocked || m_phase == Phase.Showing || m_phase == Phase.Hiding)
 		{
 			ProcessClear();
 			return;

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using President;
 using President.App;
 using President.Models;
 using President.Models.Apis;

@@ -25,7 +25,11 @@ public abstract class PanelBase : MonoBehaviour, ILockable
 
 	public bool isInputLocked
 	{
-		get { return m_locker.isLocked || GlobalLock.isLocked; }
+		get
+		{
+			var panels = SingletonBehaviour<PanelManager>.Instance;
+			return m_locker.isLocked || (panels != null && panels.GlobalLock.isLocked);
+		}
 	}
 
 	public void Lock()

@@ -14,6 +14,10 @@ public class PanelExtendDirectionSelect : Panel
 	[SerializeField] GameObject m_upperRight;
 	[SerializeField] GameObject m_bottomLeft;
 	[SerializeField] GameObject m_bottomRight;
+	/// <summary>
+	/// The other buttons of the panel (cancel...), hidden while a confirmation is open.
+	/// </summary>
+	[SerializeField] GameObject m_menu;
 
 	Action m_onUpperLeft;
 	Action m_onUpperRight;
@@ -35,6 +39,27 @@ public class PanelExtendDirectionSelect : Panel
 		SetButton(m_upperRight, upperRight);
 		SetButton(m_bottomLeft, bottomLeft);
 		SetButton(m_bottomRight, bottomRight);
+	}
+
+	public void VisibleMenu()
+	{
+		if (m_menu != null) m_menu.SetActive(true);
+	}
+
+	public void InvisibleMenu()
+	{
+		if (m_menu != null) m_menu.SetActive(false);
+	}
+
+	/// <summary>
+	/// The arrows shrink away once a direction is chosen.
+	/// </summary>
+	public void PlayHideArrow()
+	{
+		foreach (var arrow in new[] { m_upperLeft, m_upperRight, m_bottomLeft, m_bottomRight }) {
+			if (arrow == null || !arrow.activeSelf) continue;
+			iTween.ScaleTo(arrow, iTween.Hash("scale", Vector3.zero, "time", 0.3f, "easetype", iTween.EaseType.easeInBack));
+		}
 	}
 
 	static void SetButton(GameObject button, Action action)

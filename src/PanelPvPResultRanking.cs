@@ -1,5 +1,3 @@
-using PlayerState = President.PlayerState;
-using PlayerStateManager = President.PlayerStateManager;
 using President.Binders;
 using President.Grid;
 using President.Models.Apis.MultiPlay;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using KeyType = UIRecruitChapterSelectDialog.KeyType;
 
 /// <summary>
 /// オファー画面。

@@ -20,7 +20,7 @@ public class SoftSleepDetector : SingletonBehaviour<SoftSleepDetector> {
 	/// recreated.
 	/// </summary>
 	void Update(){
-		if(!(Main.Instance.GetCurrentState() is MainStates.PlayingState))
+		if(!(Main.Instance.GetCurrentState() is App.MainStates.PlayingState))
 			return;
 		if(m_sleep)
 			return;

@@ -123,8 +123,13 @@ public class SoundManager : Singleton<SoundManager>
 		source.Play();
 	}
 
-	public void StopBGM()
+	/// <summary>
+	/// Stops the music (only if it is that track, when a name is given).
+	/// </summary>
+	public void StopBGM(string name = null, float fadeTime = 0f)
 	{
+		if (name != null && name != m_bgmName) return;
+
 		if (m_bgmSource != null) m_bgmSource.Stop();
 		if (m_bgmHolder != null)
 		{

@@ -899,7 +899,7 @@ namespace President.App
 			}
 		}
 
-		public void SinglePlayStart(Panel panel, SerializableAsset<Instructions>.Ref nextInstructions)
+		public void SinglePlayStart(Panel panel = null, SerializableAsset<Instructions>.Ref nextInstructions = null)
 		{
 			m_nextInstructions = nextInstructions;
 
@@ -1000,6 +1000,51 @@ namespace President.App
 		{
 			UnityUtils.UnloadUnusedAssets();
 			GC.Collect();
+		}
+
+		/// <summary>
+		/// Runs a long set-up coroutine in time slices: each frame it steps the routine (and the
+		/// enumerators it yields) for up to sliceSeconds, and a ForceYield ends the slice early. A
+		/// yield instruction or coroutine it yields is waited for as usual.
+		/// </summary>
+		public Coroutine ProcessDevided(IEnumerator routine, float sliceSeconds)
+		{
+			return StartCoroutine(_ProcessDevided(routine, sliceSeconds));
+		}
+
+		private IEnumerator _ProcessDevided(IEnumerator routine, float sliceSeconds)
+		{
+			var stack = new Stack<IEnumerator>();
+			stack.Push(routine);
+			var sliceEnd = Time.realtimeSinceStartup + sliceSeconds;
+
+			while (stack.Count > 0)
+			{
+				var current = stack.Peek();
+				if (!current.MoveNext())
+				{
+					stack.Pop();
+					continue;
+				}
+
+				var yielded = current.Current;
+				if (yielded is IEnumerator)
+				{
+					stack.Push((IEnumerator)yielded);
+					continue;
+				}
+				if (yielded is YieldInstruction)
+				{
+					yield return yielded;
+					sliceEnd = Time.realtimeSinceStartup + sliceSeconds;
+					continue;
+				}
+				if (yielded is ForceYield || Time.realtimeSinceStartup >= sliceEnd)
+				{
+					yield return null;
+					sliceEnd = Time.realtimeSinceStartup + sliceSeconds;
+				}
+			}
 		}
 
 		void OnEnterState()

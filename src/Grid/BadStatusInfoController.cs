@@ -58,7 +58,7 @@ namespace President.Grid
             {
                 // A supported happening or one with a rescue building shows text only. Otherwise
                 // the shop shortcut is offered.
-                if(happeningModel.supported)
+                if(happeningModel.isSupported)
                 {
                     obj.Message.SetText(GameString.GetString(Message.Common_msg.BAD_STATUS_HAPPENING_SUPPORT_TITEL));
                     obj.SetTextPosition(false);

@@ -10,7 +10,7 @@ namespace President.Grid
     /// <summary>
     /// ゲーム中に必要なフィールド上のビルです
     /// </summary>
-	public class Building : Element, ITapHandler, IPrefabCacheHandlerRoot
+	public partial class Building : Element, ITapHandler, IPrefabCacheHandlerRoot
 	{
         private static readonly Logger Logger = new Logger("building");
 
@@ -336,7 +336,7 @@ namespace President.Grid
             if (boxCollider == null) return false;
 
             // A collectable building in Normal collect status is treated as having no balloon.
-            if (isCollectable && buildingModel.GetCollectStatus() == BuildingCollectStatus.Normal) return false;
+            if (isCollectable && buildingModel.GetCollectStatus() == BuildingModel.CollectStatus.NORMAL) return false;
 
             return boxCollider.enabled;
         }
@@ -451,7 +451,7 @@ namespace President.Grid
             ++m_context;
 
             // レイヤー設定。道はLayerManager.GridBGを使用する
-            GameObjectExtension.SetLayerRecursively(gameObject, bmodel.isRoad ? LayerManager.GridBG : LayerManager.Grid);
+            GameObjectExtensions.SetLayerRecursively(gameObject, bmodel.isRoad ? LayerManager.GridBG : LayerManager.Grid);
 
 			this.model = bmodel;
 			this.config = bconfig;

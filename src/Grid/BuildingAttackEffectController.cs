@@ -1,6 +1,5 @@
 using President.Models;
 using President.Models.Defs;
-using TimeUtil = President.Models.TimeUtil;
 using UnityEngine;
 
 namespace President.Grid

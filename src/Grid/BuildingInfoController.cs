@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using President.Models;
 using President.ViewModels;
-using TimeUtil = President.Models.TimeUtil;
 using President.App;
 using President.App.MainStates;
 

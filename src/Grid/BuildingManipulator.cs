@@ -165,8 +165,8 @@ namespace President.Grid
 
 			var range = user.area.range;
 			var shape = m_model.GetRotatedShape();
-			var x = Mathf.Clamp(pos.x, range.minX, Mathf.Max(range.minX, range.maxX - shape.x));
-			var y = Mathf.Clamp(pos.y, range.minY, Mathf.Max(range.minY, range.maxY - shape.y));
+			var x = Mathf.Clamp(pos.x, range.x, Mathf.Max(range.x, range.maxX - shape.x));
+			var y = Mathf.Clamp(pos.y, range.y, Mathf.Max(range.y, range.maxY - shape.y));
 			return new Vector2(x, y);
 		}
 

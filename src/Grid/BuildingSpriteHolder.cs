@@ -22,6 +22,10 @@ namespace President.Grid
 		/// <summary>Where the base asset was loaded from.</summary>
 		public AssetLocation location { get; private set; }
 
+		public AssetHolder baseHolder { get { return m_baseHolder; } }
+
+		public AssetHolder materialHolder { get { return m_materialHolder; } }
+
 		public BuildingBaseAsset baseAsset
 		{
 			get { return m_baseHolder != null ? m_baseHolder.asset as BuildingBaseAsset : null; }

@@ -62,7 +62,7 @@ namespace President.Grid
 
 		private static void Place(Transform target, RectArea rect, GridLayer layer)
 		{
-			var center = new Vector3((rect.minX + rect.maxX - 1) * 0.5f, (rect.minY + rect.maxY - 1) * 0.5f, 0f);
+			var center = new Vector3((rect.x + rect.maxX - 1) * 0.5f, (rect.y + rect.maxY - 1) * 0.5f, 0f);
 			var local = GridFacade.GridToLocal(center) + layer.ToVector();
 			var facade = SingletonBehaviour<GridFacade>.Instance;
 			target.position = facade != null ? facade.transform.TransformPoint(local) : local;

@@ -15,6 +15,8 @@ namespace President.Grid
 		[SerializeField] private float m_pinchMax = 450f;
 		/// <summary>How far beyond the field's edge, in cells, the view may go.</summary>
 		[SerializeField] private float m_margin = 4f;
+		/// <summary>Where objects that follow the view (gauges over buildings) are put.</summary>
+		[SerializeField] private Transform m_figureParent;
 
 		private Vector3 m_center;
 		private Vector3 m_shakeOffset;
@@ -45,6 +47,11 @@ namespace President.Grid
 		public Vector2 centerPos
 		{
 			get { return GridFacade.WorldToGrid(center); }
+		}
+
+		public Transform FigureParent
+		{
+			get { return m_figureParent != null ? m_figureParent : transform; }
 		}
 
 		public ScreenEffect ScreenEffect
@@ -104,8 +111,8 @@ namespace President.Grid
 			if (field != m_boundsOf)
 			{
 				m_boundsOf = field;
-				m_boundsMin = new Vector2(field.Min(c => c.x), field.Min(c => c.y));
-				m_boundsMax = new Vector2(field.Max(c => c.x), field.Max(c => c.y));
+				m_boundsMin = new Vector2(field.x, field.y);
+				m_boundsMax = new Vector2(field.maxX - 1, field.maxY - 1);
 			}
 			var grid = GridFacade.WorldToGrid(world);
 			var min = m_boundsMin - Vector2.one * m_margin;

@@ -108,6 +108,22 @@ namespace President.Grid
 
 		public GameObject TileMapRenderDataRoot { get { return m_tileMapRenderDataRoot; } }
 
+		/// <summary>The camera over the grid.</summary>
+		public GridCamera Camera { get { return SingletonBehaviour<GridCamera>.Instance; } }
+
+		/// <summary>The prefab of building views: set in the scene, else Resources "Grid/Building".</summary>
+		private Building buildingPrefab
+		{
+			get
+			{
+				if (m_buildingPrefab == null)
+				{
+					m_buildingPrefab = Resources.Load("Grid/Building", typeof(Building)) as Building;
+				}
+				return m_buildingPrefab;
+			}
+		}
+
 		public GridEffects effects
 		{
 			get { return m_effects ?? (m_effects = new GridEffects(transform)); }
@@ -136,25 +152,28 @@ namespace President.Grid
 		}
 
 		/// <summary>True while the layout editor's storage mode (StartStorageMode) is on.</summary>
-		public bool isStorageMode { get { return m_storageMode && GetComponent<BuildingSelector>() != null; } }
+		public bool isStorageMode { get { return m_storageMode && this.GetCurrentState() is BuildingSelector; } }
 
 		/// <summary>True while the player picks or moves a building (StartSelectMove / StartMove).</summary>
 		public bool isMoving
 		{
 			get
 			{
-				var state = GetComponent<GridManipulator>();
+				var state = this.GetCurrentState();
 				return state is BuildingMovingSelector || (state is BuildingMover && !(state is BuildingStorageMover));
 			}
 		}
 
 		public bool IsNormalMode()
 		{
-			var state = GetComponent<GridManipulator>();
+			var state = this.GetCurrentState();
 			return state != null && state.GetType() == typeof(GridViewer);
 		}
 
-		/// <summary>Grid sounds stay silent until the in-game state permits them.</summary>
+		/// <summary>
+		/// Sounds of the grid's effects stay silent while the city is being set up, until the
+		/// in-game state permits them.
+		/// </summary>
 		public bool isSEPermitted { get; private set; }
 
 		#endregion
@@ -185,9 +204,10 @@ namespace President.Grid
 			isSEPermitted = false;
 
 			var user = session.user;
-			if (user != null && user.area != null)
+			var background = SingletonBehaviour<BGManager>.Instance;
+			if (background != null && user != null && user.area != null)
 			{
-				yield return StartCoroutine(SingletonBehaviour<BGManager>.Instance.Present(session.areaSetting, user.area.def, loading ?? new MainLoadingContext()));
+				yield return StartCoroutine(background.Present(session.areaSetting, user.area.def, loading ?? new MainLoadingContext()));
 			}
 
 			var timer = new DispatchingTimer(1.0f / 60.0f, 1);
@@ -231,11 +251,7 @@ namespace President.Grid
 				}
 			}
 
-			var state = GetComponent<GridManipulator>();
-			if (state != null)
-			{
-				Destroy(state);
-			}
+			this.State().Leave();
 
 			foreach (var view in m_views.Values.ToList())
 			{
@@ -287,6 +303,8 @@ namespace President.Grid
 
 		private void Update()
 		{
+			DelayedCall.Process();
+
 			var timer = new DispatchingTimer(4 * 0.001f, 1);
 			while (m_backgroundJobs.Count > 0 && timer.IsValid)
 			{
@@ -315,6 +333,8 @@ namespace President.Grid
 		/// </summary>
 		private void SyncViews()
 		{
+			if (buildingPrefab == null) return;
+
 			var models = new HashSet<IBuildingModel>(m_session.buildings.Cast<IBuildingModel>());
 
 			foreach (var pair in m_views.Where(x => !models.Contains(x.Key) || x.Value == null).ToList())
@@ -464,10 +484,11 @@ namespace President.Grid
 		/// </summary>
 		public Building CreateBuilding(IBuildingModel model, BuildingConfig config)
 		{
-			var prefab = m_buildingPrefab;
+			var prefab = buildingPrefab;
 			if (prefab == null)
 			{
-				prefab = Resources.Load("Grid/Building", typeof(Building)) as Building;
+				logger.Error("the building prefab is missing");
+				return null;
 			}
 			var view = (Building)Singleton<PrefabCache>.Instance.Acquire(prefab);
 			view.gameObject.SetActive(true);
@@ -516,11 +537,6 @@ namespace President.Grid
 				Destroy(fx, 3.0f);
 			}
 			building.SetHighlight(0.5f);
-
-			if (isSEPermitted)
-			{
-				Singleton<SoundManager>.Instance.PlaySE("054_e_gold_use");
-			}
 		}
 
 		#endregion
@@ -535,7 +551,8 @@ namespace President.Grid
 		{
 			var models = new List<IBuildingModel> { building };
 			models.AddRange(exceptions.Where(x => x != null && x != building));
-			return IsPlacable(building.GetArea(), models, false, false, false);
+			// Buying limits are the purchase's check (IsBuyable), not the placement's.
+			return IsPlacable(building.GetArea(), models, false, false, true);
 		}
 
 		/// <summary>
@@ -547,11 +564,6 @@ namespace President.Grid
 			var user = currentUser;
 			var targets = models.Where(x => x != null).ToList();
 			var cells = area.ToList();
-
-			if (m_session.isMulti && m_session.isPreparing && !m_session.isMyCityAndSinglePlay)
-			{
-				if (targets.Any(x => x.def.isKindOfRoad)) return CheckPlacableResult.FailedByPreparing;
-			}
 
 			// The land that has been released to the player.
 			if (!ignoreBuildableRange)
@@ -694,11 +706,6 @@ namespace President.Grid
 				}
 			}
 
-			if (model.IsCoinSupplier() && m_session.isMulti && m_session.isPreparing)
-			{
-				return CheckPlacableResult.FailedByCoinSupplyer;
-			}
-
 			return CheckPlacableResult.Succeeded;
 		}
 
@@ -708,7 +715,7 @@ namespace President.Grid
 		/// </summary>
 		public int GetPopulationDiffByManipulate()
 		{
-			var manipulator = GetComponent<BuildingManipulator>();
+			var manipulator = this.GetCurrentState() as BuildingManipulator;
 			if (manipulator == null || !manipulator.isActiveState) return 0;
 			return manipulator.GetPopulationDiff();
 		}
@@ -800,18 +807,17 @@ namespace President.Grid
 			this.State().Enter<BuildingMovingSelector>(s => s.Initialize());
 		}
 
-		public void StartMoveFromStorage(BuildingDef building, Action callback, bool isDrag, Vector2 screen)
-		{
-			StartMoveFromStorage(building.defaultParam, callback, isDrag, screen);
-		}
-
 		/// <summary>Layout editor: places a building taken from the editor's pool.</summary>
 		public void StartMoveFromTemporaryStorage(BuildingParameterDef param, Action callback, bool isDrag, Vector2 screen)
 		{
 			StartMoveFromStorage(param, callback, isDrag, screen);
 		}
 
-		private void StartMoveFromStorage(BuildingParameterDef param, Action callback, bool isDrag, Vector2 screen)
+		/// <summary>
+		/// Places a building from storage: with isDrag it follows the finger at screen, otherwise it
+		/// starts at the middle of the view.
+		/// </summary>
+		public void StartMoveFromStorage(BuildingParameterDef param, Action callback, bool isDrag, Vector2 screen)
 		{
 			this.State().Enter<BuildingStorageMover>(s =>
 			{
@@ -949,8 +955,6 @@ namespace President.Grid
 				grounds.Add(ground);
 			}
 
-			Singleton<SoundManager>.Instance.PlaySE("053_e_land_extend");
-
 			yield return this.Tween01(0.3f, x =>
 			{
 				foreach (var g in grounds) g.color = new Color(1f, 1f, 1f, 0.7f * x);
@@ -966,7 +970,7 @@ namespace President.Grid
 			foreach (var g in grounds) effects.RequestDiscard(g);
 			effects.CommitDiscard();
 
-			if (enterMode && GetComponent<ExtendEffect>() != null)
+			if (enterMode && this.GetCurrentState() is ExtendEffect)
 			{
 				StartNormal();
 			}

@@ -114,7 +114,7 @@ namespace President.Grid
 			m_tapBuilding = tapBuilding || select;
 			m_hold = hold || touch;
 			m_moveHold = moveHold || visitorModeSelect;
-			CancelGesture();
+			// A gesture in progress goes on: a drag that starts a mode carries over into it.
 		}
 
 		#region selection
@@ -481,8 +481,10 @@ namespace President.Grid
 				return moveTarget;
 			}
 
-			var candidates = facade.allBuildings.Where(b => b && b.gameObject.activeInHierarchy && b.model != null).ToList();
-			var temporary = candidates.FirstOrDefault(b => b.isTemporary && b.model.GetArea().Contains(cell));
+			// Ghosts being placed are views of temporary models under the grid, outside the
+			// session's buildings.
+			var temporary = facade.GetComponentsInChildren<Building>()
+				.FirstOrDefault(b => b.enabled && b.gameObject.activeInHierarchy && b.isTemporary && b.model != null && b.model.GetArea().Contains(cell));
 			if (temporary != null) return temporary;
 
 			var model = facade.session.buildings.GetAt(cell);

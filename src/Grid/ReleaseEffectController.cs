@@ -3,6 +3,7 @@ using System.Collections;
 using President.Models;
 using President.Models.Defs;
 using System.Linq;
+using President.Tweening;
 
 namespace President.Grid
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using President.Grid;
 using President.Models;
+using President.Views;
 
 namespace President.Grid
 {

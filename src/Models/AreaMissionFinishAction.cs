@@ -1,4 +1,5 @@
 using System;
+using President.Models.Apis.MultiPlay;
 
 namespace President.Models
 {

@@ -45,7 +45,7 @@ namespace President.Models
 
 			// Truncated toward zero, so fractional damage is dropped.
 			m_damage = (int) (attacker.levelDef.attackDamage*adjustment);
-            m_buildings = buildings.References().ToList();
+            m_buildings = buildings.Reference().ToList();
 		}
 
 		public override bool PrepareImpl (UserModel context)

@@ -25,7 +25,7 @@ namespace President.Models
         {
             // Damage is taken from the level definition at construction, with no supply bonus.
             m_damage = attacker.levelDef.attackDamage;
-            m_attackers = targets.References().ToList();
+            m_attackers = targets.Reference().ToList();
         }
 
         public override bool PrepareImpl(UserModel context)

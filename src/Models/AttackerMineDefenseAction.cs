@@ -18,7 +18,7 @@ namespace President.Models
 		public AttackerMineDefenseAction(){}
 		public AttackerMineDefenseAction(BuildingModel building,System.Collections.Generic.IEnumerable<AttackerModel> targets,int damage):base(building)
 		{
-			m_attackers = targets.References().ToList();		
+			m_attackers = targets.Reference().ToList();		
 			m_damage = damage;
 		}
 

@@ -1,7 +1,26 @@
-// SHELL
+using System.Collections.Generic;
+
 namespace President.Models
 {
-	public class BuildingBombSingleEventPanel : EventPanel
+	/// <summary>
+	/// Drops a bomb on one building of another player; only that building is hit.
+	/// </summary>
+	[SubClass(EventPanelType.BUILDING_BOMB_SINGLE)]
+	public class BuildingBombSingleEventPanel : BuildingTargetEventPanel
 	{
+		public override EventPanelType type { get { return EventPanelType.BUILDING_BOMB_SINGLE; } }
+
+		protected override PresidentAction CreateAction(BuildingModel target)
+		{
+			return new EventPanelBombAction(this, target);
+		}
+
+		/// <summary>
+		/// The building the bomb hits: the target alone.
+		/// </summary>
+		public IEnumerable<BuildingModel> GetHitBuildings(BuildingModel target)
+		{
+			yield return target;
+		}
 	}
 }

@@ -53,7 +53,7 @@ namespace President.Models
             // Each criterion left empty matches everything, and all criteria must hold together.
             // Building and type are compared by reference, so only the identical def instance
             // counts.
-            return ((this.m_targetBuilding.IsEmpty() || (object)this.m_targetBuilding.Value == (object)building) && (this.m_passiveSkillType == PassiveSkillType.Empty || building.passiveSkills.Any(x => x.descDef.identifier == this.m_passiveSkillType))) && (this.m_targetType.IsEmpty() || (object)this.m_targetType.Value == (object)building.type);
+            return ((this.m_targetBuilding.IsEmpty() || (object)this.m_targetBuilding.Value == (object)building) && (this.m_passiveSkillType == PassiveSkillType.NONE || building.passiveSkills.Any(x => x.descDef.identifier == this.m_passiveSkillType))) && (this.m_targetType.IsEmpty() || (object)this.m_targetType.Value == (object)building.type);
         }
 
         public string GetMatchName()

@@ -208,6 +208,11 @@ namespace President.Models
 		private Locker m_visibilityLock;
 		private LastPlacement m_last;
 		private Shippings m_shippings;
+		private bool m_resolvingSkills;
+		private bool m_powerSupplied = true;
+		private bool m_waterSupplied = true;
+		private DateTime m_outageStartedAt = DateTimeUtil.NotStarted;
+		private TimeSpan m_outage;
 
 		#endregion
 
@@ -237,15 +242,6 @@ namespace President.Models
 			}
 		}
 
-		/// <summary>
-		/// A copy of a stored building, used for the count of a storage entry.
-		/// </summary>
-		public BuildingModel(BuildingParameterDef param, int count)
-			: this(param, 0, 0, false, null, (Users.Ref)null, 0)
-		{
-			m_completedAt = TimeProvider.time;
-		}
-
 		#region Events
 
 		public event Action<Event> OnEvent;
@@ -263,7 +259,18 @@ namespace President.Models
 
 		public BuildingDef def { get { return m_def.Value; } }
 
-		public BuildingParameterDef buildingParam { get { return BuildingParameterDef.Get(def, m_level); } }
+		/// <summary>
+		/// The parameter row of the building; setting it changes building and level at once.
+		/// </summary>
+		public BuildingParameterDef buildingParam {
+			get { return BuildingParameterDef.Get(def, m_level); }
+			set {
+				m_def = value.building.Reference;
+				m_level = value.level;
+			}
+		}
+
+		public BuildingDef building { get { return def; } }
 
 		IBuildingParameter param { get { return buildingParam; } }
 
@@ -500,6 +507,10 @@ namespace President.Models
 				}
 				m_completedAt = value ? TimeProvider.time : DateTimeUtil.NotStarted;
 				m_forceCompletable = false;
+				if (value) {
+					// Coins start piling up once the building is finished.
+					m_collectedAt = m_completedAt;
+				}
 			}
 		}
 
@@ -657,7 +668,7 @@ namespace President.Models
 
 			var buildings = parent;
 			if (buildings != null) {
-				foreach (var skill in buildings.Where(x => x != null && x.available)
+				foreach (var skill in buildings.Where(x => x != null && x.def.passiveSkills != null && x.def.passiveSkills.Any(k => k is AreaCollectCoinCapacityPassiveSkill) && x.available)
 						.SelectMany(x => x.availablePassiveSkills.OfType<AreaCollectCoinCapacityPassiveSkill>())
 						.Where(x => x.IsEffect(this))) {
 					value += skill.GetCoinValue();
@@ -699,18 +710,28 @@ namespace President.Models
 			if (rate > -100f) {
 				time = TimeSpan.FromTicks((long)(time.Ticks * 100.0 / (100.0 + rate)));
 			}
+			var now = TimeProvider.time;
+			foreach (var ability in abilities.OfType<HighSpeedCollectAbilityModel>().Where(x => x.startedAt <= now && now < x.completedAt && x.rate > 0f)) {
+				time = TimeSpan.FromTicks((long)(time.Ticks / ability.rate));
+			}
 			var min = TimeSpan.FromSeconds(1);
 			return time < min ? min : time;
 		}
 
 		/// <summary>
-		/// Time lost while the building was out of order since the last collection; the coin and
-		/// product timers start that much later.
+		/// Time lost since the last collection while the building lacked electricity or water or
+		/// was out of order; the coin and product timers start that much later.
 		/// </summary>
 		public TimeSpan GetCollectedAtOffset()
 		{
 			var now = TimeProvider.time;
-			var offset = TimeSpan.Zero;
+			var offset = m_outage;
+			if (DateTimeUtil.IsValid(m_outageStartedAt)) {
+				var from = m_outageStartedAt > m_collectedAt ? m_outageStartedAt : m_collectedAt;
+				if (now > from) {
+					offset += now - from;
+				}
+			}
 			foreach (var ability in abilities.Where(x => x is BrokenBuildingAbilityModel || x is RepairableAbilityModel)) {
 				var from = ability.startedAt > m_collectedAt ? ability.startedAt : m_collectedAt;
 				var to = ability.completedAt < now ? ability.completedAt : now;
@@ -734,7 +755,19 @@ namespace President.Models
 
 		public void SetCollectedAt(DateTime time)
 		{
-			m_collectedAt = time;
+			RestartCycle(time);
+		}
+
+		/// <summary>
+		/// Starts a new coin or item cycle at collectedAt; the downtime of the old one is dropped.
+		/// </summary>
+		void RestartCycle(DateTime collectedAt)
+		{
+			m_collectedAt = collectedAt;
+			m_outage = TimeSpan.Zero;
+			if (DateTimeUtil.IsValid(m_outageStartedAt)) {
+				m_outageStartedAt = TimeProvider.time;
+			}
 		}
 
 		/// <summary>
@@ -792,7 +825,7 @@ namespace President.Models
 		/// </summary>
 		public void BoostCoin(DateTime collectedAt)
 		{
-			m_collectedAt = collectedAt;
+			RestartCycle(collectedAt);
 			Emit(EventType.NONE);
 		}
 
@@ -801,13 +834,13 @@ namespace President.Models
 		/// </summary>
 		public void ResetCoin(DateTime time)
 		{
-			m_collectedAt = time;
+			RestartCycle(time);
 			Emit(EventType.NONE);
 		}
 
 		public void ForceCollectable()
 		{
-			m_collectedAt = TimeProvider.time - increaseTime - GetCollectedAtOffset();
+			RestartCycle(TimeProvider.time - increaseTime);
 			Emit(EventType.NONE);
 		}
 
@@ -913,8 +946,36 @@ namespace President.Models
 		/// <summary>
 		/// Set by the resource dispatch of the city.
 		/// </summary>
-		public bool powerSupplied { get; set; } = true;
-		public bool waterSupplied { get; set; } = true;
+		public bool powerSupplied {
+			get { return m_powerSupplied; }
+			set { SetSupplied(value, m_waterSupplied); }
+		}
+
+		public bool waterSupplied {
+			get { return m_waterSupplied; }
+			set { SetSupplied(m_powerSupplied, value); }
+		}
+
+		/// <summary>
+		/// Keeps the time a finished building goes without what it needs.
+		/// </summary>
+		void SetSupplied(bool power, bool water)
+		{
+			var before = hasEnoughResource;
+			m_powerSupplied = power;
+			m_waterSupplied = water;
+			var after = hasEnoughResource;
+			var now = TimeProvider.time;
+			if (before && !after && completed) {
+				m_outageStartedAt = now;
+			} else if (after && DateTimeUtil.IsValid(m_outageStartedAt)) {
+				var from = m_outageStartedAt > m_collectedAt ? m_outageStartedAt : m_collectedAt;
+				if (now > from) {
+					m_outage += now - from;
+				}
+				m_outageStartedAt = DateTimeUtil.NotStarted;
+			}
+		}
 
 		/// <summary>
 		/// The share of a supplier's output still unused, from 0 to 1.
@@ -1158,7 +1219,7 @@ namespace President.Models
 		/// </summary>
 		public void BoostItem(UserModel user, DateTime collectedAt)
 		{
-			m_collectedAt = collectedAt;
+			RestartCycle(collectedAt);
 			Emit(EventType.NONE);
 		}
 
@@ -1171,7 +1232,7 @@ namespace President.Models
 			if (generate != null && count > 0) {
 				user.items.Add(new ItemModel(generate.item, count));
 			}
-			m_collectedAt = collectedAt;
+			RestartCycle(collectedAt);
 			Emit(EventType.COLLECTEDITEM, count);
 		}
 
@@ -1234,15 +1295,29 @@ namespace President.Models
 		}
 
 		/// <summary>
-		/// Finishes the running product at once by moving the queue's start back.
+		/// Finishes the running product now.
 		/// </summary>
-		public void BoostProduct(UserModel user, DateTime collectedAt)
+		public void BoostProduct(UserModel user)
 		{
 			if (m_productItem == null || m_productItem.GetItemNum() == 0) {
 				return;
 			}
-			var item = m_productItem.GetItem(0);
-			m_productItem.SetStartedAt(collectedAt - (TimeSpan)item.time - GetCollectedAtOffset());
+			var startedAt = m_productItem.GetStartedAt(this);
+			var elapsed = TimeSpan.FromTicks((long)((TimeProvider.time - startedAt).Ticks * (double)speedForProduce));
+			var rest = (TimeSpan)m_productItem.GetItem(0).time - elapsed;
+			BoostProduct(user, startedAt - rest);
+		}
+
+		/// <summary>
+		/// Moves the start of the product queue to startedAt, as GetStartedAt reads it.
+		/// </summary>
+		public void BoostProduct(UserModel user, DateTime startedAt)
+		{
+			if (m_productItem == null || m_productItem.GetItemNum() == 0) {
+				return;
+			}
+			var offset = VersionContext.IsCompatibleWith(102) ? GetCollectedAtOffset() : TimeSpan.Zero;
+			m_productItem.SetStartedAt(startedAt - offset);
 			Emit(EventType.NONE);
 		}
 
@@ -1254,6 +1329,11 @@ namespace President.Models
 		{
 			if (m_productItem == null) {
 				return;
+			}
+			if (VersionContext.IsCompatibleWith(102)) {
+				// The downtime so far now belongs to the products still queued.
+				m_productItem.AddStartedAt(GetCollectedAtOffset());
+				RestartCycle(TimeProvider.time);
 			}
 			for (int i = 0; i < count && m_productItem.GetItemNum() > 0; i++) {
 				var item = m_productItem.GetItem(0);
@@ -1427,10 +1507,18 @@ namespace President.Models
 		/// </summary>
 		public List<BuildingPassiveSkill> availablePassiveSkills {
 			get {
-				if (def.passiveSkills == null) {
+				// A skill condition may read a figure that depends on the skills again; inside that
+				// loop the building has no skills.
+				if (def.passiveSkills == null || m_resolvingSkills) {
 					return new List<BuildingPassiveSkill>();
 				}
-				return def.passiveSkills.GetAvailableSkills(owner, this).ToList();
+				m_resolvingSkills = true;
+				try {
+					return def.passiveSkills.GetAvailableSkills(owner, this).ToList();
+				}
+				finally {
+					m_resolvingSkills = false;
+				}
 			}
 		}
 
@@ -1722,7 +1810,7 @@ namespace President.Models
 		/// <summary>
 		/// Out of order after an attack; with includeRepairable, also wrecked until repaired.
 		/// </summary>
-		public bool IsBrokenRestore(bool includeRepairable)
+		public bool IsBrokenRestore(bool includeRepairable = false)
 		{
 			return abilities.Any(x => x is BrokenBuildingAbilityModel || (includeRepairable && x is RepairableAbilityModel));
 		}

@@ -12,7 +12,7 @@ namespace President.Models
 
 		public BuildingParameterDef building
 		{
-			get { return Def<BuildingParameterDef>.Get(m_id); }
+			get { return Def<BuildingParameterDef>.SafeGet(m_id); }
 		}
 
 		public override void Apply(UserModel user)

@@ -279,15 +279,19 @@ namespace President.Models
 		}
 
 		/// <summary>
-		/// The limit count of each building group, for the buying limits.
+		/// The limit count of each building group, for the buying limits: how many buildings count
+		/// against the group's limit.
 		/// </summary>
 		public class CostCounter
 		{
-			readonly IEnumerable<BuildingModel> m_buildings;
+			readonly IEnumerable<KeyValuePair<BuildingDef, int>> m_entries;
 
-			public CostCounter(IEnumerable<BuildingModel> buildings)
+			/// <summary>
+			/// Each entry is a building and how many of it there are.
+			/// </summary>
+			public CostCounter(IEnumerable<KeyValuePair<BuildingDef, int>> entries)
 			{
-				m_buildings = buildings;
+				m_entries = entries;
 			}
 
 			/// <summary>
@@ -298,9 +302,9 @@ namespace President.Models
 				var group = building.GetGroup();
 				if (group == null)
 				{
-					return m_buildings.Count(x => x.def == building.def);
+					return m_entries.Where(x => x.Key == building.def).Sum(x => x.Value);
 				}
-				return m_buildings.Count(x => x.GetGroup() == group);
+				return m_entries.Where(x => x.Key != null && x.Key.GetGroup() == group).Sum(x => x.Value);
 			}
 		}
 
@@ -387,7 +391,8 @@ namespace President.Models
 			userBuildingCount = new ViewIndexer<Counter>(id => new Counter(this.Where(x => IsOf(x, id))));
 			userBuildingTypes = new ViewIndexer<TypeIndex>(id => new TypeIndex(this.Where(x => IsOf(x, id))));
 			teamBuildingTypes = new ViewIndexer<TypeIndex>(id => new TypeIndex(this.Where(x => IsOfTeam(x, id))));
-			cost = new ViewIndexer<CostCounter>(id => new CostCounter(this.Where(x => IsOf(x, id) && !(x is BlankBuildingModel))));
+			cost = new ViewIndexer<CostCounter>(id => new CostCounter(this.Where(x => IsOf(x, id) && !(x is BlankBuildingModel))
+				.Select(x => new KeyValuePair<BuildingDef, int>(x.def, 1)).ToList()));
 			completedBuildingsCounter = new BuildingCounter(this, x => x.completed);
 			uncompletedBuildingsCounter = new BuildingCounter(this, x => !x.completed);
 			themeCounter = new ThemeCounter(this);
@@ -543,6 +548,24 @@ namespace President.Models
 		public IEnumerable<BuildingModel> GetShortWaterConnectedToRoadBuildings()
 		{
 			return GetShortWaterBuildings().Where(x => x.isConnectedToRoad);
+		}
+
+		/// <summary>
+		/// Whether the waterway may be taken away: not while a building that needs water reaches
+		/// water through it alone.
+		/// </summary>
+		public CheckPlacableResult IsRemovable(BuildingModel waterway)
+		{
+			var around = waterway.GetArea().GetExpandedArea(1);
+			foreach (var building in this.Where(x => x != waterway && x.RequireWater() && x.GetArea().IsCollided(around)))
+			{
+				var others = building.neighboringRoads.Where(x => x != waterway && x.isWaterway);
+				if (!others.Any())
+				{
+					return new CheckPlacableResult(false, false, false, false, Message.Common_msg.BUILDING_ERROR_FAILED_BY_WATERWAY, null);
+				}
+			}
+			return CheckPlacableResult.Succeeded;
 		}
 
 		#endregion

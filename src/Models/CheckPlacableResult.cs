@@ -11,18 +11,14 @@ namespace President.Models
 		public static readonly CheckPlacableResult Succeeded = new CheckPlacableResult(true, false, false, false, default(Common_msg), null);
 		public static readonly CheckPlacableResult FailedByCollision = new CheckPlacableResult(false, true, false, false, Common_msg.BUILDING_ERROR_FAILED_BY_COLLISION, null);
 		public static readonly CheckPlacableResult FailedByBuildableRange = new CheckPlacableResult(false, false, true, false, Common_msg.BUILDING_ERROR_FAILED_BY_BUILDABLE_RANGE, null);
-		public static readonly CheckPlacableResult FailedByOwnedFields = new CheckPlacableResult(false, false, true, false, Common_msg.BUILDING_ERROR_FAILED_BY_OWNED_FIELDS, null);
 		public static readonly CheckPlacableResult FailedByInviolableArea = new CheckPlacableResult(false, false, true, false, Common_msg.BUILDING_ERROR_FAILED_BY_INVIOLABLE_AREA, null);
 		public static readonly CheckPlacableResult FailedByRoads = new CheckPlacableResult(false, false, false, true, Common_msg.BUILDING_ERROR_FAILED_BY_ROADS, null);
 		public static readonly CheckPlacableResult FailedByRoadsConnectivity = new CheckPlacableResult(false, false, false, true, Common_msg.BUILDING_ERROR_FAILED_BY_ROADS_CONNECTIVITY, null);
 		public static readonly CheckPlacableResult FailedByRoadsFromOther = new CheckPlacableResult(false, false, false, true, Common_msg.BUILDING_ERROR_FAILED_BY_ROADS_FROM_OTHER, null);
 		public static readonly CheckPlacableResult FailedByRiver = new CheckPlacableResult(false, false, false, false, Common_msg.BUILDING_ERROR_FAILED_BY_RIVER, null);
 		public static readonly CheckPlacableResult FailedByGround = new CheckPlacableResult(false, false, false, false, Common_msg.BUILDING_ERROR_FAILED_BY_GROUND, null);
-		public static readonly CheckPlacableResult FailedByWaterway = new CheckPlacableResult(false, false, false, false, Common_msg.BUILDING_ERROR_FAILED_BY_WATERWAY, null);
 		public static readonly CheckPlacableResult FailedByHouse = new CheckPlacableResult(false, false, false, false, Common_msg.BUILDING_ERROR_FAILED_BY_HOUSE, null);
 		public static readonly CheckPlacableResult FailedByResources = new CheckPlacableResult(false, false, false, false, Common_msg.BUILDING_ERROR_FAILED_BY_RESOURCES, null);
-		public static readonly CheckPlacableResult FailedByPreparing = new CheckPlacableResult(false, false, false, false, Common_msg.BUILDING_ERROR_FAILED_BY_PREPARING, null);
-		public static readonly CheckPlacableResult FailedByCoinSupplyer = new CheckPlacableResult(false, false, false, false, Common_msg.BUILDING_ERROR_FAILED_BY_COINSUPPLYER, null);
 		public static readonly CheckPlacableResult FailedByBuyableLimit = new CheckPlacableResult(false, false, false, false, Common_msg.BUILD_ERROR_FAILED_BY_BUYABLE_LIMIT, null);
 
 		private readonly bool m_succeeded;

@@ -4,6 +4,7 @@ using System.Linq;
 using President.Models;
 using President.Models.Defs;
 using President.Models.Skills;
+using President.Grid;
 
 namespace President.Models
 {

@@ -143,6 +143,15 @@ namespace President.Models
 			return Param(building).increaseCoin > 0;
 		}
 
+		/// <summary>
+		/// A placed building earns coins while it works; a row earns them when it earns any.
+		/// </summary>
+		public static bool CanProduceCoin(this IHasBuildingParameter building)
+		{
+			var model = building as BuildingModel;
+			return model != null ? model.CanProduceCoin() : building.IsCoinSupplier();
+		}
+
 		public static bool IsElectricitySupplier(this IHasBuildingParameter building)
 		{
 			return Param(building).electricity > 0;

@@ -18,7 +18,7 @@ namespace President.Models
 		{
 			// value is the required count; an item the user does not hold counts as 0.
 			ItemModel item = user.items.Get(this.m_item.Value);
-			return item != null ? item.Count : 0;
+			return item != null ? item.count : 0;
 		}
 	}
 }

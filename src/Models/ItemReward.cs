@@ -5,11 +5,21 @@ namespace President.Models
 	[SubClass(RewardType.ITEM)]
 	public class ItemReward : Reward
 	{
+		public ItemReward()
+		{
+		}
+
+		public ItemReward(ItemDef item, int count)
+		{
+			this.item = item;
+			value = count;
+		}
+
 		public override RewardType type { get { return RewardType.ITEM; } }
 
 		public ItemDef item
 		{
-			get { return Def<ItemDef>.Get(m_id); }
+			get { return Def<ItemDef>.SafeGet(m_id); }
 			set { m_id = value != null ? value.id : 0; }
 		}
 

@@ -61,6 +61,44 @@ namespace President.Models
 			get { return m_finished; }
 		}
 
+		MobMissionMessageModel m_missionMessage;
+
+		/// <summary>
+		/// What the mob bringing the mission says; null for a mission no mob brings.
+		/// </summary>
+		public MobMissionMessageModel missionMessage
+		{
+			get
+			{
+				if (def == null || !def.IsMobMission) return null;
+				return m_missionMessage ?? (m_missionMessage = new MobMissionMessageModel { mission = this });
+			}
+		}
+
+		/// <summary>
+		/// A mission that invites to visit a friend.
+		/// </summary>
+		public bool isTravel
+		{
+			get { return def != null && def.balloonType == FeelingType.TRAVEL; }
+		}
+
+		/// <summary>
+		/// A mission that challenges to a match.
+		/// </summary>
+		public bool isChallenge
+		{
+			get { return def != null && def.balloonType == FeelingType.CHALLENGE; }
+		}
+
+		/// <summary>
+		/// Cleared: ready to be finished.
+		/// </summary>
+		public bool isClear
+		{
+			get { return isReadyForFinish; }
+		}
+
 		public List<MissionConditionProgressModel> progresses
 		{
 			get { return m_progresses; }

@@ -57,7 +57,7 @@ namespace President.Models {
             MobController.MobEvent mobEvent = param as MobController.MobEvent;
             // Balloons on mobs that carry a mission are excluded, so only mobs without one count
             // here.
-            if (mobEvent == null || mobEvent.type != MobController.MobEvent.Type.BALLOON || mobEvent.mob.mission != null) {
+            if (mobEvent == null || mobEvent.type != MobController.MobEvent.Type.OPEN_BALLOON || mobEvent.mob.mission != null) {
                 return false;
             }
             return base.CanProgress(param);

@@ -1,6 +1,6 @@
-// SHELL
 namespace President.Models
 {
+	[SubClass(HappeningTargetType.NONE)]
 	public class NoneHappeningModel : HappeningModel
 	{
 	}

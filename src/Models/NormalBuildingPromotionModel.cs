@@ -23,7 +23,7 @@ namespace President.Models
 
 		public NormalBuildingPromotionModel(BuildingPromotionDef promotionDef, DateTime startedAt, List<BuildingModel> materials, bool rotation ) : base(startedAt) {
 			m_promotionDef = promotionDef.Reference;
-			m_buildings    = materials.References().ToList();
+			m_buildings    = materials.Reference().ToList();
 			m_rotation     = rotation;
 		}
 

@@ -1,7 +1,9 @@
-// SHELL
 namespace President.Models
 {
-	public class Presents
+	/// <summary>
+	/// Presents of a user, by hash.
+	/// </summary>
+	public class Presents : CollectionManager<PresentModel>
 	{
 	}
 }

@@ -262,7 +262,7 @@ namespace President.Models
                 NotifyFinish();
 
                 if (m_eventMessages != null && m_eventMessages.Length > 0) {
-                    currentSession.user.Emit(UserModel.EventType.MULTI_EVENT_MESSAGE, m_eventMessages, m_eventSoundEffect);
+                    currentSession.user.Emit(UserModel.EventType.MULTI_EVENT_MESSAGE, new object[] { m_eventMessages, m_eventSoundEffect });
                 }
             } finally {
                 // Locks are released even if FinishImpl or the event emit throws.

@@ -98,6 +98,11 @@ namespace President.Models
 			return candidates[UnityEngine.Random.Range(0, candidates.Count)];
 		}
 
+		/// <summary>
+		/// The first column and row; maxX and maxY are one past the last.
+		/// </summary>
+		public int x { get { return m_minX; } }
+		public int y { get { return m_minY; } }
 		public int minX { get { return m_minX; } }
 		public int minY { get { return m_minY; } }
 		public int maxX { get { return m_maxX; } }
@@ -118,7 +123,7 @@ namespace President.Models
 			get { return width * height; }
 		}
 
-		public bool isEmpty
+		bool isEmpty
 		{
 			get { return width <= 0 || height <= 0; }
 		}

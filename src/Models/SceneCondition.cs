@@ -1,5 +1,6 @@
 using C = Message.Common_msg;
 using President.Tutorial;
+using President.Models.Defs;
 
 namespace President.Models
 {

@@ -74,7 +74,7 @@ namespace President.Models
 		HuntingModel m_reservedHunt;
 		SurpriseModel m_surprise;
 		ActionDispatcher m_dispatcher;
-		SessionCalculator m_calculator = new SessionCalculator();
+		readonly SessionCalculator m_calculator;
 		int m_actionCount;
 		int m_pvpCount;
 		bool m_finished;
@@ -86,6 +86,7 @@ namespace President.Models
 		{
 			m_login = login;
 			m_startedAt = TimeProvider.time;
+			m_calculator = new SessionCalculator(m_locker);
 
 			m_buildings = login.buildings ?? new Buildings();
 			m_missions = login.missions;
@@ -99,6 +100,8 @@ namespace President.Models
 			m_reservedHunt = login.hunt;
 			m_surprise = login.surprise;
 			lockUIs = login.lockUIs;
+			var single = login as SingleLoginModel;
+			shareScreenShotModel = single != null ? single.shareRewardModel : null;
 			visitors = new List<Visitor>();
 			social = new FriendSocialModel();
 			trackers = new List<ITracker>();
@@ -296,11 +299,21 @@ namespace President.Models
 		}
 
 		/// <summary>
-		/// The users for the end-of-match report.
+		/// The areas of the users with their people now, for the end-of-match report.
 		/// </summary>
-		public List<UserModel> resultUsers
+		public List<AreaModel> resultUsers
 		{
-			get { return m_users.ToList(); }
+			get
+			{
+				var result = new List<AreaModel>();
+				foreach (var u in m_users)
+				{
+					if (u.area == null) continue;
+					u.OnPost();
+					result.Add(u.area);
+				}
+				return result;
+			}
 		}
 
 		#endregion
@@ -419,14 +432,10 @@ namespace President.Models
 			}
 		}
 
-		public ShareScreenShotModel shareScreenShotModel
-		{
-			get
-			{
-				var single = m_login as SingleLoginModel;
-				return single != null ? single.shareRewardModel : null;
-			}
-		}
+		/// <summary>
+		/// What sharing a picture of the city gives; the login brings it and a share replaces it.
+		/// </summary>
+		public ShareScreenShotModel shareScreenShotModel { get; set; }
 
 		public int totalPlayDayCount
 		{
@@ -494,6 +503,27 @@ namespace President.Models
 			{
 				var rival = m_login as RivalCityLoginModel;
 				return rival != null ? prepareAttackEndAt + rival.attackTimeDuration : DateTimeUtil.Never;
+			}
+		}
+
+		/// <summary>
+		/// A running shop event opens the event shop.
+		/// </summary>
+		public bool showEventShop
+		{
+			get { return events != null && events.GetCurrentEvents().OfType<ShopEventModel>().Any(x => x.showEventShop); }
+		}
+
+		/// <summary>
+		/// The store category groups the running shop events show.
+		/// </summary>
+		public List<int> showEnvetCategory
+		{
+			get
+			{
+				if (events == null) return new List<int>();
+				return events.GetCurrentEvents().OfType<ShopEventModel>().Where(x => x.showEventCategory != null)
+					.SelectMany(x => x.showEventCategory).Distinct().ToList();
 			}
 		}
 
@@ -621,11 +651,11 @@ namespace President.Models
 		}
 
 		/// <summary>
-		/// True while buildings are being placed from a saved layout.
+		/// True while a saved layout is being edited on the field: the calculators are held for it.
 		/// </summary>
 		public bool isLayouting
 		{
-			get { return TemporaryOperation.isActive; }
+			get { return m_calculator.isLocked; }
 		}
 
 		/// <summary>
@@ -820,7 +850,6 @@ namespace President.Models
 		public void Lock()
 		{
 			m_locker.Lock();
-			m_calculator.Lock();
 		}
 
 		/// <summary>

@@ -36,6 +36,15 @@ namespace President.Models
 		readonly List<IProxyableCalculator> m_calculators = new List<IProxyableCalculator>();
 		readonly Locker m_locker = new Locker().SetLabel("calculator");
 		readonly Locker m_offlineLock = new Locker().SetLabel("offline");
+		readonly Locker m_sessionLocker;
+
+		/// <summary>
+		/// Nothing is taken either while the session's own lock is held.
+		/// </summary>
+		public SessionCalculator(Locker sessionLocker)
+		{
+			m_sessionLocker = sessionLocker;
+		}
 
 		/// <summary>
 		/// Locked while the time spent offline is being replayed.
@@ -96,7 +105,7 @@ namespace President.Models
 		/// </summary>
 		public void Forward(DateTime until)
 		{
-			for (int i = 0; i < MaxEventsPerForward && !isLocked; i++)
+			for (int i = 0; i < MaxEventsPerForward && !isLocked && !m_sessionLocker.isLocked; i++)
 			{
 				var next = m_calculators.OfType<ICalculator>()
 					.Select(x => new { calculator = x, time = x.GetNextEventTime() })

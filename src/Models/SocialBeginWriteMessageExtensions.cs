@@ -1,3 +1,4 @@
+using President.Networking;
 
 namespace President.Models
 {

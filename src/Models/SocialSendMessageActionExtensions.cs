@@ -1,4 +1,5 @@
 using President.Models;
+using President.Networking;
 using UnityEngine;
 
 namespace President.Models

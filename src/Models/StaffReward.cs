@@ -12,7 +12,7 @@ namespace President.Models
 
 		public StaffDef staff
 		{
-			get { return Def<StaffDef>.Get(m_id); }
+			get { return Def<StaffDef>.SafeGet(m_id); }
 		}
 
 		public override void Apply(UserModel user)

@@ -957,7 +957,7 @@ namespace President.Models
 
             // The skill-boost id is queued only when the version context is compatible with the
             // named version.
-            if (VersionContext.IsCompatibleWith(Definitions.Version.AlsoSkillBoostEvenDuringAttackV108))
+            if (VersionContext.IsCompatibleWith(App.VersionNumber.FirstTimeSkillBoost))
             {
                 this.firstTimeSkillBoostBuildingParams.Add(model.def.id);
             }

@@ -112,24 +112,24 @@ namespace President.Networking
 			return SingletonBehaviour<ApiRequester>.Instance.Request<T>(this, callback);
 		}
 
-		public YieldInstruction RequestWithRetry<T>(Action<Error, T> callback, int retry = DEFAULT_RETRY, int delay = DEFAULT_DELAY, int timeout = DEFAULT_TIMEOUT)
+		public YieldInstruction RequestWithRetry<T>(Action<Error, T> callback, int maxRetryCount = DEFAULT_RETRY, int retryInterval = DEFAULT_INTERVAL, int retryTimeout = DEFAULT_TIMEOUT)
 		{
-			return RequestWithRetry<T>((Error e, T t, WWW w) => callback(e, t), retry, delay, timeout);
+			return RequestWithRetry<T>((Error e, T t, WWW w) => callback(e, t), maxRetryCount, retryInterval, retryTimeout);
 		}
 
 		/// <summary>
-		/// Sends the request again, up to retry more times, delay seconds apart, while it fails
-		/// without reaching the server; no new try starts timeout seconds after the first (0: no
-		/// limit). The callback gets the last result only.
+		/// Sends the request again, up to maxRetryCount more times, retryInterval seconds apart,
+		/// while it fails without reaching the server; no new try starts retryTimeout seconds
+		/// after the first (0: no limit). The callback gets the last result only.
 		/// </summary>
-		public YieldInstruction RequestWithRetry<T>(Action<Error, T, WWW> callback, int retry = DEFAULT_RETRY, int delay = DEFAULT_DELAY, int timeout = DEFAULT_TIMEOUT)
+		public YieldInstruction RequestWithRetry<T>(Action<Error, T, WWW> callback, int maxRetryCount = DEFAULT_RETRY, int retryInterval = DEFAULT_INTERVAL, int retryTimeout = DEFAULT_TIMEOUT)
 		{
 			var requester = SingletonBehaviour<ApiRequester>.Instance;
-			return requester.StartCoroutine(_RequestWithRetry<T>(requester, callback, retry, delay, timeout));
+			return requester.StartCoroutine(_RequestWithRetry<T>(requester, callback, maxRetryCount, retryInterval, retryTimeout));
 		}
 
 		protected const int DEFAULT_RETRY = 3;
-		protected const int DEFAULT_DELAY = 1;
+		protected const int DEFAULT_INTERVAL = 1;
 		protected const int DEFAULT_TIMEOUT = 0;
 
 		IEnumerator _RequestWithRetry<T>(ApiRequester requester, Action<Error, T, WWW> callback, int retry, int delay, int timeout)
@@ -205,14 +205,14 @@ namespace President.Networking
 			return Request<T>(callback);
 		}
 
-		public YieldInstruction RequestWithRetry(Action<Error, T> callback)
+		public YieldInstruction RequestWithRetry(Action<Error, T> callback, int maxRetryCount = DEFAULT_RETRY, int retryInterval = DEFAULT_INTERVAL, int retryTimeout = DEFAULT_TIMEOUT)
 		{
-			return RequestWithRetry<T>(callback);
+			return RequestWithRetry<T>(callback, maxRetryCount, retryInterval, retryTimeout);
 		}
 
-		public YieldInstruction RequestWithRetry(Action<Error, T, WWW> callback, int retry = DEFAULT_RETRY, int delay = DEFAULT_DELAY, int timeout = DEFAULT_TIMEOUT)
+		public YieldInstruction RequestWithRetry(Action<Error, T, WWW> callback, int maxRetryCount = DEFAULT_RETRY, int retryInterval = DEFAULT_INTERVAL, int retryTimeout = DEFAULT_TIMEOUT)
 		{
-			return RequestWithRetry<T>(callback, retry, delay, timeout);
+			return RequestWithRetry<T>(callback, maxRetryCount, retryInterval, retryTimeout);
 		}
 	}
 }

@@ -351,7 +351,7 @@ namespace President.Networking
             return bytes;
         }
 
-        public void SetTimeAdjustMask(Type[] apis)
+        public void SetTimeAdjustMask(params Type[] apis)
         {
             m_timeAdjustMask = apis;
         }

@@ -48,6 +48,11 @@ namespace President.ViewModels
 			set { m_isEnableClose = value; SetDirty(); }
 		}
 
+		/// <summary>
+		/// A blocker covers the panel while a request or a transition runs.
+		/// </summary>
+		public bool isBlockerActive { get; set; }
+
 		TournamentModel m_selectedTournament;
 
 		public TournamentModel selectedTournament

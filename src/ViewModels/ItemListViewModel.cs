@@ -46,7 +46,7 @@ namespace President.ViewModels
             }
         }
 
-        void HandleEvent(Event evt)
+        void HandleEvent(Items.Event evt)
         {
             // Rebuilds every row on any storage event instead of patching the list, so earlier row
             // instances are dropped.

@@ -83,7 +83,7 @@ namespace President.ViewModels
 
         public ItemModel item { get { return m_item; } }
 
-        public override ItemDef def { get { return m_item.Item; } }
-        public override int num { get { return m_item.Count; } }
+        public override ItemDef def { get { return m_item.item; } }
+        public override int num { get { return m_item.count; } }
     }
 }

@@ -5,6 +5,7 @@ using President.App.MainStates;
 using President.Grid;
 using Message;
 using President.Models;
+using President.Models.Defs;
 using Message;
 using President.Tutorial;
 using President.Views;
@@ -50,11 +51,11 @@ namespace President.ViewModels
 		int m_selectUserId;
 		void OnProductSelect(ItemModel model)
 		{
-			global::Singleton<HttpManager>.I.PresentItem(m_selectUserId, model.Item.id, user =>
+			global::Singleton<HttpManager>.I.PresentItem(m_selectUserId, model.item.id, user =>
 			{	
 				// The item is deducted and the gift mission counted only inside the success
 				// callback of the present request.
-				GridFacade.Instance.currentUser.items.Sub(model.Item, 1);
+				GridFacade.Instance.currentUser.items.Sub(model.item, 1);
 				global::President.Models.Session.current.user.missions.CheckCondition<global::President.Models.SendGiftCondition>( model, 1);
 			});
 		}

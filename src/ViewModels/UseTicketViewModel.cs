@@ -37,7 +37,7 @@ namespace President.ViewModels
             /// </summary>
             protected void OnSelect()
             {
-                if (m_ticket.Count <= 0)
+                if (m_ticket.count <= 0)
                 {
                     return;
                 }
@@ -256,7 +256,7 @@ namespace President.ViewModels
             // With nothing selected a generic prompt to pick a ticket is shown.
             if (selectedItem != null)
             {
-                return selectedItem.ticket.Item.description;
+                return selectedItem.ticket.item.description;
             }
             else
             {

@@ -24,7 +24,7 @@ namespace President.App.MainStates
 	/// asset prefetch and back/quit handling.
 	/// </summary>
 	[DestroyableState]
-	public class Base : State<Main>, IHasPanels
+	public partial class Base : State<Main>, IHasPanels
 	{
 		public List<LockerController> lockerControllers = new List<LockerController>();
 		public AgeVerification ageVerfication = new AgeVerification();

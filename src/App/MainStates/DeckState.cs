@@ -44,7 +44,7 @@ namespace President.App.MainStates
 				{
 					this.Enter<MatchingState>();
 				}
-			}, maxTimes: 3));
+			}, maxRetryCount: 3));
 		}
 
 		void OnAccept()

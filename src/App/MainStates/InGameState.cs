@@ -504,7 +504,7 @@ namespace President.App.MainStates
         private void OnMobEvent(MobController.MobEvent e)
         {
             // Only mobs being added trigger a message. Other mob event types are ignored.
-            bool visible = (e.type == MobController.MobEvent.Type.Add);
+            bool visible = (e.type == MobController.MobEvent.Type.OPEN_BALLOON);
             if (visible) {
                 /// ハント追跡可能？
                 bool matchHuntTrace = VersionContext.IsCompatibleWith(108) &&

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections;
 using President.Models;
 using President.ViewModels;

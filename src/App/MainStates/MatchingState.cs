@@ -91,7 +91,7 @@ namespace President.App.MainStates
 
 		public override void OnBack() {
 			// Back to home if child panel is not selected
-			if((this.GetCurrentState<MatchingState>() as Base).OnBack()) {
+			if((this.GetCurrentState<MatchingState>() as MatchingStates.Base).OnBack()) {
 				Enter<InGameState>();
 			}
 		}
@@ -195,7 +195,7 @@ namespace President.App.MainStates
 		private void ProcessMsgs() {
 			// Base.CanProcessMsg returns false, so a sub-state receives messages only if it
 			// overrides this.
-			if (!(this.GetCurrentState<MatchingState>() as Base).CanProcessMsg()) {
+			if (!(this.GetCurrentState<MatchingState>() as MatchingStates.Base).CanProcessMsg()) {
 				return;
 			}
 			

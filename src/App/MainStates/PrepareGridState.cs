@@ -35,7 +35,7 @@ namespace President.App.MainStates
 
             manager.State<Main>().Enter<StartingState>(s =>
             {
-                s.Setup(StartingState.LoginType.Single, openMissionWhenFirstTime: true);
+                s.Setup(StartingState.LoginType.Single, false, true);
             });
         }
 

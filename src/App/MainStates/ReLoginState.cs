@@ -55,7 +55,7 @@ namespace President.App.MainStates
 		{
 			Enter<StartingState>(
 				s => {
-					s.Setup(StartingState.LoginType.Single, finishedFirstDownloads: true);
+					s.Setup(StartingState.LoginType.Single, false, true);
 				}
 			);
 		}

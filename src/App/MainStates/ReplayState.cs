@@ -5,7 +5,6 @@ using President.Models;
 using President.Models.Apis;
 using President.Grid;
 using President.Networking;
-using Debug = FixDebug;
 
 namespace President.App.MainStates {
 	public class ReplayState : Base {

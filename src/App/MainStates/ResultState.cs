@@ -5,7 +5,6 @@ using President.Models.Apis;
 using President.Models.Apis.MultiPlay;
 using President.Models.Defs;
 using President.Networking;
-using Debug = FixDebug;
 using System.Collections;
 using System.Collections.Generic;
 using President.Grid;

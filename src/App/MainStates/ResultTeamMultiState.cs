@@ -8,7 +8,6 @@ using President.Models.Defs;
 using President.Networking;
 using President.ViewModels;
 using President.Grid;
-using Debug = FixDebug;
 
 namespace President.App.MainStates
 {

@@ -82,7 +82,7 @@ namespace President.App.MainStates
 				this.ShowBuyItemPanel(insufficients, (x) => 
 				{
 					m_viewModel.Shiped (s);
-					m_build.shippings.ShipWithGold(user, s, x, null);
+					m_build.shippings.ShipWithGold(user, s, (int)x.gold, null);
 				});
             }
         }

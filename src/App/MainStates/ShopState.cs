@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using President.Models;
+using President.Models.Defs;
 using President.Models.WebPage;
 using President.ViewModels;
 using President.Views;

@@ -61,7 +61,7 @@ namespace President.App.MainStates
 
 		protected override void Forward()
 		{
-			var loginType = m_isRival ? StartingState.LoginType.RIVAL : StartingState.LoginType.FRIEND;
+			var loginType = m_isRival ? StartingState.LoginType.RivalCity : StartingState.LoginType.ShowUser;
 			manager.State<Main>().Enter<StartingState>((s) => s.Setup(loginType, m_visitors, true));
 		}
 

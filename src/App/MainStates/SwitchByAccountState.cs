@@ -129,7 +129,7 @@ namespace President.App.MainStates
 			{
 				// The token from the response header and the key from the body are stored together
 				// before any later request is made.
-				Singleton<HttpManager>.Instance.StoreAuthInfo(
+				global::Singleton<HttpManager>.Instance.StoreAuthInfo(
 					www.responseHeaders["X-BRAROVIK-BCITY-TOKEN"],
 					response.key
 				);

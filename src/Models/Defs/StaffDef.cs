@@ -37,6 +37,15 @@ namespace President.Models.Defs
         [Optional]
         [SerializableField("notInvokableMessages", "発動できなかったときの警告文")]
         protected List<TranslateModel> m_notInvokableMessages;
+        [Optional]
+        [SerializableField("collectCoins", "コイン回収演出（建物ごと）")]
+        protected List<StaffEffectCollectCoin> m_collectCoins;
+        [Optional]
+        [SerializableField("countCoin", "コイン集計演出")]
+        protected StaffEffectTotalCollectCoin m_countCoin;
+        [Optional]
+        [SerializableField("coinCountMin", "コインを分ける最小の数")]
+        protected XorInt m_coinCountMin = 1;
 
         /// <summary>
         /// Each key string must match the name in the matching SerializableField attribute, or
@@ -54,6 +63,9 @@ namespace President.Models.Defs
         private static DicKey __m_targetBuildingEffect = new DicKey("targetBuildingEffect");
         private static DicKey __m_useEffects = new DicKey("useEffects");
         private static DicKey __m_notInvokableMessages = new DicKey("notInvokableMessages");
+        private static DicKey __m_collectCoins = new DicKey("collectCoins");
+        private static DicKey __m_countCoin = new DicKey("countCoin");
+        private static DicKey __m_coinCountMin = new DicKey("coinCountMin");
         private static DicKey __m_id = new DicKey("id");
         private static DicKey __m_compatibleVersion = new DicKey("v");
 
@@ -134,6 +146,28 @@ namespace President.Models.Defs
                 }
                 dic.Pop();
             }
+            if (dic.TryPush(__m_collectCoins)) {
+                if (dic.isNull) {
+                    m_collectCoins = null;
+                } else {
+                    int count = dic.listCount;
+                    m_collectCoins = new List<StaffEffectCollectCoin>(count);
+                    for (int index = 0; index < count; index++) {
+                        dic.Push(index);
+                        m_collectCoins.Add((StaffEffectCollectCoin)ObjSerializer.DeserializeImpl(ctx, typeof(StaffEffectCollectCoin), dic));
+                        dic.Pop();
+                    }
+                }
+                dic.Pop();
+            }
+            if (dic.TryPush(__m_countCoin)) {
+                m_countCoin = (StaffEffectTotalCollectCoin)ObjSerializer.DeserializeImpl(ctx, typeof(StaffEffectTotalCollectCoin), dic);
+                dic.Pop();
+            }
+            if (dic.TryPush(__m_coinCountMin)) {
+                m_coinCountMin = new XorInt(dic.intValue, ctx);
+                dic.Pop();
+            }
             node = dic.Push(__m_id);
             m_id = new XorInt(node.intValue, ctx);
             dic.Pop();
@@ -193,6 +227,18 @@ namespace President.Models.Defs
         /// Without loaded messages, this returns a fresh one-item list holding the default warning.
         /// Otherwise each TranslateModel is reduced to its Value, in stored order.
         /// </summary>
+        /// <summary>
+        /// The coins flying from each target building, in order; null when the data has none.
+        /// </summary>
+        public List<StaffEffectCollectCoin> collectCoins { get { return m_collectCoins; } }
+        /// <summary>
+        /// The coin counter; the plain one when the data has none.
+        /// </summary>
+        public StaffEffectTotalCollectCoin countCoin { get { return m_countCoin ?? (m_countCoin = new StaffEffectTotalCollectCoin()); } }
+        /// <summary>
+        /// The coins a building's income is split into, at least one.
+        /// </summary>
+        public int coinCountMin { get { return System.Math.Max(1, (int)m_coinCountMin); } }
         public List<string> notInvokableMessages { get { return (m_notInvokableMessages == null) ? new List<string>(new string[] { "発動できない" }) : m_notInvokableMessages.Select(x => x.Value).ToList<string>(); } }
     }
 }

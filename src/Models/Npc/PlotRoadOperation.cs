@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using President.Models.Defs;
 
 namespace President.Models.Npc
 {

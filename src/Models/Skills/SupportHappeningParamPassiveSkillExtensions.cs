@@ -19,7 +19,7 @@ namespace President.Models.Skills
 			{
 				return 0;
 			}
-			return skills.Max( x => Presidents.Utils.Round.ToInt( x.skillParam.value ) );
+			return skills.Max( x => Round.ToInt( x.skillParam.value ) );
 		}
 	}
 }

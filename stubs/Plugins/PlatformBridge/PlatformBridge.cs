@@ -101,7 +101,7 @@ public static class PlatformBridge {
 		s_replies.Add(new KeyValuePair<string, string>(method, message));
 		if (s_sender == null) {
 			var go = new GameObject("PlatformBridge");
-			Object.DontDestroyOnLoad(go);
+			UnityEngine.Object.DontDestroyOnLoad(go);
 			s_sender = go.AddComponent<Sender>();
 		}
 	}

@@ -170,6 +170,10 @@ namespace UnityEngine {
 		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeatRate) {
 			s_invokes.Add(new Invocation { target = target, method = method, time = Time.exactTime + time, repeatRate = repeatRate });
 		}
+		// Drops the target's pending Invoke calls, all of them or those of one method.
+		internal static void CancelInvokes(MonoBehaviour target, string method) {
+			s_invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
+		}
 
 		// --- coroutines ---
 		// Yielding null, 0 or any other object waits one frame; WaitForSeconds waits game time;

@@ -72,6 +72,8 @@ namespace UnityEngine {
 		// Children and parents count only while active in the hierarchy, unless includeInactive is set.
 		public Component GetComponentInChildren(Type type) { return Collect(type, false, false, true).FirstOrDefault(); }
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+		public Component GetComponentInChildren(Type type, bool includeInactive) { return Collect(type, includeInactive, false, true).FirstOrDefault(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) {
 			return Collect(type, includeInactive, false, true).ToArray();
 		}

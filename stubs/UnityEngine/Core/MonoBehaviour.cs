@@ -25,5 +25,7 @@ namespace UnityEngine {
 		// Calls the named method after time seconds (and then every repeatRate seconds).
 		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { EngineLoop.CancelInvokes(this, null); }
+		public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }
 	}
 }

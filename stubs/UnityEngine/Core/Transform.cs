@@ -50,7 +50,9 @@ namespace UnityEngine {
 
 		// Moves by the offset, given in world axes or (Space.Self) in this object's rotated axes.
 		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) {
-			var translation = new Vector3(x, y, z);
+			Translate(new Vector3(x, y, z), relativeTo);
+		}
+		public void Translate(Vector3 translation, Space relativeTo = Space.Self) {
 			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
 		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(eulerAngles), relativeTo); }

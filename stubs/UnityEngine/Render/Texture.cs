@@ -32,6 +32,15 @@ namespace UnityEngine {
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) {
 		}
 
+		// Copies the screen's pixels in source to (destX, destY); nothing is drawn here, so they are clear.
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) {
+			for (int y = 0; y < (int)source.height; y++)
+				for (int x = 0; x < (int)source.width; x++) {
+					int tx = destX + x, ty = destY + y;
+					if (tx >= 0 && ty >= 0 && tx < width && ty < height) m_pixels[ty * width + tx] = new Color(0f, 0f, 0f, 0f);
+				}
+		}
+
 		// The pixels as an 8-bit RGBA PNG file, top row first as PNG wants.
 		public byte[] EncodeToPNG() {
 			var raw = new byte[height * (width * 4 + 1)];

@@ -6,6 +6,8 @@ using System.IO;
 namespace UnityEngine {
 	public static class SystemInfo {
 		public static string deviceModel { get { return "Unity stand-in"; } }
+		// Megabytes of memory.
+		public static int systemMemorySize { get { return 4096; } }
 
 		public static string deviceUniqueIdentifier {
 			get {

@@ -11,7 +11,7 @@ namespace President.App.MainStates.MatchingStates
 	/// Lobby state for picking a tournament, choosing a deck, and creating or joining a room; it
 	/// hands off to EntryState, CreateState or JoinState once a deck passes the cost check.
 	/// </summary>
-	public class TournamentSelectState : MatchingState.Base
+	public class TournamentSelectState : Base
 	{
 		PanelBattle panel
 		{
@@ -367,7 +367,7 @@ namespace President.App.MainStates.MatchingStates
 					retryInterval:0,
 					retryTimeout:30
 				),
-				onError: null
+				null
 			);
 		}
 

@@ -9,7 +9,7 @@ namespace President.App.MainStates.MatchingStates
 	/// Room screen shown while waiting for teammates and opponents; it starts random matching once
 	/// the friend team is complete.
 	/// </summary>
-	public class WaitingState : MatchingState.Base
+	public class WaitingState : Base
 	{
 		public override bool CanProcessMsg()
 		{

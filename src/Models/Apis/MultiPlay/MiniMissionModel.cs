@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace President.Models.Apis.MultiPlay
 {
 	[Obsolete]
-	public class MiniMissionModel
+	public class MiniMissionModel : ModelBase
 	{
 		public MiniMissionModel() { }
 

@@ -3,8 +3,9 @@ using System.Linq;
 using UnityEngine;
 using President.Models;
 using President.Models.Defs;
+using President.Grid;
 
-namespace President.Grid
+namespace President
 {
 	/// <summary>
 	/// Attacks on a rival city: it puts the attacker the player picked where the player taps, keeps
@@ -40,32 +41,34 @@ namespace President.Grid
 		private GridFacade facade { get { return SingletonBehaviour<GridFacade>.Instance; } }
 
 		/// <summary>
-		/// Puts the selected attacker at a grid position, aimed at the nearest building of the
-		/// rival. Nothing happens when no attacker is selected or none is left.
+		/// The player attacks target's city: the attacker the player selected is put at a grid
+		/// position, aimed at the nearest building of target. Nothing happens when no attacker is
+		/// selected or none is left.
 		/// </summary>
-		public void Create(UserModel user, Vector2 grid)
+		public void Create(UserModel target, Vector2 grid)
 		{
 			RemoveHoldMarker();
 
 			var session = Session.current;
-			if (session == null || !session.isRivalCity || user == null) return;
+			if (session == null || !session.isRivalCity || target == null) return;
+			var player = session.self;
 
 			var selector = GameUI.Instance.AttackerSelector;
 			var selected = selector != null ? selector.GetSelectedAttacker() : null;
 			if (selected == null) return;
 
 			var item = selected.Value;
-			if (user.items.GetCount(item) <= 0)
+			if (player.items.GetCount(item) <= 0)
 			{
 				Singleton<SoundManager>.Instance.PlaySE("003_tap_error");
 				return;
 			}
 
-			var target = FindTarget(session, grid);
-			if (target == null) return;
+			var building = FindTarget(session, target, grid);
+			if (building == null) return;
 
-			var level = user.GetAttackerLevel(item.attacker.Reference);
-			user.PutAttacker(item, level != null ? level.level : 1, grid, target);
+			var level = player.GetAttackerLevel(item.attacker.Reference);
+			player.PutAttacker(item, level != null ? level.level : 1, grid, building);
 		}
 
 		/// <summary>Marks the cell an attacker held under the finger would land on.</summary>
@@ -181,10 +184,10 @@ namespace President.Grid
 			return view;
 		}
 
-		private BuildingModel FindTarget(Session session, Vector2 grid)
+		private static BuildingModel FindTarget(Session session, UserModel owner, Vector2 grid)
 		{
 			return session.buildings
-				.Where(b => session.user.IsOwnerOf(b) && b.hp > 0)
+				.Where(b => owner.IsOwnerOf(b) && b.hp > 0)
 				.OrderBy(b => (b.pos + (b.GetRotatedShape() - Vector2.one) * 0.5f - grid).sqrMagnitude)
 				.FirstOrDefault();
 		}

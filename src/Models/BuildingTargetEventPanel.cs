@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace President.Models
+{
+	/// <summary>
+	/// A panel that hits a building of another player: the roulette runs through the names of the
+	/// buildings it may hit.
+	/// </summary>
+	public abstract class BuildingTargetEventPanel : EventPanel
+	{
+		public override TargetObjectType targetObject { get { return TargetObjectType.Building; } }
+
+		public override bool IsInvocable(UserModel user)
+		{
+			return EventPanelTargets.GetTargets(user).Any();
+		}
+
+		/// <summary>
+		/// The panel's action on a target drawn from the buildings of the other players.
+		/// </summary>
+		public override IEnumerable<PresidentAction> CreateActions(UserModel user)
+		{
+			var targets = EventPanelTargets.GetTargets(user).ToList();
+			if (targets.Count == 0) yield break;
+			yield return CreateAction(targets[UnityEngine.Random.Range(0, targets.Count)]);
+		}
+
+		protected abstract PresidentAction CreateAction(BuildingModel target);
+
+		public override bool HasManyStrings()
+		{
+			return true;
+		}
+
+		public override int GetHitPosition(EventPanelEventParam param)
+		{
+			return EventPanelTargets.GetHitPosition(param);
+		}
+
+		public override IEnumerable<string> GetDummyReelStrings(EventPanelEventParam param = null)
+		{
+			return EventPanelTargets.GetReelStrings(param);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace President.Models
+{
+	[SubClass(InAppNotificationType.NONE)]
+	public class NoneInAppNotificationModel : InAppNotificationModel
+	{
+		public override bool IsTouchable(Session session)
+		{
+			return false;
+		}
+	}
+}
