@@ -19,8 +19,11 @@ public class PanelAgreement : BasicPanel
 	string m_name = string.Empty;
 	bool m_isRename;
 
+	bool m_closedByOk;
+
 	/// <summary>
-	/// Raised once the panel has been hidden, whatever closed it.
+	/// Raised once the panel has hidden itself after OK; a close or back request goes through the
+	/// view model instead.
 	/// </summary>
 	public event Action OnHide = () => { };
 
@@ -52,6 +55,7 @@ public class PanelAgreement : BasicPanel
 			return;
 		}
 		if (!m_isRename) {
+			m_closedByOk = true;
 			Hide();
 			return;
 		}
@@ -67,6 +71,7 @@ public class PanelAgreement : BasicPanel
 			// The name is changed locally only once the server has accepted it.
 			Session.current.self.name = name;
 			Main.Instance.UpdateLoginUserModel(Session.current.self);
+			m_closedByOk = true;
 			Hide();
 		});
 	}
@@ -74,6 +79,9 @@ public class PanelAgreement : BasicPanel
 	protected override void OnPanelHided(bool temporary)
 	{
 		base.OnPanelHided(temporary);
-		if (!temporary) OnHide();
+		if (!temporary && m_closedByOk) {
+			m_closedByOk = false;
+			OnHide();
+		}
 	}
 }

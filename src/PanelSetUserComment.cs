@@ -14,8 +14,11 @@ public class PanelSetUserComment : BasicPanel
 
 	string m_comment;
 
+	bool m_closedByOk;
+
 	/// <summary>
-	/// Raised once the panel has been hidden, whatever closed it.
+	/// Raised once the panel has hidden itself after OK; a close or back request goes through the
+	/// view model instead.
 	/// </summary>
 	public event Action OnHide = () => { };
 
@@ -47,12 +50,16 @@ public class PanelSetUserComment : BasicPanel
 	{
 		Session.current.self.comment = m_comment;
 		Main.Instance.UpdateLoginUserModel(Session.current.self);
+		m_closedByOk = true;
 		Hide();
 	}
 
 	protected override void OnPanelHided(bool temporary)
 	{
 		base.OnPanelHided(temporary);
-		if (!temporary) OnHide();
+		if (!temporary && m_closedByOk) {
+			m_closedByOk = false;
+			OnHide();
+		}
 	}
 }

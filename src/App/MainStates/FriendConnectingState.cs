@@ -6,8 +6,8 @@ using President.Networking;
 namespace President.App.MainStates
 {
 	/// <summary>
-	/// Opens the social channel of a city before it is shown: binds to the city's social play,
-	/// connects the realtime channel and joins it, which gives the visitors now in the city.
+	/// Opens the social channel of a city before it is shown: connects the realtime channel to the
+	/// city's social play and joins it, which gives the visitors now in the city.
 	/// Subclasses name the city and decide where to go with the result.
 	/// </summary>
 	public abstract class FriendConnectingState : PlayingState
@@ -28,24 +28,20 @@ namespace President.App.MainStates
 			var userId = GetVisitCittyUserId();
 			m_visitors = new List<VisitorModel>();
 
-			new PrepareSocial(userId, GetVisitCittyAreaId()).Request((Error e, MsgSocialSettingModel setting) => {
+			// The realtime channel binds to the city's social play itself, from these ids.
+			multi.socialUserId = userId;
+			multi.socialAreaId = GetVisitCittyAreaId();
+			multi.Use(MultiPlayManager.Usage.SOCIAL, error => {
 				if (!isActiveState) return;
-				if (e.hasError) {
-					Forward(false, e);
+				if (error.hasError) {
+					Forward(false, error);
 					return;
 				}
-				if (setting.visitors != null) {
+				var setting = multi.setting as MsgSocialSettingModel;
+				if (setting != null && setting.visitors != null) {
 					m_visitors = setting.visitors;
 				}
-
-				multi.Use(MultiPlayManager.Usage.SOCIAL, connectError => {
-					if (!isActiveState) return;
-					if (connectError.hasError) {
-						Forward(false, connectError);
-						return;
-					}
-					Join(userId);
-				});
+				Join(userId);
 			});
 		}
 
@@ -55,6 +51,8 @@ namespace President.App.MainStates
 			new JoinSocial(userId, IsConnectRivalCity()).Request((Error e, List<VisitorModel> visitors) => {
 				if (!isActiveState) return;
 				if (e.hasError) {
+					// The channel is of no use without joining the room.
+					multi.Release();
 					Forward(false, e);
 					return;
 				}
