@@ -9,7 +9,7 @@ using President.Grid;
 
 namespace President
 {
-	public class GachaManager : SingletonBehaviour<GachaManager>, IFramerateRequester, IProgressable
+	public partial class GachaManager : SingletonBehaviour<GachaManager>, IFramerateRequester, IProgressable
 	{
 		public float BallOffset = 0.5f;
 		public float BallSize = 0.4f;

@@ -16,6 +16,14 @@ public static class GameObjectExtensions
 		}
 	}
 
+	/// <summary>
+	/// A copy of the prefab's object, returning the copy's component of the same type.
+	/// </summary>
+	public static T Instantiate<T>(this T prefab) where T : Component
+	{
+		return (T)Object.Instantiate(prefab);
+	}
+
 	public static void SetLayerRecursively(this GameObject gameObject, int layer)
 	{
 		gameObject.layer = layer;

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace President
 {
 	public static class ILockableExtensions
@@ -15,6 +18,14 @@ namespace President
 		public static bool IsLocked(this ILockable lockable)
 		{
 			return lockable.locker.isLocked;
+		}
+
+		/// <summary>
+		/// The ones that are not locked.
+		/// </summary>
+		public static IEnumerable<T> Unlocked<T>(this IEnumerable<T> lockables) where T : ILockable
+		{
+			return lockables.Where(x => !x.IsLocked());
 		}
 	}
 }

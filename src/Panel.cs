@@ -91,6 +91,14 @@ public abstract class Panel : PanelBase
 		get { return this != null && !m_closed && m_phase != Phase.Hiding; }
 	}
 
+	/// <summary>
+	/// The panel has finished showing and is not hiding.
+	/// </summary>
+	public bool isShown
+	{
+		get { return m_phase == Phase.Shown; }
+	}
+
 	public bool isDontRebootable { get; set; }
 
 	public bool needBlur

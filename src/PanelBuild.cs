@@ -1413,6 +1413,14 @@ public class PanelBuild : Panel
         m_locked = true;
     }
 
+	/// <summary>
+	/// The panel has finished showing, so its items stand where they stay.
+	/// </summary>
+	public bool showChecker()
+	{
+		return isShown;
+	}
+
 	public void tutorialLocker()
     {
         tutorialAllLocker();

@@ -2,6 +2,7 @@ using UnityEngine;
 
 using President.Binders;
 using President.Models;
+using President.Models.Defs;
 using President.ViewModels;
 
 public class PanelIntroduceCompany : BasicPanel 

@@ -3,6 +3,7 @@ using UnityEngine;
 using President.Models;
 using President.Grid;
 using President.Views;
+using President.Models.Defs;
 using Defs = President.Models.Defs;
 
 

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace President
 {
@@ -23,6 +24,15 @@ namespace President
 
 			var words = text.Trim().Split(new[] { ' ', '\t', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 			return words.Length > 0 ? words[0] : string.Empty;
+		}
+
+		/// <summary>
+		/// The text without its markup tags (such as "&lt;color=red&gt;").
+		/// </summary>
+		public static string StripTagsRegex(this string text)
+		{
+			if (string.IsNullOrEmpty(text)) return text;
+			return Regex.Replace(text, @"</?[a-zA-Z]+(=[^<>]*)?>", string.Empty);
 		}
 	}
 }

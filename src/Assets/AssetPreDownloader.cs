@@ -32,7 +32,7 @@ namespace President.Assets
 		{
 			// True while any tracked foreground download is below 1.0; an empty list reports
 			// false.
-			get { return contexts.Where(c => c.value < 1.0f).Count() > 0; }
+			get { return contexts.Where(c => c.progress < 1.0f).Count() > 0; }
 		}
 
 		/// <summary>

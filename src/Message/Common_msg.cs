@@ -1128,10 +1128,23 @@ namespace Message
         UI_ENEMY_RESOURCES,
         UI_LOOT,
         UI_HOME,
+        OPENING_ST_1,
+        pop_sec_name_Bill,
+        pop_sec_name_Zach,
+        MISSION_UPGRADE_BUILDING_CONDITION_DESCRIPTION,
+        MISSION_UPGRADE_BUILDING_PROMOTION_CONDITION_DESCRIPTION,
+        BUILDING_STATE_PEOPLE_SHORTAGE,
+        BUILDING_STATE_PEOPLE_SURPLUS,
+        FACEBOOK_INVITATION_CONTEXT_1,
+        FACEBOOK_INVITATION_CONTEXT_2,
+        MILITARY_NAME,
+        DEFENSE_NAME,
+        PRODUCT_ATTACKER,
+        PRODUCT_PRODUCT,
         /// <summary>
-        /// Not a message. Its value equals the number of members before it, which is 1028. It can
+        /// Not a message. Its value equals the number of members before it, which is 1041. It can
         /// size arrays indexed by this enum or bound loops over it, and the last real message,
-        /// UI_HOME, is 1027. It only stays correct if it remains the last member.
+        /// PRODUCT_PRODUCT, is 1040. It only stays correct if it remains the last member.
         /// </summary>
         MAX_NUM,
     }

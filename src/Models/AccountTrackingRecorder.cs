@@ -273,6 +273,8 @@ namespace President.Models {
         NONE,
         OBJECT,
         USER,
+        SQUARE,
+        MENU,
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ namespace President.Models
 		/// </summary>
 		public BoostAllCoinAction( List<BuildingModel> buildings, int coin, int gold )
 		{
-			m_buildings	= CollectionManagerExtensions.References<BuildingModel>( buildings ).ToList();
+			m_buildings	= ModelExtensions.Reference<BuildingModel>( buildings ).ToList();
 			m_coin		= coin;
 			m_gold		= gold;
 		}

@@ -28,7 +28,7 @@ namespace President.Models
 		/// <summary>
 		/// The buildings the bomb on the target hits.
 		/// </summary>
-		public IEnumerable<BuildingModel> GetHitBuildings(BuildingModel target)
+		public override IEnumerable<BuildingModel> GetHitBuildings(BuildingModel target)
 		{
 			var area = target.GetArea().GetExpandedArea(expandSize);
 			return Session.current.buildings.Where(x => x.GetArea().IsCollided(area) && !x.IsHead() && !(x is BlankBuildingModel)).ToList();

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace President.Models
 {
 	/// <summary>
@@ -13,14 +11,6 @@ namespace President.Models
 		protected override PresidentAction CreateAction(BuildingModel target)
 		{
 			return new EventPanelBombAction(this, target);
-		}
-
-		/// <summary>
-		/// The building the bomb hits: the target alone.
-		/// </summary>
-		public IEnumerable<BuildingModel> GetHitBuildings(BuildingModel target)
-		{
-			yield return target;
 		}
 	}
 }

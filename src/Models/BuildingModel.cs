@@ -1967,7 +1967,10 @@ namespace President.Models
 			return !toBePromotedOrRemoved && !this.IsLocked() && !IsTargeting();
 		}
 
-		public TimeSpan GetBuyoutTime()
+		/// <summary>
+		/// The time is the building's own, whoever buys it out.
+		/// </summary>
+		public TimeSpan GetBuyoutTime(UserModel buyer = null)
 		{
 			if (m_forceBuyoutCompletable) {
 				return TimeSpan.Zero;

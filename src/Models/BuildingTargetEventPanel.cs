@@ -28,6 +28,14 @@ namespace President.Models
 
 		protected abstract PresidentAction CreateAction(BuildingModel target);
 
+		/// <summary>
+		/// The buildings the panel hits when it stops on the target: the target alone.
+		/// </summary>
+		public virtual IEnumerable<BuildingModel> GetHitBuildings(BuildingModel target)
+		{
+			yield return target;
+		}
+
 		public override bool HasManyStrings()
 		{
 			return true;

@@ -46,6 +46,7 @@ namespace President.Models
 			CHANGE_OWNER,
 			LEFT,
 			CHANGE_LEVELUP_SETTING,
+			EVENT_PANEL,
 		}
 
 		/// <summary>
@@ -486,11 +487,11 @@ namespace President.Models
 		}
 
 		/// <summary>
-		/// One building of every building parameter in the city.
+		/// Every building def that stands in the city, once.
 		/// </summary>
-		public IEnumerable<BuildingModel> GetUniqueBuildings()
+		public IEnumerable<BuildingDef> GetUniqueBuildings()
 		{
-			return this.GroupBy(x => x.buildingParam).Select(x => x.First());
+			return this.Select(x => x.def).Distinct();
 		}
 
 		public BuildingModel GetAt(Vector2 pos)

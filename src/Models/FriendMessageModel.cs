@@ -53,6 +53,21 @@ namespace President.Models
 			m_isRead = self;
 		}
 
+		/// <summary>
+		/// A message of the city's chat log, as the login brought it.
+		/// </summary>
+		public FriendMessageModel(ChatMessage chat, Session session)
+		{
+			var writer = chat.user.GetValue(session);
+			m_id = chat.user.id;
+			m_name = writer != null ? writer.name : string.Empty;
+			m_message = chat.message;
+			m_date = chat.time;
+			m_isSystem = chat.system;
+			m_self = session.user != null && session.user.IsSameUser(chat.user);
+			m_isRead = m_self;
+		}
+
 		public int id
 		{
 			get { return m_id; }

@@ -40,7 +40,7 @@ namespace President.Models
                     user.Emit(UserModel.EventType.SKILL_INVOKE, new Grid.SkillInvokeContext(
                         building, null, softComplete
                     ));
-                }, isMultiOperation: currentSession.isMulti);
+                }, isMulti: currentSession.isMulti);
             }
             return true;
         }

@@ -9,5 +9,6 @@ namespace President.Models
 		COIN,//お金
 		BOMB,//爆発
 		CHANGE_OWNER, //テイクオーバー成功
+		BOSS,
 	}
 }

@@ -180,21 +180,21 @@ namespace President.Models
 		}
 
 		/// <summary>
-		/// This rectangle grown by one row or column on the side the direction names: UL is toward
+		/// This rectangle grown by size rows or columns on the side the direction names: UL is toward
 		/// smaller x, BR toward larger x, UR toward larger y and BL toward smaller y.
 		/// </summary>
-		public RectArea GetExpandedArea(Direction direction)
+		public RectArea GetExpandedArea(Direction direction, int size = 1)
 		{
 			switch (direction)
 			{
 			case Direction.UL:
-				return FromMinMax(m_minX - 1, m_minY, m_maxX, m_maxY);
+				return FromMinMax(m_minX - size, m_minY, m_maxX, m_maxY);
 			case Direction.BR:
-				return FromMinMax(m_minX, m_minY, m_maxX + 1, m_maxY);
+				return FromMinMax(m_minX, m_minY, m_maxX + size, m_maxY);
 			case Direction.UR:
-				return FromMinMax(m_minX, m_minY, m_maxX, m_maxY + 1);
+				return FromMinMax(m_minX, m_minY, m_maxX, m_maxY + size);
 			default:
-				return FromMinMax(m_minX, m_minY - 1, m_maxX, m_maxY);
+				return FromMinMax(m_minX, m_minY - size, m_maxX, m_maxY);
 			}
 		}
 

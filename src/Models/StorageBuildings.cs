@@ -36,6 +36,14 @@ namespace President.Models
 		}
 
 		/// <summary>
+		/// Stored buildings of the building, at any level.
+		/// </summary>
+		public int Count(BuildingDef building)
+		{
+			return this.Where(x => x.def.building == building).Sum(x => (int)x.count);
+		}
+
+		/// <summary>
 		/// Storage has room for count more buildings.
 		/// </summary>
 		public bool Addable(int count)

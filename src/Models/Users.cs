@@ -75,6 +75,11 @@ namespace President.Models
 				return team != null && team.users.Any(x => x.IsSameUser(this));
 			}
 
+			public bool IsSameTeam(UserModel user)
+			{
+				return user != null && IsSameTeam(user.GetTeam());
+			}
+
 			/// <summary>
 			/// The same user, or, in a team match, a user of the same team.
 			/// </summary>

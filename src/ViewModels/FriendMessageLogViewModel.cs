@@ -35,9 +35,9 @@ namespace President.ViewModels
 		{
 		}
 
-		public FriendMessageLogViewModel(List<FriendMessageModel> messages)
+		public FriendMessageLogViewModel(List<ChatMessage> messages)
 		{
-			Add(messages);
+			Add(messages.Select(m => new FriendMessageModel(m, Session.current)));
 		}
 
 		/// <summary>

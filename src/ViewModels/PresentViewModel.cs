@@ -106,6 +106,6 @@ namespace President.ViewModels
 				/// attribute on the item's runtime type.
 				/// </summary>
 				public bool useSmallImage
-				{ get { return m_present.item.GetType().GetAttribute<SubClassAttribute>().label != ItemModelDef.Type.Sierra; } }
+				{ get { return !Equals(m_present.item.GetType().GetAttribute<SubClassAttribute>().label, ItemModelDef.Type.Sierra); } }
 		}
 }

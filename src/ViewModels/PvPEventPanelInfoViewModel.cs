@@ -1,5 +1,7 @@
 using Message;
 using President.Models;
+using Event = President.Models.Buildings.Event;
+using EventType = President.Models.Buildings.EventType;
 using President.Grid;
 using System.Collections.Generic;
 using System.Linq;

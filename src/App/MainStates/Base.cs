@@ -332,7 +332,7 @@ namespace President.App.MainStates
 
 			foreach (var evmodel in models) {
 				// YOU VS ME タッチ中はチャレンジ広告を出さない
-				if( evmodel.mission.balloonType == FeelingType.CHALLENGE && Session.current.multi != null && Session.current.multi.type != MultiType.NONE )
+				if( evmodel.mission.balloonType == FeelingType.CHALLENGE && Session.current.multi != null && Session.current.multi.type != TournamentStatusType.NONE )
 				{
 					// Dropping the key keeps any existing mob for it. Only a new one is not added.
 					hash.Remove(evmodel.key);

@@ -97,7 +97,7 @@ namespace President.App.MainStates
 
 			gameUI.ResetPopulation ();
 			gameUI.SingleStorageButton.Reset ();
-			gameUI.SingleStorageButton.Show (exchange: false, widthout: true);
+			gameUI.SingleStorageButton.Show (immediate: false, controll: true);
 
 			// Views are created only after the model collection holds the loaded buildings.
 			foreach (var model in loaded)

@@ -351,7 +351,7 @@ namespace President.App.MainStates
 					SoundManager.Instance.PlaySE(SoundLogicalNames.SE_SKILL_APPLY_COIN, 1f);
 				}
 				var staffCoinList = targetCoinInfo[building].Value;
-				float addCoinValue	= building.income;
+				float addCoinValue	= (float)building.buildingModel.increaseCoin;
 				// Each coin carries income / coinCountMin. For example, income 300 with
 				// coinCountMin 3 gives 100 per coin before outValue and the territory multiplier;
 				// a coinCountMin of 0 gives Infinity or NaN.

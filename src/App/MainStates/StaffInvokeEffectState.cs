@@ -403,7 +403,7 @@ namespace President.App.MainStates
 							em.enabled = false;
 						}
 
-						effect.GetComponentsInChildren<Animator>().ForEach(a => a.enabled = false);
+						Array.ForEach(effect.GetComponentsInChildren<Animator>(), a => a.enabled = false);
 					}
 					
 					yield return new WaitForSeconds(3f);

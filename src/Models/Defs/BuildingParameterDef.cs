@@ -156,6 +156,11 @@ namespace President.Models.Defs
 		ScalableTimeSpan IBuildingParameter.needTime { get { return m_needTime; } }
 
 		public BuildingDef building { get { return m_building.Value; } }
+		/// <summary>
+		/// OBJECT for the objects of the field, USER for the buildings players own; no data marks a
+		/// building as a square or a menu.
+		/// </summary>
+		public BuildingType type { get { return building.type.isObject ? BuildingType.OBJECT : BuildingType.USER; } }
 		public int level { get { return m_level; } }
 		private int effectRangeX { get { return m_effectRangeX; } }
 		private int effectRangeY { get { return m_effectRangeY; } }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace President.Models.Future
 {
@@ -12,5 +14,19 @@ namespace President.Models.Future
         /// </summary>
         public static readonly Comparison<UserModel> comparison = (a, b) =>
             TeamModel.GetCurrentPeople(b).CompareTo(TeamModel.GetCurrentPeople(a));
+
+        /// <summary>
+        /// The players in rank order; each one's rank is set to its place, from 1.
+        /// </summary>
+        public static UserModel[] GetRanked(this IEnumerable<UserModel> users, Comparison<UserModel> comparison)
+        {
+            UserModel[] ranked = users.ToArray();
+            Array.Sort(ranked, comparison);
+            for (int i = 0; i < ranked.Length; i++)
+            {
+                ranked[i].rank = i + 1;
+            }
+            return ranked;
+        }
     }
 }

@@ -182,9 +182,9 @@ namespace President.Tutorial.Defs {
                 point: m_point,
                 isNpc: m_isNpc,
                 passport: m_inheritPassport ? lastUser.passport : new PassportModel(m_visitorId),
-                reservation: m_inheritReservation ? lastUser.deck.ToReservation(lastUser, TimeProvider.time, duration, 5).ToList() : null,
-                npcParameter: m_npcParameter,
-                companyDef: lastUser.company.Reference);
+                reservedBuildings: m_inheritReservation ? lastUser.deck.ToReservation(lastUser, TimeProvider.time, duration, 5).ToList() : null,
+                npcParam: m_npcParameter,
+                company: lastUser.company.Reference);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using President.Models.Defs;
 using President.App;
 using President.Models;
+using President.Models.Apis.MultiPlay;
 using System.Collections.Generic;
 using System.Linq;
 using President.Views;
@@ -50,8 +51,8 @@ namespace President.Tutorial.Defs
     {
         public MiniMissionViewModel(MiniMissionModel model)
         {
-            this.name = model.data.name;
-            this.rewards = model.data.rewards.Select(x => new MissionRewardViewModel(x)).ToList();
+            this.name = model.name;
+            this.rewards = model.rewards.Select(x => new MissionRewardViewModel(x)).ToList();
         }
 
         public List<MissionRewardViewModel> rewards { get; private set; }

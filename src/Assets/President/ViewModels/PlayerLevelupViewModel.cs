@@ -45,7 +45,7 @@ namespace Assets.President.ViewModels
 				StoreLimitModel limitModel = new StoreLimitModel();
                 // Only buildings released at this level with a gold price of zero, and not blocked
                 // by the store limit.
-                var released = Def<StoreBuildingDef>.Indexer<LevelIndexer>().ReleasedAt(levelDef).Where(x => x.GetRawPrice().gold == 0);
+                var released = StoreBuildingDef.Get(levelDef).Where(x => x.GetRawPrice().gold == 0);
                 var exclude = released.Where(b => !limitModel.isBlocked(b));
 
                 foreach (var building in exclude) {
