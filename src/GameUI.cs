@@ -179,6 +179,7 @@ public class GameUI : Panel, IHasStateHolder
         if(m_pvpEventInfoHeader) m_pvpEventInfoHeader.Initialize(vm.pvpEventInfo);
         if (vm.isMultiPlay)multiUI.Initialize();
 		m_peopleBar.Initialize(vm.level, vm.currentPeople);
+		Acquire();
 
 	}
 

@@ -246,7 +246,7 @@ namespace President.App
 		private void SetLocalNotification()
 		{
 			// Notifications are built only for the player's own city outside multiplayer.
-			if( Session.current.user != null && Session.current.isMyCity && !Session.current.isMulti )
+			if( Session.userNotNull() && Session.current.isMyCity && !Session.current.isMulti )
 			{
 				ILocalNotification noti = new CoinFullNotification( President.Models.Session.current.user.buildings );
 				LocalNotificationManager.Instance.Register( noti );

@@ -405,7 +405,9 @@ namespace President.Models.Defs
 
         public static TipDef GetRandom()
         {
-            var playerLevel = SingletonBehaviour<global::President.App.Main>.Instance.playerPrefsModel.Level;
+            // Before Main.Start has loaded the prefs (the fade's first tip), no level is known: every tip is eligible.
+            var prefs = SingletonBehaviour<global::President.App.Main>.Instance.playerPrefsModel;
+            var playerLevel = prefs != null ? prefs.Level : 0;
             var tips = Def<TipDef>.GetAll();
             // Only tips whose level id is at or below the player's level are eligible. If none
             // qualify, every tip is eligible, so a low-level player still gets one. Every tip must

@@ -46,6 +46,7 @@ namespace UnityEngine {
 		static GameObject CloneTree(GameObject source, Dictionary<object, object> map, List<(Component, Component)> pairs) {
 			var copy = new GameObject(source.name, true) { layer = source.layer, tag = source.tag };
 			copy.m_activeSelf = source.m_activeSelf;
+			copy.m_blank = source.m_blank;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
 			copy.transform.localPosition = source.transform.localPosition;

@@ -1,7 +1,9 @@
 // The engine stand-in's own driver, NOT Unity API: the start program and the tests call it to run frames.
 // It keeps the registry of live objects and sends the scripts' messages the way Unity's player loop does:
 // each frame Start (for scripts not yet started), Update, due Invoke calls, coroutines, LateUpdate, the
-// coroutines waiting for the end of the frame, then the deferred Destroy calls.
+// coroutines waiting for the end of the frame, then the deferred Destroy calls, then the level loads asked for.
+// Scenes are code: the start program registers a builder per scene name (RegisterScene), and
+// Application.LoadLevel/LoadLevelAdditiveAsync run it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,6 +12,10 @@ namespace UnityEngine {
 	public static class EngineLoop {
 		// The frame time Step() uses when none is given.
 		public static float deltaTime = 1f / 60f;
+		// Where Debug writes, as a player writes its log file; null writes to the console.
+		public static System.IO.TextWriter log;
+		// Raised after a script gets OnEnable (it was added to an active object, enabled, or its object activated).
+		public static event Action<MonoBehaviour> scriptEnabled;
 
 		static readonly List<GameObject> s_gameObjects = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
@@ -17,6 +23,9 @@ namespace UnityEngine {
 		static readonly List<(Object target, double time)> s_destroys = new List<(Object, double)>();
 		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static bool s_inFrame, s_endOfFrame, s_coroutineFinished;
+		static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
+		static readonly List<(string name, bool additive, AsyncOperation operation)> s_loads = new List<(string, bool, AsyncOperation)>();
+		static List<Component> s_sceneAwakes;  // while a scene is built: its scripts, awoken once it is complete
 
 		sealed class Invocation {
 			public MonoBehaviour target;
@@ -52,6 +61,7 @@ namespace UnityEngine {
 			s_endOfFrame = true;
 			RunCoroutines(true);
 			RunDestroys();
+			RunLoads();
 			s_gameObjects.RemoveAll(go => go.m_destroyed);
 			s_behaviours.RemoveAll(b => b.m_destroyed);
 			s_coroutines.RemoveAll(c => c.m_done);
@@ -70,6 +80,13 @@ namespace UnityEngine {
 			return condition();
 		}
 
+		// A tap at the screen position: the finger touches down in the next frame and lifts in the one after.
+		public static void Tap(Vector2 position) {
+			int frame = Time.frameCount + 1;
+			Input.Feed(frame, new Touch { fingerId = 0, position = position, phase = TouchPhase.Began, tapCount = 1 });
+			Input.Feed(frame + 1, new Touch { fingerId = 0, position = position, phase = TouchPhase.Ended, tapCount = 1 });
+		}
+
 		public static void Quit() { SendToAll(b => b.m_messages.onApplicationQuit, null); }
 		public static void Pause(bool paused) { SendToAll(b => b.m_messages.onApplicationPause, paused); }
 		static void SendToAll(Func<MonoBehaviour, System.Reflection.MethodInfo> message, object arg) {
@@ -79,6 +96,8 @@ namespace UnityEngine {
 
 		// Destroys every object (OnDisable/OnDestroy run) and sets the clock back to zero.
 		public static void Reset() {
+			s_loads.Clear();
+			scriptEnabled = null;
 			foreach (var go in s_gameObjects.ToArray()) if ((object)go.transform.parent == null) go.DestroyNow();
 			s_gameObjects.Clear();
 			s_behaviours.Clear();
@@ -88,10 +107,46 @@ namespace UnityEngine {
 			Time.Reset();
 		}
 
-		// Destroys the objects of the scene, all but those marked by DontDestroyOnLoad (for a level load).
+		// Destroys the objects of the scene, all but those marked by DontDestroyOnLoad (for a level load); the
+		// prefab placeholders are assets, not scene objects.
 		internal static void DestroySceneObjects() {
 			foreach (var go in s_gameObjects.ToArray())
-				if ((object)go.transform.parent == null && !go.m_dontDestroyOnLoad) go.DestroyNow();
+				if ((object)go.transform.parent == null && !go.m_dontDestroyOnLoad && !go.m_asset) go.DestroyNow();
+		}
+
+		// --- scenes ---
+
+		// The builder makes the scene's root objects (as the editor's scene file holds them); it runs on each load.
+		public static void RegisterScene(string name, Action build) { s_scenes[name] = build; }
+		public static bool HasScene(string name) { return s_scenes.ContainsKey(name); }
+
+		// A load asked for during a frame happens at its end; outside a frame, at once.
+		internal static void RequestLoad(string name, bool additive, AsyncOperation operation) {
+			s_loads.Add((name, additive, operation));
+			if (!s_inFrame) RunLoads();
+		}
+		static void RunLoads() {
+			while (s_loads.Count > 0) {
+				var (name, additive, operation) = s_loads[0];
+				s_loads.RemoveAt(0);
+				if (!additive) DestroySceneObjects();
+				BuildScene(name);
+				if (operation != null) operation.SetDone();
+			}
+		}
+		// Builds the scene with Awake held back, gives the null serialized references of its scripts blank
+		// objects, then sends Awake/OnEnable to all its scripts, as a loaded scene gets them.
+		static void BuildScene(string name) {
+			var awakes = s_sceneAwakes = new List<Component>();
+			int first = s_behaviours.Count;
+			try {
+				s_scenes[name]();
+				foreach (var b in s_behaviours.GetRange(first, s_behaviours.Count - first).ToArray())
+					if (!b.m_destroyed) Placeholder.FillReferences(b);
+			} finally {
+				s_sceneAwakes = null;
+			}
+			foreach (var c in awakes) Awaken(c);
 		}
 
 		internal static void Register(GameObject go) { s_gameObjects.Add(go); }
@@ -99,7 +154,7 @@ namespace UnityEngine {
 
 		internal static IEnumerable<Object> FindObjects(Type type) {
 			foreach (var go in s_gameObjects.ToArray()) {
-				if (go.m_dying || !go.activeInHierarchy) continue;
+				if (go.m_dying || !go.activeInHierarchy || go.isAsset) continue;
 				if (type.IsInstanceOfType(go)) yield return go;
 				foreach (var c in go.m_components) if (type.IsInstanceOfType(c) && !c.m_dying) yield return c;
 			}
@@ -115,10 +170,15 @@ namespace UnityEngine {
 			if (on == b.m_enabledState) return;
 			b.m_enabledState = on;
 			Messages.Call(b, on ? b.m_messages.onEnable : b.m_messages.onDisable, null);
+			if (on) scriptEnabled?.Invoke(b);
 		}
 		// Awake (once) and OnEnable for a component of an active GameObject.
 		internal static void Awaken(Component c) {
-			if (!(c is MonoBehaviour b) || b.m_dying || !b.m_gameObject.activeInHierarchy) return;
+			if (!(c is MonoBehaviour b) || b.m_dying || !b.m_gameObject.activeInHierarchy || b.m_gameObject.isAsset) return;
+			if (s_sceneAwakes != null) {
+				if (!s_sceneAwakes.Contains(b)) s_sceneAwakes.Add(b);
+				return;
+			}
 			if (!b.m_awoken) {
 				b.m_awoken = true;
 				Messages.Call(b, b.m_messages.awake, null);

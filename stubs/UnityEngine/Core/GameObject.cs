@@ -8,6 +8,10 @@ namespace UnityEngine {
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		internal bool m_dontDestroyOnLoad;
+		internal bool m_asset;  // a loaded prefab: outside the scene, so its scripts never wake and finders skip it
+		internal bool m_blank;  // a placeholder (or a copy of one): it carries whatever component it is asked for
+
+		internal bool isAsset { get { return transform.root.gameObject.m_asset; } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components) : this(name, false) {
@@ -63,16 +67,18 @@ namespace UnityEngine {
 
 		public Component GetComponent(Type type) {
 			foreach (var c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
-			return null;
+			return m_blank ? Placeholder.Supply(this, type) : null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component[] GetComponents(Type type) { return Collect(type, false, true, false).ToArray(); }
 		public T[] GetComponents<T>() { return Collect(typeof(T), false, true, false).Cast<T>().ToArray(); }
 
 		// Children and parents count only while active in the hierarchy, unless includeInactive is set.
-		public Component GetComponentInChildren(Type type) { return Collect(type, false, false, true).FirstOrDefault(); }
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { return Collect(type, includeInactive, false, true).FirstOrDefault(); }
+		public Component GetComponentInChildren(Type type, bool includeInactive) {
+			return Collect(type, includeInactive, false, true).FirstOrDefault() ?? (m_blank ? Placeholder.Supply(this, type) : null);
+		}
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) {
 			return Collect(type, includeInactive, false, true).ToArray();

@@ -97,13 +97,16 @@ namespace UnityEngine {
 
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		// Finds a child by name, or a descendant by a path such as "a/b"; inactive children count too.
+		// Finds a child by name, or a descendant by a path such as "a/b"; inactive children count too. A
+		// placeholder (see Placeholder) asked for a child it lacks gets a blank one.
 		public Transform Find(string name) {
 			var current = this;
 			foreach (var part in name.Split('/')) {
 				if (part.Length == 0) continue;
-				current = current.m_children.FirstOrDefault(c => c.name == part);
-				if (current == null) return null;
+				var next = current.m_children.FirstOrDefault(c => c.name == part);
+				if (next == null && current.gameObject.m_blank) next = Placeholder.Child(current.gameObject, part).transform;
+				if (next == null) return null;
+				current = next;
 			}
 			return current;
 		}

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Debug: writes messages to the console and passes them to Application's log callback.
+// Stand-in for Unity's Debug: writes messages to the console (or to EngineLoop.log, the player's log file, when
+// set) and passes them to Application's log callback.
 using System;
 using System.Diagnostics;
 
@@ -22,9 +23,16 @@ namespace UnityEngine {
 			Emit(type, text, new StackTrace(2, false).ToString());
 		}
 
-		// Warnings and errors go to stderr, plain messages to stdout.
+		// Warnings and errors go to stderr, plain messages to stdout; all to the log file instead when one is set.
 		static void Emit(LogType type, string text, string stackTrace) {
-			if (type == LogType.Log) Console.WriteLine(text);
+			var log = EngineLoop.log;
+			if (log != null) {
+				lock (log) {
+					log.WriteLine(type == LogType.Log ? text : type + ": " + text);
+					if (type == LogType.Exception) log.WriteLine(stackTrace);
+					log.Flush();
+				}
+			} else if (type == LogType.Log) Console.WriteLine(text);
 			else Console.Error.WriteLine(type + ": " + text);
 			Application.CallLogCallback(text, stackTrace, type);
 		}

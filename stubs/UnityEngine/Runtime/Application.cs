@@ -35,15 +35,26 @@ namespace UnityEngine {
 			Debug.Log("Application.OpenURL: " + url);
 		}
 
-		// No scenes ship: loading a level only clears the objects not kept by DontDestroyOnLoad.
+		// The scenes are the builders registered with EngineLoop.RegisterScene. A load clears the objects not
+		// kept by DontDestroyOnLoad and builds the scene, at the end of the frame; an additive one keeps them.
 		public static void LoadLevel(string name) {
+			if (!CanLoad(name)) return;
 			loadedLevelName = name;
-			EngineLoop.DestroySceneObjects();
+			EngineLoop.RequestLoad(name, false, null);
 		}
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) {
+			if (!CanLoad(name)) return null;
 			loadedLevelName = name;
-			return AsyncOperation.Done();
+			var operation = new AsyncOperation();
+			EngineLoop.RequestLoad(name, true, operation);
+			return operation;
+		}
+
+		static bool CanLoad(string name) {
+			if (EngineLoop.HasScene(name)) return true;
+			Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+			return false;
 		}
 
 		public static void RegisterLogCallback(LogCallback handler) {

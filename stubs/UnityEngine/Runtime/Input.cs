@@ -1,12 +1,16 @@
-// Stand-in for Unity's Input: there is no mouse or touch screen here, so nothing is ever pressed or touched.
+// Stand-in for Unity's Input: there is no mouse or touch screen here. Nothing is pressed or touched but the
+// touches that EngineLoop.Tap feeds in, one finger, frame by frame.
+using System.Collections.Generic;
+
 namespace UnityEngine {
 	public static class Input {
 		static readonly Touch[] s_noTouches = new Touch[0];
+		static readonly Dictionary<int, Touch[]> s_fed = new Dictionary<int, Touch[]>();
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return s_noTouches; } }
+		public static int touchCount { get { return touches.Length; } }
+		public static Touch[] touches { get { return s_fed.TryGetValue(Time.frameCount, out var fed) ? fed : s_noTouches; } }
 
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
@@ -14,7 +18,13 @@ namespace UnityEngine {
 		public static bool GetKeyDown(KeyCode key) { return false; }
 
 		public static Touch GetTouch(int index) {
-			return s_noTouches[index];
+			return touches[index];
+		}
+
+		// The touches of a coming frame; the frames already past are forgotten.
+		internal static void Feed(int frame, Touch touch) {
+			s_fed[frame] = new[] { touch };
+			foreach (var past in new List<int>(s_fed.Keys)) if (past < Time.frameCount) s_fed.Remove(past);
 		}
 	}
 

@@ -1,0 +1,320 @@
+// Part of the stand-in of the game's server (see GameServer.cs).
+// The endpoints of start-up, the account and the player's own city. Each answers a plain tree in the shape of
+// its request class' answer type (checked with the game's reader before it is sent).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using President;
+using President.Networking;
+
+namespace ServerStandIn {
+	static class Endpoints {
+		const string REGION = ApiRegionManager.DEFAULT_REGION;
+		const int LOGIN_BONUS_COIN = 100;
+		const int WELCOME_GOLD = 50;
+
+		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
+			// Start-up
+			map["/ajax/settings/region"] = call => PlainTree.Dic("region", REGION, "apis", new List<object>());
+			map["/ajax/defs/index"] = call => server.data.DefIndex();
+			// The asset versions travel in every envelope; this request only asks for one.
+			map["/ajax/asset-bundle/version"] = call => PlainTree.Dic();
+
+			// Account
+			map["/ajax/users/create"] = call => CreateUser(server, call);
+			map["/ajax/users/login"] = call => Login(server, call);
+			map["/ajax/registers/create-session"] = call => {
+				call.headers[President.Networking.HTTP.SESSION_HEADER] = Protocol.NewSecret();
+				return PlainTree.Dic();
+			};
+			map["/ajax/registers/create-code"] = call => {
+				var player = call.Player();
+				var code = server.random.Next(100000, 1000000).ToString();
+				server.records.Update(player, r => r.transferCode = code);
+				return PlainTree.Dic("code", code, "expiredAt", PlainTree.UnixSeconds(DateTime.UtcNow.AddDays(1)));
+			};
+			map["/ajax/registers/use-code"] = call => {
+				var code = call.Str("code");
+				var player = server.records.All().FirstOrDefault(r => !string.IsNullOrEmpty(code) && r.transferCode == code);
+				if (player == null) throw new CallError(ErrorType.WARNING, "The code is not valid.");
+				server.records.Update(player, r => r.transferCode = null);
+				return SignIn(call, player);
+			};
+			// No platform or e-mail account is ever linked here: signing in with one finds nobody.
+			foreach (var path in new[] { "/ajax/registers/auth-bcity", "/ajax/registers/auth-google", "/ajax/registers/auth-facebook", "/ajax/registers/auth-game-center" }) {
+				map[path] = call => { throw new CallError(ErrorType.WARNING, "No account is registered with these details."); };
+			}
+			foreach (var path in new[] { "/ajax/registers/status-game-center-account", "/ajax/registers/status-google-account", "/ajax/registers/status-facebook-account" }) {
+				map[path] = call => PlainTree.Dic("status", "NOT_REGISTERED");
+			}
+			map["/ajax/users/rename"] = call => {
+				var name = call.Str("name");
+				if (string.IsNullOrWhiteSpace(name)) throw new CallError(ErrorType.WARNING, "The name is empty.");
+				server.records.Update(call.Player(), r => r.name = name.Trim());
+				return PlainTree.Dic("name", call.record.name);
+			};
+			map["/ajax/users/gold-num"] = call => (long)call.Player().gold;
+			// Nothing is on sale here: the store lists no gold packs.
+			map["/ajax/gold/purchaseitemlist"] = call => PlainTree.Dic("result", PlainTree.Dic("shopList", new List<object>()));
+
+			// The player's city
+			map["/ajax/users/login-bonus"] = call => LoginBonus(server, call);
+			map["/ajax/user-layout/update"] = call => LayoutUpdate(server, call);
+			foreach (var path in new[] { "/ajax/single-plays/execute", "/ajax/attack-plays/execute", "/ajax/social-plays/execute", "/ajax/multi-plays/execute" }) {
+				map[path] = call => Execute(server, call);
+			}
+			map["/ajax/user-missions/index"] = call => Missions(server);
+			map["/ajax/user-logs/city-log"] = call => CityLog(call.Player());
+			map["/ajax/user-friends/polling"] = call => PlainTree.Dic("interval", 30L, "events", new List<object>(), "hasVisitor", false);
+
+			// Gacha
+			map["/ajax/gacha/drow-building"] = call => {
+				var row = DrawBuilding(server);
+				server.records.Update(call.Player(), r => r.log.Add(new LogEntry { time = DateTime.UtcNow, path = "/ajax/gacha/drow-building", data = JsonValue.Create(PlainTree.Long(row["id"])) }));
+				return row;
+			};
+			map["/ajax/box-gacha/list"] = call => GachaList(server);
+			map["/ajax/box-gacha/exe"] = call => GachaDraw(server, call);
+		}
+
+		// --- account ---
+
+		static object CreateUser(GameServer server, Call call) {
+			var companyId = call.Int("companyId");
+			if (!server.data.Rows("company").Any(row => PlainTree.Long(((Dictionary<string, object>)row)["id"]) == companyId)) {
+				throw new CallError(ErrorType.WARNING, "There is no company " + companyId + ".");
+			}
+			var city = (Dictionary<string, object>)server.data.Template("city");
+			var player = server.records.Create(r => {
+				r.deviceId = call.Str("d");
+				r.companyId = companyId;
+				r.language = string.IsNullOrEmpty(call.Str("language")) ? "en" : call.Str("language");
+				r.name = "President " + r.userId;
+				r.coin = 1000;
+				r.gold = 0;
+				r.loginDays = 1;
+				r.lastLoginAt = DateTime.UtcNow;
+				r.city = (JsonObject)JsonNode.Parse(PlainTree.ToJson(city));
+				r.presents.Add(new PresentRecord {
+					id = r.nextPresentId++, description = "Welcome to the city!",
+					rewardType = "GOLD", amount = WELCOME_GOLD, createdAt = DateTime.UtcNow,
+				});
+			});
+			var tree = SignIn(call, player);
+			var login = LoginTree(server, player);
+			login["uh"] = tree["uh"];
+			return login;
+		}
+
+		static object Login(GameServer server, Call call) {
+			var player = call.Player();
+			server.records.Update(player, r => {
+				if (r.lastLoginAt.Date != DateTime.UtcNow.Date) r.loginDays++;
+				r.lastLoginAt = DateTime.UtcNow;
+			});
+			call.headers[President.Networking.HTTP.TOKEN_HEADER] = player.token;
+			call.headers[President.Networking.HTTP.SESSION_HEADER] = Protocol.NewSecret();
+			return LoginTree(server, player);
+		}
+
+		// The token and a new session in the headers, the key in the answer (AdvancedLoginResponse).
+		static Dictionary<string, object> SignIn(Call call, PlayerRecord player) {
+			call.headers[President.Networking.HTTP.TOKEN_HEADER] = player.token;
+			call.headers[President.Networking.HTTP.SESSION_HEADER] = Protocol.NewSecret();
+			return PlainTree.Dic("uh", player.key);
+		}
+
+		// SingleLoginModel: the template of Data/login.json with the player's user and city.
+		public static Dictionary<string, object> LoginTree(GameServer server, PlayerRecord player) {
+			var tree = (Dictionary<string, object>)server.data.Template("login");
+			var city = City(player);
+			tree["areas"] = city["areas"];
+			tree["buildings"] = city["buildings"];
+			tree["user"] = UserTree(player);
+			tree["version"] = (long)player.version;
+			tree["totalPlayDayCount"] = (long)player.loginDays;
+			tree["missions"] = Missions(server);
+			tree["notice"] = (long)player.presents.Count;
+			var setting = (Dictionary<string, object>)tree["setting"];
+			setting["inviteCode"] = InviteCode(player);
+			setting["language"] = player.language ?? "en";
+			return tree;
+		}
+
+		// The player's city, each area and building marked as the player's.
+		public static Dictionary<string, object> City(PlayerRecord player) {
+			var city = (Dictionary<string, object>)PlainTree.FromNode(player.city);
+			foreach (var list in new[] { "areas", "buildings" }) {
+				foreach (Dictionary<string, object> item in (List<object>)city[list]) item["userId"] = (long)player.userId;
+			}
+			return city;
+		}
+
+		// UserModel.
+		public static Dictionary<string, object> UserTree(PlayerRecord player) {
+			var city = City(player);
+			var firstArea = ((List<object>)city["areas"]).Cast<Dictionary<string, object>>().FirstOrDefault();
+			var user = PlainTree.Dic(
+				"id", (long)player.userId,
+				"name", player.name,
+				"companyId", (long)player.companyId,
+				"levelId", (long)player.levelId,
+				"gold", (long)player.gold,
+				"coin", (long)player.coin,
+				"point", (long)player.point,
+				"items", player.items.Select(i => (object)PlainTree.Dic("itemId", (long)i.itemId, "count", (long)i.count)).ToList(),
+				"birth", PlainTree.Dic(),
+				"rating", PlainTree.Dic("id", 1L, "point", (long)player.point));
+			if (firstArea != null) {
+				user["areaId"] = firstArea["areaId"];
+				user["currentArea"] = firstArea["hash"];
+			}
+			return user;
+		}
+
+		public static string InviteCode(PlayerRecord player) {
+			return "P" + (100000 + player.userId);
+		}
+
+		// --- the player's city ---
+
+		// LoginBonusModel for the first login of the day (the bonus in coins goes to the record), else
+		// nothing.
+		static object LoginBonus(GameServer server, Call call) {
+			var player = call.Player();
+			var today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+			if (player.lastLoginBonusDay == today) return null;
+			int day = 0;
+			server.records.Update(player, r => {
+				r.lastLoginBonusDay = today;
+				day = (r.loginDays - 1) % 7 + 1;
+				r.coin += LOGIN_BONUS_COIN * day;
+			});
+			var bonusList = Enumerable.Range(1, 7).Select(d => (object)PlainTree.Dic(
+				"rare", d == 7 ? 1L : 0L,
+				"reward", PlainTree.Dic("type", "COIN", "value", (long)(LOGIN_BONUS_COIN * d)))).ToList();
+			return PlainTree.Dic(
+				"round", (long)((player.loginDays - 1) / 7 + 1),
+				"i", (long)day,
+				"bonus", bonusList[day - 1],
+				"bonusList", bonusList);
+		}
+
+		// Sets the city's buildings to the layout posted (hash, buildingId, level, x, y, rotation).
+		static object LayoutUpdate(GameServer server, Call call) {
+			var player = call.Player();
+			var posted = (List<object>)call.Tree("buildingList") ?? new List<object>();
+			server.records.Update(player, r => {
+				var buildings = new JsonArray();
+				foreach (Dictionary<string, object> b in posted) {
+					buildings.Add(new JsonObject {
+						["hash"] = PlainTree.Str(b["hash"]),
+						["buildingId"] = PlainTree.Long(b["buildingId"]),
+						["level"] = PlainTree.Long(b["level"]),
+						["x"] = PlainTree.Long(b["x"]),
+						["y"] = PlainTree.Long(b["y"]),
+						["rotation"] = PlainTree.Bool(b["rotation"]),
+					});
+				}
+				r.city["buildings"] = buildings;
+			});
+			return PlainTree.Dic("command", 0L);
+		}
+
+		// Actions are accepted and kept in the record's log; the record itself does not change.
+		static object Execute(GameServer server, Call call) {
+			var player = call.Player();
+			var posted = call.Tree("data");
+			server.records.Update(player, r => {
+				r.version++;
+				r.log.Add(new LogEntry { time = DateTime.UtcNow, path = call.entry.path, data = JsonNode.Parse(PlainTree.ToJson(posted)) });
+			});
+			return PlainTree.Dic();
+		}
+
+		// List<MissionModel>: every mission of the table, started.
+		static List<object> Missions(GameServer server) {
+			return server.data.Rows("mission").Cast<Dictionary<string, object>>().Select(row => (object)PlainTree.Dic(
+				"hash", "mission-" + row["id"],
+				"missionId", row["id"],
+				"started", true,
+				"finished", false)).ToList();
+		}
+
+		// CityLogModel: the latest entries of the record's log.
+		static object CityLog(PlayerRecord player) {
+			var logs = player.log.AsEnumerable().Reverse().Take(20).Select(entry => (object)PlainTree.Dic(
+				"message", Describe(entry),
+				"actionTime", PlainTree.UnixSeconds(entry.time),
+				"timeColorTag", "")).ToList();
+			return PlainTree.Dic("logs", logs);
+		}
+
+		static string Describe(LogEntry entry) {
+			switch (entry.path) {
+			case "/ajax/gacha/drow-building": return "A building was drawn from the gacha.";
+			case "/ajax/box-gacha/exe": return "A box gacha was drawn.";
+			default:
+				var actions = entry.data is JsonObject obj && obj["actions"] is JsonArray list ? list.Count : 0;
+				return actions + " actions were carried out in the city.";
+			}
+		}
+
+		// --- gacha ---
+
+		// A row of the building table, drawn with System.Random (the headquarters excepted).
+		static Dictionary<string, object> DrawBuilding(GameServer server) {
+			var rows = BuildableRows(server);
+			if (rows.Count == 0) throw new CallError(ErrorType.WARNING, "There is nothing to draw.");
+			lock (server.random) return (Dictionary<string, object>)PlainTree.Copy(rows[server.random.Next(rows.Count)]);
+		}
+
+		static List<Dictionary<string, object>> BuildableRows(GameServer server) {
+			var heads = new HashSet<long>(server.data.Rows("building-type").Cast<Dictionary<string, object>>()
+				.Where(t => PlainTree.Bool(t["isHead"])).Select(t => PlainTree.Long(t["id"])));
+			return server.data.Rows("building").Cast<Dictionary<string, object>>().Where(b => !heads.Contains(PlainTree.Long(b["buildingTypeId"]))).ToList();
+		}
+
+		const long BOX_GACHA_ID = 1;
+		const long BOX_GACHA_GOLD = 10;
+
+		static List<object> GachaItems(GameServer server) {
+			return BuildableRows(server).Select(b => (object)PlainTree.Dic(
+				"gachaId", BOX_GACHA_ID, "buildingId", b["id"], "count", 1L, "rarityType", 1L, "rate", 1L, "maxRate", 1L)).ToList();
+		}
+
+		// GachaListModel: one box gacha of every building that can be drawn.
+		static object GachaList(GameServer server) {
+			var gacha = PlainTree.Dic(
+				"id", BOX_GACHA_ID,
+				"name", "City Box",
+				"description", "A building of the city, drawn at random.",
+				"needGold", BOX_GACHA_GOLD,
+				"num", 1L,
+				"execButtonImg", "",
+				"bannerImg", "",
+				"startDateTime", PlainTree.UnixSeconds(DateTime.UtcNow.Date.AddDays(-1)),
+				"endDateTime", PlainTree.UnixSeconds(DateTime.UtcNow.Date.AddYears(1)),
+				"gachaItems", GachaItems(server),
+				"gachaAds", new List<object>(),
+				"alreadyGotBuildingIds", new List<object>());
+			return PlainTree.Dic("gachaMasterList", new List<object> { gacha });
+		}
+
+		// GachaDrawModel: one building drawn with System.Random; the gold it costs leaves the record.
+		static object GachaDraw(GameServer server, Call call) {
+			var player = call.Player();
+			var cost = call.Has("needGold") ? call.Int("needGold") : (int)BOX_GACHA_GOLD;
+			if (player.gold < cost) throw new CallError(ErrorType.WARNING, "Not enough gold.");
+			var items = GachaItems(server);
+			object drawn;
+			lock (server.random) drawn = items[server.random.Next(items.Count)];
+			server.records.Update(player, r => {
+				r.gold -= cost;
+				r.log.Add(new LogEntry { time = DateTime.UtcNow, path = call.entry.path, data = JsonNode.Parse(PlainTree.ToJson(drawn)) });
+			});
+			return PlainTree.Dic("buildingGachaItem", new List<object> { drawn }, "isPresent", false, "list", GachaList(server));
+		}
+	}
+}

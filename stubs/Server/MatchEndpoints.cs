@@ -1,0 +1,198 @@
+// Part of the stand-in of the game's server (see GameServer.cs).
+// Matchmaking and multiplayer. Matchmaking completes at once: the request that enters a match answers the
+// room, and the realtime channel then pushes MatchingCompleteMsg with a room of the player and an opponent,
+// the most recently seen other player, or a rival made from the data files when the server knows nobody else.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using President;
+using President.Networking;
+
+namespace ServerStandIn {
+	static class MatchEndpoints {
+		const long TOURNAMENT_ID = 1;
+		// Gives the client time to read the answer that entered the match before the match completes.
+		const int COMPLETE_DELAY_MS = 500;
+		const int RIVAL_ID = 900001;
+		// The opponent's city lies beside the player's in a multiplayer area.
+		const int RIVAL_OFFSET_X = 30;
+
+		sealed class Room {
+			public int id;
+			public PlayerRecord player;
+			public PlayerRecord rival;
+		}
+
+		static readonly object s_lock = new object();
+		static int s_nextRoom = 1;
+		static readonly Dictionary<int, Room> s_rooms = new Dictionary<int, Room>();
+		static readonly Dictionary<int, Room> s_roomOf = new Dictionary<int, Room>();
+
+		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
+			map["/ajax/tournaments/index"] = call => new List<object> { Tournament() };
+			map["/ajax/multi-plays/prepare"] = call => server.realtime.Setting(call.Player());
+			map["/ajax/multi-plays/bind"] = call => server.realtime.Setting(call.Player());
+			map["/ajax/social-plays/bind"] = call => {
+				var setting = (Dictionary<string, object>)server.realtime.Setting(call.Player());
+				setting["visitors"] = new List<object>();
+				return setting;
+			};
+			map["/ajax/user-matchings/setup"] = call => "";
+			foreach (var path in new[] { "/ajax/user-matchings/entry", "/ajax/user-matchings/create", "/ajax/user-matchings/create-team",
+					"/ajax/user-matchings/input", "/ajax/user-matchings/input-team", "/ajax/user-matchings/ai" }) {
+				map[path] = call => Enter(server, call);
+			}
+			map["/ajax/user-matchings/show"] = call => Match(server, RoomOf(call.Player()));
+			map["/ajax/user-matchings/refresh"] = call => Match(server, RoomOf(call.Player()));
+			map["/ajax/multi-areas/show"] = call => RoomTree(RoomOf(call.Player()));
+			map["/ajax/user-multi-areas/show"] = call => MultiLogin(server, RoomOf(call.Player()));
+
+			// Visits: another player's city (or the rival's from the data files) as the visitor sees it.
+			map["/ajax/users/show-friend"] = call => {
+				var tree = VisitTree(OtherOrRival(server, call, "userId"));
+				tree["visitors"] = new List<object>();
+				return tree;
+			};
+			map["/ajax/users/show-rival-city"] = call => VisitTree(OtherOrRival(server, call, "userId"));
+			map["/ajax/users/show-official-city"] = call => VisitTree(OtherOrRival(server, call, "userId"));
+			map["/ajax/attack-plays/entry"] = call => SocialEndpoints.Relation(call.Player(), OtherOrRival(server, call, "targetUserId"));
+			map["/ajax/attack-plays/revenge-entry"] = call => SocialEndpoints.Relation(call.Player(), OtherOrRival(server, call, "userId"));
+			map["/ajax/user-friends/attack-target"] = call => {
+				var me = call.Player();
+				var others = server.records.All().Where(r => r.userId != me.userId && !me.blocks.Contains(r.userId)).ToList();
+				if (others.Count == 0) others.Add(Rival(server, me));
+				return PlainTree.Dic("users", others.Select(o => (object)SocialEndpoints.Relation(me, o)).ToList());
+			};
+			// A replay or a bet shows the player's last match, or a new one against the rival.
+			map["/ajax/user-multi-areas/show-replay"] = call => {
+				var room = LastOrNewRoom(server, call.Player());
+				var tree = VisitTree(room.rival);
+				tree["actions"] = new List<object>();
+				tree["attackerUserId"] = (long)room.player.userId;
+				return tree;
+			};
+			map["/ajax/user-multi-areas/show-bet"] = call => {
+				var tree = MultiLogin(server, LastOrNewRoom(server, call.Player()));
+				tree["betInfo"] = PlainTree.Dic("actions", new List<object>());
+				return tree;
+			};
+		}
+
+		static PlayerRecord OtherOrRival(GameServer server, Call call, string arg) {
+			return server.records.ById(call.Int(arg)) ?? Rival(server, call.Player());
+		}
+
+		static Room LastOrNewRoom(GameServer server, PlayerRecord player) {
+			lock (s_lock) {
+				Room room;
+				if (s_roomOf.TryGetValue(player.userId, out room)) return room;
+			}
+			return new Room { id = 0, player = player, rival = Rival(server, player) };
+		}
+
+		// RivalCityLoginModel (and the other visits): the city of other, with other as its owner.
+		static Dictionary<string, object> VisitTree(PlayerRecord other) {
+			var city = Endpoints.City(other);
+			return PlainTree.Dic(
+				"areas", city["areas"],
+				"buildings", city["buildings"],
+				"reservedHappenings", new List<object>(),
+				"happenings", new List<object>(),
+				"version", (long)other.version,
+				"self", Endpoints.UserTree(other));
+		}
+
+		// TournamentModel: one match of two players.
+		static Dictionary<string, object> Tournament() {
+			return PlainTree.Dic(
+				"id", TOURNAMENT_ID, "name", "City Match", "capacity", 2L, "description", "Grow your city faster than your rival.",
+				"coin", 1000L, "standbyTime", 30L, "time", 300L, "timeScale", 1L, "saftySize", 0L, "rewards", new List<object>());
+		}
+
+		static Room RoomOf(PlayerRecord player) {
+			lock (s_lock) {
+				Room room;
+				if (!s_roomOf.TryGetValue(player.userId, out room)) throw new CallError(ErrorType.WARNING, "The player is in no match.");
+				return room;
+			}
+		}
+
+		// Makes the room of the player and an opponent, answers the match, and pushes its completion.
+		static object Enter(GameServer server, Call call) {
+			var player = call.Player();
+			var rival = server.records.All().Where(r => r.userId != player.userId && !player.blocks.Contains(r.userId))
+				.OrderByDescending(r => r.lastLoginAt).FirstOrDefault() ?? Rival(server, player);
+			Room room;
+			lock (s_lock) {
+				room = new Room { id = s_nextRoom++, player = player, rival = rival };
+				s_rooms[room.id] = room;
+				s_roomOf[player.userId] = room;
+			}
+			var complete = new MatchingCompleteMsg { room = (President.Models.MultiAreaModel)PlainTree.Read(typeof(President.Models.MultiAreaModel), RoomTree(room)) };
+			Task.Run(async () => {
+				await Task.Delay(COMPLETE_DELAY_MS);
+				if (!await server.realtime.Push(player.userId, complete)) server.Log("realtime: user {0} has no channel for the match", player.userId);
+			});
+			return Match(server, room);
+		}
+
+		// A rival from the data files: the new player's city under another company.
+		static PlayerRecord Rival(GameServer server, PlayerRecord player) {
+			var companies = server.data.Rows("company").Cast<Dictionary<string, object>>().Select(c => (int)PlainTree.Long(c["id"])).ToList();
+			return new PlayerRecord {
+				userId = RIVAL_ID,
+				name = "Rival",
+				companyId = companies.FirstOrDefault(id => id != player.companyId, player.companyId),
+				coin = 1000,
+				city = (JsonObject)JsonNode.Parse(PlainTree.ToJson(server.data.Template("city"))),
+			};
+		}
+
+		// MatchMakingModel.
+		static object Match(GameServer server, Room room) {
+			return PlainTree.Dic(
+				"multi", Tournament(),
+				"users", new List<object> { MatchingUser(room.player), MatchingUser(room.rival) },
+				"interval", 5L);
+		}
+
+		static object MatchingUser(PlayerRecord player) {
+			return PlainTree.Dic(
+				"id", (long)player.userId,
+				"name", player.name,
+				"passport", PlainTree.Dic("isSetPassport", false, "passportId", 0L, "clothVariationNum", 0L, "skinVariationNum", 0L),
+				"rating", PlainTree.Dic("id", 1L, "point", (long)player.point),
+				"rank", 0L);
+		}
+
+		// MultiAreaModel.
+		static object RoomTree(Room room) {
+			return PlainTree.Dic("id", (long)room.id, "users", new List<object> { Endpoints.UserTree(room.player), Endpoints.UserTree(room.rival) });
+		}
+
+		// MultiLoginModel: the player's city and the opponent's beside it.
+		static Dictionary<string, object> MultiLogin(GameServer server, Room room) {
+			var tree = Endpoints.LoginTree(server, room.player);
+			tree.Remove("missions");
+			var rivalCity = Endpoints.City(room.rival);
+			foreach (Dictionary<string, object> area in (List<object>)rivalCity["areas"]) {
+				area["hash"] = "rival-" + area["hash"];
+				var range = ((List<object>)area["range"]).Select(v => PlainTree.Long(v)).ToList();
+				area["range"] = new List<object> { range[0] + RIVAL_OFFSET_X, range[1], range[2] + RIVAL_OFFSET_X, range[3] };
+			}
+			foreach (Dictionary<string, object> building in (List<object>)rivalCity["buildings"]) {
+				building["hash"] = "rival-" + building["hash"];
+				building["x"] = PlainTree.Long(building["x"]) + RIVAL_OFFSET_X;
+			}
+			((List<object>)tree["areas"]).AddRange((List<object>)rivalCity["areas"]);
+			((List<object>)tree["buildings"]).AddRange((List<object>)rivalCity["buildings"]);
+			var now = DateTime.UtcNow;
+			tree["multiAreaId"] = (long)room.id;
+			tree["others"] = new List<object> { Endpoints.UserTree(room.rival) };
+			tree["areaSetting"] = PlainTree.Dic("startAt", PlainTree.UnixSeconds(now), "endAt", PlainTree.UnixSeconds(now.AddMinutes(5)), "timeScale", 1L);
+			return tree;
+		}
+	}
+}

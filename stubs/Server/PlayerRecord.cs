@@ -1,0 +1,133 @@
+// Part of the stand-in of the game's server (see GameServer.cs).
+// The player's record: one JSON file per token in the server's data folder (records/<token>.json).
+// It changes only through the endpoints that set it (create, rename, layout update, follow, presents,
+// login bonus, gacha); actions posted to */execute are only kept in its log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace ServerStandIn {
+	sealed class PlayerRecord {
+		public string token { get; set; }
+		public string key { get; set; }             // the player's request key ("uh")
+		public string deviceId { get; set; }
+		public int userId { get; set; }
+		public string name { get; set; }
+		public int companyId { get; set; }
+		public string language { get; set; }
+		public int levelId { get; set; } = 1;
+		public int coin { get; set; }
+		public int gold { get; set; }
+		public int point { get; set; }
+		public List<ItemCount> items { get; set; } = new List<ItemCount>();
+		// The city as /users/login returns it: {"areas": [...], "buildings": [...]}.
+		public JsonObject city { get; set; }
+		public List<PresentRecord> presents { get; set; } = new List<PresentRecord>();
+		public int nextPresentId { get; set; } = 1;
+		public List<int> follows { get; set; } = new List<int>();
+		public List<int> blocks { get; set; } = new List<int>();
+		public int good { get; set; }
+		public string lastLoginBonusDay { get; set; }
+		public int loginDays { get; set; }
+		public int version { get; set; }            // the count of action batches received
+		public DateTime createdAt { get; set; }
+		public DateTime lastLoginAt { get; set; }
+		public List<LogEntry> log { get; set; } = new List<LogEntry>();
+		public string transferCode { get; set; }
+	}
+
+	sealed class ItemCount {
+		public int itemId { get; set; }
+		public int count { get; set; }
+	}
+
+	sealed class PresentRecord {
+		public int id { get; set; }
+		public string description { get; set; }
+		public string rewardType { get; set; }      // a PresentType name: COIN, GOLD, POINT, ITEM
+		public int rewardId { get; set; }
+		public int amount { get; set; }
+		public DateTime createdAt { get; set; }
+	}
+
+	sealed class LogEntry {
+		public DateTime time { get; set; }
+		public string path { get; set; }
+		public JsonNode data { get; set; }          // what was posted, as the game's serializer wrote it
+	}
+
+	// Every record, kept in memory and written back to its file after each change.
+	sealed class RecordStore {
+		static readonly JsonSerializerOptions s_options = new JsonSerializerOptions { WriteIndented = true };
+		// The log keeps the latest entries only, so a long session does not grow the file without end.
+		const int MAX_LOG = 200;
+
+		readonly string m_folder;
+		readonly object m_lock = new object();
+		readonly Dictionary<string, PlayerRecord> m_byToken = new Dictionary<string, PlayerRecord>();
+
+		public RecordStore(string dataFolder) {
+			m_folder = Path.Combine(dataFolder, "records");
+			Directory.CreateDirectory(m_folder);
+			foreach (var file in Directory.GetFiles(m_folder, "*.json")) {
+				var record = JsonSerializer.Deserialize<PlayerRecord>(File.ReadAllText(file), s_options);
+				if (record != null && IsToken(record.token)) m_byToken[record.token] = record;
+			}
+		}
+
+		public object syncRoot { get { return m_lock; } }
+
+		public PlayerRecord ByToken(string token) {
+			lock (m_lock) {
+				PlayerRecord record;
+				return token != null && m_byToken.TryGetValue(token, out record) ? record : null;
+			}
+		}
+
+		public PlayerRecord ById(int userId) {
+			lock (m_lock) return m_byToken.Values.FirstOrDefault(r => r.userId == userId);
+		}
+
+		public List<PlayerRecord> All() {
+			lock (m_lock) return m_byToken.Values.OrderBy(r => r.userId).ToList();
+		}
+
+		public PlayerRecord Create(Action<PlayerRecord> fill) {
+			lock (m_lock) {
+				var record = new PlayerRecord {
+					token = Protocol.NewSecret(24),
+					key = Protocol.NewSecret(),
+					userId = m_byToken.Count == 0 ? 1 : m_byToken.Values.Max(r => r.userId) + 1,
+					createdAt = DateTime.UtcNow,
+				};
+				fill(record);
+				m_byToken[record.token] = record;
+				Save(record);
+				return record;
+			}
+		}
+
+		// Applies change to the record under the store's lock and writes the file.
+		public void Update(PlayerRecord record, Action<PlayerRecord> change) {
+			lock (m_lock) {
+				change(record);
+				if (record.log.Count > MAX_LOG) record.log.RemoveRange(0, record.log.Count - MAX_LOG);
+				Save(record);
+			}
+		}
+
+		void Save(PlayerRecord record) {
+			var path = Path.Combine(m_folder, record.token + ".json");
+			File.WriteAllText(path + ".tmp", JsonSerializer.Serialize(record, s_options));
+			File.Move(path + ".tmp", path, true);
+		}
+
+		// Tokens are this server's own hex strings; anything else never names a file.
+		public static bool IsToken(string token) {
+			return !string.IsNullOrEmpty(token) && token.Length <= 64 && token.All(Uri.IsHexDigit);
+		}
+	}
+}

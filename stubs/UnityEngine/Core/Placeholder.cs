@@ -1,0 +1,117 @@
+// Part of the engine stand-in (not Unity API): blank objects in place of what the editor would have made and
+// wired. No prefab ships, so a prefab the game loads is a blank GameObject (outside the scene) carrying the
+// component asked for; a null serialized reference of a scene or prefab script gets a blank object of its
+// type, one level deep (the blank objects' own references stay null). The blank GameObjects are assets: their
+// scripts never wake, the finders skip them, and Instantiate makes live copies. A placeholder (or a copy) asked
+// by GetComponent for a component it lacks (or by Transform.Find for a child) gets one, as the prefab the game
+// loads would have carried it.
+using System;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine {
+	internal static class Placeholder {
+		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		// A blank asset of the type: a prefab GameObject (carrying the component, for a component type) or an
+		// empty engine object; null for a type that cannot be made blank (abstract, or no usable constructor).
+		internal static Object Blank(Type type, string name) {
+			if (type.IsAbstract) return null;
+			var blank = Make(type, name);
+			if (blank is MonoBehaviour b) FillReferences(b);
+			return blank;
+		}
+
+		// A GameObject kept out of the scene, as a prefab asset is.
+		internal static GameObject Prefab(string name) {
+			return new GameObject(name) { m_asset = true, m_blank = true };
+		}
+
+		// A placeholder asked for a child it lacks gets a blank one of that name.
+		internal static GameObject Child(GameObject blank, string name) {
+			var child = new GameObject(name) { m_blank = true };
+			child.transform.SetParent(blank.transform, false);
+			return child;
+		}
+
+		// A placeholder asked for a component it lacks gets a blank one (one the editor would have put there);
+		// null for an interface or abstract type.
+		internal static Component Supply(GameObject blank, Type type) {
+			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+			var component = Assets(blank.AddComponent(type));
+			if (component is MonoBehaviour b) FillReferences(b);
+			return component;
+		}
+
+		// A blank engine component gets the assets the editor gives a new one: a text mesh its font, a
+		// renderer its material.
+		internal static Component Assets(Component component) {
+			if (component is TextMesh text && text.font == null) text.font = new Font { name = "Arial" };
+			if (component is Renderer renderer && renderer.sharedMaterial == null) renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
+			return component;
+		}
+
+		// Fills each null public or [SerializeField] field (of a script, or of a loaded ScriptableObject) of a
+		// UnityEngine.Object type with a blank object of its type (and gives a null serialized array, list or
+		// [Serializable] class an empty one, as Unity's serializer does): a GameObject or a component is a blank prefab, kept out of the scene as a referenced asset
+		// is; its own references stay null.
+		internal static void FillReferences(Object script) {
+			if (script.GetType().Assembly == typeof(Object).Assembly) return;
+			for (var type = script.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject); type = type.BaseType) {
+				foreach (var field in type.GetFields(Declared)) {
+					if (field.IsInitOnly || field.IsLiteral || field.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+					if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) continue;
+					var fieldType = field.FieldType;
+					if (fieldType.ContainsGenericParameters) continue;
+					if (!typeof(Object).IsAssignableFrom(fieldType)) {
+						// Unity's serializer leaves no serialized array, list or [Serializable] class null.
+						if (field.GetValue(script) == null) field.SetValue(script, Empty(fieldType));
+						continue;
+					}
+					if (fieldType.IsAbstract || field.GetValue(script) as Object != null) continue;
+					var value = Make(fieldType, field.Name);
+					if (value != null) field.SetValue(script, value);
+				}
+			}
+		}
+
+		// An empty array or list, or a [Serializable] class made by its constructor; null for any other type.
+		static object Empty(Type type) {
+			if (type.IsArray) return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) return Activator.CreateInstance(type);
+			if (type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
+				&& type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+				return Activator.CreateInstance(type);
+			return null;
+		}
+
+		// A blank object of the type, with its references left null.
+		static Object Make(Type type, string name) {
+			if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(name);
+			if (typeof(Component).IsAssignableFrom(type)) {
+				var prefab = Prefab(name);
+				return type == typeof(Transform) ? prefab.transform : Assets(prefab.AddComponent(type));
+			}
+			var instance = Create(type);
+			if (instance != null) instance.name = name;
+			return instance;
+		}
+
+		// An engine object through its constructor without arguments, else one taking only references (given null).
+		static Object Create(Type type) {
+			if (type.IsAbstract) return null;
+			// Textures are made at a size: a blank one is as small as Unity's own blank texture.
+			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2);
+			if (type == typeof(RenderTexture)) return new RenderTexture(2, 2, 0);
+			if (typeof(ScriptableObject).IsAssignableFrom(type)) {
+				return (Object)typeof(ScriptableObject).GetMethod("CreateInstance", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null);
+			}
+			var constructors = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			var empty = constructors.FirstOrDefault(c => c.GetParameters().Length == 0);
+			if (empty != null) return (Object)empty.Invoke(null);
+			var byReference = constructors.FirstOrDefault(c => c.GetParameters().All(p => !p.ParameterType.IsValueType));
+			if (byReference != null) return (Object)byReference.Invoke(new object[byReference.GetParameters().Length]);
+			return null;
+		}
+	}
+}
