@@ -13,7 +13,6 @@ using President;
 using President.App;
 using President.Binders;
 using President.Grid;
-using President.ViewModels;
 using President.Views;
 
 namespace PlayerStandIn
@@ -28,7 +27,6 @@ namespace PlayerStandIn
 		StreamWriter m_log;
 		IDisposable m_server;
 
-		string m_state;
 		PanelManager m_panelManager;
 		readonly List<Panel> m_panels = new List<Panel>();  // shown, topmost first
 
@@ -38,9 +36,6 @@ namespace PlayerStandIn
 			m_verbose = verbose;
 			m_data = Path.GetFullPath(dataFolder ?? Path.Combine(Directory.GetCurrentDirectory(), "run-data"));
 		}
-
-		/// <summary>The name of the state Main is in, null before it has one.</summary>
-		public string state { get { return m_state; } }
 
 		public void Start()
 		{
@@ -61,14 +56,14 @@ namespace PlayerStandIn
 		}
 
 		/// <summary>
-		/// Runs frames in real time until quit is typed or done() holds. next() gives the next typed line, or
-		/// null when there is none.
+		/// Runs frames in real time until quit is typed. next() gives the next typed line, or null when there is
+		/// none.
 		/// </summary>
-		public void Run(Func<string> next, Func<bool> done)
+		public void Run(Func<string> next)
 		{
 			var clock = Stopwatch.StartNew();
 			double frameEnd = 0;
-			while (!done())
+			while (true)
 			{
 				string line;
 				while ((line = next()) != null)
@@ -104,9 +99,7 @@ namespace PlayerStandIn
 		// Main's states are scripts on its object: entering one enables it.
 		void OnScriptEnabled(MonoBehaviour script)
 		{
-			if (!(script is State<Main>)) return;
-			m_state = script.GetType().Name;
-			m_out.WriteLine("state: " + m_state);
+			if (script is State<Main>) Report("state: " + script.GetType().Name);
 		}
 
 		void Watch()
@@ -121,12 +114,19 @@ namespace PlayerStandIn
 					panels.OnPanelShow += p =>
 					{
 						m_panels.Insert(0, p);
-						m_out.WriteLine("panel: " + NameOf(p));
+						Report("panel: " + NameOf(p));
 					};
 					panels.OnPanelHide += p => m_panels.Remove(p);
 				}
 			}
 			m_panels.RemoveAll(p => p == null);
+		}
+
+		// To the console, and into the log among the engine's messages (with the frame it happened in).
+		void Report(string line)
+		{
+			m_out.WriteLine(line);
+			if (m_log != null) Debug.Log("[player] frame " + Time.frameCount + ": " + line);
 		}
 
 		static string NameOf(Panel p)
@@ -141,19 +141,6 @@ namespace PlayerStandIn
 		{
 			if (line.Length == 0) return;
 			var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			if (line == "__co")  // TEMP diagnostic
-			{
-				var f = typeof(EngineLoop).GetField("s_coroutines", BindingFlags.Static | BindingFlags.NonPublic);
-				foreach (var co in (System.Collections.IList)f.GetValue(null))
-				{
-					var t = co.GetType();
-					var owner = t.GetField("m_owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(co);
-					var stack = (System.Collections.IEnumerable)t.GetField("m_stack", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(co);
-					var wait = t.GetField("m_wait", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(co);
-					m_out.WriteLine("CO " + owner + " :: " + string.Join(" <- ", stack.Cast<object>().Select(x => x.GetType().Name)) + " waits " + wait);
-				}
-				return;
-			}
 			if (words[0] == "tap" && words.Length == 3 && int.TryParse(words[1], out var x) && int.TryParse(words[2], out var y))
 			{
 				Tap(x, y);
@@ -201,7 +188,7 @@ namespace PlayerStandIn
 				foreach (var method in type.GetMethods(members).OrderBy(m => m.Name, StringComparer.Ordinal))
 				{
 					var parameters = method.GetParameters();
-					if (method.IsSpecialName || method.IsGenericMethodDefinition || method.ReturnType != typeof(void)) continue;
+					if (method.IsSpecialName || method.IsGenericMethodDefinition || method.ReturnType != typeof(void) || method.Name.Contains("<")) continue;
 					if (s_unityMessages.Contains(method.Name) || method.GetBaseDefinition().DeclaringType.IsAssignableFrom(typeof(Panel))) continue;
 					if (parameters.Length > 1 || (parameters.Length == 1 && !parameters[0].ParameterType.IsAssignableFrom(typeof(ButtonBase)))) continue;
 					if (seen.Add(method.Name)) yield return method;

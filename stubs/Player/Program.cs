@@ -1,19 +1,15 @@
 // Stands in for Unity's player: the program that starts the game. It starts the game server's stand-in in this
 // process, points the game's hosts at it, loads the "main" scene and runs frames through EngineLoop until told
 // to quit. It writes each state Main enters and each panel shown to the console, and takes typed lines as
-// input: the name of a command of the topmost panel's view model (or of the HUD's) taps the button bound to
-// it, "tap X Y" taps grid cell X,Y, "quit" ends. The engine's log goes to Player.log in the data folder.
+// input: the name of a command of the topmost panel's view model (or of the HUD's), or of a message its
+// buttons send it, taps the button bound to it; "tap X Y" taps grid cell X,Y; "quit" ends. The engine's log
+// goes to Player.log in the data folder.
 //
 //   dotnet run --project stubs/Player [-- --data <folder>] [--verbose]
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
-using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
-using UnityEngine;
 
 namespace PlayerStandIn
 {
@@ -43,7 +39,7 @@ namespace PlayerStandIn
 			}) { IsBackground = true };
 			reader.Start();
 
-			// Ctrl-C or a termination signal ends the run as "quit" does.
+			// Ctrl-C, a termination signal or the end of the input ends the run as "quit" does.
 			var stop = new Action<PosixSignalContext>(context =>
 			{
 				context.Cancel = true;
@@ -56,7 +52,7 @@ namespace PlayerStandIn
 			try
 			{
 				session.Start();
-				session.Run(() => lines.TryTake(out var line) ? line : null, () => false);
+				session.Run(() => lines.TryTake(out var line) ? line : null);
 			}
 			finally
 			{

@@ -32,6 +32,8 @@ namespace ServerStandIn {
 
 		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
 			map["/ajax/tournaments/index"] = call => new List<object> { Tournament() };
+			// The player's PvP status, read on entering the city: in no match, no PvP played yet.
+			map["/ajax/multi-plays/show"] = call => PlainTree.Dic("type", "NONE", "mission", PlainTree.Dic("condition", PlainTree.Dic("pvpCount", 0L)));
 			map["/ajax/multi-plays/prepare"] = call => server.realtime.Setting(call.Player());
 			map["/ajax/multi-plays/bind"] = call => server.realtime.Setting(call.Player());
 			map["/ajax/social-plays/bind"] = call => {

@@ -29,6 +29,9 @@ namespace UnityEngine {
 				if (from is Behaviour b) ((Behaviour)to).m_enabled = b.m_enabled;
 				CopyFields(from, to, map);
 			}
+			// A copy of a placeholder prefab is a prefab instance too: its null references get blank objects.
+			if (sourceRoot.m_blank)
+				foreach (var (_, to) in pairs) if (to is MonoBehaviour b) Placeholder.FillReferences(b);
 			root.name = sourceRoot.name + "(Clone)";
 			var t = root.transform;
 			if ((object)parent != null) parent.Adopt(t);

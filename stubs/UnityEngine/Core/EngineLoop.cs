@@ -120,6 +120,10 @@ namespace UnityEngine {
 		public static void RegisterScene(string name, Action build) { s_scenes[name] = build; }
 		public static bool HasScene(string name) { return s_scenes.ContainsKey(name); }
 
+		// Marks a scene object as a placeholder for a part the editor made (see Placeholder): asked by GetComponent
+		// or Transform.Find for a component or child it lacks, it gets a blank one.
+		public static void MarkPlaceholder(GameObject part) { part.m_blank = true; }
+
 		// A load asked for during a frame happens at its end; outside a frame, at once.
 		internal static void RequestLoad(string name, bool additive, AsyncOperation operation) {
 			s_loads.Add((name, additive, operation));

@@ -52,36 +52,46 @@ namespace UnityEngine {
 		}
 
 		// Fills each null public or [SerializeField] field (of a script, or of a loaded ScriptableObject) of a
-		// UnityEngine.Object type with a blank object of its type (and gives a null serialized array, list or
-		// [Serializable] class an empty one, as Unity's serializer does): a GameObject or a component is a blank prefab, kept out of the scene as a referenced asset
-		// is; its own references stay null.
+		// UnityEngine.Object type with a blank object of its type: a GameObject or a component is a blank prefab,
+		// kept out of the scene as a referenced asset is; its own references stay null. A null serialized array,
+		// list or [Serializable] class gets an empty one, as Unity's serializer does, and the fields of the
+		// [Serializable] classes the script holds are part of it, so they are filled too.
 		internal static void FillReferences(Object script) {
 			if (script.GetType().Assembly == typeof(Object).Assembly) return;
-			for (var type = script.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject); type = type.BaseType) {
+			Fill(script, script.GetType(), 0);
+		}
+
+		static void Fill(object target, Type type, int depth) {
+			for (; type != null && type != typeof(object) && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject); type = type.BaseType) {
 				foreach (var field in type.GetFields(Declared)) {
 					if (field.IsInitOnly || field.IsLiteral || field.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) continue;
 					var fieldType = field.FieldType;
 					if (fieldType.ContainsGenericParameters) continue;
 					if (!typeof(Object).IsAssignableFrom(fieldType)) {
-						// Unity's serializer leaves no serialized array, list or [Serializable] class null.
-						if (field.GetValue(script) == null) field.SetValue(script, Empty(fieldType));
+						var value = field.GetValue(target);
+						if (value == null) field.SetValue(target, value = Empty(fieldType));
+						// Unity serializes nested classes a few levels deep, not through cycles.
+						if (value != null && depth < 7 && IsSerializableClass(value.GetType())) Fill(value, value.GetType(), depth + 1);
 						continue;
 					}
-					if (fieldType.IsAbstract || field.GetValue(script) as Object != null) continue;
-					var value = Make(fieldType, field.Name);
-					if (value != null) field.SetValue(script, value);
+					if (fieldType.IsAbstract || field.GetValue(target) as Object != null) continue;
+					var blank = Make(fieldType, field.Name);
+					if (blank != null) field.SetValue(target, blank);
 				}
 			}
+		}
+
+		static bool IsSerializableClass(Type type) {
+			return type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
+				&& type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type);
 		}
 
 		// An empty array or list, or a [Serializable] class made by its constructor; null for any other type.
 		static object Empty(Type type) {
 			if (type.IsArray) return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) return Activator.CreateInstance(type);
-			if (type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
-				&& type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
-				return Activator.CreateInstance(type);
+			if (IsSerializableClass(type) && type.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(type);
 			return null;
 		}
 

@@ -12,9 +12,13 @@ namespace UnityEngine {
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 
+		// The stack trace goes on with the inner exceptions, as Unity's console shows them.
 		public static void LogException(Exception exception) {
 			string text = exception.GetType().Name + ": " + exception.Message;
-			Emit(LogType.Exception, text, exception.StackTrace ?? string.Empty);
+			string stackTrace = exception.StackTrace ?? string.Empty;
+			for (var inner = exception.InnerException; inner != null; inner = inner.InnerException)
+				stackTrace += "\n---> " + inner.GetType().Name + ": " + inner.Message + "\n" + inner.StackTrace;
+			Emit(LogType.Exception, text, stackTrace);
 		}
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 
