@@ -146,6 +146,11 @@ namespace PlayerStandIn
 				Tap(x, y);
 				return;
 			}
+			if (line == "status")
+			{
+				Status();
+				return;
+			}
 
 			foreach (var context in Contexts())
 			{
@@ -168,8 +173,26 @@ namespace PlayerStandIn
 			if (top != null) known.AddRange(Messages(top).Select(m => m.Name));
 			known = known.Distinct().ToList();
 			known.Add("tap X Y");
+			known.Add("status");
 			known.Add("quit");
 			m_out.WriteLine("commands: " + string.Join(", ", known));
+		}
+
+		// What the player sees of the city's user: its money, level and buildings, and the topmost panel.
+		void Status()
+		{
+			var session = President.Models.Session.current;
+			var user = session != null ? session.user : null;
+			if (user == null)
+			{
+				m_out.WriteLine("status: no city");
+				return;
+			}
+			var top = TopPanel();
+			m_out.WriteLine(string.Format("status: coin={0} gold={1} point={2} level={3} buildings={4} storage={5} panel={6}",
+				user.coin, user.gold, user.battlePoint, user.level != null ? user.level.value : 0,
+				session.buildings.Count(b => b.IsOwned(user)), user.storageBuildings.Sum(b => (int)b.count),
+				top != null ? NameOf(top) : "none"));
 		}
 
 		Panel TopPanel()
