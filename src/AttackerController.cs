@@ -41,17 +41,17 @@ namespace President
 		private GridFacade facade { get { return SingletonBehaviour<GridFacade>.Instance; } }
 
 		/// <summary>
-		/// The player attacks target's city: the attacker the player selected is put at a grid
-		/// position, aimed at the nearest building of target. Nothing happens when no attacker is
-		/// selected or none is left.
+		/// The player attacks the city's owner (session.self): the attacker the player selected is
+		/// put at a grid position, aimed at the nearest building of the owner. Nothing happens when
+		/// no attacker is selected or none is left.
 		/// </summary>
-		public void Create(UserModel target, Vector2 grid)
+		public void Create(UserModel player, Vector2 grid)
 		{
 			RemoveHoldMarker();
 
 			var session = Session.current;
-			if (session == null || !session.isRivalCity || target == null) return;
-			var player = session.self;
+			if (session == null || !session.isRivalCity || player == null) return;
+			var target = session.self;
 
 			var selector = GameUI.Instance.AttackerSelector;
 			var selected = selector != null ? selector.GetSelectedAttacker() : null;
@@ -118,9 +118,9 @@ namespace President
 			m_collectableItems.Clear();
 			totalDamage = 0;
 			collectableCoins = 0;
-			if (session == null || session.user == null) return;
+			if (session == null || session.self == null) return;
 
-			foreach (var building in session.buildings.Where(b => session.user.IsOwnerOf(b)))
+			foreach (var building in session.buildings.Where(b => session.self.IsOwnerOf(b)))
 			{
 				var maxHp = building.buildingParam.hp;
 				if (maxHp <= 0) continue;

@@ -178,6 +178,8 @@ public class GameUI : Panel, IHasStateHolder
         GetComponent<Binders.BindingContext>().SetViewModel(vm);
         if(m_pvpEventInfoHeader) m_pvpEventInfoHeader.Initialize(vm.pvpEventInfo);
         if (vm.isMultiPlay)multiUI.Initialize();
+        // In a rival's city the player picks from the attackers the player has.
+        if (vm.isRivalView && AttackerSelector != null) AttackerSelector.InitializeAttackerList();
 		m_peopleBar.Initialize(vm.level, vm.currentPeople);
 		Acquire();
 

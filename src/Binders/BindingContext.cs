@@ -111,10 +111,19 @@ namespace President.Binders {
 
 		/// <summary>
 		/// Raises the command (a Command or CommandWithArg field, property or event of the view
-		/// model) of that name; nothing happens when it is missing or has no handler.
+		/// model, or a public method taking nothing or the argument) of that name; nothing happens
+		/// when it is missing or has no handler.
 		/// </summary>
 		public void Invoke(string commandName, object arg = null)
 		{
+			var method = m_viewModel == null ? null : m_viewModel.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+				.FirstOrDefault(x => x.Name == commandName && x.ReturnType == typeof(void) && x.GetParameters().Length <= 1);
+			if (method != null)
+			{
+				method.Invoke(m_viewModel, method.GetParameters().Length == 0 ? null : new[] { arg });
+				return;
+			}
+
 			var command = GetValue(commandName);
 			if (command is Command)
 			{

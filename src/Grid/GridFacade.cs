@@ -305,6 +305,17 @@ namespace President.Grid
 		{
 			DelayedCall.Process();
 
+			// The session's clock: the calculators take the events now due, and each user recalculates
+			// what changed since the last frame (population, then the ALL event its listeners wait for).
+			if (m_initialized && m_session != null)
+			{
+				m_session.calculator.Update();
+				foreach (var user in m_session.allUsers.Where(u => u.buildings != null).ToList())
+				{
+					user.OnTick(TimeProvider.time, true);
+				}
+			}
+
 			var timer = new DispatchingTimer(4 * 0.001f, 1);
 			while (m_backgroundJobs.Count > 0 && timer.IsValid)
 			{

@@ -181,6 +181,11 @@ namespace President.Networking
 			{
 				Receive(response.actionListModel);
 			}
+			// The gold the server counts comes with an answer that changed it (-1: not sent).
+			if (response.currentGold >= 0 && m_session.self != null)
+			{
+				m_session.self.SetGold(response.currentGold);
+			}
 			if (response.version > m_version)
 			{
 				if (m_session.executor is MultiPlayExecutor)

@@ -17,6 +17,7 @@ namespace ServerStandIn {
 		public PlayerRecord record;                          // the sender's record, when the token names one
 		public readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 		public List<object> actions;                         // the envelope's "actions", when set
+		public int? version;                                 // the envelope's "version" when not the sender's (a room's)
 		public Error error;
 
 		public bool Has(string name) {

@@ -13,6 +13,7 @@ namespace ServerStandIn {
 		const string REGION = ApiRegionManager.DEFAULT_REGION;
 		const int LOGIN_BONUS_COIN = 100;
 		const int WELCOME_GOLD = 50;
+		const string GOLD_PACK = "gold_100";
 
 		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
 			// Start-up
@@ -55,8 +56,39 @@ namespace ServerStandIn {
 				return PlainTree.Dic("name", call.record.name);
 			};
 			map["/ajax/users/gold-num"] = call => (long)call.Player().gold;
-			// Nothing is on sale here: the store lists no gold packs.
-			map["/ajax/gold/purchaseitemlist"] = call => PlainTree.Dic("result", PlainTree.Dic("shopList", new List<object>()));
+			map["/ajax/users/passport"] = call => {
+				var id = call.Int("passportId");
+				var passport = server.data.Rows("passport").Cast<Dictionary<string, object>>().FirstOrDefault(row => PlainTree.Long(row["id"]) == id);
+				if (passport == null || !PlainTree.Bool(passport["isPlayable"])) throw new CallError(ErrorType.WARNING, "There is no such avatar.");
+				server.records.Update(call.Player(), r => {
+					r.isSetPassport = true;
+					r.passportId = id;
+					r.clothVariationNum = call.Int("clothVariationNum");
+					r.skinVariationNum = call.Int("skinVariationNum");
+				});
+				return PlainTree.Dic();
+			};
+			// The avatars a player may choose, new until looked at (visitor-set-old).
+			map["/ajax/user-friends/visitor-list"] = call => {
+				var me = call.Player();
+				return PlainTree.Dic("visitors", server.data.Rows("passport").Cast<Dictionary<string, object>>().Where(row => PlainTree.Bool(row["isPlayable"]))
+					.Select(row => (object)PlainTree.Dic("targetPassportId", row["id"], "isNew", !me.seenPassports.Contains((int)PlainTree.Long(row["id"])))).ToList());
+			};
+			map["/ajax/users/visitor-set-old"] = call => {
+				var ids = call.Ints("passportIds");
+				server.records.Update(call.Player(), r => r.seenPassports.AddRange(ids.Where(id => !r.seenPassports.Contains(id)).Distinct()));
+				return PlainTree.Dic();
+			};
+			// One gold pack is listed; the store (the platform's, not this server) never takes the payment.
+			map["/ajax/gold/purchaseitemlist"] = call => PlainTree.Dic("result", PlainTree.Dic("shopList", new List<object> {
+				PlainTree.Dic("productId", GOLD_PACK, "price", 120L, "priceIncludeTax", 120L, "crystalNum", 100L, "discount", "", "name", "100 Gold", "iconImg", ""),
+			}));
+			map["/ajax/gold/canpurchase"] = call => PlainTree.Dic("productId", call.Str("productId"), "result", call.Str("productId") == GOLD_PACK ? 1L : 0L, "reason", "");
+			map["/ajax/users/birthday"] = call => {
+				var birthday = new DateTime(call.Int("year"), call.Int("month"), 1, 0, 0, 0, DateTimeKind.Utc);
+				server.records.Update(call.Player(), r => r.birthday = birthday);
+				return Birth(call.record);
+			};
 
 			// The player's city
 			map["/ajax/users/login-bonus"] = call => LoginBonus(server, call);
@@ -64,9 +96,8 @@ namespace ServerStandIn {
 			foreach (var path in new[] { "/ajax/single-plays/execute", "/ajax/attack-plays/execute", "/ajax/social-plays/execute", "/ajax/multi-plays/execute" }) {
 				map[path] = call => Execute(server, call);
 			}
-			map["/ajax/user-missions/index"] = call => Missions(server);
 			map["/ajax/user-logs/city-log"] = call => CityLog(call.Player());
-			map["/ajax/user-friends/polling"] = call => PlainTree.Dic("interval", 30L, "events", new List<object>(), "hasVisitor", false);
+			map["/ajax/user-friends/polling"] = call => PlainTree.Dic("interval", 30L, "events", new List<object>(), "hasVisitor", RoomEndpoints.HasVisitors(call.Player()));
 
 			// Gacha
 			map["/ajax/gacha/drow-building"] = call => {
@@ -75,6 +106,17 @@ namespace ServerStandIn {
 				return row;
 			};
 			map["/ajax/box-gacha/list"] = call => GachaList(server);
+			// The event shop of a category group: its buildings on sale (EventStoreModel).
+			map["/ajax/event-information/shop"] = call => EventShop(server, call.Int("categoryGroupId"));
+			// Gold spent in the shop: coins, or a shield against attacks for the minutes of its row.
+			map["/ajax/gold/coin"] = call => {
+				SpendGold(server, call, "store-coin", (r, row) => r.coin += (int)PlainTree.Long(row["coin"]));
+				return PlainTree.Dic();
+			};
+			map["/ajax/gold/shield"] = call => {
+				var shield = SpendGold(server, call, "store-shield", (r, row) => { });
+				return PlainTree.Dic("shield", PlainTree.Dic("expiredAt", PlainTree.UnixSeconds(DateTime.UtcNow.AddMinutes(PlainTree.Long(shield["minutes"])))));
+			};
 			map["/ajax/box-gacha/exe"] = call => GachaDraw(server, call);
 		}
 
@@ -95,7 +137,12 @@ namespace ServerStandIn {
 				r.gold = 0;
 				r.loginDays = 1;
 				r.lastLoginAt = DateTime.UtcNow;
+				// The attackers a new player starts with are listed beside the city.
+				var attackers = city.ContainsKey("attackerItems") ? (List<object>)city["attackerItems"] : new List<object>();
+				city.Remove("attackerItems");
+				r.attackers = attackers.Cast<Dictionary<string, object>>().Select(a => new ItemCount { itemId = (int)PlainTree.Long(a["itemId"]), count = (int)PlainTree.Long(a["count"]) }).ToList();
 				r.city = (JsonObject)JsonNode.Parse(PlainTree.ToJson(city));
+				ProgressEndpoints.NewPlayer(server, r);
 				r.presents.Add(new PresentRecord {
 					id = r.nextPresentId++, description = "Welcome to the city!",
 					rewardType = "GOLD", amount = WELCOME_GOLD, createdAt = DateTime.UtcNow,
@@ -109,6 +156,7 @@ namespace ServerStandIn {
 
 		static object Login(GameServer server, Call call) {
 			var player = call.Player();
+			RoomEndpoints.Home(player);
 			server.records.Update(player, r => {
 				if (r.lastLoginAt.Date != DateTime.UtcNow.Date) r.loginDays++;
 				r.lastLoginAt = DateTime.UtcNow;
@@ -134,11 +182,12 @@ namespace ServerStandIn {
 			tree["user"] = UserTree(player);
 			tree["version"] = (long)player.version;
 			tree["totalPlayDayCount"] = (long)player.loginDays;
-			tree["missions"] = Missions(server);
+			ProgressEndpoints.Login(server, player, tree);
 			tree["notice"] = (long)player.presents.Count;
 			var setting = (Dictionary<string, object>)tree["setting"];
 			setting["inviteCode"] = InviteCode(player);
 			setting["language"] = player.language ?? "en";
+			SettingEndpoints.Setting(player, setting);
 			return tree;
 		}
 
@@ -164,8 +213,10 @@ namespace ServerStandIn {
 				"coin", (long)player.coin,
 				"point", (long)player.point,
 				"items", player.items.Select(i => (object)PlainTree.Dic("itemId", (long)i.itemId, "count", (long)i.count)).ToList(),
-				"birth", PlainTree.Dic(),
-				"rating", PlainTree.Dic("id", 1L, "point", (long)player.point));
+				"attackerItems", player.attackers.Select(i => (object)PlainTree.Dic("itemId", (long)i.itemId, "count", (long)i.count)).ToList(),
+				"birth", Birth(player),
+				"rating", PlainTree.Dic("id", 1L, "point", (long)player.point),
+				"passport", Passport(player));
 			if (firstArea != null) {
 				user["areaId"] = firstArea["areaId"];
 				user["currentArea"] = firstArea["hash"];
@@ -173,8 +224,20 @@ namespace ServerStandIn {
 			return user;
 		}
 
+		// BirthModel: the month of birth, once given; purchases are open to every age here.
+		static Dictionary<string, object> Birth(PlayerRecord player) {
+			return player.birthday.HasValue ? PlainTree.Dic("birthday", PlainTree.UnixSeconds(player.birthday.Value), "canPurchase", true) : PlainTree.Dic();
+		}
+
+		// PassportModel.
+		public static Dictionary<string, object> Passport(PlayerRecord player) {
+			return PlainTree.Dic("isSetPassport", player.isSetPassport, "passportId", (long)player.passportId,
+				"clothVariationNum", (long)player.clothVariationNum, "skinVariationNum", (long)player.skinVariationNum);
+		}
+
 		public static string InviteCode(PlayerRecord player) {
-			return "P" + (100000 + player.userId);
+			// Ten digits: the friend search takes the code as ten digits.
+			return (1000000000L + player.userId).ToString();
 		}
 
 		// --- the player's city ---
@@ -189,7 +252,11 @@ namespace ServerStandIn {
 			server.records.Update(player, r => {
 				r.lastLoginBonusDay = today;
 				day = (r.loginDays - 1) % 7 + 1;
-				r.coin += LOGIN_BONUS_COIN * day;
+				// The day's reward goes to the present box (the client counts it as a notice).
+				r.presents.Add(new PresentRecord {
+					id = r.nextPresentId++, description = "Login bonus, day " + day + ".",
+					rewardType = "COIN", amount = LOGIN_BONUS_COIN * day, createdAt = DateTime.UtcNow,
+				});
 			});
 			var bonusList = Enumerable.Range(1, 7).Select(d => (object)PlainTree.Dic(
 				"rare", d == 7 ? 1L : 0L,
@@ -222,24 +289,19 @@ namespace ServerStandIn {
 			return PlainTree.Dic("command", 0L);
 		}
 
-		// Actions are accepted and kept in the record's log; the record itself does not change.
+		// Actions are accepted and kept in the record's log; of the record, they change only the player's progress
+		// (ProgressEndpoints.Apply).
 		static object Execute(GameServer server, Call call) {
 			var player = call.Player();
 			var posted = call.Tree("data");
+			if (RoomEndpoints.Execute(server, call, posted)) return PlainTree.Dic();
 			server.records.Update(player, r => {
 				r.version++;
 				r.log.Add(new LogEntry { time = DateTime.UtcNow, path = call.entry.path, data = JsonNode.Parse(PlainTree.ToJson(posted)) });
+				ProgressEndpoints.Apply(r, posted);
 			});
+			EconomyEndpoints.Reply(server, call, posted);
 			return PlainTree.Dic();
-		}
-
-		// List<MissionModel>: every mission of the table, started.
-		static List<object> Missions(GameServer server) {
-			return server.data.Rows("mission").Cast<Dictionary<string, object>>().Select(row => (object)PlainTree.Dic(
-				"hash", "mission-" + row["id"],
-				"missionId", row["id"],
-				"started", true,
-				"finished", false)).ToList();
 		}
 
 		// CityLogModel: the latest entries of the record's log.
@@ -255,10 +317,44 @@ namespace ServerStandIn {
 			switch (entry.path) {
 			case "/ajax/gacha/drow-building": return "A building was drawn from the gacha.";
 			case "/ajax/box-gacha/exe": return "A box gacha was drawn.";
+			case "/ajax/gold/coin": return "Coins were bought with gold.";
+			case "/ajax/gold/shield": return "A shield was bought with gold.";
 			default:
 				var actions = entry.data is JsonObject obj && obj["actions"] is JsonArray list ? list.Count : 0;
 				return actions + " actions were carried out in the city.";
 			}
+		}
+
+		// --- event shop ---
+
+		// One event of the group's store categories, selling one of each of their buildings.
+		static object EventShop(GameServer server, int group) {
+			var categories = new HashSet<long>(server.data.Rows("store-category").Cast<Dictionary<string, object>>()
+				.Where(c => PlainTree.Long(c["storeCategoryGroupId"]) == group).Select(c => PlainTree.Long(c["id"])));
+			var goods = server.data.Rows("store-building").Cast<Dictionary<string, object>>()
+				.Where(b => categories.Contains(PlainTree.Long(b["storeCategoryId"])))
+				.Select(b => (object)PlainTree.Dic("storeBuildingId", b["id"], "quantity", 1L, "openConditionText", "")).ToList();
+			if (goods.Count == 0) return new List<object>();
+			return new List<object> { PlainTree.Dic("announcementImageName", "", "announcementUrl", "", "titleImageName", "", "goods", goods) };
+		}
+
+		// --- gold ---
+
+		// The row (of store-coin or store-shield) the player buys: its gold leaves the record and what it gives
+		// comes in; too little gold is a WARNING.
+		static Dictionary<string, object> SpendGold(GameServer server, Call call, string table, Action<PlayerRecord, Dictionary<string, object>> give) {
+			var player = call.Player();
+			var id = call.Int("id");
+			var row = server.data.Rows(table).Cast<Dictionary<string, object>>().FirstOrDefault(x => PlainTree.Long(x["id"]) == id);
+			if (row == null) throw new CallError(ErrorType.WARNING, "There is no such item.");
+			var gold = (int)PlainTree.Long(row["gold"]);
+			if (player.gold < gold) throw new CallError(ErrorType.WARNING, "Not enough gold.");
+			server.records.Update(player, r => {
+				r.gold -= gold;
+				give(r, row);
+				r.log.Add(new LogEntry { time = DateTime.UtcNow, path = call.entry.path, data = JsonValue.Create(id) });
+			});
+			return row;
 		}
 
 		// --- gacha ---
@@ -297,6 +393,10 @@ namespace ServerStandIn {
 				"startDateTime", PlainTree.UnixSeconds(DateTime.UtcNow.Date.AddDays(-1)),
 				"endDateTime", PlainTree.UnixSeconds(DateTime.UtcNow.Date.AddYears(1)),
 				"gachaItems", GachaItems(server),
+				// The items in one set, on the wheel as long as the gacha runs.
+				"gachaItemSets", new List<object> { PlainTree.Dic("id", 1L, "name", "City Box", "fileName", "", "description", "",
+					"items", GachaItems(server),
+					"startAt", PlainTree.UnixSeconds(DateTime.UtcNow.Date.AddDays(-1)), "endAt", PlainTree.UnixSeconds(DateTime.UtcNow.Date.AddYears(1))) },
 				"gachaAds", new List<object>(),
 				"alreadyGotBuildingIds", new List<object>());
 			return PlainTree.Dic("gachaMasterList", new List<object> { gacha });

@@ -47,6 +47,9 @@ namespace ServerStandIn {
 		public string publicKey { get { return m_protocol.publicKey; } }
 		// Writes one line per request to the console.
 		public bool verbose { get; set; }
+		// A file that gets the same line per request (none: no file).
+		public string requestLog { get; set; }
+		readonly object m_requestLogLock = new object();
 
 		GameServer(int port, string dataFolder) {
 			records = new RecordStore(dataFolder);
@@ -55,6 +58,10 @@ namespace ServerStandIn {
 			Endpoints.Register(this, m_endpoints);
 			SocialEndpoints.Register(this, m_endpoints);
 			MatchEndpoints.Register(this, m_endpoints);
+			RoomEndpoints.Register(this, m_endpoints);
+			ProgressEndpoints.Register(this, m_endpoints);
+			SettingEndpoints.Register(this, m_endpoints);
+			EconomyEndpoints.Register(this, m_endpoints);
 
 			var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
 			builder.Logging.ClearProviders();
@@ -124,6 +131,7 @@ namespace ServerStandIn {
 				posted = form["data"].FirstOrDefault();
 			}
 			object response = null;
+			var goldBefore = call.record != null ? call.record.gold : -1;
 			try {
 				if (!string.IsNullOrEmpty(posted)) {
 					call.api = m_protocol.ReadRequest(entries, posted, call.record != null ? call.record.key : null, out entry, out key);
@@ -145,8 +153,12 @@ namespace ServerStandIn {
 				// A request without parameters: the key the client would have used.
 				key = !entry.useDefaultKey && call.record != null ? call.record.key : Cipher.DEFAULT_NETWORKHASH;
 			}
-			var version = call.record != null ? call.record.version : 0;
-			var envelope = Protocol.Envelope(entry.responseType, response, call.error, version, data.AssetVersions(), call.actions);
+			var version = call.version ?? (call.record != null ? call.record.version : 0);
+			// The actions posted to */execute are only kept, so the record's gold is news to the client only
+			// when this call changed it (a shop purchase, a present).
+			var player = call.record ?? records.ByToken(call.token);
+			var currentGold = player != null && player.gold != goldBefore ? player.gold : -1;
+			var envelope = Protocol.Envelope(entry.responseType, response, call.error, version, data.AssetVersions(), call.actions, currentGold);
 			string signature;
 			var body = m_protocol.Seal(envelope, key, out signature);
 			http.Response.Headers["X-SIGNATURE"] = signature;
@@ -179,6 +191,7 @@ namespace ServerStandIn {
 
 		internal void Log(string format, params object[] args) {
 			if (verbose) Console.WriteLine(format, args);
+			if (requestLog != null) lock (m_requestLogLock) File.AppendAllText(requestLog, string.Format(format, args) + "\n");
 		}
 	}
 }

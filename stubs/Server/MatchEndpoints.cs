@@ -18,11 +18,14 @@ namespace ServerStandIn {
 		const int RIVAL_ID = 900001;
 		// The opponent's city lies beside the player's in a multiplayer area.
 		const int RIVAL_OFFSET_X = 30;
+		// A match of the stand-in's tournament lasts this long (seconds): short, so that a run sees it end.
+		const long MATCH_SECONDS = 20;
 
 		sealed class Room {
 			public int id;
 			public PlayerRecord player;
 			public PlayerRecord rival;
+			public DateTime startAt = DateTime.UtcNow;
 		}
 
 		static readonly object s_lock = new object();
@@ -50,6 +53,7 @@ namespace ServerStandIn {
 			map["/ajax/user-matchings/refresh"] = call => Match(server, RoomOf(call.Player()));
 			map["/ajax/multi-areas/show"] = call => RoomTree(RoomOf(call.Player()));
 			map["/ajax/user-multi-areas/show"] = call => MultiLogin(server, RoomOf(call.Player()));
+			map["/ajax/user-multi-areas/reward"] = call => Finish(server, call);
 
 			// Visits: another player's city (or the rival's from the data files) as the visitor sees it.
 			map["/ajax/users/show-friend"] = call => {
@@ -57,7 +61,11 @@ namespace ServerStandIn {
 				tree["visitors"] = new List<object>();
 				return tree;
 			};
-			map["/ajax/users/show-rival-city"] = call => VisitTree(OtherOrRival(server, call, "userId"));
+			map["/ajax/users/show-rival-city"] = call => {
+				var tree = VisitTree(OtherOrRival(server, call, "userId"));
+				tree["userAttackId"] = (long)RoomEndpoints.NewAttackId();
+				return tree;
+			};
 			map["/ajax/users/show-official-city"] = call => VisitTree(OtherOrRival(server, call, "userId"));
 			map["/ajax/attack-plays/entry"] = call => SocialEndpoints.Relation(call.Player(), OtherOrRival(server, call, "targetUserId"));
 			map["/ajax/attack-plays/revenge-entry"] = call => SocialEndpoints.Relation(call.Player(), OtherOrRival(server, call, "userId"));
@@ -102,7 +110,8 @@ namespace ServerStandIn {
 				"buildings", city["buildings"],
 				"reservedHappenings", new List<object>(),
 				"happenings", new List<object>(),
-				"version", (long)other.version,
+				"events", new List<object>(),
+				"version", (long)RoomEndpoints.CityVersion(other),
 				"self", Endpoints.UserTree(other));
 		}
 
@@ -110,7 +119,11 @@ namespace ServerStandIn {
 		static Dictionary<string, object> Tournament() {
 			return PlainTree.Dic(
 				"id", TOURNAMENT_ID, "name", "City Match", "capacity", 2L, "description", "Grow your city faster than your rival.",
-				"coin", 1000L, "standbyTime", 30L, "time", 300L, "timeScale", 1L, "saftySize", 0L, "rewards", new List<object>());
+				"coin", 1000L, "standbyTime", 30L, "time", MATCH_SECONDS, "timeScale", 1L, "saftySize", 0L, "rewards", new List<object>());
+		}
+
+		public static int RoomId(PlayerRecord player) {
+			return RoomOf(player).id;
 		}
 
 		static Room RoomOf(PlayerRecord player) {
@@ -152,6 +165,21 @@ namespace ServerStandIn {
 			};
 		}
 
+		// FinishModel: the two players ranked by the people of their areas that the client posted ("result").
+		static object Finish(GameServer server, Call call) {
+			var room = RoomOf(call.Player());
+			var areas = (call.Arg("result") as IEnumerable<President.Models.AreaModel>) ?? Enumerable.Empty<President.Models.AreaModel>();
+			var people = areas.GroupBy(a => a.userId).ToDictionary(g => g.Key, g => g.Sum(a => a.people));
+			Func<PlayerRecord, int> peopleOf = u => people.TryGetValue(u.userId, out var n) ? n : 0;
+			var ranked = new[] { room.player, room.rival }.OrderByDescending(peopleOf).ThenBy(u => u == room.player ? 0 : 1).ToList();
+			var ranks = ranked.Select((u, i) => (object)PlainTree.Dic(
+				"id", (long)u.userId, "name", u.name, "people", (long)peopleOf(u), "coin", (long)u.coin, "rank", (long)(i + 1),
+				"passport", MatchingUser(u)["passport"],
+				"follow", room.player.follows.Contains(u.userId), "follower", u.follows.Contains(room.player.userId))).ToList();
+			server.Log("match {0}: {1}", room.id, string.Join(", ", ranked.Select((u, i) => (i + 1) + ". " + u.name + " " + peopleOf(u))));
+			return PlainTree.Dic("ranks", ranks, "rank", (long)(ranked.IndexOf(room.player) + 1), "rewards", new List<object>());
+		}
+
 		// MatchMakingModel.
 		static object Match(GameServer server, Room room) {
 			return PlainTree.Dic(
@@ -160,11 +188,11 @@ namespace ServerStandIn {
 				"interval", 5L);
 		}
 
-		static object MatchingUser(PlayerRecord player) {
+		static Dictionary<string, object> MatchingUser(PlayerRecord player) {
 			return PlainTree.Dic(
 				"id", (long)player.userId,
 				"name", player.name,
-				"passport", PlainTree.Dic("isSetPassport", false, "passportId", 0L, "clothVariationNum", 0L, "skinVariationNum", 0L),
+				"passport", Endpoints.Passport(player),
 				"rating", PlainTree.Dic("id", 1L, "point", (long)player.point),
 				"rank", 0L);
 		}
@@ -190,10 +218,11 @@ namespace ServerStandIn {
 			}
 			((List<object>)tree["areas"]).AddRange((List<object>)rivalCity["areas"]);
 			((List<object>)tree["buildings"]).AddRange((List<object>)rivalCity["buildings"]);
-			var now = DateTime.UtcNow;
+			var now = room.startAt;
 			tree["multiAreaId"] = (long)room.id;
+			tree["version"] = (long)RoomEndpoints.Version("multi:" + room.id);
 			tree["others"] = new List<object> { Endpoints.UserTree(room.rival) };
-			tree["areaSetting"] = PlainTree.Dic("startAt", PlainTree.UnixSeconds(now), "endAt", PlainTree.UnixSeconds(now.AddMinutes(5)), "timeScale", 1L);
+			tree["areaSetting"] = PlainTree.Dic("startAt", PlainTree.UnixSeconds(now), "endAt", PlainTree.UnixSeconds(now.AddSeconds(MATCH_SECONDS)), "timeScale", 1L);
 			return tree;
 		}
 	}

@@ -1,7 +1,8 @@
 // Part of the stand-in of the game's server (see GameServer.cs).
 // The player's record: one JSON file per token in the server's data folder (records/<token>.json).
 // It changes only through the endpoints that set it (create, rename, layout update, follow, presents,
-// login bonus, gacha); actions posted to */execute are only kept in its log.
+// login bonus, gacha); actions posted to */execute are kept in its log and change only the player's progress
+// (scenes and missions, ProgressEndpoints.Apply).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +24,7 @@ namespace ServerStandIn {
 		public int gold { get; set; }
 		public int point { get; set; }
 		public List<ItemCount> items { get; set; } = new List<ItemCount>();
+		public List<ItemCount> attackers { get; set; } = new List<ItemCount>();   // attackerItems
 		// The city as /users/login returns it: {"areas": [...], "buildings": [...]}.
 		public JsonObject city { get; set; }
 		public List<PresentRecord> presents { get; set; } = new List<PresentRecord>();
@@ -37,6 +39,29 @@ namespace ServerStandIn {
 		public DateTime lastLoginAt { get; set; }
 		public List<LogEntry> log { get; set; } = new List<LogEntry>();
 		public string transferCode { get; set; }
+		// The avatar other players see (PassportModel): the first one until the player sets one.
+		public bool isSetPassport { get; set; }
+		public int passportId { get; set; } = 1;
+		public int clothVariationNum { get; set; }
+		public int skinVariationNum { get; set; }
+		public List<int> seenPassports { get; set; } = new List<int>();   // the avatars the player has looked at
+		public DateTime? birthday { get; set; }     // the month of birth the player gave (the shop asks before a purchase)
+		public List<int> scenes { get; set; } = new List<int>();          // the scenes (tutorials) not finished yet
+		public List<MissionRecord> missions { get; set; } = new List<MissionRecord>();
+		// The settings of /user-settings/* (SettingEndpoints); the parental lock's password as a hash, null when off.
+		public bool enablePush { get; set; }
+		public bool enablePushPvp { get; set; }
+		public bool enableInAppNotification { get; set; }
+		public string parentalPassword { get; set; }
+	}
+
+	// A mission the player accepted: whether it was finished, and the progress of its conditions as the client
+	// last sent it (List<MissionConditionProgressModel>).
+	sealed class MissionRecord {
+		public int missionId { get; set; }
+		public bool started { get; set; }
+		public bool finished { get; set; }
+		public JsonNode progresses { get; set; }
 	}
 
 	sealed class ItemCount {

@@ -64,13 +64,15 @@ namespace ServerStandIn {
 		}
 
 		// The envelope ApiResponse<T> around response (a plain tree already checked against T), as msgpack.
-		public static byte[] Envelope(Type responseType, object response, Error error, int version, List<AssetVersionInfo> assetVersion, List<object> actions) {
+		// currentGold is the player's gold, sent when the call changed it (-1: not sent).
+		public static byte[] Envelope(Type responseType, object response, Error error, int version, List<AssetVersionInfo> assetVersion, List<object> actions, int currentGold = -1) {
 			var envelopeType = typeof(ApiResponse<>).MakeGenericType(responseType);
 			var envelope = Activator.CreateInstance(envelopeType, GetDefault(responseType), error ?? Error.None, DateTime.UtcNow, version, assetVersion);
 			var tree = (Dictionary<string, object>)ObjSerializer.Serialize(envelope);
 			tree["response"] = response;
 			if (actions != null) tree["actions"] = actions;
 			else tree.Remove("actions");
+			if (currentGold >= 0) tree["currentGold"] = (long)currentGold;
 			return MsgPack.MsgPack.Serialize(tree);
 		}
 

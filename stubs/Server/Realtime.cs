@@ -2,7 +2,7 @@
 // The realtime channel the client's MultiPlayManager connects to: a WebSocket at /realtime carrying the
 // game's Msg objects, one msgpack message per binary frame. The client sends a ConnectionMsg with the
 // channel token an earlier request gave it; the server answers with the same message and from then on
-// pushes messages to that player (matchmaking's MatchingCompleteMsg).
+// pushes messages to that player (matchmaking's MatchingCompleteMsg, the actions of the player's room).
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -101,8 +101,23 @@ namespace ServerStandIn {
 			}
 		}
 
+		// Sends a message written as a plain tree (as the game's serializer writes a Msg, "c" its type).
+		public async Task<bool> PushTree(int userId, object tree) {
+			Channel channel;
+			if (!m_channels.TryGetValue(userId, out channel) || channel.socket.State != WebSocketState.Open) return false;
+			try {
+				await Send(channel, MsgPack.MsgPack.Serialize(tree));
+				return true;
+			} catch (WebSocketException) {
+				return false;
+			}
+		}
+
 		async Task Send(Channel channel, Msg msg) {
-			var bytes = Serializer.Serialize(msg);
+			await Send(channel, Serializer.Serialize(msg));
+		}
+
+		async Task Send(Channel channel, byte[] bytes) {
 			await channel.sending.WaitAsync();
 			try {
 				await channel.socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Binary, true, m_stop.Token);

@@ -37,7 +37,7 @@ namespace President.Tests
 					Expect(first, "state: InGameState");
 					first.Quit();
 				}
-				var records = Directory.GetFiles(Path.Combine(data, "Server"), "*", SearchOption.AllDirectories);
+				var records = Directory.GetFiles(Path.Combine(data, "Server"), "*.json", SearchOption.AllDirectories);
 				Assert.Single(records);
 
 				using (var second = new PlayerProcess(data))
@@ -52,7 +52,7 @@ namespace President.Tests
 					Assert.DoesNotContain("state: SwitchByAccountState", states);
 					Assert.DoesNotContain("state: TitleState", states);
 				}
-				Assert.Equal(records, Directory.GetFiles(Path.Combine(data, "Server"), "*", SearchOption.AllDirectories));
+				Assert.Equal(records, Directory.GetFiles(Path.Combine(data, "Server"), "*.json", SearchOption.AllDirectories));
 			}
 			finally
 			{

@@ -21,10 +21,10 @@ namespace President.App.MainStates
 		protected override void EnterImpl()
 		{
 			var follow = m_follow;
-			var name = gameViewModel.userName;
+			var name = gameViewModel.ownerName;
 			lockerControllers.Lock(PanelBase.GlobalLock);
 
-			UserRelationshipModel.SetFollow(currentUser.id, follow, model => {
+			UserRelationshipModel.SetFollow(Session.current.self.id, follow, model => {
 				lockerControllers.Unlock(PanelBase.GlobalLock);
 				if (!isActiveState) return;
 

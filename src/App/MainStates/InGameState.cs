@@ -73,6 +73,7 @@ namespace President.App.MainStates
             gameUI.viewModel.OnFollow += OnFollow;
             gameUI.viewModel.OnUnfollow += OnUnfollow;
             gameUI.OnShipping += OnShipping;
+            gameUI.OnMarket += OnMarket;
             gameUI.OnInfoWindow += OnInfoWindow;
             Singleton<MobController>.Instance.OnEvent += OnMobEvent;
 
@@ -189,6 +190,7 @@ namespace President.App.MainStates
                 gameUI.viewModel.OnFollow -= OnFollow;
                 gameUI.viewModel.OnUnfollow -= OnUnfollow;
                 gameUI.OnShipping -= OnShipping;
+                gameUI.OnMarket -= OnMarket;
                 gameUI.OnInfoWindow -= OnInfoWindow;
                 gameUI.viewModel.OnCamera -= OnCamera;
                 gameUI.viewModel.OnRanking -= OnRanking;

@@ -19,6 +19,7 @@ namespace UnityEngine {
 
 		static readonly List<GameObject> s_gameObjects = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
+		static readonly List<Renderer> s_renderers = new List<Renderer>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly List<(Object target, double time)> s_destroys = new List<(Object, double)>();
 		static readonly List<Invocation> s_invokes = new List<Invocation>();
@@ -58,12 +59,14 @@ namespace UnityEngine {
 				var b = s_behaviours[i];
 				if (b.m_enabledState && b.m_started && b.m_messages.lateUpdate != null) Messages.Call(b, b.m_messages.lateUpdate, null);
 			}
+			UpdateVisibility();
 			s_endOfFrame = true;
 			RunCoroutines(true);
 			RunDestroys();
 			RunLoads();
 			s_gameObjects.RemoveAll(go => go.m_destroyed);
 			s_behaviours.RemoveAll(b => b.m_destroyed);
+			s_renderers.RemoveAll(r => r.m_destroyed);
 			s_coroutines.RemoveAll(c => c.m_done);
 			s_inFrame = false;
 		}
@@ -87,6 +90,14 @@ namespace UnityEngine {
 			Input.Feed(frame + 1, new Touch { fingerId = 0, position = position, phase = TouchPhase.Ended, tapCount = 1 });
 		}
 
+		// A key pressed down in the next frame (the device's back button is Escape).
+		public static void PressKey(KeyCode key) {
+			Input.FeedKey(Time.frameCount + 1, key);
+		}
+
+		// Types the text on the open on-screen keyboard and presses its done key; false when none is open.
+		public static bool Type(string text) { return TouchScreenKeyboard.Type(text); }
+
 		public static void Quit() { SendToAll(b => b.m_messages.onApplicationQuit, null); }
 		public static void Pause(bool paused) { SendToAll(b => b.m_messages.onApplicationPause, paused); }
 		static void SendToAll(Func<MonoBehaviour, System.Reflection.MethodInfo> message, object arg) {
@@ -101,6 +112,7 @@ namespace UnityEngine {
 			foreach (var go in s_gameObjects.ToArray()) if ((object)go.transform.parent == null) go.DestroyNow();
 			s_gameObjects.Clear();
 			s_behaviours.Clear();
+			s_renderers.Clear();
 			s_coroutines.Clear();
 			s_destroys.Clear();
 			s_invokes.Clear();
@@ -155,6 +167,21 @@ namespace UnityEngine {
 
 		internal static void Register(GameObject go) { s_gameObjects.Add(go); }
 		internal static void Register(MonoBehaviour b) { s_behaviours.Add(b); }
+		internal static void Register(Renderer r) { s_renderers.Add(r); }
+
+		// The cameras see every renderer that is enabled on an active object (nothing is culled): when that
+		// changes, the woken scripts of the renderer's object get OnBecameVisible or OnBecameInvisible, as the
+		// cameras render the frame after LateUpdate.
+		static void UpdateVisibility() {
+			foreach (var r in s_renderers.ToArray()) {
+				var go = r.m_gameObject;
+				bool visible = !r.m_destroyed && r.enabled && go.activeInHierarchy;
+				if (visible == r.m_visible) continue;
+				r.m_visible = visible;
+				foreach (var c in go.m_components.ToArray())
+					if (c is MonoBehaviour b && b.m_awoken && !b.m_destroyed) Messages.Call(b, Messages.Find(b.GetType(), visible ? "OnBecameVisible" : "OnBecameInvisible", false, null), null);
+			}
+		}
 
 		internal static IEnumerable<Object> FindObjects(Type type) {
 			foreach (var go in s_gameObjects.ToArray()) {

@@ -62,6 +62,7 @@ namespace UnityEngine {
 			c.m_gameObject = this;
 			m_components.Add(c);
 			if (c is MonoBehaviour b) EngineLoop.Register(b);
+			else if (c is Renderer r) EngineLoop.Register(r);
 			return c;
 		}
 

@@ -34,20 +34,33 @@ namespace UnityEngine {
 			return child;
 		}
 
+		// Where the code asks a part for an abstract script, the editor put one of its classes there: the one the
+		// part is named after (a part "listPanel" asked for a BattleMiniPanel carries a BattleList), or the only one.
+		static Type Concrete(Type type, string name) {
+			var classes = type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).ToList();
+			if (classes.Count == 1) return classes[0];
+			var words = System.Text.RegularExpressions.Regex.Matches(type.Name, "[A-Z][a-z0-9]*").Select(m => m.Value);
+			var key = words.Aggregate(name ?? "", (n, word) => n.Replace(word, "", StringComparison.OrdinalIgnoreCase));
+			var named = key.Length == 0 ? null : classes.Where(t => t.Name.EndsWith(key, StringComparison.OrdinalIgnoreCase)).ToList();
+			return named != null && named.Count == 1 ? named[0] : null;
+		}
+
 		// A placeholder asked for a component it lacks gets a blank one (one the editor would have put there);
 		// null for an interface or abstract type.
 		internal static Component Supply(GameObject blank, Type type) {
-			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+			if (type.IsAbstract && typeof(Component).IsAssignableFrom(type)) type = Concrete(type, blank.name);
+			if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
 			var component = Assets(blank.AddComponent(type));
 			if (component is MonoBehaviour b) FillReferences(b);
 			return component;
 		}
 
 		// A blank engine component gets the assets the editor gives a new one: a text mesh its font, a
-		// renderer its material.
+		// renderer its material, an animation its clip.
 		internal static Component Assets(Component component) {
 			if (component is TextMesh text && text.font == null) text.font = new Font { name = "Arial" };
 			if (component is Renderer renderer && renderer.sharedMaterial == null) renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
+			if (component is Animation animation && animation.clip == null) animation.clip = new AnimationClip { name = component.gameObject.name };
 			return component;
 		}
 

@@ -5,6 +5,8 @@ namespace UnityEngine {
 		Material[] m_sharedMaterials = new Material[0];
 
 		public bool enabled { get; set; } = true;
+		// Seen by the cameras in the last frame (EngineLoop sends the visibility messages).
+		internal bool m_visible;
 
 		public Material sharedMaterial {
 			get { return m_sharedMaterials.Length > 0 ? m_sharedMaterials[0] : null; }

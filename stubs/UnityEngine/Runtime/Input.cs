@@ -1,11 +1,12 @@
 // Stand-in for Unity's Input: there is no mouse or touch screen here. Nothing is pressed or touched but the
-// touches that EngineLoop.Tap feeds in, one finger, frame by frame.
+// touches that EngineLoop.Tap feeds in, one finger, frame by frame, and the keys EngineLoop.PressKey presses.
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public static class Input {
 		static readonly Touch[] s_noTouches = new Touch[0];
 		static readonly Dictionary<int, Touch[]> s_fed = new Dictionary<int, Touch[]>();
+		static readonly Dictionary<int, KeyCode> s_keys = new Dictionary<int, KeyCode>();
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
@@ -15,7 +16,7 @@ namespace UnityEngine {
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return s_keys.TryGetValue(Time.frameCount, out var down) && down == key; }
 
 		public static Touch GetTouch(int index) {
 			return touches[index];
@@ -25,6 +26,12 @@ namespace UnityEngine {
 		internal static void Feed(int frame, Touch touch) {
 			s_fed[frame] = new[] { touch };
 			foreach (var past in new List<int>(s_fed.Keys)) if (past < Time.frameCount) s_fed.Remove(past);
+		}
+
+		// A key down in a coming frame.
+		internal static void FeedKey(int frame, KeyCode key) {
+			s_keys[frame] = key;
+			foreach (var past in new List<int>(s_keys.Keys)) if (past < Time.frameCount) s_keys.Remove(past);
 		}
 	}
 

@@ -1,0 +1,169 @@
+// Part of the stand-in of the game's server (see GameServer.cs).
+// The rooms where players act together: a friend's city being visited (its owner may join to greet the
+// visitors), a rival's city under attack, and a match. The actions posted to social-, attack- and
+// multi-plays/execute are numbered in the room's sequence ("sequence"), answered back to the sender in the
+// envelope's "actions" and pushed to the room's other players over the realtime channel (ActionMsg); a client
+// that missed some asks for them again (*/request). A friend's city counts on from its owner's version, so the
+// owner's own session reads the visitors' actions in order.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using President;
+using President.Networking;
+
+namespace ServerStandIn {
+	static class RoomEndpoints {
+		sealed class Room {
+			public string key;
+			public PlayerRecord owner;                       // the city's owner (null for a rival from the data files or a match)
+			public int version;                              // the sequence of the last action
+			public readonly List<Dictionary<string, object>> actions = new List<Dictionary<string, object>>();
+			public readonly HashSet<int> members = new HashSet<int>();
+		}
+
+		static readonly object s_lock = new object();
+		static readonly Dictionary<string, Room> s_rooms = new Dictionary<string, Room>();
+		// user id -> the room the player is in
+		static readonly Dictionary<int, Room> s_roomOf = new Dictionary<int, Room>();
+		static int s_nextAttack = 1;
+
+		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
+			// A visit, or the owner's greeting: the player joins the room of the city of "userId" and meets the players there.
+			map["/ajax/social-plays/join"] = call => {
+				var me = call.Player();
+				var ownerId = call.Int("userId");
+				var owner = server.records.ById(ownerId);
+				Room room;
+				lock (s_lock) {
+					room = call.Bool("forceNpc") || owner == null ? Enter(me, "attack:" + me.userId, null) : Enter(me, "city:" + ownerId, owner);
+				}
+				return Visitors(server, me, room);
+			};
+			map["/ajax/multi-plays/join"] = call => {
+				var me = call.Player();
+				lock (s_lock) Enter(me, "multi:" + MatchEndpoints.RoomId(me), null);
+				return PlainTree.Dic();
+			};
+			map["/ajax/social-plays/request"] = call => Request(call);
+			map["/ajax/multi-plays/request"] = call => Request(call);
+			// The end of an attack: a star for any damage, one for half of it, one for the rival's head office.
+			map["/ajax/attack-plays/finish"] = call => {
+				var attacked = call.Int("attacked");
+				var max = Math.Max(1, call.Int("max"));
+				var stars = (attacked > 0 ? 1 : 0) + (attacked * 2 >= max ? 1 : 0) + (call.Bool("headOffice") ? 1 : 0);
+				server.Log("attack {0}: {1} of {2} damaged, {3} stars", call.Int("userAttackId"), attacked, max, stars);
+				lock (s_lock) Leave(call.Player().userId);
+				return PlainTree.Dic("stars", (long)stars);
+			};
+		}
+
+		// A new attack's id (RivalCityLoginModel.userAttackId).
+		public static int NewAttackId() {
+			lock (s_lock) return s_nextAttack++;
+		}
+
+		// The version a visitor's session of the owner's city starts from.
+		public static int CityVersion(PlayerRecord owner) {
+			lock (s_lock) {
+				Room room;
+				return s_rooms.TryGetValue("city:" + owner.userId, out room) ? room.version : owner.version;
+			}
+		}
+
+		// The sequence of a room so far (0 for a room nobody is in yet).
+		public static int Version(string key) {
+			lock (s_lock) {
+				Room room;
+				return s_rooms.TryGetValue(key, out room) ? room.version : 0;
+			}
+		}
+
+		// The player is back in the own city: out of any room.
+		public static void Home(PlayerRecord player) {
+			lock (s_lock) Leave(player.userId);
+		}
+
+		// Numbers and relays posted actions when the sender is in a room; false when the sender is in none (the
+		// actions are the sender's own city's).
+		public static bool Execute(GameServer server, Call call, object posted) {
+			var me = call.Player();
+			var actions = ((posted as IDictionary<string, object>)?["actions"] as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>().ToList();
+			Room room;
+			List<int> others;
+			lock (s_lock) {
+				if (!s_roomOf.TryGetValue(me.userId, out room)) return false;
+				foreach (var action in actions) {
+					room.version++;
+					action["sequence"] = (long)room.version;
+					room.actions.Add(action);
+				}
+				others = room.members.Where(id => id != me.userId).ToList();
+				call.version = room.version;
+			}
+			// A friend's city counts the actions done in it.
+			if (room.owner != null) server.records.Update(room.owner, r => r.version = Math.Max(r.version, room.version));
+			server.records.Update(me, r => r.log.Add(new LogEntry { time = DateTime.UtcNow, path = call.entry.path, data = JsonNode.Parse(PlainTree.ToJson(posted)) }));
+			call.actions = actions.Cast<object>().ToList();
+			var msg = PlainTree.Dic("c", (long)MsgType.ACTION, "actions", call.actions);
+			foreach (var id in others) {
+				Task.Run(async () => {
+					if (!await server.realtime.PushTree(id, msg)) server.Log("realtime: user {0} has no channel for the room", id);
+				});
+			}
+			return true;
+		}
+
+		// The actions of the sender's room from "version" on.
+		static object Request(Call call) {
+			var me = call.Player();
+			var from = call.Int("version");
+			lock (s_lock) {
+				Room room;
+				if (!s_roomOf.TryGetValue(me.userId, out room)) throw new CallError(ErrorType.WARNING, "The player is in no room.");
+				call.actions = room.actions.Where(a => PlainTree.Long(a["sequence"]) >= from).Cast<object>().ToList();
+				call.version = room.version;
+			}
+			return PlainTree.Dic();
+		}
+
+		static Room Enter(PlayerRecord player, string key, PlayerRecord owner) {
+			Leave(player.userId);
+			Room room;
+			if (!s_rooms.TryGetValue(key, out room)) {
+				room = new Room { key = key, owner = owner, version = owner != null ? owner.version : 0 };
+				s_rooms[key] = room;
+			}
+			room.members.Add(player.userId);
+			s_roomOf[player.userId] = room;
+			return room;
+		}
+
+		static void Leave(int userId) {
+			Room room;
+			if (!s_roomOf.TryGetValue(userId, out room)) return;
+			s_roomOf.Remove(userId);
+			room.members.Remove(userId);
+			if (room.members.Count == 0) s_rooms.Remove(room.key);
+		}
+
+		// List<VisitorModel>: the other players in the room.
+		static object Visitors(GameServer server, PlayerRecord me, Room room) {
+			List<int> ids;
+			lock (s_lock) ids = room.members.Where(id => id != me.userId && (room.owner == null || id != room.owner.userId)).ToList();
+			return ids.Select(server.records.ById).Where(v => v != null).Select(v => (object)PlainTree.Dic(
+				"name", v.name, "id", (long)v.userId, "passportId", (long)v.passportId,
+				"clothVariationNum", (long)v.clothVariationNum, "skinVariationNum", (long)v.skinVariationNum,
+				"levelId", (long)v.levelId, "isFollow", me.follows.Contains(v.userId), "isFollower", v.follows.Contains(me.userId))).ToList();
+		}
+
+		// The players visiting the owner's city now.
+		public static bool HasVisitors(PlayerRecord owner) {
+			lock (s_lock) {
+				Room room;
+				return s_rooms.TryGetValue("city:" + owner.userId, out room) && room.members.Any(id => id != owner.userId);
+			}
+		}
+	}
+}
