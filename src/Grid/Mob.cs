@@ -124,7 +124,7 @@ namespace President.Grid
 					onComplete.SafeInvoke(false);
 					return;
 				}
-				if (m_model != null) Destroy(m_model);
+				if (m_model != null) UnityEngine.Object.Destroy(m_model);
 				m_model = (GameObject)Instantiate(holder.asset);
 				m_model.transform.parent = transform;
 				m_model.transform.localPosition = Vector3.zero;
@@ -156,8 +156,8 @@ namespace President.Grid
 
 		private IEnumerator Walk()
 		{
-			// The mob stays at its building for a while before it sets off.
-			while (IsStaying(building) || message.showBalloon)
+			// The mob stays at its building for a while before it sets off, and while it talks.
+			while (IsStaying(building) || message.showBalloon || mobMessage != null)
 			{
 				yield return null;
 			}
@@ -229,7 +229,7 @@ namespace President.Grid
 			}
 			if (immediate || !gameObject.activeInHierarchy)
 			{
-				Destroy(gameObject);
+				UnityEngine.Object.Destroy(gameObject);
 				return;
 			}
 			StartCoroutine(FadeOut());
@@ -248,16 +248,24 @@ namespace President.Grid
 				}
 				yield return null;
 			}
-			Destroy(gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
 
 		#endregion
 
 		#region message
 
-		/// <summary>A tap opens the balloon when there is one; otherwise the mob only reacts.</summary>
+		/// <summary>
+		/// A tap opens the balloon when there is one, and a tap on the open message means it was read; otherwise
+		/// the mob only reacts.
+		/// </summary>
 		public void Tap()
 		{
+			if (mobMessage != null)
+			{
+				mobMessage.OnClose(true);
+				return;
+			}
 			if (message != null && message.showBalloon)
 			{
 				message.OnBalloon();

@@ -5,7 +5,8 @@ namespace President.Grid
 {
 	/// <summary>
 	/// The window with a mob's message. Closing it with accept takes the message's rewards for
-	/// the player; either way the mob is told the window closed.
+	/// the player (or finishes the cleared mission it is about); either way the mob is told the
+	/// window closed.
 	/// </summary>
 	public class MobMessage : MonoBehaviour
 	{
@@ -37,6 +38,12 @@ namespace President.Grid
 			    && facade.session.isMyCity && facade.features[FeatureType.COLLECT_MOB].isAvailable)
 			{
 				facade.loginUser.CollectMob(m_model);
+			}
+			// The mob of a cleared mission brings it to its end: read, the mission is finished and pays out.
+			var missionMessage = m_model as MobMissionMessageModel;
+			if (accept && missionMessage != null && missionMessage.mission.isReadyForFinish && facade.session.isMyCity)
+			{
+				facade.loginUser.FinishMission(missionMessage.mission);
 			}
 
 			if (m_mob) m_mob.OnMessageClosed();

@@ -847,6 +847,12 @@ namespace President.Models
                 RecalculatePopulation();
                 CachedValueManager.defaultManager.Update();
 
+                // The player's own city levels up when its people reach the next level.
+                if (session != null && session.isMyCity && IsSameUser(session.self))
+                {
+                    this.TryLevelUp();
+                }
+
                 // ALL is emitted only after a recalculation, so listeners see at most one ALL per
                 // tick however many changes came in.
                 Emit(UserModel.EventType.ALL);

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -108,6 +109,7 @@ namespace PlayerStandIn
 		void OnScriptEnabled(MonoBehaviour script)
 		{
 			if (script is State<Main>) Report("state: " + script.GetType().Name);
+			Scenes.PrefabValues(script);
 		}
 
 		void Watch()
@@ -128,7 +130,19 @@ namespace PlayerStandIn
 				}
 			}
 			m_panels.RemoveAll(p => p == null);
+
+			// What the tutorial's instructor says (its message key, as no text ships), each time a new line shows.
+			var tutorial = SingletonBehaviour<President.Tutorial.TutorialController>.Instance;
+			var talk = (tutorial != null ? s_tutorialMessage.GetValue(tutorial) as string : null) ?? "";
+			if (talk != m_talk)
+			{
+				m_talk = talk;
+				if (talk.Length > 0) Report("talk: " + talk);
+			}
 		}
+
+		static readonly FieldInfo s_tutorialMessage = typeof(President.Tutorial.TutorialController).GetField("m_message", BindingFlags.Instance | BindingFlags.NonPublic);
+		string m_talk = "";
 
 		// To the console, and into the log among the engine's messages (with the frame it happened in).
 		void Report(string line)
@@ -149,7 +163,9 @@ namespace PlayerStandIn
 		{
 			if (line.Length == 0) return;
 			var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			if (words[0] == "tap" && words.Length == 3 && int.TryParse(words[1], out var x) && int.TryParse(words[2], out var y))
+			// A cell, or a point between cells (a townsperson on a road: "tap 12.3 13.8").
+			if (words[0] == "tap" && words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
+				&& float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var y))
 			{
 				Tap(x, y);
 				return;
@@ -157,6 +173,11 @@ namespace PlayerStandIn
 			if (line == "status")
 			{
 				Status();
+				return;
+			}
+			if (line == "mobs")
+			{
+				Mobs();
 				return;
 			}
 			if (line == "pause" || line == "resume")
@@ -223,7 +244,7 @@ namespace PlayerStandIn
 					{
 						var choice = ChoiceMethod(context.viewModel, name);
 						if (choice != null) choice.Invoke(context.viewModel, new[] { ChoiceValue(choice, line.Substring(space + 1)) });
-						else context.Invoke(name, line.Substring(space + 1));
+						else context.Invoke(name, CommandValue(context, name, line.Substring(space + 1)));
 						return;
 					}
 				}
@@ -291,12 +312,27 @@ namespace PlayerStandIn
 			known.Add("resume");
 			known.Add("idle SECONDS");
 			known.Add("status");
+			known.Add("mobs");
 			known.Add("quit");
 			m_out.WriteLine("commands: " + string.Join(", ", known));
 		}
 
-		// What the player sees of the city's user: its money, level, buildings and items, the topmost panel and the
-		// city's grid mode.
+		// The townspeople walking the city, as the player sees them: each one's mob id and the cell it stands on, with
+		// "!" when it carries a balloon to tap.
+		void Mobs()
+		{
+			var controller = MobController.Instance;
+			var mobs = controller == null ? new List<Mob>() : controller.mobs.Where(m => m && m.gameObject.activeInHierarchy).ToList();
+			m_out.WriteLine("mobs:" + string.Concat(mobs.Select(m =>
+			{
+				var cell = GridFacade.WorldToGrid(m.transform.position);
+				return " " + m.def.id + "@" + cell.x.ToString("0.0", CultureInfo.InvariantCulture) + "," + cell.y.ToString("0.0", CultureInfo.InvariantCulture)
+					+ (m.message != null && m.message.showBalloon ? "!" : "");
+			})));
+		}
+
+		// What the player sees of the city's user: its money, level, buildings and items, the topmost panel, the
+		// city's grid mode and the building selected (its hash).
 		void Status()
 		{
 			var session = President.Models.Session.current;
@@ -308,14 +344,18 @@ namespace PlayerStandIn
 			}
 			var top = TopPanel();
 			var grid = SingletonBehaviour<GridFacade>.Instance != null ? SingletonBehaviour<GridFacade>.Instance.GetCurrentState() : null;
-			m_out.WriteLine(string.Format("status: coin={0} gold={1} point={2} level={3} buildings={4} storage={5} panel={6} items={7} grid={8}",
+			var input = SingletonBehaviour<GridInput>.Instance;
+			var selected = input != null && input.selectedBuilding != null && input.selectedBuilding.buildingModel != null ? input.selectedBuilding.buildingModel.hash : "none";
+			m_out.WriteLine(string.Format("status: coin={0} gold={1} point={2} level={3} buildings={4} storage={5} panel={6} items={7} grid={8} selected={9} people={10}",
 				user.coin, user.gold, user.battlePoint, user.level != null ? user.level.value : 0,
 				session.buildings.Count(b => b.IsOwned(user)), user.storageBuildings.Sum(b => (int)b.count),
-				top != null ? NameOf(top) : "none", user.items.GetAll().Sum(i => (int)i.count), grid != null ? grid.GetType().Name : "none"));
+				top != null ? NameOf(top) : "none", user.items.GetAll().Sum(i => (int)i.count), grid != null ? grid.GetType().Name : "none", selected,
+				user.population.currentPeople));
 		}
 
 		// The lists of rows the topmost panel shows ("rows": each list and its count), and a tap on a row's button
-		// ("row LIST N COMMAND": the command or method of that name of the list's row N, from 0).
+		// ("row LIST N COMMAND": the command or method of that name of the list's row N, from 0), or what the row
+		// shows under that name.
 		void Rows(string[] words)
 		{
 			var context = Contexts().FirstOrDefault();
@@ -353,10 +393,17 @@ namespace PlayerStandIn
 				const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 				var field = type.GetField(words[3], members);
 				var property = type.GetProperty(words[3], members);
-				var command = (field != null ? field.GetValue(row) : property != null ? property.GetValue(row) : null) as Delegate;
+				var value = field != null ? field.GetValue(row) : property != null && property.GetIndexParameters().Length == 0 ? property.GetValue(row) : null;
+				var command = value as Delegate;
 				if (command != null)
 				{
 					command.DynamicInvoke(command.Method.GetParameters().Length == 0 ? new object[0] : new object[] { null });
+					return;
+				}
+				// What the row shows (its name, price...): "row: LIST N MEMBER=value".
+				if (field != null || (property != null && property.GetIndexParameters().Length == 0))
+				{
+					m_out.WriteLine("row: " + words[1] + " " + words[2] + " " + words[3] + "=" + value);
 					return;
 				}
 				var method = type.GetMethod(words[3], members, null, Type.EmptyTypes, null);
@@ -366,14 +413,30 @@ namespace PlayerStandIn
 					return;
 				}
 			}
+			// A row that is a model (a stored building, an item): its button sends the list's view model the
+			// command with the row.
+			foreach (var model in Contexts().Select(c => c.viewModel).Distinct())
+			{
+				for (var type = model.GetType(); type != null; type = type.BaseType)
+				{
+					var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.FirstOrDefault(m => m.Name == words[3] && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(row));
+					if (method != null)
+					{
+						method.Invoke(model, new[] { row });
+						return;
+					}
+				}
+			}
 			m_out.WriteLine("no command " + words[3] + " in the row");
 		}
 
-		// A list of view models, by its declared type.
+		// A list of view models, or of the game's models, by its declared type.
 		static bool IsRowList(Type type)
 		{
 			return type.GetInterfaces().Concat(new[] { type }).Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>)
-				&& typeof(President.ViewModels.ViewModel).IsAssignableFrom(i.GetGenericArguments()[0]));
+				&& (typeof(President.ViewModels.ViewModel).IsAssignableFrom(i.GetGenericArguments()[0])
+					|| (i.GetGenericArguments()[0].Assembly == typeof(President.ViewModels.ViewModel).Assembly && i.GetGenericArguments()[0].IsClass)));
 		}
 
 		// The rows of a list, or null where the view model cannot give them now.
@@ -428,6 +491,11 @@ namespace PlayerStandIn
 					if (button != null && button.gameObject.activeSelf && button.Receiver != null && !string.IsNullOrEmpty(button.Method))
 						yield return new KeyValuePair<string, ButtonBase>(field.Name, button);
 				}
+			}
+			// The buttons the game makes at run time out of a wired template (the area arrows, ...), by their name.
+			foreach (var button in roots.SelectMany(r => r.GetComponentsInChildren<ButtonBase>()))
+			{
+				if (button.Receiver != null && !string.IsNullOrEmpty(button.Method)) yield return new KeyValuePair<string, ButtonBase>(button.name, button);
 			}
 		}
 
@@ -602,10 +670,27 @@ namespace PlayerStandIn
 		static object ChoiceValue(MethodInfo method, string value)
 		{
 			var type = method.GetParameters()[0].ParameterType;
+			if (IsQuoted(value)) return value.Substring(1, value.Length - 2);
 			if (type == typeof(string)) return value;
 			// A slider sends a fraction ("0.5").
 			if (type == typeof(object) && value.Contains('.') && float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var fraction)) return fraction;
 			return int.TryParse(value, out var number) ? (object)number : value;
+		}
+
+		// The typed value as a command taking any value gets it from its view: a number where it is one (a row's index).
+		static object CommandValue(BindingContext context, string name, string value)
+		{
+			if (IsQuoted(value)) return value.Substring(1, value.Length - 2);
+			var command = context.GetValue(name) as Delegate;
+			var parameters = command == null ? null : command.GetType().GetMethod("Invoke").GetParameters();
+			if (parameters == null || parameters.Length != 1 || parameters[0].ParameterType != typeof(object)) return value;
+			return int.TryParse(value, out var number) ? (object)number : value;
+		}
+
+		// A value in double quotes is text as a text field sends it, digits too ("1234").
+		static bool IsQuoted(string value)
+		{
+			return value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"';
 		}
 
 		// Raises a view model's command (a delegate, or a public method taking nothing or the value) as its context would.
@@ -634,7 +719,7 @@ namespace PlayerStandIn
 			return invoke != null && invoke.GetParameters().Length <= 1;
 		}
 
-		void Tap(int x, int y)
+		void Tap(float x, float y)
 		{
 			var camera = SingletonBehaviour<GridCamera>.Instance;
 			if (camera == null || SingletonBehaviour<GridFacade>.Instance == null)

@@ -5,12 +5,15 @@
 // building-product-item, each its item times its productCount. An obstacle of the city whose hit points a
 // removal (BuildingObject_releaseObject, ...WithGold) takes to nothing is deleted (Building_delete).
 // A shipping building's orders (/ajax/shipping/*) are those of Data/shipping.json: one shipped or cancelled
-// gives way to the next of the file, ready a minute later (at once for gold or tickets). The queues, hit
-// points and orders last as long as the server runs.
+// gives way to the next of the file, ready a minute later (at once for gold or tickets). A fishing
+// (/ajax/fishing/*) starts when asked, and is over when bought with tickets. An area opened (Area_release)
+// joins the record's city, empty; moving there (/ajax/users/area-move) makes it the city's first area, the one the
+// login gives, with its own buildings. The queues, hit points and orders last as long as the server runs.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using President;
 
 namespace ServerStandIn {
@@ -37,6 +40,61 @@ namespace ServerStandIn {
 			// The wait for the next order ends now.
 			map["/ajax/shipping/boost-with-gold"] = call => Ready(server, call, call.Int("gold"));
 			map["/ajax/shipping/boost-with-ticket"] = call => Ready(server, call, 0);
+
+			// The player goes to another of its areas: the login then gives that area and its buildings.
+			map["/ajax/users/area-move"] = call => {
+				Move(server, call, call.Int("areaId"));
+				return PlainTree.Dic("success", 1L, "reason", "");
+			};
+
+			// A fishing starts now; bought with gold or tickets, it is over.
+			map["/ajax/fishing/start"] = call => PlainTree.Dic("fishing", Fishing(call, DateTime.UtcNow));
+			map["/ajax/fishing/boost-with-gold"] = call => {
+				SpendGold(server, call, call.Int("gold"));
+				return PlainTree.Dic();
+			};
+			map["/ajax/fishing/boost-with-ticket"] = call => {
+				var fishing = server.data.Rows("fishing").Cast<Dictionary<string, object>>().First(r => PlainTree.Long(r["id"]) == call.Int("fishingId"));
+				return PlainTree.Dic("fishing", Fishing(call, DateTime.UtcNow.AddSeconds(-PlainTree.Long(fishing["fishingTime"]))));
+			};
+		}
+
+		// A neighbouring area opened to the player (Area_release): a new, empty area of the city, at the area's
+		// initial size.
+		static void Release(GameServer server, Call call, long areaId) {
+			var row = server.data.Rows("area").Cast<Dictionary<string, object>>().First(r => PlainTree.Long(r["id"]) == areaId);
+			server.records.Update(call.Player(), r => {
+				var areas = (JsonArray)r.city["areas"];
+				if (areas.Any(a => (long)a["areaId"] == areaId)) return;
+				areas.Add(new JsonObject {
+					["hash"] = "area-" + areaId, ["areaId"] = areaId,
+					["range"] = JsonNode.Parse(PlainTree.ToJson(row["initialSize"])), ["people"] = 0 });
+			});
+		}
+
+		// The city's first area is the one the player is in; the buildings of the others wait in "areaBuildings".
+		static void Move(GameServer server, Call call, long areaId) {
+			server.records.Update(call.Player(), r => {
+				var areas = (JsonArray)r.city["areas"];
+				var area = areas.FirstOrDefault(a => (long)a["areaId"] == areaId);
+				if (area == null) throw new CallError(ErrorType.WARNING, "The area is not open to the player.");
+				var current = (long)areas[0]["areaId"];
+				if (current == areaId) return;
+				var waiting = r.city["areaBuildings"] as JsonObject ?? new JsonObject();
+				r.city.Remove("areaBuildings");
+				waiting[current.ToString()] = r.city["buildings"].DeepClone();
+				r.city["buildings"] = waiting[areaId.ToString()]?.DeepClone() ?? new JsonArray();
+				waiting.Remove(areaId.ToString());
+				r.city["areaBuildings"] = waiting;
+				areas.Remove(area);
+				areas.Insert(0, area);
+			});
+		}
+
+		// FishingModel.
+		static Dictionary<string, object> Fishing(Call call, DateTime startedAt) {
+			call.Player();
+			return PlainTree.Dic("buildingId", (long)call.Int("buildingId"), "fishingId", (long)call.Int("fishingId"), "startedAt", PlainTree.UnixSeconds(startedAt));
 		}
 
 		static List<Dictionary<string, object>> Orders(GameServer server, Call call) {
@@ -98,6 +156,7 @@ namespace ServerStandIn {
 			if (actions == null) return;
 			foreach (var action in actions.OfType<IDictionary<string, object>>()) {
 				var type = PlainTree.Str(action["action"]);
+				if (type == "Area_release") Release(server, call, PlainTree.Long(action["areaId"]));
 				var hash = PlainTree.Str(action.TryGetValue("hash", out var h) ? h : null);
 				if (hash == null) continue;
 				var queue = s_products.GetOrAdd(call.token + "/" + hash, _ => new List<long>());

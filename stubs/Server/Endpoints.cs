@@ -14,6 +14,7 @@ namespace ServerStandIn {
 		const int LOGIN_BONUS_COIN = 100;
 		const int WELCOME_GOLD = 50;
 		const string GOLD_PACK = "gold_100";
+		const int STORAGE_COST = 10, STORAGE_EXTEND = 10, BUILDING_STORAGE_MAX = 100, ITEM_STORAGE_MAX = 200;
 
 		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
 			// Start-up
@@ -84,6 +85,8 @@ namespace ServerStandIn {
 				PlainTree.Dic("productId", GOLD_PACK, "price", 120L, "priceIncludeTax", 120L, "crystalNum", 100L, "discount", "", "name", "100 Gold", "iconImg", ""),
 			}));
 			map["/ajax/gold/canpurchase"] = call => PlainTree.Dic("productId", call.Str("productId"), "result", call.Str("productId") == GOLD_PACK ? 1L : 0L, "reason", "");
+			map["/ajax/storage-capacity/add-building"] = call => AddCapacity(server, call, true);
+			map["/ajax/storage-capacity/add-item"] = call => AddCapacity(server, call, false);
 			map["/ajax/users/birthday"] = call => {
 				var birthday = new DateTime(call.Int("year"), call.Int("month"), 1, 0, 0, 0, DateTimeKind.Utc);
 				server.records.Update(call.Player(), r => r.birthday = birthday);
@@ -215,6 +218,7 @@ namespace ServerStandIn {
 				"items", player.items.Select(i => (object)PlainTree.Dic("itemId", (long)i.itemId, "count", (long)i.count)).ToList(),
 				"attackerItems", player.attackers.Select(i => (object)PlainTree.Dic("itemId", (long)i.itemId, "count", (long)i.count)).ToList(),
 				"birth", Birth(player),
+				"capacity", Capacity(player),
 				"rating", PlainTree.Dic("id", 1L, "point", (long)player.point),
 				"passport", Passport(player));
 			if (firstArea != null) {
@@ -222,6 +226,28 @@ namespace ServerStandIn {
 				user["currentArea"] = firstArea["hash"];
 			}
 			return user;
+		}
+
+		// StorageCapacityModel: storage room for buildings and items, and what a further 10 places cost in gold.
+		static Dictionary<string, object> Capacity(PlayerRecord player) {
+			return PlainTree.Dic("building", (long)player.buildingCapacity, "buildingCost", (long)STORAGE_COST, "buildingExtend", (long)STORAGE_EXTEND, "buildingMax", (long)BUILDING_STORAGE_MAX,
+				"item", (long)player.itemCapacity, "itemCost", (long)STORAGE_COST, "itemExtend", (long)STORAGE_EXTEND, "itemMax", (long)ITEM_STORAGE_MAX);
+		}
+
+		// More storage room (StorageCapacityResponseModel). The client takes the gold from its own count, as it
+		// does for what it spends in the city, so the record's gold is only checked.
+		static object AddCapacity(GameServer server, Call call, bool building) {
+			var player = call.Player();
+			if (player.gold < STORAGE_COST) throw new CallError(ErrorType.WARNING, "Not enough gold.");
+			if ((building ? player.buildingCapacity : player.itemCapacity) + STORAGE_EXTEND > (building ? BUILDING_STORAGE_MAX : ITEM_STORAGE_MAX)) {
+				throw new CallError(ErrorType.WARNING, "The storage cannot grow any more.");
+			}
+			server.records.Update(player, r => {
+				if (building) r.buildingCapacity += STORAGE_EXTEND;
+				else r.itemCapacity += STORAGE_EXTEND;
+				r.log.Add(new LogEntry { time = DateTime.UtcNow, path = call.entry.path, data = JsonValue.Create(STORAGE_EXTEND) });
+			});
+			return PlainTree.Dic("capacity", Capacity(player));
 		}
 
 		// BirthModel: the month of birth, once given; purchases are open to every age here.

@@ -153,7 +153,7 @@ namespace ServerStandIn {
 				// A request without parameters: the key the client would have used.
 				key = !entry.useDefaultKey && call.record != null ? call.record.key : Cipher.DEFAULT_NETWORKHASH;
 			}
-			var version = call.version ?? (call.record != null ? call.record.version : 0);
+			var version = call.version ?? (call.record != null ? RoomEndpoints.VersionFor(call.record) : 0);
 			// The actions posted to */execute are only kept, so the record's gold is news to the client only
 			// when this call changed it (a shop purchase, a present).
 			var player = call.record ?? records.ByToken(call.token);

@@ -64,6 +64,9 @@ namespace ServerStandIn {
 			map["/ajax/users/show-rival-city"] = call => {
 				var tree = VisitTree(OtherOrRival(server, call, "userId"));
 				tree["userAttackId"] = (long)RoomEndpoints.NewAttackId();
+				// Short, as the stand-in's match is: seconds to place the attackers, then to attack.
+				tree["prepareTimeDuration"] = 10L;
+				tree["attackTimeDuration"] = 20L;
 				return tree;
 			};
 			map["/ajax/users/show-official-city"] = call => VisitTree(OtherOrRival(server, call, "userId"));

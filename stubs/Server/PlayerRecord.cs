@@ -46,6 +46,8 @@ namespace ServerStandIn {
 		public int skinVariationNum { get; set; }
 		public List<int> seenPassports { get; set; } = new List<int>();   // the avatars the player has looked at
 		public DateTime? birthday { get; set; }     // the month of birth the player gave (the shop asks before a purchase)
+		public int buildingCapacity { get; set; } = 20;   // storage room for buildings
+		public int itemCapacity { get; set; } = 50;       // storage room for items
 		public List<int> scenes { get; set; } = new List<int>();          // the scenes (tutorials) not finished yet
 		public List<MissionRecord> missions { get; set; } = new List<MissionRecord>();
 		// The settings of /user-settings/* (SettingEndpoints); the parental lock's password as a hash, null when off.

@@ -1,6 +1,6 @@
 // Part of the stand-in of the game's server (see GameServer.cs).
-// The player's progress: the missions (offered, accepted, cleared), the scenes (tutorials) still to run, and what
-// the actions posted to */execute change of them.
+// The player's progress: the missions (offered, accepted, cleared), the scenes (tutorials) still to run, the city's
+// level, and what the actions posted to */execute change of them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,11 +44,12 @@ namespace ServerStandIn {
 		}
 
 		// What the posted actions change of the record (called under the store's lock): a scene completed, a
-		// mission accepted, moved on or finished.
+		// mission accepted, moved on or finished, a level reached. A combined action carries its parts in "actions".
 		public static void Apply(PlayerRecord record, object posted) {
 			var actions = posted is Dictionary<string, object> data && data.TryGetValue("actions", out var list) ? list as List<object> : null;
 			if (actions == null) return;
 			foreach (var action in actions.OfType<Dictionary<string, object>>()) {
+				Apply(record, action);
 				switch (PlainTree.Str(action.GetValueOrDefault("action"))) {
 				case "Scene_complete":
 					record.scenes.Remove((int)PlainTree.Long(action.GetValueOrDefault("sceneId")));
@@ -62,6 +63,9 @@ namespace ServerStandIn {
 					break;
 				case "Mission_complete":
 					Mission(record, action).finished = true;
+					break;
+				case "User_levelup":
+					record.levelId = Math.Max(record.levelId, (int)PlainTree.Long(action.GetValueOrDefault("levelId")));
 					break;
 				}
 			}

@@ -80,6 +80,14 @@ namespace ServerStandIn {
 			}
 		}
 
+		// The version the player's session counts: its room's while it is in one, else its record's.
+		public static int VersionFor(PlayerRecord player) {
+			lock (s_lock) {
+				Room room;
+				return s_roomOf.TryGetValue(player.userId, out room) ? room.version : player.version;
+			}
+		}
+
 		// The player is back in the own city: out of any room.
 		public static void Home(PlayerRecord player) {
 			lock (s_lock) Leave(player.userId);
@@ -102,6 +110,7 @@ namespace ServerStandIn {
 				others = room.members.Where(id => id != me.userId).ToList();
 				call.version = room.version;
 			}
+			server.Log("room {0}: {1} from user {2}, version {3}", room.key, string.Join(" ", actions.Select(a => PlainTree.Str(a.GetValueOrDefault("action")))), me.userId, room.version);
 			// A friend's city counts the actions done in it.
 			if (room.owner != null) server.records.Update(room.owner, r => r.version = Math.Max(r.version, room.version));
 			server.records.Update(me, r => r.log.Add(new LogEntry { time = DateTime.UtcNow, path = call.entry.path, data = JsonNode.Parse(PlainTree.ToJson(posted)) }));

@@ -45,6 +45,17 @@ namespace UnityEngine {
 			return named != null && named.Count == 1 ? named[0] : null;
 		}
 
+		// Where the code loads a prefab as a script class, the editor may have put a subclass of it there: the one
+		// named after the prefab (a "RectStoreSelectPanel" loaded as a BasicPanel carries a PanelRectStoreSelect).
+		static Type Named(Type type, string name) {
+			if (!typeof(MonoBehaviour).IsAssignableFrom(type) || type.IsAbstract || type.Assembly == typeof(Object).Assembly) return null;
+			var words = System.Text.RegularExpressions.Regex.Matches(type.Name, "[A-Z][a-z0-9]*").Select(m => m.Value);
+			var key = words.Aggregate(name ?? "", (n, word) => n.Replace(word, "", StringComparison.OrdinalIgnoreCase));
+			if (key.Length == 0) return null;
+			var named = type.Assembly.GetTypes().Where(t => !t.IsAbstract && t != type && type.IsAssignableFrom(t) && t.Name.EndsWith(key, StringComparison.OrdinalIgnoreCase)).ToList();
+			return named.Count == 1 ? named[0] : null;
+		}
+
 		// A placeholder asked for a component it lacks gets a blank one (one the editor would have put there);
 		// null for an interface or abstract type.
 		internal static Component Supply(GameObject blank, Type type) {
@@ -113,7 +124,7 @@ namespace UnityEngine {
 			if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(name);
 			if (typeof(Component).IsAssignableFrom(type)) {
 				var prefab = Prefab(name);
-				return type == typeof(Transform) ? prefab.transform : Assets(prefab.AddComponent(type));
+				return type == typeof(Transform) ? prefab.transform : Assets(prefab.AddComponent(Named(type, name) ?? type));
 			}
 			var instance = Create(type);
 			if (instance != null) instance.name = name;

@@ -24,6 +24,8 @@ namespace UnityEngine {
 	public class AnimationCurve {
 		readonly List<Keyframe> m_keys = new List<Keyframe>();
 
+		// Unity's serializer makes an empty curve for a serialized field (never null).
+		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		public Keyframe[] keys {
