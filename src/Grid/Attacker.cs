@@ -214,7 +214,8 @@ namespace President.Grid
 
         void ShowDamageEffect()
         {
-            if (m_damageEffect == null)
+            // Damage can come before the model has loaded: there is nothing to show it on yet.
+            if (m_damageEffect == null && m_modelObject != null)
             {
                 var strDamageEffectObjectName = m_model.def.attackDamageObjectName;
                 // The effect child is looked up by name once and cached; when it is missing,
@@ -244,7 +245,7 @@ namespace President.Grid
             }
             
             if(immediate) {
-                Destroy(gameObject);
+                UnityEngine.Object.Destroy(gameObject);
             } else {
                 // The delay gives the finish state time to play before the object goes away.
                 Destroy(gameObject, 1.5f);

@@ -176,6 +176,11 @@ namespace President.Models
 			{
 				return new AttackActionExecutor(this);
 			}
+			// A visitor plays in the friend's social room (chat, greetings, the friend's timers).
+			if (isFriendView)
+			{
+				return new SocialActionExecutor(this);
+			}
 			return new SinglePlayExecutor(this);
 		}
 

@@ -59,11 +59,13 @@ namespace President.Models
         }
 
         /// <summary>
-        /// Replaces the decks; the selected index is kept.
+        /// Replaces the decks; the selected index is kept. The list is the one the player prefs keep
+        /// (Main sets it, DeckTracker edits it), so it is refilled in place.
         /// </summary>
         public void ApplyDeck(List<Deck> decks)
         {
-            SetDeck(decks);
+            if (m_decks == null) SetDeck(decks);
+            else { m_decks.Clear(); m_decks.AddRange(decks); }
             SetDirty();
         }
 

@@ -26,7 +26,9 @@ namespace President.ViewModels
 		{
 			m_info = info;
 			m_viewer = viewer;
-			m_teams = Session.current.allTeams.ToList();
+			// The one who watches the match (the session's user) plays in no team of it.
+			var watcher = Session.current.user;
+			m_teams = Session.current.allTeams.Where(t => watcher == null || !t.users.Any(u => u.id == watcher.id)).ToList();
 		}
 
 		public List<TeamModel> teams { get { return m_teams; } }
@@ -61,19 +63,19 @@ namespace President.ViewModels
 			SetDirty();
 		}
 
-		void OnPlus()
+		public void OnPlus()
 		{
 			m_coinsBet = System.Math.Min(maxChip, m_coinsBet + CHIP_STEP);
 			SetDirty();
 		}
 
-		void OnMinus()
+		public void OnMinus()
 		{
 			m_coinsBet = System.Math.Max(0, m_coinsBet - CHIP_STEP);
 			SetDirty();
 		}
 
-		void Bet()
+		public void Bet()
 		{
 			if (!canBet) return;
 			OnBet();

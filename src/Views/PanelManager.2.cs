@@ -8,7 +8,7 @@ namespace President.Views
 	public partial class PanelManager
 	{
 		/// <summary>
-		/// Takes a new panel in: runs the initializer on it (still hidden) and the panel attributes
+		/// Takes a new panel in: runs the initializer on it and the panel attributes
 		/// of its class, and puts it in the show queue, in front of the panels already shown. While
 		/// it is up, the grid input and the HUD are locked (unless its class says otherwise) and the
 		/// panel behind it goes back, locked. A class whose attributes refuse it for now (not ready)
@@ -16,8 +16,8 @@ namespace President.Views
 		/// </summary>
 		public T ShowPanel<T>(T p, Action<T> initializer) where T : Panel
 		{
-			p.gameObject.SetActive(false);
-
+			// The panel stays active: callers set it up (and start its coroutines) as soon as it is
+			// returned, before its turn in the show queue comes.
 			if (initializer != null)
 			{
 				initializer(p);

@@ -681,6 +681,8 @@ namespace PlayerStandIn
 		static object CommandValue(BindingContext context, string name, string value)
 		{
 			if (IsQuoted(value)) return value.Substring(1, value.Length - 2);
+			// "@member": the view model's value of that name, as a button bound with a parameter path sends it.
+			if (value.Length > 1 && value[0] == '@') return context.GetValue(value.Substring(1));
 			var command = context.GetValue(name) as Delegate;
 			var parameters = command == null ? null : command.GetType().GetMethod("Invoke").GetParameters();
 			if (parameters == null || parameters.Length != 1 || parameters[0].ParameterType != typeof(object)) return value;

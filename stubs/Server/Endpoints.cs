@@ -160,13 +160,22 @@ namespace ServerStandIn {
 		static object Login(GameServer server, Call call) {
 			var player = call.Player();
 			RoomEndpoints.Home(player);
+			var lastLogin = player.lastLoginAt;
 			server.records.Update(player, r => {
 				if (r.lastLoginAt.Date != DateTime.UtcNow.Date) r.loginDays++;
 				r.lastLoginAt = DateTime.UtcNow;
 			});
 			call.headers[President.Networking.HTTP.TOKEN_HEADER] = player.token;
 			call.headers[President.Networking.HTTP.SESSION_HEADER] = Protocol.NewSecret();
-			return LoginTree(server, player);
+			var tree = LoginTree(server, player);
+			// A week's ranking closed since the last login: the client shows its result (REQUEST_SHOW_RANKING).
+			if (lastLogin != default && WeekStart(lastLogin) < WeekStart(DateTime.UtcNow)) tree["loginEvents"] = new List<object> { 2L };
+			return tree;
+		}
+
+		// The Monday a ranking week starts on.
+		static DateTime WeekStart(DateTime time) {
+			return time.Date.AddDays(-(((int)time.DayOfWeek + 6) % 7));
 		}
 
 		// The token and a new session in the headers, the key in the answer (AdvancedLoginResponse).

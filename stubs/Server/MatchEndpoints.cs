@@ -20,6 +20,8 @@ namespace ServerStandIn {
 		const int RIVAL_OFFSET_X = 30;
 		// A match of the stand-in's tournament lasts this long (seconds): short, so that a run sees it end.
 		const long MATCH_SECONDS = 20;
+		// The stock cost a deck may hold (building.json "stockCost").
+		const long DECK_CAPACITY = 5;
 
 		sealed class Room {
 			public int id;
@@ -44,7 +46,15 @@ namespace ServerStandIn {
 				setting["visitors"] = new List<object>();
 				return setting;
 			};
-			map["/ajax/user-matchings/setup"] = call => "";
+			// The deck the player takes into the match is kept with the matchmaking (logged here); the answer is the meta.
+			map["/ajax/user-matchings/setup"] = call => {
+				var deck = call.Tree("deck") as Dictionary<string, object>;
+				var count = deck == null ? 0 : new[] { "fields", "params" }.Sum(k => (deck.GetValueOrDefault(k) as List<object>)?.Count ?? 0);
+				server.Log("deck of user {0} for tournament {1}: {2} buildings", call.Player().userId, call.Int("multiId"), count);
+				return "";
+			};
+			// DeckCostLimitModel: the cost a deck may hold; no buildings of other areas or of storage here.
+			map["/ajax/user-matchings/stock-capacity"] = call => PlainTree.Dic("capacity", DECK_CAPACITY, "otherAreaBuildings", new List<object>(), "stockBuildings", new List<object>());
 			foreach (var path in new[] { "/ajax/user-matchings/entry", "/ajax/user-matchings/create", "/ajax/user-matchings/create-team",
 					"/ajax/user-matchings/input", "/ajax/user-matchings/input-team", "/ajax/user-matchings/ai" }) {
 				map[path] = call => Enter(server, call);
@@ -62,14 +72,25 @@ namespace ServerStandIn {
 				return tree;
 			};
 			map["/ajax/users/show-rival-city"] = call => {
-				var tree = VisitTree(OtherOrRival(server, call, "userId"));
-				tree["userAttackId"] = (long)RoomEndpoints.NewAttackId();
+				var target = OtherOrRival(server, call, "userId");
+				var tree = VisitTree(target);
+				var attackId = RoomEndpoints.NewAttackId();
+				RoomEndpoints.AttackOn(attackId, target);
+				tree["userAttackId"] = (long)attackId;
 				// Short, as the stand-in's match is: seconds to place the attackers, then to attack.
 				tree["prepareTimeDuration"] = 10L;
 				tree["attackTimeDuration"] = 20L;
 				return tree;
 			};
 			map["/ajax/users/show-official-city"] = call => VisitTree(OtherOrRival(server, call, "userId"));
+			// List<AttackLogModel>: the attacks on the player's city (with onlyNew, those since the last login).
+			map["/ajax/attack-plays/log"] = call => {
+				var me = call.Player();
+				return me.attacked.Where(a => !call.Bool("onlyNew") || a.time > me.lastLoginAt).Select(a => (object)PlainTree.Dic(
+					"userAttackId", (long)a.id,
+					"user", SocialEndpoints.Relation(me, server.records.ById(a.attackerId) ?? Rival(server, me)),
+					"attackTime", PlainTree.UnixSeconds(a.time))).ToList();
+			};
 			map["/ajax/attack-plays/entry"] = call => SocialEndpoints.Relation(call.Player(), OtherOrRival(server, call, "targetUserId"));
 			map["/ajax/attack-plays/revenge-entry"] = call => SocialEndpoints.Relation(call.Player(), OtherOrRival(server, call, "userId"));
 			map["/ajax/user-friends/attack-target"] = call => {
@@ -78,19 +99,53 @@ namespace ServerStandIn {
 				if (others.Count == 0) others.Add(Rival(server, me));
 				return PlainTree.Dic("users", others.Select(o => (object)SocialEndpoints.Relation(me, o)).ToList());
 			};
-			// A replay or a bet shows the player's last match, or a new one against the rival.
+			// A replay shows an attack on the player's city; else it, like a bet, shows the player's last match, or a new one against the rival.
 			map["/ajax/user-multi-areas/show-replay"] = call => {
-				var room = LastOrNewRoom(server, call.Player());
+				// An attack on the player's city (its attack log's id): the city with what the attacker did in it.
+				var me = call.Player();
+				var attack = me.attacked.LastOrDefault(a => a.id == call.Int("multiAreaId"));
+				if (attack != null) {
+					var city = VisitTree(me);
+					city["actions"] = PlainTree.FromNode(attack.actions);
+					city["attackerUserId"] = (long)attack.attackerId;
+					return city;
+				}
+				var room = LastOrNewRoom(server, me);
 				var tree = VisitTree(room.rival);
 				tree["actions"] = new List<object>();
 				tree["attackerUserId"] = (long)room.player.userId;
 				return tree;
 			};
+			// Bets: the matches going on that the player is not in (a match of two rivals when there is none), a
+			// match shown to bet on, and the stake, which leaves the player's coins.
+			map["/ajax/user-multi-areas/bet-list"] = call => PlainTree.Dic("multiAreaIds", BetRooms(server, call.Player()).Select(r => (object)(long)r.id).ToList());
+			map["/ajax/user-multi-areas/bet"] = call => {
+				var chip = PlainTree.Long(call.Arg("chip"));
+				var me = call.Player();
+				if (chip <= 0 || chip > me.coin) throw new CallError(ErrorType.WARNING, "The stake is not within the player's coins.");
+				server.records.Update(me, r => r.coin -= (int)chip);
+				server.Log("bet of user {0} in match {1}: {2} coins on team {3}", me.userId, call.Int("multiAreaId"), chip, call.Int("teamId"));
+				return PlainTree.Dic();
+			};
 			map["/ajax/user-multi-areas/show-bet"] = call => {
-				var tree = MultiLogin(server, LastOrNewRoom(server, call.Player()));
+				Room bet;
+				lock (s_lock) s_rooms.TryGetValue(call.Int("multiAreaId"), out bet);
+				var tree = MultiLogin(server, bet ?? LastOrNewRoom(server, call.Player()));
 				tree["betInfo"] = PlainTree.Dic("actions", new List<object>());
 				return tree;
 			};
+		}
+
+		// The matches going on without the player; when there is none, a new one between two rivals.
+		static List<Room> BetRooms(GameServer server, PlayerRecord me) {
+			lock (s_lock) {
+				var rooms = s_rooms.Values.Where(r => r.player.userId != me.userId && r.rival.userId != me.userId
+					&& r.startAt.AddSeconds(MATCH_SECONDS) > DateTime.UtcNow).ToList();
+				if (rooms.Count > 0) return rooms;
+				var room = new Room { id = s_nextRoom++, player = Rival(server, me), rival = Rival(server, me, 2) };
+				s_rooms[room.id] = room;
+				return new List<Room> { room };
+			}
 		}
 
 		static PlayerRecord OtherOrRival(GameServer server, Call call, string arg) {
@@ -157,11 +212,11 @@ namespace ServerStandIn {
 		}
 
 		// A rival from the data files: the new player's city under another company.
-		static PlayerRecord Rival(GameServer server, PlayerRecord player) {
+		static PlayerRecord Rival(GameServer server, PlayerRecord player, int number = 1) {
 			var companies = server.data.Rows("company").Cast<Dictionary<string, object>>().Select(c => (int)PlainTree.Long(c["id"])).ToList();
 			return new PlayerRecord {
-				userId = RIVAL_ID,
-				name = "Rival",
+				userId = RIVAL_ID + number - 1,
+				name = number == 1 ? "Rival" : "Rival " + number,
 				companyId = companies.FirstOrDefault(id => id != player.companyId, player.companyId),
 				coin = 1000,
 				city = (JsonObject)JsonNode.Parse(PlainTree.ToJson(server.data.Template("city"))),

@@ -50,11 +50,28 @@ namespace ServerStandIn {
 		public int itemCapacity { get; set; } = 50;       // storage room for items
 		public List<int> scenes { get; set; } = new List<int>();          // the scenes (tutorials) not finished yet
 		public List<MissionRecord> missions { get; set; } = new List<MissionRecord>();
+		// The townspeople's messages whose reward the player took (MobMessage_reward), and the picture book's rewards
+		// received: a target's id once for each (ProgressEndpoints).
+		public List<int> mobMessages { get; set; } = new List<int>();
+		public List<int> pictureBookRewards { get; set; } = new List<int>();
+		public List<int> finishedScenes { get; set; } = new List<int>();  // the scenes the player completed
+		public HuntRecord hunt { get; set; }        // the hunt going on in the player's city (/hunt/create), null when none
 		// The settings of /user-settings/* (SettingEndpoints); the parental lock's password as a hash, null when off.
 		public bool enablePush { get; set; }
 		public bool enablePushPvp { get; set; }
 		public bool enableInAppNotification { get; set; }
 		public string parentalPassword { get; set; }
+		// The attacks other players made on this city (the attack log, and the replays it offers).
+		public List<AttackRecord> attacked { get; set; } = new List<AttackRecord>();
+	}
+
+	// An attack on the player's city: its id (userAttackId), the attacker, when it ended, and the actions done in
+	// the city, numbered as the room sent them.
+	sealed class AttackRecord {
+		public int id { get; set; }
+		public int attackerId { get; set; }
+		public DateTime time { get; set; }
+		public JsonNode actions { get; set; }
 	}
 
 	// A mission the player accepted: whether it was finished, and the progress of its conditions as the client
@@ -64,6 +81,13 @@ namespace ServerStandIn {
 		public bool started { get; set; }
 		public bool finished { get; set; }
 		public JsonNode progresses { get; set; }
+	}
+
+	// A hunt: the prey is tapped maxCount times; the last tap completes it.
+	sealed class HuntRecord {
+		public int id { get; set; }
+		public int maxCount { get; set; }
+		public int count { get; set; }
 	}
 
 	sealed class ItemCount {

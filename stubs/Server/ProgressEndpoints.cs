@@ -5,11 +5,88 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
+using President;
 
 namespace ServerStandIn {
 	static class ProgressEndpoints {
 		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
 			map["/ajax/user-missions/index"] = call => Missions(server, call.Player());
+			map["/ajax/hunt/create"] = call => CreateHunt(server, call.Player(), call.Int("huntId"));
+			map["/ajax/capture-achievement/progress"] = call => PictureBook(server, call.Player());
+			map["/ajax/capture-achievement/reward"] = call => {
+				var target = call.Int("captureTargetId");
+				server.records.Update(call.Player(), r => {
+					var item = PictureBookTargets(server, r).FirstOrDefault(t => t.id == target);
+					if (item == null || item.released <= item.received) throw new CallError(ErrorType.WARNING, "There is no reward to receive.");
+					r.pictureBookRewards.Add(target);
+					r.presents.Add(new PresentRecord {
+						id = r.nextPresentId++, description = "Picture book reward",
+						rewardType = "COIN", amount = PICTURE_BOOK_REWARD, createdAt = DateTime.UtcNow,
+					});
+				});
+				return PictureBook(server, call.Player());
+			};
+		}
+
+		// A hunt in the player's city (HuntingModel): the prey hides in the headquarters, two taps catch it, each
+		// paying 10 coins; the catch sends 100 coins to the present box (Apply, Hunt_tap).
+		const int HUNT_TAPS = 2;
+		const int HUNT_REWARD = 10;
+		const int HUNT_COMPLETE_REWARD = 100;
+
+		static object CreateHunt(GameServer server, PlayerRecord player, int huntId) {
+			var head = ((JsonArray)player.city["buildings"]).FirstOrDefault(b => (int)b["buildingId"] == 1);
+			server.records.Update(player, r => r.hunt = new HuntRecord { id = huntId, maxCount = HUNT_TAPS });
+			var coin = PlainTree.Dic("type", "COIN", "value", (long)HUNT_REWARD);
+			return PlainTree.Dic("id", (long)huntId, "ownerId", (long)player.userId, "buildingHash", head != null ? (string)head["hash"] : null,
+				"maxCount", (long)HUNT_TAPS, "currentCount", 0L, "rewards", Enumerable.Range(0, HUNT_TAPS).Select(i => PlainTree.Copy(coin)).ToList(),
+				"completeRewards", new List<object> { PlainTree.Dic("type", "COIN", "value", (long)HUNT_COMPLETE_REWARD) },
+				"characterImage", "", "completeTitle", "", "isOpen", false, "expiredAt", PlainTree.UnixSeconds(DateTime.UtcNow.AddDays(1)));
+		}
+
+		// The picture book (one capture event): a page for each townsperson with a rewarded message, the times the
+		// player took it, and a reward (to the present box) at each goal reached.
+		static readonly int[] PICTURE_BOOK_GOALS = { 1, 3, 5 };
+		const int PICTURE_BOOK_REWARD = 50;
+
+		sealed class PictureBookTarget {
+			public int id, mobId, amount, released, received;
+		}
+
+		static List<PictureBookTarget> PictureBookTargets(GameServer server, PlayerRecord player) {
+			var result = new List<PictureBookTarget>();
+			foreach (Dictionary<string, object> mob in server.data.Rows("mob-master")) {
+				var messages = (mob.GetValueOrDefault("mobMessages") as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>()
+					.Where(m => m.GetValueOrDefault("rewards") is List<object> rewards && rewards.Count > 0)
+					.Select(m => (int)PlainTree.Long(m["id"])).ToList();
+				if (messages.Count == 0) continue;
+				var mobId = (int)PlainTree.Long(mob["id"]);
+				var amount = player.mobMessages.Count(messages.Contains);
+				result.Add(new PictureBookTarget {
+					id = mobId, mobId = mobId, amount = amount,
+					released = PICTURE_BOOK_GOALS.Count(goal => amount >= goal),
+					received = player.pictureBookRewards.Count(x => x == mobId),
+				});
+			}
+			return result;
+		}
+
+		// PictureBookItemListModel
+		static object PictureBook(GameServer server, PlayerRecord player) {
+			var targets = PictureBookTargets(server, player);
+			var items = targets.Select((t, i) => (object)PlainTree.Dic(
+				"id", (long)t.id, "number", (long)(i + 1), "mobId", (long)t.mobId,
+				"name", "", "description", "", "extraNote", "", "imageName", "", "backgroundName", "", "modelName", "",
+				"modelOffsetX", 0L, "modelOffsetY", 0L, "modelScale", 100L, "amount", (long)t.amount,
+				"nextGoalType", "COUNT", "nextGoalValue", (long)PICTURE_BOOK_GOALS.FirstOrDefault(goal => goal > t.amount),
+				"goalText1", "", "goalText2", "", "goalText3", "",
+				"nextRewardType", "COIN", "nextRewardValue", (long)PICTURE_BOOK_REWARD,
+				"releasedRewardCount", (long)t.released, "receivedRewardCount", (long)t.received,
+				"hasUnopenedReward", t.released > t.received)).ToList();
+			return PlainTree.Dic("id", 1L, "nextId", 0L, "previousId", 0L, "headImageName", "", "discoveryImageName", "",
+				"capturedTargetCount", (long)targets.Count(t => t.amount > 0), "totalTargetCount", (long)targets.Count,
+				"receivedRewardCount", (long)targets.Sum(t => t.received), "totalRewardCount", (long)(targets.Count * PICTURE_BOOK_GOALS.Length),
+				"targets", items);
 		}
 
 		// A new player starts with the scenes of login.json's "scenes" still to run.
@@ -21,7 +98,16 @@ namespace ServerStandIn {
 		// The record's part of SingleLoginModel: its missions and the scenes it has not finished.
 		public static void Login(GameServer server, PlayerRecord player, Dictionary<string, object> tree) {
 			tree["missions"] = Missions(server, player);
-			tree["scenes"] = player.scenes.Select(id => (object)(long)id).ToList();
+			tree["scenes"] = player.scenes.Concat(LevelScenes(server, player)).Distinct().Select(id => (object)(long)id).ToList();
+		}
+
+		// The scenes of the table that start at a city level (a LEVEL trigger), while the player has not completed them:
+		// the client runs each when its level is reached.
+		static IEnumerable<int> LevelScenes(GameServer server, PlayerRecord player) {
+			return server.data.Rows("scene").OfType<Dictionary<string, object>>()
+				.Where(row => (row.GetValueOrDefault("triggers") as List<object> ?? new List<object>()).OfType<Dictionary<string, object>>()
+					.Any(t => PlainTree.Str(t.GetValueOrDefault("type")) == "LEVEL"))
+				.Select(row => (int)PlainTree.Long(row["id"])).Where(id => !player.finishedScenes.Contains(id));
 		}
 
 		// List<MissionModel>: every mission of the table the player has not finished, accepted or not, with the
@@ -53,6 +139,17 @@ namespace ServerStandIn {
 				switch (PlainTree.Str(action.GetValueOrDefault("action"))) {
 				case "Scene_complete":
 					record.scenes.Remove((int)PlainTree.Long(action.GetValueOrDefault("sceneId")));
+					record.finishedScenes.Add((int)PlainTree.Long(action.GetValueOrDefault("sceneId")));
+					break;
+				case "Hunt_tap":
+					if (record.hunt == null || record.hunt.id != (int)PlainTree.Long(action.GetValueOrDefault("userHuntId"))) break;
+					record.hunt.count = (int)PlainTree.Long(action.GetValueOrDefault("count"));
+					if (record.hunt.count < record.hunt.maxCount) break;
+					record.hunt = null;
+					record.presents.Add(new PresentRecord {
+						id = record.nextPresentId++, description = "Hunt reward",
+						rewardType = "COIN", amount = HUNT_COMPLETE_REWARD, createdAt = DateTime.UtcNow,
+					});
 					break;
 				case "Mission_start":
 					Mission(record, action).started = true;
@@ -63,6 +160,9 @@ namespace ServerStandIn {
 					break;
 				case "Mission_complete":
 					Mission(record, action).finished = true;
+					break;
+				case "MobMessage_reward":
+					record.mobMessages.Add((int)PlainTree.Long(action.GetValueOrDefault("mobMessageId")));
 					break;
 				case "User_levelup":
 					record.levelId = Math.Max(record.levelId, (int)PlainTree.Long(action.GetValueOrDefault("levelId")));

@@ -28,6 +28,8 @@ namespace ServerStandIn {
 		// user id -> the room the player is in
 		static readonly Dictionary<int, Room> s_roomOf = new Dictionary<int, Room>();
 		static int s_nextAttack = 1;
+		// attack id -> the user id of the city attacked
+		static readonly Dictionary<int, int> s_attackTargets = new Dictionary<int, int>();
 
 		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
 			// A visit, or the owner's greeting: the player joins the room of the city of "userId" and meets the players there.
@@ -54,7 +56,21 @@ namespace ServerStandIn {
 				var max = Math.Max(1, call.Int("max"));
 				var stars = (attacked > 0 ? 1 : 0) + (attacked * 2 >= max ? 1 : 0) + (call.Bool("headOffice") ? 1 : 0);
 				server.Log("attack {0}: {1} of {2} damaged, {3} stars", call.Int("userAttackId"), attacked, max, stars);
-				lock (s_lock) Leave(call.Player().userId);
+				var me = call.Player();
+				int targetId;
+				Room room;
+				List<Dictionary<string, object>> actions;
+				lock (s_lock) {
+					s_attackTargets.TryGetValue(call.Int("userAttackId"), out targetId);
+					actions = s_roomOf.TryGetValue(me.userId, out room) ? room.actions.ToList() : new List<Dictionary<string, object>>();
+					Leave(me.userId);
+				}
+				// A player's city keeps the attack in its attack log, with what was done in it for the replay.
+				var target = server.records.ById(targetId);
+				if (target != null && target.userId != me.userId) {
+					var entry = new AttackRecord { id = call.Int("userAttackId"), attackerId = me.userId, time = DateTime.UtcNow, actions = JsonNode.Parse(PlainTree.ToJson(actions)) };
+					server.records.Update(target, r => r.attacked.Add(entry));
+				}
 				return PlainTree.Dic("stars", (long)stars);
 			};
 		}
@@ -62,6 +78,11 @@ namespace ServerStandIn {
 		// A new attack's id (RivalCityLoginModel.userAttackId).
 		public static int NewAttackId() {
 			lock (s_lock) return s_nextAttack++;
+		}
+
+		// The city an attack is made on (a player's, or the rival's from the data files).
+		public static void AttackOn(int attackId, PlayerRecord target) {
+			lock (s_lock) s_attackTargets[attackId] = target.userId;
 		}
 
 		// The version a visitor's session of the owner's city starts from.

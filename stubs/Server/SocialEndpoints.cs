@@ -57,8 +57,10 @@ namespace ServerStandIn {
 
 			// Rankings
 			map["/ajax/ranking/list"] = call => Ranking(server, call);
-			map["/ajax/ranking/result"] = call => PlainTree.Dic("companyResults", server.records.All().GroupBy(r => r.companyId)
-				.Select(g => (object)PlainTree.Dic("companyId", (long)g.Key, "dp", (long)g.Sum(r => r.point))).ToList());
+			// Every company's points (the client reads both companies' results).
+			map["/ajax/ranking/result"] = call => PlainTree.Dic("companyResults", server.data.Rows("company").OfType<Dictionary<string, object>>()
+				.Select(c => PlainTree.Long(c["id"])).Select(id => (object)PlainTree.Dic("companyId", id,
+					"dp", (long)server.records.All().Where(r => r.companyId == id).Sum(r => r.point))).ToList());
 			map["/ajax/ranking/reward"] = call => PlainTree.Dic("individualRewards", new List<object>(), "winTeamRewards", new List<object>(), "loseTeamRewards", new List<object>());
 
 			// Presents

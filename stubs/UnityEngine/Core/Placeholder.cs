@@ -16,7 +16,10 @@ namespace UnityEngine {
 		// A blank asset of the type: a prefab GameObject (carrying the component, for a component type) or an
 		// empty engine object; null for a type that cannot be made blank (abstract, or no usable constructor).
 		internal static Object Blank(Type type, string name) {
-			if (type.IsAbstract) return null;
+			// A prefab loaded as an abstract script class carries one of its classes: the one named after it, else the
+			// generic one the others extend (a "ReviewPanel" loaded as a Panel is a BasicPanel).
+			if (type.IsAbstract && typeof(Component).IsAssignableFrom(type)) type = Concrete(type, name) ?? Generic(type);
+			if (type == null || type.IsAbstract) return null;
 			var blank = Make(type, name);
 			if (blank is MonoBehaviour b) FillReferences(b);
 			return blank;
@@ -43,6 +46,13 @@ namespace UnityEngine {
 			var key = words.Aggregate(name ?? "", (n, word) => n.Replace(word, "", StringComparison.OrdinalIgnoreCase));
 			var named = key.Length == 0 ? null : classes.Where(t => t.Name.EndsWith(key, StringComparison.OrdinalIgnoreCase)).ToList();
 			return named != null && named.Count == 1 ? named[0] : null;
+		}
+
+		// The class directly below an abstract one that most of its other classes extend; null when none is extended.
+		static Type Generic(Type type) {
+			var all = type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).ToList();
+			return all.Where(t => t.BaseType == type).Select(t => new { t, count = all.Count(x => x != t && t.IsAssignableFrom(x)) })
+				.Where(x => x.count > 0).OrderByDescending(x => x.count).Select(x => x.t).FirstOrDefault();
 		}
 
 		// Where the code loads a prefab as a script class, the editor may have put a subclass of it there: the one

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Input: there is no mouse or touch screen here. Nothing is pressed or touched but the
-// touches that EngineLoop.Tap feeds in, one finger, frame by frame, and the keys EngineLoop.PressKey presses.
+// touches that EngineLoop.Tap feeds in, one finger, frame by frame (the mouse buttons follow them, as on a device),
+// and the keys EngineLoop.PressKey presses.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -13,9 +14,10 @@ namespace UnityEngine {
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch[] touches { get { return s_fed.TryGetValue(Time.frameCount, out var fed) ? fed : s_noTouches; } }
 
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		// Unity simulates the mouse with the touches (Input.simulateMouseWithTouches): the first finger is button 0.
+		public static bool GetMouseButton(int button) { return button == 0 && touchCount > 0 && touches[0].phase != TouchPhase.Ended && touches[0].phase != TouchPhase.Canceled; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && touchCount > 0 && touches[0].phase == TouchPhase.Began; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && touchCount > 0 && touches[0].phase == TouchPhase.Ended; }
 		public static bool GetKeyDown(KeyCode key) { return s_keys.TryGetValue(Time.frameCount, out var down) && down == key; }
 
 		public static Touch GetTouch(int index) {

@@ -41,8 +41,9 @@ namespace UnityEngine {
 			var prefab = asset as GameObject ?? (asset as Component)?.gameObject;
 			if ((object)prefab == null) return type.IsInstanceOfType(asset) ? asset : null;
 			if (type == typeof(Object) || type == typeof(GameObject)) return prefab;
-			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+			if (!typeof(Component).IsAssignableFrom(type)) return null;
 			var component = prefab.GetComponent(type);
+			if (component == null && type.IsAbstract) return null;
 			if (component == null) {
 				component = prefab.AddComponent(type);
 				if (component is MonoBehaviour b) Placeholder.FillReferences(b);

@@ -1,0 +1,338 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+using static President.Tests.PlayerDriver;
+
+namespace President.Tests
+{
+	// The PvP jobs (issue 14, item 4, second half) through the start (stubs/Player), as a player types them: the
+	// deck, matchmaking, a match and its results. The server stand-in fills the other side of a match as a game
+	// server would (stubs/Server/MatchEndpoints.cs): the opponent is the most recently seen other player, or a rival
+	// made from the data files; its tournament's match lasts 20 s. Decks hold the buildings with a "stockCost"
+	// (building.json) up to the capacity /user-matchings/stock-capacity answers.
+	public class PvPJobsTests
+	{
+		static readonly TimeSpan Wait = TimeSpan.FromSeconds(40);
+
+		[Fact]
+		public void ADeckIsBuiltTakenIntoAMatchAndKeptAfterTheResults()
+		{
+			var data = NewDataFolder();
+			try
+			{
+				using (var player = NewPlayerInCity(data))
+				{
+					// The deck: two buildings of the city set into it from the tournament list's deck button.
+					player.Send("OnBattle");
+					Expect(player, "state: MatchingState");
+					Expect(player, "panel: BattlePanel");
+					WaitList(player, data, 1);
+					player.Send("OnDeckEdit");
+					Expect(player, "state: DeckState");
+					Expect(player, "panel: DeckPanel");
+					WaitRows(player, "buildings=3");
+					player.Send("row buildings 0 OnSetDeck");
+					player.Send("row buildings 1 OnSetDeck");
+					player.Send("OnAccept");
+					Expect(player, "state: MatchingState");
+					WaitList(player, data, 2);
+
+					// Matchmaking: the tournament, the deck chosen, the entry; the match starts in the multiplayer area.
+					player.Send("row tournaments 0 OnPlay");
+					Expect(player, "panel: DeckSelectPanel");
+					WaitRows(player, "buildings=3");
+					player.Send("OnClose");
+					Expect(player, "state: MultiLoginState");
+					Expect(player, "state: PvPStartState");
+					Expect(player, "state: InGameState");
+					WaitLog(data, "deck of user \\d+ for tournament 1: 2 buildings", 1);
+					WaitLog(data, "POST /ajax/user-multi-areas/show", 1);
+
+					// The match ends: the results are asked for, shown, and the player goes home.
+					Expect(player, "state: ResultState");
+					Expect(player, "panel: PvPResultRankingPanel");
+					WaitLog(data, "POST /ajax/user-multi-areas/reward", 1);
+					WaitLog(data, "match \\d+: 1\\. .+ 2\\. Rival", 1);
+					// The final cities looked at, then the ranking again.
+					player.Send("OnInfo");
+					WaitStatus(player, s => s["panel"] == "none");
+					player.Send("OnFinishResult");
+					Expect(player, "panel: PvPResultRankingPanel");
+					player.Send("OnOk");
+					Expect(player, "state: ReLoginState");
+					Expect(player, "state: InGameState", CloseLoginBonus);
+
+					// The deck is kept: the next entry takes it into the match without the empty deck's alert.
+					player.Send("OnBattle");
+					Expect(player, "panel: BattlePanel");
+					WaitList(player, data, 3);
+					player.Send("row tournaments 0 OnPlay");
+					Expect(player, "panel: DeckSelectPanel");
+					WaitRows(player, "buildings=3");
+					player.Send("OnClose");
+					Expect(player, "state: MultiLoginState");
+					Assert.DoesNotContain("panel: GeneralAlertPanel", player.transcript);
+					WaitLog(data, "deck of user \\d+ for tournament 1: 2 buildings", 2);
+					player.Quit();
+					Assert.DoesNotContain(player.transcript, x => x.StartsWith("Unhandled"));
+				}
+			}
+			finally
+			{
+				DeleteDataFolder(data);
+			}
+		}
+
+		// Betting on a match: the casino (a building of building.json with the CASINO_BET_PVP skill; a new city has none,
+		// so the record is given one, as the game's data would place it) opens from its info (OnCasino), the server
+		// lists the matches going on (a match of two rivals when there is none), the player watches it, stakes
+		// 100 coins on a side, and goes home when it ends.
+		[Fact]
+		public void APlayerBetsOnAMatchFromTheCasino()
+		{
+			var data = NewDataFolder();
+			try
+			{
+				var player = NewPlayerInCity(data);
+				try
+				{
+					player.Quit();
+					player.Dispose();
+					var record = Record(data);
+					((JsonArray)record["city"]["buildings"]).Add(JsonNode.Parse("{\"hash\":\"building-15\",\"buildingId\":106,\"level\":1,\"x\":22,\"y\":12,\"rotation\":false}"));
+					// The first start's tutorial (another job) counts as done.
+					record["scenes"] = new JsonArray();
+					File.WriteAllText(RecordFile(data), record.ToJsonString());
+					player = new PlayerProcess(data);
+					Expect(player, "state: InGameState", CloseLoginBonus);
+					var coin = int.Parse(Status(player)["coin"]);
+
+					Select(player, 22, 12, "building-15");
+					player.Send("OnCasino");
+					Expect(player, "state: BetMultiSelectState");
+					WaitLog(data, "POST /ajax/user-multi-areas/bet-list", 1);
+					Expect(player, "state: BetMultiLoginState");
+					WaitLog(data, "POST /ajax/user-multi-areas/show-bet", 1);
+					Expect(player, "state: BetMultiState");
+					// "The bet match starts" (the game's own alert).
+					Expect(player, "panel: GeneralAlertPanel");
+					player.Send("Ok");
+
+					// The bet's chips come up when the first half of the match has played: 100 coins on the first side.
+					var clock = Stopwatch.StartNew();
+					while (ServerLog(data).IndexOf("POST /ajax/user-multi-areas/bet\n", StringComparison.Ordinal) < 0)
+					{
+						Assert.True(clock.Elapsed < Wait, "no bet in:\n" + string.Join("\n", player.transcript));
+						player.Send("bet.OnPlus");
+						player.Send("bet.Bet");
+						Thread.Sleep(1000);
+					}
+					WaitLog(data, "bet of user \\d+ in match \\d+: 100 coins on team 90000[12]", 1);
+
+					// "It is over": the player goes home, the stake gone from the coins.
+					Expect(player, "panel: GeneralAlertPanel");
+					player.Send("Ok");
+					Expect(player, "state: ReLoginState");
+					Expect(player, "state: InGameState");
+					Assert.Equal(coin - 100, int.Parse(Status(player)["coin"]));
+					player.Quit();
+					Assert.DoesNotContain(player.transcript, x => x.StartsWith("Unhandled"));
+				}
+				finally
+				{
+					player.Dispose();
+				}
+			}
+			finally
+			{
+				DeleteDataFolder(data);
+			}
+		}
+
+		static void WaitStatus(PlayerProcess player, Func<System.Collections.Generic.Dictionary<string, string>, bool> done)
+		{
+			var clock = Stopwatch.StartNew();
+			while (!done(Status(player)))
+			{
+				Assert.True(clock.Elapsed < Wait, "status not reached in:\n" + string.Join("\n", player.transcript));
+				Thread.Sleep(500);
+			}
+		}
+
+		// The replay of an attack on the player's city, from its city log. The attacker is a second player on the same
+		// server (a copy of the new player's record, user 2 "Friend", followed): the player attacks the friend's city
+		// from the friend list; then the friend opens the game on this device (the two records trade tokens) and
+		// replays the attack from the city log's attack row.
+		[Fact]
+		public void AnAttackOnAFriendsCityIsReplayedFromTheFriendsCityLog()
+		{
+			var data = NewDataFolder();
+			try
+			{
+				var player = NewPlayerInCity(data);
+				try
+				{
+					player.Quit();
+					player.Dispose();
+					var record = Record(data);
+					record["scenes"] = new JsonArray();
+					record["follows"] = new JsonArray { 2 };
+					File.WriteAllText(RecordFile(data), record.ToJsonString());
+					var friend = (JsonObject)record.DeepClone();
+					friend["token"] = FriendToken;
+					friend["userId"] = 2;
+					friend["name"] = "Friend";
+					friend["follows"] = new JsonArray();
+					friend["log"] = new JsonArray();
+					File.WriteAllText(FriendFile(data), friend.ToJsonString());
+					player = new PlayerProcess(data);
+					Expect(player, "state: InGameState", CloseLoginBonus);
+
+					// The attack on the friend's city: an attacker put down by its head office; the time runs out.
+					player.Send("OnFriend");
+					Expect(player, "panel: FriendPanel2");
+					WaitRows(player, "follows=1");
+					player.Send("row follows 0 OnAttack");
+					Expect(player, "state: ConfirmGoToRivalCityState");
+					player.Send("OnOk");
+					Expect(player, "state: VisitFriendConnectionState");
+					Expect(player, "state: InGameState");
+					WaitLog(data, "POST /ajax/users/show-rival-city", 1);
+					WaitRows(player, "attackers=1");
+					player.Send("row attackers 0 OnSelect");
+					var clock = Stopwatch.StartNew();
+					while (!Regex.IsMatch(ServerLog(data), "room attack:\\d+: Attacker_put"))
+					{
+						Assert.True(clock.Elapsed < Wait, "no attacker put in:\n" + string.Join("\n", player.transcript));
+						player.Send("tap 13 13");
+						Thread.Sleep(1000);
+					}
+					Expect(player, "state: AttackResultState");
+					WaitLog(data, "POST /ajax/attack-plays/finish", 1);
+					player.Send("OnOk");
+					Expect(player, "state: InGameState", CloseLoginBonus);
+					player.Quit();
+					player.Dispose();
+					player = null;
+					var attacks = (JsonArray)JsonNode.Parse(File.ReadAllText(FriendFile(data)))["attacked"];
+					Assert.Single(attacks);
+					Assert.Equal(1, (int)attacks[0]["attackerId"]);
+
+					// The friend's turn: the city log shows the attack; its replay plays the attacker's actions in the city.
+					var mine = Record(data);
+					var theirs = (JsonObject)JsonNode.Parse(File.ReadAllText(FriendFile(data)));
+					theirs["token"] = mine["token"].GetValue<string>();
+					mine["token"] = FriendToken;
+					File.WriteAllText(FriendFile(data), mine.ToJsonString());
+					File.WriteAllText(RecordFile(data), theirs.ToJsonString());
+					player = new PlayerProcess(data);
+					Expect(player, "state: InGameState", CloseLoginBonus);
+					player.Send("OnSetUpLog");
+					Expect(player, "state: LogState");
+					Expect(player, "panel: CityLogPanel");
+					WaitLog(data, "POST /ajax/attack-plays/log", 1);
+					WaitRows(player, "logs=1");
+					player.Send("row logs 0 OnReplayButton");
+					Expect(player, "state: ReplayLoginState");
+					WaitLog(data, "POST /ajax/user-multi-areas/show-replay", 1);
+					Expect(player, "state: ReplayState");
+					Expect(player, "state: InGameState");
+					player.Quit();
+					Assert.DoesNotContain(player.transcript, x => x.StartsWith("Unhandled"));
+				}
+				finally
+				{
+					player?.Dispose();
+				}
+			}
+			finally
+			{
+				DeleteDataFolder(data);
+			}
+		}
+
+		const string FriendToken = "cdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcd";
+
+		static string FriendFile(string data)
+		{
+			return Path.Combine(data, "Server", "records", FriendToken + ".json");
+		}
+
+		// The new player's record (the friend's has its own token).
+		static string RecordFile(string data)
+		{
+			return Directory.GetFiles(Path.Combine(data, "Server", "records"), "*.json").Single(f => f != FriendFile(data));
+		}
+
+		static JsonObject Record(string data)
+		{
+			return (JsonObject)JsonNode.Parse(File.ReadAllText(RecordFile(data)));
+		}
+
+		// Taps the cell until the building is selected (a townsperson walking over it takes the tap first).
+		static void Select(PlayerProcess player, int x, int y, string hash)
+		{
+			var clock = Stopwatch.StartNew();
+			while (Status(player)["selected"] != hash)
+			{
+				Assert.True(clock.Elapsed < Wait, "building " + hash + " at " + x + "," + y + " not selected:\n" + string.Join("\n", player.transcript));
+				player.Send("tap " + x + " " + y);
+				Thread.Sleep(700);
+			}
+		}
+
+		// The battle panel's tournament list, asked for the n-th time, shown (the panel keeps the rows of the last
+		// list until the new one comes).
+		static void WaitList(PlayerProcess player, string data, int n)
+		{
+			WaitLog(data, "GET /ajax/tournaments/index", n);
+			// The answer is read in the client's next frames.
+			Thread.Sleep(1000);
+			WaitRows(player, "tournaments=1");
+		}
+
+		// Waits until the topmost panel shows the rows ("rows": each list and its count).
+		static void WaitRows(PlayerProcess player, string rows)
+		{
+			var clock = Stopwatch.StartNew();
+			while (true)
+			{
+				player.Send("rows");
+				string line;
+				while ((line = player.Next()) != null)
+				{
+					if (line.StartsWith("rows:") && line.Split(' ').Contains(rows)) return;
+				}
+				Assert.True(clock.Elapsed < Wait, "no rows " + rows + " in:\n" + string.Join("\n", player.transcript));
+			}
+		}
+
+		// The server's request and action log (<data>/Server/requests.log).
+		static string ServerLog(string data)
+		{
+			var path = Path.Combine(data, "Server", "requests.log");
+			if (!File.Exists(path)) return "";
+			using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+			using (var reader = new StreamReader(stream))
+			{
+				return reader.ReadToEnd();
+			}
+		}
+
+		// Waits until the server's log has that many lines matching the pattern.
+		static void WaitLog(string data, string pattern, int count)
+		{
+			var clock = Stopwatch.StartNew();
+			while (ServerLog(data).Split('\n').Count(l => Regex.IsMatch(l, pattern)) < count)
+			{
+				Assert.True(clock.Elapsed < Wait, count + " \"" + pattern + "\" not in the server's log:\n" + ServerLog(data));
+				Thread.Sleep(300);
+			}
+		}
+	}
+}

@@ -1,0 +1,318 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Xunit;
+using static President.Tests.PlayerDriver;
+
+namespace President.Tests
+{
+	// The social jobs (issue 14, item 4, first half) through the start (stubs/Player), as a player types them: the
+	// friend list, the search by invite code, follow and unfollow, a visit to a friend's city with a like and a chat
+	// message, block; an attack on a rival city with its result; the owner greeting a visitor. The other player is a
+	// second record on the same server (the server's data holding another city): a copy of the new player's record
+	// under user id 2, "Friend"; for the greeting, a second player running against the first one's server.
+	public class SocialJobsTests
+	{
+		const string FriendToken = "abababababababababababababababababababababababab";
+
+		[Fact]
+		public void AFriendIsFoundFollowedVisitedLikedAndBlocked()
+		{
+			var data = NewDataFolder();
+			try
+			{
+				using (var player = StartInCity(data))
+				{
+					// The friend list, and the search by the friend's invite code (ten digits).
+					player.Send("OnFriend");
+					Expect(player, "state: FriendSelectState");
+					Expect(player, "panel: FriendPanel2");
+					player.Send("OnInviteCode");
+					Expect(player, "panel: InputInviteCodePanel");
+					player.Send("OnKeyboard");
+					player.Send("type 1000000002");
+					Thread.Sleep(300);
+					player.Send("OnSearch");
+					WaitRows(player, "searchResults=1");
+					WaitRequest(data, "POST /ajax/user-friends/search");
+
+					// Follow from the search result: the server's record follows the friend, the list shows it.
+					player.Send("row searchResults 0 OnFollow");
+					WaitRows(player, "follows=1");
+					Assert.Equal(new[] { 2 }, Follows(data));
+
+					// A visit to the friend's city, a like, then unfollow and follow again from the city's HUD.
+					player.Send("row follows 0 OnVisit");
+					Expect(player, "state: VisitFriendConnectionState");
+					Expect(player, "state: ShowLoginState");
+					Expect(player, "state: InGameState");
+					WaitRequest(data, "POST /ajax/users/show-friend");
+					player.Send("OnGood");
+					WaitRequest(data, "POST /ajax/users/good");
+					// Chat: the input button opens the keyboard; the message goes to the friend's room and into the log.
+					player.Send("press ChatInputButton");
+					player.Send("type Hello friend");
+					WaitRows(player, "messages=1");
+					WaitAction(data, "Social_sendMessage");
+					player.Send("OnUnfollow");
+					Expect(player, "state: FollowingState");
+					Expect(player, "panel: GeneralAlertPanel");
+					player.Send("Ok");
+					Expect(player, "state: InGameState");
+					Assert.Empty(Follows(data));
+					player.Send("OnFollow");
+					Expect(player, "state: FollowingState");
+					Expect(player, "panel: GeneralAlertPanel");
+					player.Send("Ok");
+					Expect(player, "state: InGameState");
+					Assert.Equal(new[] { 2 }, Follows(data));
+
+					// Home again, through the confirmation and a new login.
+					player.Send("OnHome");
+					Expect(player, "state: ConfirmReturnToSingleState");
+					Expect(player, "panel: GeneralConfirmPanel");
+					player.Send("Ok");
+					Expect(player, "state: ReLoginState");
+					Expect(player, "state: InGameState", CloseLoginBonus);
+
+					// Block the friend from the list: asked first, then gone from the follows.
+					player.Send("OnFriend");
+					Expect(player, "panel: FriendPanel2");
+					WaitRows(player, "follows=1");
+					player.Send("row follows 0 OnRequestBlock");
+					Expect(player, "panel: GeneralConfirmPanel");
+					player.Send("Ok");
+					WaitRows(player, "follows=0");
+					Assert.Equal(new[] { 2 }, Record(data)["blocks"].AsArray().Select(x => (int)x).ToArray());
+					player.Quit();
+				}
+			}
+			finally
+			{
+				DeleteDataFolder(data);
+			}
+		}
+
+		[Fact]
+		public void ARivalCityIsAttackedAndTheResultShown()
+		{
+			var data = NewDataFolder();
+			try
+			{
+				using (var player = StartInCity(data))
+				{
+					// The rival (no user chosen: the server picks one), after the confirmation.
+					player.Send("OnGoToRivalCity");
+					Expect(player, "state: ConfirmGoToRivalCityState");
+					Expect(player, "panel: ConfirmGoToRivalCityPanel");
+					player.Send("OnOk");
+					Expect(player, "state: VisitFriendConnectionState");
+					Expect(player, "state: InGameState");
+					WaitRequest(data, "POST /ajax/attack-plays/entry");
+					WaitRequest(data, "POST /ajax/users/show-rival-city");
+
+					// An attacker chosen from the HUD's list and put down by the rival's head office.
+					WaitRows(player, "attackers=1");
+					player.Send("row attackers 0 OnSelect");
+					var clock = Stopwatch.StartNew();
+					while (!Actions(data).Contains("Attacker_put"))
+					{
+						// A tap the city takes as the start of a scroll puts nobody down: tapped again.
+						Assert.True(clock.Elapsed < Wait, "no action Attacker_put in the record's log:\n" + string.Join("\n", player.transcript));
+						player.Send("tap 13 13");
+						Thread.Sleep(1000);
+					}
+
+					// The attack's time runs out (the stand-in's is short): the result, then home.
+					Expect(player, "state: AttackResultState");
+					Expect(player, "panel: AttackResultPanel");
+					WaitRequest(data, "POST /ajax/attack-plays/finish");
+					Assert.Contains("Attacker_attack", Actions(data));
+					player.Send("OnOk");
+					Expect(player, "state: ReLoginState");
+					Expect(player, "state: InGameState", CloseLoginBonus);
+					player.Quit();
+				}
+			}
+			finally
+			{
+				DeleteDataFolder(data);
+			}
+		}
+
+		// Two players on one server: the guest (its record moved to the host's server, where the host's run serves it,
+		// stubs/Player's <data>/Server/join.txt) finds the host by invite code and visits; the host's polling sees the
+		// visitor, greets (joins its own city's room) and chats, and the guest reads the message.
+		[Fact]
+		public void TheOwnerGreetsAVisitorAndChatsWithIt()
+		{
+			var home = NewDataFolder();
+			var guest = NewDataFolder();
+			try
+			{
+				// Two new players, each made on its own server first, then both past the first start's tutorial.
+				System.Threading.Tasks.Parallel.ForEach(new[] { home, guest }, data =>
+				{
+					using (var player = NewPlayerInCity(data)) player.Quit();
+				});
+				var record = Record(home);
+				record["scenes"] = new JsonArray();
+				File.WriteAllText(RecordFile(home), record.ToJsonString());
+				var guestRecord = Record(guest);
+				guestRecord["scenes"] = new JsonArray();
+				guestRecord["userId"] = 2;
+				guestRecord["name"] = "Guest";
+				File.WriteAllText(Path.Combine(home, "Server", "records", (string)guestRecord["token"] + ".json"), guestRecord.ToJsonString());
+				File.WriteAllText(Path.Combine(guest, "Server", "join.txt"), home);
+
+				using (var host = new PlayerProcess(home))
+				{
+					Expect(host, "state: InGameState", CloseLoginBonus);
+					using (var visitor = new PlayerProcess(guest))
+					{
+						Expect(visitor, "state: InGameState", CloseLoginBonus);
+						visitor.Send("OnFriend");
+						Expect(visitor, "panel: FriendPanel2");
+						visitor.Send("OnInviteCode");
+						Expect(visitor, "panel: InputInviteCodePanel");
+						visitor.Send("OnKeyboard");
+						visitor.Send("type 1000000001");
+						Thread.Sleep(300);
+						visitor.Send("OnSearch");
+						WaitRows(visitor, "searchResults=1");
+						visitor.Send("row searchResults 0 OnVisit");
+						Expect(visitor, "state: ShowLoginState");
+						Expect(visitor, "state: InGameState");
+
+						// The host's next poll tells of the visitor: it joins its city's room to greet, and says hello.
+						Expect(host, "state: GreetFriendConnectionState");
+						Expect(host, "state: InGameState");
+						host.Send("press ChatInputButton");
+						host.Send("type Welcome");
+						WaitAction(home, "Social_sendMessage");
+						WaitRows(visitor, "messages=1");
+						visitor.Quit();
+					}
+					host.Quit();
+				}
+			}
+			finally
+			{
+				DeleteDataFolder(home);
+				DeleteDataFolder(guest);
+			}
+		}
+
+		static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
+
+		// A new player in the city, past the first start's tutorial (another job), with a second player on the
+		// server: the record marks the scene done, the friend's record is written beside it, and the city is
+		// entered again with the kept token.
+		static PlayerProcess StartInCity(string data)
+		{
+			var player = NewPlayerInCity(data);
+			player.Quit();
+			player.Dispose();
+			var record = Record(data);
+			record["scenes"] = new JsonArray();
+			File.WriteAllText(RecordFile(data), record.ToJsonString());
+			var friend = (JsonObject)record.DeepClone();
+			friend["token"] = FriendToken;
+			friend["userId"] = 2;
+			friend["name"] = "Friend";
+			friend["log"] = new JsonArray();
+			File.WriteAllText(Path.Combine(data, "Server", "records", FriendToken + ".json"), friend.ToJsonString());
+			player = new PlayerProcess(data);
+			Expect(player, "state: InGameState", CloseLoginBonus);
+			return player;
+		}
+
+		// Lists the topmost panel's rows until one shows the count ("follows=1").
+		static void WaitRows(PlayerProcess player, string count)
+		{
+			var clock = Stopwatch.StartNew();
+			while (true)
+			{
+				player.Send("rows");
+				string line;
+				do line = player.Next(); while (line != null && !line.StartsWith("rows: "));
+				if (line != null && line.Substring("rows: ".Length).Split(' ').Contains(count)) return;
+				Assert.True(clock.Elapsed < Wait, "no rows " + count + " in:\n" + string.Join("\n", player.transcript));
+				Thread.Sleep(300);
+			}
+		}
+
+		static int[] Follows(string data)
+		{
+			return Record(data)["follows"].AsArray().Select(x => (int)x).ToArray();
+		}
+
+		// A line of the server's request log (<data>/Server/requests.log).
+		static void WaitRequest(string data, string line)
+		{
+			var path = Path.Combine(data, "Server", "requests.log");
+			var clock = Stopwatch.StartNew();
+			while (!(File.Exists(path) && ReadShared(path).Split('\n').Any(l => l.Trim() == line)))
+			{
+				Assert.True(clock.Elapsed < Wait, "no request \"" + line + "\" in the server's log");
+				Thread.Sleep(300);
+			}
+		}
+
+		// An action of that type among those the player posted (the record's log).
+		static void WaitAction(string data, string type)
+		{
+			var clock = Stopwatch.StartNew();
+			while (!Actions(data).Contains(type))
+			{
+				Assert.True(clock.Elapsed < Wait, "no action " + type + " in the record's log: " + string.Join(", ", Actions(data)));
+				Thread.Sleep(300);
+			}
+		}
+
+		static List<string> Actions(string data)
+		{
+			var log = Record(data)["log"] as JsonArray ?? new JsonArray();
+			return log.Select(entry => entry["data"]?["actions"] as JsonArray).Where(actions => actions != null)
+				.SelectMany(actions => actions.Select(action => (string)action["action"])).ToList();
+		}
+
+		// The new player's record (user 1; the other player on the server is user 2).
+		static string RecordFile(string data)
+		{
+			return Directory.GetFiles(Path.Combine(data, "Server", "records"), "*.json").Single(f => (int)JsonNode.Parse(ReadShared(f))["userId"] == 1);
+		}
+
+		static JsonObject Record(string data)
+		{
+			return (JsonObject)JsonNode.Parse(ReadShared(RecordFile(data)));
+		}
+
+		// The server writes its files while the test reads them: a record read half written is read again.
+		static string ReadShared(string path)
+		{
+			var text = "";
+			for (var i = 0; i < 50; i++)
+			{
+				try
+				{
+					using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+					using (var reader = new StreamReader(stream))
+					{
+						text = reader.ReadToEnd();
+					}
+					if (!path.EndsWith(".json") || text.TrimEnd().EndsWith("}")) return text;
+				}
+				catch (IOException)
+				{
+				}
+				Thread.Sleep(100);
+			}
+			return text;
+		}
+	}
+}
