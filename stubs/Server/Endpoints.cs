@@ -168,8 +168,12 @@ namespace ServerStandIn {
 			call.headers[President.Networking.HTTP.TOKEN_HEADER] = player.token;
 			call.headers[President.Networking.HTTP.SESSION_HEADER] = Protocol.NewSecret();
 			var tree = LoginTree(server, player);
+			// Attacked since the last login: the client shows the attack log (REQUEST_SHOW_ATTACK_LOG).
+			var events = new List<object>();
+			if (player.attacked.Any(a => a.time > lastLogin)) events.Add(1L);
 			// A week's ranking closed since the last login: the client shows its result (REQUEST_SHOW_RANKING).
-			if (lastLogin != default && WeekStart(lastLogin) < WeekStart(DateTime.UtcNow)) tree["loginEvents"] = new List<object> { 2L };
+			if (lastLogin != default && WeekStart(lastLogin) < WeekStart(DateTime.UtcNow)) events.Add(2L);
+			if (events.Count > 0) tree["loginEvents"] = events;
 			return tree;
 		}
 

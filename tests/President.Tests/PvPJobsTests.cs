@@ -232,10 +232,16 @@ namespace President.Tests
 					File.WriteAllText(RecordFile(data), theirs.ToJsonString());
 					player = new PlayerProcess(data);
 					Expect(player, "state: InGameState", CloseLoginBonus);
+					// Attacked since the last login: the attack log comes first.
+					Expect(player, "state: AttackLogState");
+					Expect(player, "panel: AttackLogPanel");
+					WaitLog(data, "POST /ajax/attack-plays/log", 1);
+					player.Send("OnOk");
+					Expect(player, "state: InGameState");
 					player.Send("OnSetUpLog");
 					Expect(player, "state: LogState");
 					Expect(player, "panel: CityLogPanel");
-					WaitLog(data, "POST /ajax/attack-plays/log", 1);
+					WaitLog(data, "POST /ajax/attack-plays/log", 2);
 					WaitRows(player, "logs=1");
 					player.Send("row logs 0 OnReplayButton");
 					Expect(player, "state: ReplayLoginState");
