@@ -325,23 +325,6 @@ namespace President.Tests
 			}
 		}
 
-		// The one player's record on the server.
-		static JsonNode Record(string data)
-		{
-			var file = Directory.GetFiles(Path.Combine(data, "Server", "records"), "*.json").Single();
-			for (var attempt = 0; ; attempt++)
-			{
-				try
-				{
-					return JsonNode.Parse(ReadShared(file));
-				}
-				catch (System.Text.Json.JsonException) when (attempt < 20)
-				{
-					Thread.Sleep(100);  // read while being written
-				}
-			}
-		}
-
 		static string[] Requests(string data)
 		{
 			var file = Path.Combine(data, "Server", "requests.log");
@@ -356,15 +339,6 @@ namespace President.Tests
 		static bool Logged(string data, string text)
 		{
 			return ReadShared(Path.Combine(data, "Player.log")).Contains(text);
-		}
-
-		static string ReadShared(string file)
-		{
-			using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-			using (var reader = new StreamReader(stream))
-			{
-				return reader.ReadToEnd();
-			}
 		}
 	}
 }

@@ -550,46 +550,5 @@ namespace President.Tests
 				Thread.Sleep(300);
 			}
 		}
-
-		static List<string> Actions(string data)
-		{
-			var log = Record(data)["log"] as JsonArray ?? new JsonArray();
-			return log.Select(entry => (entry["data"] as JsonObject)?["actions"] as JsonArray).Where(actions => actions != null)
-				.SelectMany(actions => actions.Select(action => (string)action["action"])).ToList();
-		}
-
-		static string RecordFile(string data)
-		{
-			return Directory.GetFiles(Path.Combine(data, "Server", "records"), "*.json").Single();
-		}
-
-		static JsonObject Record(string data)
-		{
-			return (JsonObject)JsonNode.Parse(ReadShared(RecordFile(data)));
-		}
-
-		// The server and the player write these files while the test reads them; a record read half written is read
-		// again.
-		static string ReadShared(string path)
-		{
-			var text = "";
-			for (var i = 0; i < 50; i++)
-			{
-				try
-				{
-					using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-					using (var reader = new StreamReader(stream))
-					{
-						text = reader.ReadToEnd();
-					}
-					if (!path.EndsWith(".json") || text.TrimEnd().EndsWith("}")) return text;
-				}
-				catch (IOException)
-				{
-				}
-				Thread.Sleep(100);
-			}
-			return text;
-		}
 	}
 }

@@ -242,18 +242,6 @@ namespace President.Tests
 			}
 		}
 
-		// A line of the server's request log (<data>/Server/requests.log).
-		static void WaitRequest(string data, string line)
-		{
-			var path = Path.Combine(data, "Server", "requests.log");
-			var clock = Stopwatch.StartNew();
-			while (!(File.Exists(path) && ReadShared(path).Split('\n').Any(l => l.Trim() == line)))
-			{
-				Assert.True(clock.Elapsed < Wait, "no request \"" + line + "\" in the server's log");
-				Thread.Sleep(300);
-			}
-		}
-
 		// An action of that type among those the player posted (the record's log).
 		static void WaitAction(string data, string type)
 		{
@@ -263,46 +251,6 @@ namespace President.Tests
 				Assert.True(clock.Elapsed < Wait, "no action " + type + " in the record's log: " + string.Join(", ", Actions(data)));
 				Thread.Sleep(300);
 			}
-		}
-
-		static List<string> Actions(string data)
-		{
-			var log = Record(data)["log"] as JsonArray ?? new JsonArray();
-			return log.Select(entry => entry["data"]?["actions"] as JsonArray).Where(actions => actions != null)
-				.SelectMany(actions => actions.Select(action => (string)action["action"])).ToList();
-		}
-
-		static string RecordFile(string data)
-		{
-			return Directory.GetFiles(Path.Combine(data, "Server", "records"), "*.json").Single();
-		}
-
-		static JsonObject Record(string data)
-		{
-			return (JsonObject)JsonNode.Parse(ReadShared(RecordFile(data)));
-		}
-
-		// The server writes its files while the test reads them: a record read half written is read again.
-		static string ReadShared(string path)
-		{
-			var text = "";
-			for (var i = 0; i < 50; i++)
-			{
-				try
-				{
-					using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-					using (var reader = new StreamReader(stream))
-					{
-						text = reader.ReadToEnd();
-					}
-					if (!path.EndsWith(".json") || text.TrimEnd().EndsWith("}")) return text;
-				}
-				catch (IOException)
-				{
-				}
-				Thread.Sleep(100);
-			}
-			return text;
 		}
 	}
 }

@@ -198,17 +198,6 @@ namespace President.Tests
 			return status;
 		}
 
-		// The player's record on the server stand-in (data/Server/records).
-		static JsonObject Record(string data)
-		{
-			var file = Directory.GetFiles(Path.Combine(data, "Server", "records"), "*.json").Single();
-			for (var i = 0; ; i++)
-			{
-				try { return (JsonObject)JsonNode.Parse(File.ReadAllText(file)); }
-				catch (IOException) when (i < 10) { Thread.Sleep(100); }
-			}
-		}
-
 		static void WaitRecord(string data, Func<JsonObject, bool> done, string what)
 		{
 			var clock = Stopwatch.StartNew();

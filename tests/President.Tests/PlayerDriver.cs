@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading;
 using Xunit;
 
 namespace President.Tests
@@ -130,6 +132,61 @@ namespace President.Tests
 		public static void DeleteDataFolder(string data)
 		{
 			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		// The one player's record on the server stand-in (<data>/Server/records).
+		public static string RecordFile(string data)
+		{
+			return Directory.GetFiles(Path.Combine(data, "Server", "records"), "*.json").Single();
+		}
+
+		public static JsonObject Record(string data)
+		{
+			return (JsonObject)JsonNode.Parse(ReadShared(RecordFile(data)));
+		}
+
+		// The types of the actions the player posted (the record's log).
+		public static List<string> Actions(string data)
+		{
+			var log = Record(data)["log"] as JsonArray ?? new JsonArray();
+			return log.Select(entry => (entry["data"] as JsonObject)?["actions"] as JsonArray).Where(actions => actions != null)
+				.SelectMany(actions => actions.Select(action => (string)action["action"])).ToList();
+		}
+
+		// A line of the server's request log (<data>/Server/requests.log).
+		public static void WaitRequest(string data, string line)
+		{
+			var path = Path.Combine(data, "Server", "requests.log");
+			var clock = Stopwatch.StartNew();
+			while (!(File.Exists(path) && ReadShared(path).Split('\n').Any(l => l.Trim() == line)))
+			{
+				Assert.True(clock.Elapsed < TimeSpan.FromSeconds(40), "no request \"" + line + "\" in the server's log");
+				Thread.Sleep(300);
+			}
+		}
+
+		// The server and the player write their files while a test reads them: a record read half written is read
+		// again.
+		public static string ReadShared(string path)
+		{
+			var text = "";
+			for (var i = 0; i < 50; i++)
+			{
+				try
+				{
+					using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+					using (var reader = new StreamReader(stream))
+					{
+						text = reader.ReadToEnd();
+					}
+					if (!path.EndsWith(".json") || text.TrimEnd().EndsWith("}")) return text;
+				}
+				catch (IOException)
+				{
+				}
+				Thread.Sleep(100);
+			}
+			return text;
 		}
 	}
 }

@@ -315,16 +315,6 @@ namespace President.Tests
 			return File.Exists(path) ? ReadShared(path).Split('\n').Select(l => l.Trim()).ToList() : new List<string>();
 		}
 
-		static void WaitRequest(string data, string line)
-		{
-			var clock = Stopwatch.StartNew();
-			while (!Requests(data).Contains(line))
-			{
-				Assert.True(clock.Elapsed < Wait, "no request \"" + line + "\" in the server's log");
-				Thread.Sleep(300);
-			}
-		}
-
 		// Waits until that many lines of the engine's log (<data>/Player.log) begin so.
 		static void WaitLog(string data, string start, int count)
 		{
@@ -358,39 +348,6 @@ namespace President.Tests
 			var log = Record(data)["log"] as JsonArray ?? new JsonArray();
 			return log.Select(entry => entry["data"]?["actions"] as JsonArray).Where(actions => actions != null)
 				.SelectMany(actions => actions).Where(action => type == null || (string)action["action"] == type).ToList();
-		}
-
-		static string RecordFile(string data)
-		{
-			return Directory.GetFiles(Path.Combine(data, "Server", "records"), "*.json").Single();
-		}
-
-		static JsonObject Record(string data)
-		{
-			return (JsonObject)JsonNode.Parse(ReadShared(RecordFile(data)));
-		}
-
-		// The server writes its files while the test reads them: a file read half written is read again.
-		static string ReadShared(string path)
-		{
-			var text = "";
-			for (var i = 0; i < 50; i++)
-			{
-				try
-				{
-					using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-					using (var reader = new StreamReader(stream))
-					{
-						text = reader.ReadToEnd();
-					}
-					if (!path.EndsWith(".json") || text.TrimEnd().EndsWith("}")) return text;
-				}
-				catch (IOException)
-				{
-				}
-				Thread.Sleep(100);
-			}
-			return text;
 		}
 	}
 }
