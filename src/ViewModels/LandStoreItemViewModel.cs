@@ -13,5 +13,10 @@ namespace President.ViewModels
 		}
 
 		public StoreLandDef land { get { return (StoreLandDef)m_item; } }
+
+		/// <summary>
+		/// The land is made in code (ConstantsDef.landDef) and asks for no VIP level.
+		/// </summary>
+		public override bool insufficientVipLevel { get { return false; } }
 	}
 }

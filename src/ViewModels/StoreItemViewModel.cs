@@ -74,7 +74,7 @@ namespace President.ViewModels
 			get { return m_item.requiredLevel != null && m_user.effectiveLevel.value < m_item.requiredLevel.value; }
 		}
 
-		public bool insufficientVipLevel
+		public virtual bool insufficientVipLevel
 		{
 			get { return m_item.requiredVipLevel != null && m_user.vipLevel.value < m_item.requiredVipLevel.value; }
 		}

@@ -178,7 +178,7 @@ namespace ServerStandIn {
 		}
 
 		// The Monday a ranking week starts on.
-		static DateTime WeekStart(DateTime time) {
+		public static DateTime WeekStart(DateTime time) {
 			return time.Date.AddDays(-(((int)time.DayOfWeek + 6) % 7));
 		}
 

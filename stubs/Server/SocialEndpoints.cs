@@ -57,11 +57,9 @@ namespace ServerStandIn {
 
 			// Rankings
 			map["/ajax/ranking/list"] = call => Ranking(server, call);
-			// Every company's points (the client reads both companies' results).
-			map["/ajax/ranking/result"] = call => PlainTree.Dic("companyResults", server.data.Rows("company").OfType<Dictionary<string, object>>()
-				.Select(c => PlainTree.Long(c["id"])).Select(id => (object)PlainTree.Dic("companyId", id,
-					"dp", (long)server.records.All().Where(r => r.companyId == id).Sum(r => r.point))).ToList());
-			map["/ajax/ranking/reward"] = call => PlainTree.Dic("individualRewards", new List<object>(), "winTeamRewards", new List<object>(), "loseTeamRewards", new List<object>());
+			map["/ajax/ranking/result"] = call => RankingResult(server, call.Player());
+			// The rewards of each rank band (Data/ranking-reward.json).
+			map["/ajax/ranking/reward"] = call => server.data.Template("ranking-reward");
 
 			// Presents
 			map["/ajax/user-present/index"] = call => {
@@ -120,29 +118,69 @@ namespace ServerStandIn {
 			return FriendUsers(server, me);
 		}
 
+		// The players of a week's ranking by points, then level: this week's, or last week's (the players whose
+		// record was made before this week began).
+		static List<PlayerRecord> Ranked(IEnumerable<PlayerRecord> players, bool lastWeek) {
+			var week = Endpoints.WeekStart(DateTime.UtcNow);
+			return players.Where(r => !lastWeek || r.createdAt < week)
+				.OrderByDescending(r => r.point).ThenByDescending(r => r.levelId).ThenBy(r => r.userId).ToList();
+		}
+
 		// PlayerRankingAllList.Response: type 1 every player, 2 the players of companyId, 3 the player and
-		// those followed; by points, then level.
+		// those followed; this week's or, with lastWeek, last week's.
 		static object Ranking(GameServer server, Call call) {
 			var me = call.Player();
 			IEnumerable<PlayerRecord> players = server.records.All();
 			if (call.Int("type") == 2) players = players.Where(r => r.companyId == call.Int("companyId"));
 			if (call.Int("type") == 3) players = players.Where(r => r.userId == me.userId || me.follows.Contains(r.userId));
-			var ranked = players.OrderByDescending(r => r.point).ThenByDescending(r => r.levelId).ThenBy(r => r.userId).ToList();
+			var lastWeek = call.Int("lastWeek") == 1;
+			var ranked = Ranked(players, lastWeek);
 			var page = Math.Max(0, call.Int("page") - 1);
 			var list = ranked.Skip(page * PAGE_SIZE).Take(PAGE_SIZE).Select((r, i) => (object)PlainTree.Dic(
 				"rank", (long)(page * PAGE_SIZE + i + 1),
 				"point", (long)r.point,
 				"user", Relation(me, r))).ToList();
 			var myRank = ranked.FindIndex(r => r.userId == me.userId);
+			var week = Endpoints.WeekStart(DateTime.UtcNow);
 			var response = PlainTree.Dic(
 				"userRankingList", list,
-				"endAt", PlainTree.UnixSeconds(DateTime.UtcNow.Date.AddDays(7 - (int)DateTime.UtcNow.DayOfWeek)),
+				"endAt", PlainTree.UnixSeconds(lastWeek ? week : week.AddDays(7)),
 				"banner", PlainTree.Dic("path", ""));
 			if (myRank >= 0) {
 				response["playerRank"] = (long)(myRank + 1);
 				response["playerPoint"] = (long)me.point;
 			}
 			return response;
+		}
+
+		// PeriodicPlayerRanking.ResponseModel: last week's result, each company's points and the player's place
+		// among last week's players, with the rewards of that place's band (the winning company's, or the losing
+		// one's, for the player's company).
+		static object RankingResult(GameServer server, PlayerRecord me) {
+			var ranked = Ranked(server.records.All(), true);
+			var companies = server.data.Rows("company").OfType<Dictionary<string, object>>().Select(c => PlainTree.Long(c["id"]))
+				.ToDictionary(id => id, id => (long)ranked.Where(r => r.companyId == id).Sum(r => r.point));
+			var rank = ranked.FindIndex(r => r.userId == me.userId) + 1;
+			var rewards = (Dictionary<string, object>)server.data.Template("ranking-reward");
+			var won = companies.Values.All(dp => dp <= companies[me.companyId]);
+			var rate = PlainTree.Dic("id", 1L, "point", (long)me.point);
+			return PlainTree.Dic(
+				"companyResults", companies.Select(c => (object)PlainTree.Dic("companyId", c.Key, "dp", c.Value)).ToList(),
+				"individualResult", PlainTree.Dic(
+					"dp", (long)me.point,
+					"leagueRanking", (long)rank,
+					"leagueRankingTotal", (long)ranked.Count,
+					"rewards", BandRewards(rewards["individualRewards"], rank),
+					"companyRewards", BandRewards(rewards[won ? "winTeamRewards" : "loseTeamRewards"], rank),
+					"beforeRate", rate,
+					"afterRate", rate));
+		}
+
+		// The rewards of the band (RankingRewardModel) that holds the rank; none outside every band.
+		static object BandRewards(object bands, int rank) {
+			var band = ((List<object>)bands).Cast<Dictionary<string, object>>()
+				.FirstOrDefault(b => PlainTree.Long(b["minRank"]) <= rank && rank <= PlainTree.Long(b["maxRank"]));
+			return band != null ? band["rewards"] : new List<object>();
 		}
 
 		// PresentModel.

@@ -111,15 +111,24 @@ namespace President.Tests
 					player.Send("OnClose");
 					Expect(player, "state: InGameState");
 
-					// Rankings: all players, the company's, last week's; the banner shows the rewards.
+					// Rankings: all players, the company's, last week's (empty: every player came this week); the banner
+					// shows the rewards of each rank band (stubs/Server/Data/ranking-reward.json).
 					player.Send("OnRanking");
 					Expect(player, "panel: PlayerRankingPanel");
 					Assert.True(Rows(player, "players") > 0, "no ranking rows");
 					player.Send("OnTab MyCompany");
 					player.Send("OnChangeRanking");
+					var clock = Stopwatch.StartNew();
+					while (Rows(player, "players") != 0)
+					{
+						Assert.True(clock.Elapsed < Wait, "last week's ranking lists this week's players");
+						Thread.Sleep(500);
+					}
 					player.Send("OnBanner");
 					Expect(player, "panel: RankingRewardPanel");
 					WaitRequest(data, "GET /ajax/ranking/reward");
+					WaitRows(player, "rewards", 4);
+					WaitRows(player, "teamRewards", 2);
 					Assert.True(Requests(data).Count(l => l == "POST /ajax/ranking/list") >= 3, "the ranking was not asked for each tab");
 					player.Send("RequestClose");
 					Expect(player, "state: InGameState");
@@ -157,15 +166,21 @@ namespace President.Tests
 				Assert.True(thrown < 0, "Player.log:\n" + string.Join("\n", log.Skip(Math.Max(0, thrown - 3)).Take(14)));
 
 				// Back a week later: the week's ranking closed meanwhile, so its result comes first, then last week's
-				// ranking.
+				// ranking. The player, first of last week's one player, gets the first band's two rewards and the
+				// company's one.
 				var record = Record(data);
-				record["lastLoginAt"] = DateTime.UtcNow.AddDays(-7).ToString("o");
+				var weekAgo = DateTime.UtcNow.AddDays(-7).ToString("o");
+				record["lastLoginAt"] = weekAgo;
+				record["createdAt"] = weekAgo;
 				File.WriteAllText(RecordFile(data), record.ToJsonString());
 				using (var player = new PlayerProcess(data))
 				{
 					Expect(player, "state: PeriodicPlayerRankingState", CloseLoginBonus);
 					Expect(player, "panel: PeriodicPlayerRankingPanel");
 					WaitRequest(data, "GET /ajax/ranking/result");
+					WaitRows(player, "companyRewards", 1);
+					Assert.Equal(2, Rows(player, "individualRewards"));
+					Assert.Equal(1, Rows(player, "companyRewards"));
 					player.Send("OnOk");
 					Expect(player, "state: PlayerRankingState");
 					Expect(player, "panel: PlayerRankingPanel");

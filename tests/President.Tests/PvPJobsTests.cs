@@ -88,10 +88,10 @@ namespace President.Tests
 			}
 		}
 
-		// Betting on a match: the casino (a building of building.json with the CASINO_BET_PVP skill; a new city has none,
-		// so the record is given one, as the game's data would place it) opens from its info (OnCasino), the server
-		// lists the matches going on (a match of two rivals when there is none), the player watches it, stakes
-		// 100 coins on a side, and goes home when it ends.
+		// Betting on a match: the casino (a building of building.json with the CASINO_BET_PVP skill, the shop's last
+		// row, 300 coins) is bought and placed, then opens from its info (OnCasino), the server lists the matches going
+		// on (a match of two rivals when there is none), the player watches it, stakes 100 coins on a side, and goes
+		// home when it ends.
 		[Fact]
 		public void APlayerBetsOnAMatchFromTheCasino()
 		{
@@ -104,7 +104,6 @@ namespace President.Tests
 					player.Quit();
 					player.Dispose();
 					var record = Record(data);
-					((JsonArray)record["city"]["buildings"]).Add(JsonNode.Parse("{\"hash\":\"building-15\",\"buildingId\":106,\"level\":1,\"x\":22,\"y\":12,\"rotation\":false}"));
 					// The first start's tutorial (another job) counts as done.
 					record["scenes"] = new JsonArray();
 					File.WriteAllText(RecordFile(data), record.ToJsonString());
@@ -112,7 +111,15 @@ namespace President.Tests
 					Expect(player, "state: InGameState", CloseLoginBonus);
 					var coin = int.Parse(Status(player)["coin"]);
 
-					Select(player, 22, 12, "building-15");
+					player.Send("OnShop");
+					Expect(player, "panel: BuildPanel");
+					WaitRows(player, "BuildingList=7");
+					player.Send("row BuildingList 6 OnSelect");
+					WaitStatus(player, s => s["grid"] == "BuildingPlotter");
+					player.Send("tap 22 12");
+					Thread.Sleep(500);
+					player.Send("press Attept");
+					WaitStatus(player, s => int.Parse(s["coin"]) == coin - 300 && s["selected"] != "none");
 					player.Send("OnCasino");
 					Expect(player, "state: BetMultiSelectState");
 					WaitLog(data, "POST /ajax/user-multi-areas/bet-list", 1);
@@ -134,7 +141,8 @@ namespace President.Tests
 					}
 					WaitLog(data, "bet of user \\d+ in match \\d+: 100 coins on team 90000[12]", 1);
 
-					// "It is over": the player goes home, the stake gone from the coins.
+					// "It is over": the player goes home, the stake gone from the coins (the login reads the record, which
+					// keeps no posted action: the casino's price is not on it).
 					Expect(player, "panel: GeneralAlertPanel");
 					player.Send("Ok");
 					Expect(player, "state: ReLoginState");

@@ -56,7 +56,7 @@ namespace President.Models.Defs
 		/// <summary>
 		/// Null when the data holds no VIP level reference, via SafeValue.
 		/// </summary>
-		public VipLevelDef requiredVipLevel { get { return m_requiredVipLevel != null ? m_requiredVipLevel.SafeValue : null; } }
+		public VipLevelDef requiredVipLevel { get { return m_requiredVipLevel.SafeValue; } }
 		/// <summary>
 		/// 販売開始日時
 		/// </summary>
