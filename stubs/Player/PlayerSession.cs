@@ -139,10 +139,20 @@ namespace PlayerStandIn
 				m_talk = talk;
 				if (talk.Length > 0) Report("talk: " + talk);
 			}
+
+			// The floating alerts (a refusal's text), as each shows and once it has faded away.
+			foreach (var alert in UnityEngine.Object.FindObjectsOfType<AlertMessage>())
+				if (!m_alerts.ContainsKey(alert)) Report("alert: " + (m_alerts[alert] = alert.GetComponentsInChildren<TextMesh>().Select(t => t.text).FirstOrDefault(t => !string.IsNullOrEmpty(t))));
+			foreach (var gone in m_alerts.Keys.Where(a => a == null).ToList())
+			{
+				Report("alert faded: " + m_alerts[gone]);
+				m_alerts.Remove(gone);
+			}
 		}
 
 		static readonly FieldInfo s_tutorialMessage = typeof(President.Tutorial.TutorialController).GetField("m_message", BindingFlags.Instance | BindingFlags.NonPublic);
 		string m_talk = "";
+		readonly Dictionary<AlertMessage, string> m_alerts = new Dictionary<AlertMessage, string>(ReferenceEqualityComparer.Instance);
 
 		// To the console, and into the log among the engine's messages (with the frame it happened in).
 		void Report(string line)

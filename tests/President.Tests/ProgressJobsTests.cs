@@ -36,6 +36,12 @@ namespace President.Tests
 					WaitRows(player, "BuildingList", 6);
 					player.Send("row BuildingList 5 OnClick");
 					WaitStatus(player, s => s["grid"] == "BuildingPlotter");
+					// Put first on the headquarters' cell, it is refused: the refusal floats up and fades.
+					player.Send("tap 13 13");
+					Thread.Sleep(500);
+					player.Send("press Attept");
+					Expect(player, "alert: BUILDING_ERROR_FAILED_BY_COLLISION");
+					Expect(player, "alert faded: BUILDING_ERROR_FAILED_BY_COLLISION");
 					player.Send("tap 16 14");
 					Thread.Sleep(500);
 					player.Send("press Attept");

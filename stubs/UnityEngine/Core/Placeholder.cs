@@ -1,11 +1,13 @@
 // Part of the engine stand-in (not Unity API): blank objects in place of what the editor would have made and
 // wired. No prefab ships, so a prefab the game loads is a blank GameObject (outside the scene) carrying the
 // component asked for; a null serialized reference of a scene or prefab script gets a blank object of its
-// type, one level deep (the blank objects' own references stay null). The blank GameObjects are assets: their
-// scripts never wake, the finders skip them, and Instantiate makes live copies. A placeholder (or a copy) asked
+// type, and a blank script its own parts, as children of its object named after its references, all the way
+// down (not through a script of a type it stands within). The blank GameObjects are assets: their scripts
+// never wake, the finders skip them, and Instantiate makes live copies. A placeholder (or a copy) asked
 // by GetComponent for a component it lacks (or by Transform.Find for a child) gets one, as the prefab the game
 // loads would have carried it.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
@@ -87,15 +89,16 @@ namespace UnityEngine {
 
 		// Fills each null public or [SerializeField] field (of a script, or of a loaded ScriptableObject) of a
 		// UnityEngine.Object type with a blank object of its type: a GameObject or a component is a blank prefab,
-		// kept out of the scene as a referenced asset is; its own references stay null. A null serialized array,
+		// kept out of the scene as a referenced asset is; a blank script gets its own parts. A null serialized array,
 		// list or [Serializable] class gets an empty one, as Unity's serializer does, and the fields of the
 		// [Serializable] classes the script holds are part of it, so they are filled too.
 		internal static void FillReferences(Object script) {
 			if (script.GetType().Assembly == typeof(Object).Assembly) return;
-			Fill(script, script.GetType(), 0);
+			Fill(script, script.GetType(), 0, new HashSet<Type> { script.GetType() }, null);
 		}
 
-		static void Fill(object target, Type type, int depth) {
+		// within: the types of the scripts being filled; owner: the blank object of a blank script, which holds its parts.
+		static void Fill(object target, Type type, int depth, HashSet<Type> within, GameObject owner) {
 			for (; type != null && type != typeof(object) && type != typeof(MonoBehaviour) && type != typeof(ScriptableObject); type = type.BaseType) {
 				foreach (var field in type.GetFields(Declared)) {
 					if (field.IsInitOnly || field.IsLiteral || field.IsDefined(typeof(NonSerializedAttribute), false)) continue;
@@ -106,12 +109,17 @@ namespace UnityEngine {
 						var value = field.GetValue(target);
 						if (value == null) field.SetValue(target, value = Empty(fieldType));
 						// Unity serializes nested classes a few levels deep, not through cycles.
-						if (value != null && depth < 7 && IsSerializableClass(value.GetType())) Fill(value, value.GetType(), depth + 1);
+						if (value != null && depth < 7 && IsSerializableClass(value.GetType())) Fill(value, value.GetType(), depth + 1, within, owner);
 						continue;
 					}
 					if (fieldType.IsAbstract || field.GetValue(target) as Object != null) continue;
-					var blank = Make(fieldType, field.Name);
+					var blank = Make(fieldType, field.Name, owner);
 					if (blank != null) field.SetValue(target, blank);
+					// The editor wired the blank part's own parts too.
+					if (blank is MonoBehaviour part && part.GetType().Assembly != typeof(Object).Assembly && within.Add(part.GetType())) {
+						Fill(part, part.GetType(), 0, within, part.gameObject);
+						within.Remove(part.GetType());
+					}
 				}
 			}
 		}
@@ -129,11 +137,12 @@ namespace UnityEngine {
 			return null;
 		}
 
-		// A blank object of the type, with its references left null.
-		static Object Make(Type type, string name) {
-			if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(name);
+		// A blank object of the type, with its references left null; a GameObject or component is a child of the
+		// owner where one is given.
+		static Object Make(Type type, string name, GameObject owner = null) {
+			if (type == typeof(Object) || type == typeof(GameObject)) return owner == null ? Prefab(name) : Child(owner, name);
 			if (typeof(Component).IsAssignableFrom(type)) {
-				var prefab = Prefab(name);
+				var prefab = owner == null ? Prefab(name) : Child(owner, name);
 				return type == typeof(Transform) ? prefab.transform : Assets(prefab.AddComponent(Named(type, name) ?? type));
 			}
 			var instance = Create(type);
