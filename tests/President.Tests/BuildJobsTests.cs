@@ -125,6 +125,11 @@ namespace President.Tests
 					WaitStatus(player, s => s["gold"] == "10" && s["storage"] == "1");
 					player.Send("OnSkip");
 					Expect(player, "state: GachaResultState");
+					// The result panel shows the drawn building; closing it goes back to the shop, and from there to the city.
+					Expect(player, "panel: GachaResultPanel");
+					player.Send("OnClose");
+					Expect(player, "state: ShopState");
+					Back(player);
 					player.Quit();
 				}
 			}
