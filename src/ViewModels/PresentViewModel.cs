@@ -62,7 +62,7 @@ namespace President.ViewModels
 						get {
 								if (m_presents == null) { yield break; }
 								foreach (PresentModel p in m_presents) {
-										yield return new PresentViewModel(p, this);
+										yield return new PresentViewModel(p, this) { OnAccept = CreateOnAccept(p) };
 								}
 						}
 				}
@@ -76,6 +76,11 @@ namespace President.ViewModels
 		public class PresentViewModel : ViewModel
 		{
 				private readonly PresentModel m_present;
+
+				/// <summary>
+				/// The row's accept button: the list's OnAccept with this present.
+				/// </summary>
+				public Command OnAccept;
 
 				public PresentViewModel(PresentModel present, ViewModel parent = null)
 						: base(parent)

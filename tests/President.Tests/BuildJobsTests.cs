@@ -73,8 +73,16 @@ namespace President.Tests
 			{
 				using (var player = StartInCity(data))
 				{
-					AcceptPresents(player);
+					// One present of the two: the welcome gold is accepted, the day's login bonus stays in the box.
 					var coin = int.Parse(Status(player)["coin"]);
+					player.Send("OnPresent");
+					Expect(player, "panel: PresentPanel");
+					Assert.Equal(2, WaitRows(player, "elements"));
+					player.Send("row elements 0 OnAccept");
+					WaitStatus(player, s => s["gold"] == "50" && int.Parse(s["coin"]) == coin);
+					Assert.Equal("Login bonus, day 1.", Answer(player, "row elements 0 description", "row: elements 0 description="));
+					Assert.Equal("Login bonus, day 1.", (string)Assert.Single(Record(data)["presents"].AsArray())["description"]);
+					Back(player);
 
 					// The HUD's coin button: 1000 coins for 10 gold.
 					player.Send("ShowCoinShop");
