@@ -73,8 +73,16 @@ namespace President.Tests
 			{
 				using (var player = StartInCity(data))
 				{
-					AcceptPresents(player);
+					// One present of the two: the welcome gold is accepted, the day's login bonus stays in the box.
 					var coin = int.Parse(Status(player)["coin"]);
+					player.Send("OnPresent");
+					Expect(player, "panel: PresentPanel");
+					Assert.Equal(2, WaitRows(player, "elements"));
+					player.Send("row elements 0 OnAccept");
+					WaitStatus(player, s => s["gold"] == "50" && int.Parse(s["coin"]) == coin);
+					Assert.Equal("Login bonus, day 1.", Answer(player, "row elements 0 description", "row: elements 0 description="));
+					Assert.Equal("Login bonus, day 1.", (string)Assert.Single(Record(data)["presents"].AsArray())["description"]);
+					Back(player);
 
 					// The HUD's coin button: 1000 coins for 10 gold.
 					player.Send("ShowCoinShop");
@@ -125,6 +133,11 @@ namespace President.Tests
 					WaitStatus(player, s => s["gold"] == "10" && s["storage"] == "1");
 					player.Send("OnSkip");
 					Expect(player, "state: GachaResultState");
+					// The result panel shows the drawn building; closing it goes back to the shop, and from there to the city.
+					Expect(player, "panel: GachaResultPanel");
+					player.Send("OnClose");
+					Expect(player, "state: ShopState");
+					Back(player);
 					player.Quit();
 				}
 			}
