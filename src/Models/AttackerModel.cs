@@ -321,22 +321,23 @@ namespace President.Models
 		}
 
 		/// <summary>
-		/// When a new path is due: as soon as the target changed.
+		/// When a new path is due: as soon as the target changed; once searched, not again until
+		/// the target changes.
 		/// </summary>
 		public DateTime GetNextChangePathTime()
 		{
-			return m_targetChangedAt;
+			return m_path == null ? m_targetChangedAt : DateTimeUtil.Never;
 		}
 
 		/// <summary>
-		/// When the attacker may strike next: an attack interval after its last strike, at once
-		/// before its first.
+		/// When the attacker may strike next: an attack interval after its last strike, from the
+		/// time it took its target before its first.
 		/// </summary>
 		public DateTime GetNextAttackableAt()
 		{
 			if (!DateTimeUtil.IsValid(m_lastAttackAt))
 			{
-				return DateTimeUtil.NotStarted;
+				return m_targetChangedAt;
 			}
 			return m_lastAttackAt + levelDef.attackInterval;
 		}

@@ -115,16 +115,20 @@ namespace President.Tests
 					WaitRequest(data, "POST /ajax/attack-plays/entry");
 					WaitRequest(data, "POST /ajax/users/show-rival-city");
 
-					// An attacker chosen from the HUD's list and put down by the rival's head office.
+					// Three attackers chosen from the HUD's list and put down by the rival's head office, one on it.
 					WaitRows(player, "attackers=1");
-					player.Send("row attackers 0 OnSelect");
 					var clock = Stopwatch.StartNew();
-					while (!Actions(data).Contains("Attacker_put"))
+					foreach (var cell in new[] { "13 13", "12 12", "14 14" })
 					{
-						// A tap the city takes as the start of a scroll puts nobody down: tapped again.
-						Assert.True(clock.Elapsed < Wait, "no action Attacker_put in the record's log:\n" + string.Join("\n", player.transcript));
-						player.Send("tap 13 13");
-						Thread.Sleep(1000);
+						var put = Actions(data).Count(a => a == "Attacker_put");
+						while (Actions(data).Count(a => a == "Attacker_put") == put)
+						{
+							// A tap the city takes as the start of a scroll puts nobody down: tapped again.
+							Assert.True(clock.Elapsed < Wait, "no action Attacker_put in the record's log:\n" + string.Join("\n", player.transcript));
+							player.Send("row attackers 0 OnSelect");
+							player.Send("tap " + cell);
+							Thread.Sleep(1000);
+						}
 					}
 
 					// The attack's time runs out (the stand-in's is short): the result, then home.
