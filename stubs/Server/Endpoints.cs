@@ -160,9 +160,11 @@ namespace ServerStandIn {
 		static object Login(GameServer server, Call call) {
 			var player = call.Player();
 			RoomEndpoints.Home(player);
+			RoomEndpoints.OwnerLogin(server, player);
 			var lastLogin = player.lastLoginAt;
 			server.records.Update(player, r => {
 				if (r.lastLoginAt.Date != DateTime.UtcNow.Date) r.loginDays++;
+				r.previousLoginAt = r.lastLoginAt;
 				r.lastLoginAt = DateTime.UtcNow;
 			});
 			call.headers[President.Networking.HTTP.TOKEN_HEADER] = player.token;

@@ -75,7 +75,7 @@ namespace ServerStandIn {
 				var target = OtherOrRival(server, call, "userId");
 				var tree = VisitTree(target);
 				var attackId = RoomEndpoints.NewAttackId();
-				RoomEndpoints.AttackOn(attackId, target);
+				RoomEndpoints.AttackOn(attackId, call.Player(), target);
 				tree["userAttackId"] = (long)attackId;
 				// Short, as the stand-in's match is: seconds to place the attackers, then to attack.
 				tree["prepareTimeDuration"] = 10L;
@@ -83,10 +83,10 @@ namespace ServerStandIn {
 				return tree;
 			};
 			map["/ajax/users/show-official-city"] = call => VisitTree(OtherOrRival(server, call, "userId"));
-			// List<AttackLogModel>: the attacks on the player's city (with onlyNew, those since the last login).
+			// List<AttackLogModel>: the attacks on the player's city (with onlyNew, those since the login before this one).
 			map["/ajax/attack-plays/log"] = call => {
 				var me = call.Player();
-				return me.attacked.Where(a => !call.Bool("onlyNew") || a.time > me.lastLoginAt).Select(a => (object)PlainTree.Dic(
+				return me.attacked.Where(a => !call.Bool("onlyNew") || a.time > me.previousLoginAt).Select(a => (object)PlainTree.Dic(
 					"userAttackId", (long)a.id,
 					"user", SocialEndpoints.Relation(me, server.records.ById(a.attackerId) ?? Rival(server, me)),
 					"attackTime", PlainTree.UnixSeconds(a.time))).ToList();

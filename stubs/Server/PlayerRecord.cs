@@ -37,6 +37,7 @@ namespace ServerStandIn {
 		public int version { get; set; }            // the count of action batches received
 		public DateTime createdAt { get; set; }
 		public DateTime lastLoginAt { get; set; }
+		public DateTime previousLoginAt { get; set; }   // the login before the last one
 		public List<LogEntry> log { get; set; } = new List<LogEntry>();
 		public string transferCode { get; set; }
 		// The avatar other players see (PassportModel): the first one until the player sets one.

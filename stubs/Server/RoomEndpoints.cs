@@ -30,6 +30,8 @@ namespace ServerStandIn {
 		static int s_nextAttack = 1;
 		// attack id -> the user id of the city attacked
 		static readonly Dictionary<int, int> s_attackTargets = new Dictionary<int, int>();
+		// attacker's user id -> the user id of the city of the attacker's last attack
+		static readonly Dictionary<int, int> s_attacking = new Dictionary<int, int>();
 
 		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
 			// A visit, or the owner's greeting: the player joins the room of the city of "userId" and meets the players there.
@@ -80,9 +82,27 @@ namespace ServerStandIn {
 			lock (s_lock) return s_nextAttack++;
 		}
 
-		// The city an attack is made on (a player's, or the rival's from the data files).
-		public static void AttackOn(int attackId, PlayerRecord target) {
-			lock (s_lock) s_attackTargets[attackId] = target.userId;
+		// The city an attack is made on by the attacker (a player's, or the rival's from the data files).
+		public static void AttackOn(int attackId, PlayerRecord attacker, PlayerRecord target) {
+			lock (s_lock) {
+				s_attackTargets[attackId] = target.userId;
+				s_attacking[attacker.userId] = target.userId;
+			}
+		}
+
+		// The owner of a city logs in: a player attacking it now (still in the attack's room) is sent
+		// Attacker_ownerLogin over the realtime channel, outside the room's sequence.
+		public static void OwnerLogin(GameServer server, PlayerRecord owner) {
+			List<int> attackers;
+			lock (s_lock) attackers = s_attacking.Where(a => a.Value == owner.userId && s_roomOf.TryGetValue(a.Key, out var room) && room.key == "attack:" + a.Key).Select(a => a.Key).ToList();
+			var action = PlainTree.Dic("action", "Attacker_ownerLogin", "userId", (long)owner.userId, "time", PlainTree.UnixSeconds(DateTime.UtcNow));
+			var msg = PlainTree.Dic("c", (long)MsgType.ACTION, "actions", new List<object> { action });
+			foreach (var id in attackers) {
+				server.Log("attack on user {0}: Attacker_ownerLogin to user {1}", owner.userId, id);
+				Task.Run(async () => {
+					if (!await server.realtime.PushTree(id, msg)) server.Log("realtime: user {0} has no channel for the room", id);
+				});
+			}
 		}
 
 		// The version a visitor's session of the owner's city starts from.

@@ -164,36 +164,37 @@ namespace President.Tests
 			}
 		}
 
-		// The replay of an attack on the player's city, from its city log. The attacker is a second player on the same
-		// server (a copy of the new player's record, user 2 "Friend", followed): the player attacks the friend's city
-		// from the friend list; then the friend opens the game on this device (the two records trade tokens) and
-		// replays the attack from the city log's attack row.
+		// The replay of an attack on the player's city, from its city log. The attacker's city is attacked by a second
+		// player on the same server: a new player made on its own server, its record moved to this one as user 2
+		// "Friend" (followed), its device joining this server. The friend opens the game while the attack goes on,
+		// which ends it; its next login shows the attack in the attack log, and it replays the attack from the city
+		// log's attack row.
 		[Fact]
 		public void AnAttackOnAFriendsCityIsReplayedFromTheFriendsCityLog()
 		{
 			var data = NewDataFolder();
+			var home = NewDataFolder();
 			try
 			{
-				var player = NewPlayerInCity(data);
-				try
+				System.Threading.Tasks.Parallel.ForEach(new[] { data, home }, d =>
 				{
-					player.Quit();
-					player.Dispose();
-					var record = Record(data);
-					record["scenes"] = new JsonArray();
-					record["follows"] = new JsonArray { 2 };
-					File.WriteAllText(RecordFile(data), record.ToJsonString());
-					var friend = (JsonObject)record.DeepClone();
-					friend["token"] = FriendToken;
-					friend["userId"] = 2;
-					friend["name"] = "Friend";
-					friend["follows"] = new JsonArray();
-					friend["log"] = new JsonArray();
-					File.WriteAllText(FriendFile(data), friend.ToJsonString());
-					player = new PlayerProcess(data);
+					using (var created = NewPlayerInCity(d)) created.Quit();
+				});
+				var record = Record(data);
+				record["scenes"] = new JsonArray();
+				record["follows"] = new JsonArray { 2 };
+				File.WriteAllText(RecordFile(data), record.ToJsonString());
+				var friend = PlayerDriver.Record(home);
+				friend["userId"] = 2;
+				friend["name"] = "Friend";
+				friend["scenes"] = new JsonArray();
+				File.WriteAllText(Path.Combine(data, "Server", "records", Path.GetFileName(PlayerDriver.RecordFile(home))), friend.ToJsonString());
+				File.WriteAllText(Path.Combine(home, "Server", "join.txt"), data);
+				using (var player = new PlayerProcess(data))
+				{
 					Expect(player, "state: InGameState", CloseLoginBonus);
 
-					// The attack on the friend's city: an attacker put down by its head office; the time runs out.
+					// The attack on the friend's city: an attacker put down by its head office.
 					player.Send("OnFriend");
 					Expect(player, "panel: FriendPanel2");
 					WaitRows(player, "follows=1");
@@ -212,61 +213,66 @@ namespace President.Tests
 						player.Send("tap 13 13");
 						Thread.Sleep(1000);
 					}
-					Expect(player, "state: AttackResultState");
-					WaitLog(data, "POST /ajax/attack-plays/finish", 1);
-					player.Send("OnOk");
-					Expect(player, "state: InGameState", CloseLoginBonus);
-					player.Quit();
-					player.Dispose();
-					player = null;
-					var attacks = (JsonArray)JsonNode.Parse(File.ReadAllText(FriendFile(data)))["attacked"];
+
+					// The friend opens the game: the attacker is told (Attacker_ownerLogin), and the attack ends.
+					using (var owner = new PlayerProcess(home))
+					{
+						Expect(owner, "state: InGameState", CloseLoginBonus);
+						Expect(player, "state: AtackOwnerLoginState");
+						Expect(player, "state: AttackResultState");
+						WaitLog(data, "POST /ajax/attack-plays/finish", 1);
+						player.Send("OnOk");
+						Expect(player, "state: InGameState", CloseLoginBonus);
+						owner.Quit();
+					}
+					var attacks = (JsonArray)JsonNode.Parse(PlayerDriver.ReadShared(FriendFile(data)))["attacked"];
 					Assert.Single(attacks);
 					Assert.Equal(1, (int)attacks[0]["attackerId"]);
+					// Each action keeps the time it was done at (seconds since 1970).
+					var times = attacks[0]["actions"].AsArray().Select(a => (long)a["time"]).ToList();
+					Assert.All(times, t => Assert.True(t > 0, "an action at " + t));
 
-					// The friend's turn: the city log shows the attack; its replay plays the attacker's actions in the city.
-					var mine = Record(data);
-					var theirs = (JsonObject)JsonNode.Parse(File.ReadAllText(FriendFile(data)));
-					theirs["token"] = mine["token"].GetValue<string>();
-					mine["token"] = FriendToken;
-					File.WriteAllText(FriendFile(data), mine.ToJsonString());
-					File.WriteAllText(RecordFile(data), theirs.ToJsonString());
-					player = new PlayerProcess(data);
-					Expect(player, "state: InGameState", CloseLoginBonus);
-					// Attacked since the last login: the attack log comes first.
-					Expect(player, "state: AttackLogState");
-					Expect(player, "panel: AttackLogPanel");
-					WaitLog(data, "POST /ajax/attack-plays/log", 1);
-					player.Send("OnOk");
-					Expect(player, "state: InGameState");
-					player.Send("OnSetUpLog");
-					Expect(player, "state: LogState");
-					Expect(player, "panel: CityLogPanel");
-					WaitLog(data, "POST /ajax/attack-plays/log", 2);
-					WaitRows(player, "logs=1");
-					player.Send("row logs 0 OnReplayButton");
-					Expect(player, "state: ReplayLoginState");
-					WaitLog(data, "POST /ajax/user-multi-areas/show-replay", 1);
-					Expect(player, "state: ReplayState");
-					Expect(player, "state: InGameState");
+					// The friend's next login: the attack log lists the attack; its replay plays the attacker's actions
+					// in the city over half their span, then the city again, whose login lists nothing new.
+					using (var owner = new PlayerProcess(home))
+					{
+						Expect(owner, "state: InGameState", CloseLoginBonus);
+						Expect(owner, "state: AttackLogState");
+						Expect(owner, "panel: AttackLogPanel");
+						WaitRows(owner, "logList=1");
+						owner.Send("OnOk");
+						Expect(owner, "state: InGameState");
+						owner.Send("OnSetUpLog");
+						Expect(owner, "state: LogState");
+						Expect(owner, "panel: CityLogPanel");
+						WaitLog(data, "POST /ajax/attack-plays/log", 2);
+						WaitRows(owner, "logs=1");
+						owner.Send("row logs 0 OnReplayButton");
+						Expect(owner, "state: ReplayLoginState");
+						WaitLog(data, "POST /ajax/user-multi-areas/show-replay", 1);
+						Expect(owner, "state: ReplayState");
+						var replay = Stopwatch.StartNew();
+						Expect(owner, "state: ReLoginState");
+						Assert.True(replay.Elapsed.TotalSeconds >= (times.Last() - times.First()) / 2.0 - 0.5, "the replay lasted " + replay.Elapsed);
+						Expect(owner, "state: InGameState");
+						owner.Quit();
+						Assert.Single(owner.transcript, "state: AttackLogState");
+						Assert.DoesNotContain(owner.transcript, x => x.StartsWith("Unhandled"));
+					}
 					player.Quit();
-					Assert.DoesNotContain(player.transcript, x => x.StartsWith("Unhandled"));
-				}
-				finally
-				{
-					player?.Dispose();
 				}
 			}
 			finally
 			{
 				DeleteDataFolder(data);
+				DeleteDataFolder(home);
 			}
 		}
 
-		const string FriendToken = "cdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcdcd";
-
+		// The friend's record on the player's server (user 2), null when there is none.
 		static string FriendFile(string data)
 		{
-			return Path.Combine(data, "Server", "records", FriendToken + ".json");
+			return Directory.GetFiles(Path.Combine(data, "Server", "records"), "*.json").SingleOrDefault(f => (int)JsonNode.Parse(PlayerDriver.ReadShared(f))["userId"] == 2);
 		}
 
 		// The new player's record (the friend's has its own token).
