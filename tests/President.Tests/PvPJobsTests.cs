@@ -294,18 +294,6 @@ namespace President.Tests
 			return (JsonObject)JsonNode.Parse(File.ReadAllText(RecordFile(data)));
 		}
 
-		// Taps the cell until the building is selected (a townsperson walking over it takes the tap first).
-		static void Select(PlayerProcess player, int x, int y, string hash)
-		{
-			var clock = Stopwatch.StartNew();
-			while (Status(player)["selected"] != hash)
-			{
-				Assert.True(clock.Elapsed < Wait, "building " + hash + " at " + x + "," + y + " not selected:\n" + string.Join("\n", player.transcript));
-				player.Send("tap " + x + " " + y);
-				Thread.Sleep(700);
-			}
-		}
-
 		// The battle panel's tournament list, asked for the n-th time, shown (the panel keeps the rows of the last
 		// list until the new one comes).
 		static void WaitList(PlayerProcess player, string data, int n)
