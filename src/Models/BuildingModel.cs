@@ -1424,8 +1424,8 @@ namespace President.Models
 				return;
 			}
 			var price = PriceModel.TimeBoostGold(current.remainingFishing);
+			// The answer's currentGold brings the gold left after the boost.
 			HttpManager.Instance.FishingBoost(current, (int)price.gold, response => {
-				owner.Pay(price);
 				current.Boost(TimeProvider.time);
 				Emit(EventType.NONE);
 			});

@@ -147,15 +147,19 @@ namespace President.Tests
 			var data = NewDataFolder();
 			try
 			{
-				using (var player = StartInCity(data))
+				using (var player = StartInCity(data, 50))
 				{
 					Select(player, 22, 16, "building-14");
 					player.Send("fishing.OnFish 0");
 					WaitRequest(data, "POST /ajax/fishing/start");
+					// The boost with gold: charged once, the client's gold is the record's.
 					player.Send("fishing.OnFishingBoost");
 					Expect(player, "panel: ConfirmBoostBuildingPanel");
-					player.Send("Cancel");
-					WaitStatus(player, s => s["panel"] == "none");
+					player.Send("Ok");
+					WaitRequest(data, "POST /ajax/fishing/boost-with-gold");
+					var gold = (int)Record(data)["gold"];
+					Assert.True(gold < 50);
+					WaitStatus(player, s => s["panel"] == "none" && s["gold"] == gold.ToString());
 
 					// The arrow to the next area up: the area is opened for its points (none here).
 					player.Send("press LockedButton");
@@ -187,16 +191,17 @@ namespace President.Tests
 
 		// A new player in the city, past the first start's tutorial (another job): when the server still has its
 		// scene to run, the record marks it done, as for a player who finished it, and the city is entered again
-		// with the kept token.
-		static PlayerProcess StartInCity(string data)
+		// with the kept token (and the gold given).
+		static PlayerProcess StartInCity(string data, int gold = 0)
 		{
 			var player = NewPlayerInCity(data);
 			var record = Record(data);
-			if (record["scenes"] is JsonArray scenes && scenes.Count > 0)
+			if (record["scenes"] is JsonArray scenes && scenes.Count > 0 || gold > 0)
 			{
 				player.Quit();
 				player.Dispose();
 				record["scenes"] = new JsonArray();
+				record["gold"] = gold;
 				File.WriteAllText(RecordFile(data), record.ToJsonString());
 				player = new PlayerProcess(data);
 				Expect(player, "state: InGameState", CloseLoginBonus);
