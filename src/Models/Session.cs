@@ -941,6 +941,11 @@ namespace President.Models
 				else
 				{
 					visitors.Add(avatar);
+					// The visitor's actions run for a user of this session.
+					if (RetrieveUser(visitorModel.id) == null)
+					{
+						m_users.Add(new UserModel(visitorModel));
+					}
 				}
 			}
 		}

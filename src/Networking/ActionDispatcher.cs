@@ -76,6 +76,11 @@ namespace President.Networking
 
 		public virtual void OnPushExecutor(PresidentExecutor executor)
 		{
+			// The owner greeting visitors: what they did before is asked for.
+			if (executor is SocialActionExecutor && m_session.isMyCity)
+			{
+				OnRequest.SafeInvoke();
+			}
 		}
 
 		/// <summary>

@@ -100,7 +100,7 @@ namespace ServerStandIn {
 				map[path] = call => Execute(server, call);
 			}
 			map["/ajax/user-logs/city-log"] = call => CityLog(call.Player());
-			map["/ajax/user-friends/polling"] = call => PlainTree.Dic("interval", 30L, "events", new List<object>(), "hasVisitor", RoomEndpoints.HasVisitors(call.Player()));
+			map["/ajax/user-friends/polling"] = call => PlainTree.Dic("interval", 30L, "events", SocialEndpoints.FriendEvents(server, call.Player()), "hasVisitor", RoomEndpoints.HasVisitors(call.Player()));
 
 			// Gacha
 			map["/ajax/gacha/drow-building"] = call => {

@@ -4,7 +4,7 @@
 // multi-plays/execute are numbered in the room's sequence ("sequence"), answered back to the sender in the
 // envelope's "actions" and pushed to the room's other players over the realtime channel (ActionMsg); a client
 // that missed some asks for them again (*/request). A friend's city counts on from its owner's version, so the
-// owner's own session reads the visitors' actions in order.
+// owner's own session, greeting them, reads the visitors' actions in order.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,6 +41,8 @@ namespace ServerStandIn {
 				lock (s_lock) {
 					room = call.Bool("forceNpc") || owner == null ? Enter(me, "attack:" + me.userId, null) : Enter(me, "city:" + ownerId, owner);
 				}
+				// The owner greeting: its session still counts its own city's version, and asks the room for the rest.
+				if (room.owner != null && room.owner.userId == me.userId) call.version = me.version;
 				return Visitors(server, me, room);
 			};
 			map["/ajax/multi-plays/join"] = call => {
@@ -132,8 +134,6 @@ namespace ServerStandIn {
 				call.version = room.version;
 			}
 			server.Log("room {0}: {1} from user {2}, version {3}", room.key, string.Join(" ", actions.Select(a => PlainTree.Str(a.GetValueOrDefault("action")))), me.userId, room.version);
-			// A friend's city counts the actions done in it.
-			if (room.owner != null) server.records.Update(room.owner, r => r.version = Math.Max(r.version, room.version));
 			server.records.Update(me, r => r.log.Add(new LogEntry { time = DateTime.UtcNow, path = call.entry.path, data = JsonNode.Parse(PlainTree.ToJson(posted)) }));
 			call.actions = actions.Cast<object>().ToList();
 			var msg = PlainTree.Dic("c", (long)MsgType.ACTION, "actions", call.actions);

@@ -41,8 +41,11 @@ namespace ServerStandIn {
 			map["/ajax/user-friends/search"] = call => {
 				var me = call.Player();
 				var code = (call.Str("code") ?? "").Trim();
-				return UserList(me, Others(server, me).Where(o => code.Length > 0 &&
-					(string.Equals(Endpoints.InviteCode(o), code, StringComparison.OrdinalIgnoreCase) || (o.name ?? "").IndexOf(code, StringComparison.OrdinalIgnoreCase) >= 0)));
+				var found = Others(server, me).Where(o => code.Length > 0 &&
+					(string.Equals(Endpoints.InviteCode(o), code, StringComparison.OrdinalIgnoreCase) || (o.name ?? "").IndexOf(code, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+				// A code of nobody is a WARNING, which the game shows.
+				if (found.Count == 0) throw new CallError(ErrorType.WARNING, "No player has this invite code.");
+				return UserList(me, found);
 			};
 			map["/ajax/user-friends/status-list"] = call => {
 				var me = call.Player();
@@ -91,6 +94,15 @@ namespace ServerStandIn {
 				"isOnline", false,
 				"region", President.Networking.ApiRegionManager.DEFAULT_REGION,
 				"rating", PlainTree.Dic("id", 1L, "point", (long)other.point));
+		}
+
+		// List<FriendEventModel> of the polling: each open mission (started, not finished) with a townsperson of the
+		// players this player follows; the key holds the friend's user id, then the mission's id.
+		public static List<object> FriendEvents(GameServer server, PlayerRecord me) {
+			var withMob = server.data.Rows("mission").Cast<Dictionary<string, object>>().Where(row => row.ContainsKey("mobId")).Select(row => (int)PlainTree.Long(row["id"])).ToList();
+			return me.follows.Select(server.records.ById).Where(friend => friend != null)
+				.SelectMany(friend => friend.missions.Where(m => m.started && !m.finished && withMob.Contains(m.missionId))
+					.Select(m => (object)PlainTree.Dic("key", "friend-" + friend.userId + "-mission-" + m.missionId, "missionId", (long)m.missionId))).ToList();
 		}
 
 		static object UserList(PlayerRecord me, IEnumerable<PlayerRecord> users) {

@@ -31,6 +31,21 @@ namespace President.Tests
 					player.Send("OnFriend");
 					Expect(player, "state: FriendSelectState");
 					Expect(player, "panel: FriendPanel2");
+					// A code of nobody: the server's warning shows.
+					player.Send("OnInviteCode");
+					Expect(player, "panel: InputInviteCodePanel");
+					player.Send("OnKeyboard");
+					player.Send("type 1000000099");
+					Thread.Sleep(300);
+					player.Send("OnSearch");
+					Expect(player, "panel: GeneralAlertPanel");
+					player.Send("Ok");
+					var alert = Stopwatch.StartNew();
+					while (Status(player)["panel"] != "FriendPanel2")
+					{
+						Assert.True(alert.Elapsed < Wait, "the alert stays:\n" + string.Join("\n", player.transcript));
+						Thread.Sleep(300);
+					}
 					player.Send("OnInviteCode");
 					Expect(player, "panel: InputInviteCodePanel");
 					player.Send("OnKeyboard");
@@ -78,6 +93,9 @@ namespace President.Tests
 					player.Send("Ok");
 					Expect(player, "state: ReLoginState");
 					Expect(player, "state: InGameState", CloseLoginBonus);
+					// The next poll brings the followed friend's open mission: its townsperson comes to the city.
+					player.Send("idle 31");
+					WaitMob(player, 22);
 
 					// Block the friend from the list: asked first, then gone from the follows.
 					player.Send("OnFriend");
@@ -187,14 +205,23 @@ namespace President.Tests
 						visitor.Send("row searchResults 0 OnVisit");
 						Expect(visitor, "state: ShowLoginState");
 						Expect(visitor, "state: InGameState");
+						// The visitor speaks first, mostly before the host greets: the greeting brings what was said.
+						visitor.Send("press ChatInputButton");
+						visitor.Send("type Hello");
+						WaitRows(visitor, "messages=1");
 
 						// The host's next poll tells of the visitor: it joins its city's room to greet, and says hello.
 						Expect(host, "state: GreetFriendConnectionState");
 						Expect(host, "state: InGameState");
+						WaitRows(host, "messages=1");
 						host.Send("press ChatInputButton");
 						host.Send("type Welcome");
 						WaitAction(home, "Social_sendMessage");
-						WaitRows(visitor, "messages=1");
+						WaitRows(visitor, "messages=2");
+						// And the visitor's answer after the greeting.
+						visitor.Send("press ChatInputButton");
+						visitor.Send("type Thanks");
+						WaitRows(host, "messages=3");
 						visitor.Quit();
 					}
 					host.Quit();
@@ -219,12 +246,15 @@ namespace President.Tests
 			player.Dispose();
 			var record = Record(data);
 			record["scenes"] = new JsonArray();
+			// Mission 3's townsperson (mob 22) comes only for the friend's mission, open on the friend's record.
+			record["missions"] = JsonNode.Parse("[{\"missionId\": 3, \"started\": true, \"finished\": true}]");
 			File.WriteAllText(RecordFile(data), record.ToJsonString());
 			var friend = (JsonObject)record.DeepClone();
 			friend["token"] = FriendToken;
 			friend["userId"] = 2;
 			friend["name"] = "Friend";
 			friend["log"] = new JsonArray();
+			friend["missions"] = JsonNode.Parse("[{\"missionId\": 3, \"started\": true, \"finished\": false}]");
 			File.WriteAllText(Path.Combine(data, "Server", "records", FriendToken + ".json"), friend.ToJsonString());
 			player = new PlayerProcess(data);
 			Expect(player, "state: InGameState", CloseLoginBonus);
@@ -243,6 +273,21 @@ namespace President.Tests
 				if (line != null && line.Substring("rows: ".Length).Split(' ').Contains(count)) return;
 				Assert.True(clock.Elapsed < Wait, "no rows " + count + " in:\n" + string.Join("\n", player.transcript));
 				Thread.Sleep(300);
+			}
+		}
+
+		// Lists the townspeople until one of that mob id is in the city.
+		static void WaitMob(PlayerProcess player, int id)
+		{
+			var clock = Stopwatch.StartNew();
+			while (true)
+			{
+				player.Send("mobs");
+				string line;
+				do line = player.Next(); while (line != null && !line.StartsWith("mobs:"));
+				if (line != null && line.Split(' ').Any(mob => mob.StartsWith(id + "@"))) return;
+				Assert.True(clock.Elapsed < Wait, "no mob " + id + " in:\n" + string.Join("\n", player.transcript));
+				Thread.Sleep(500);
 			}
 		}
 

@@ -70,6 +70,8 @@ namespace UnityEngine {
 		public void SetParent(Transform parent) { SetParent(parent, true); }
 		public void SetParent(Transform parent, bool worldPositionStays) {
 			if (ReferenceEquals(parent, m_parent)) return;
+			// Unity keeps the hierarchy free of cycles: no transform becomes a child of itself or of its children.
+			for (var t = parent; (object)t != null; t = t.m_parent) if (ReferenceEquals(t, this)) return;
 			var worldPosition = position;
 			var worldRotation = rotation;
 			var worldScale = lossyScale;
