@@ -62,7 +62,10 @@ namespace President.Models
 		{
 			HttpManager.Instance.ShipWithGold(m_building, shipping, gold, next =>
 			{
-				user.Pay(user.GetFinalPrice(shipping.price));
+				// The answer's currentGold brings the gold left: only the items the user holds are paid here.
+				var paid = user.GetFinalPrice(shipping.price);
+				paid.gold = 0;
+				user.Pay(paid);
 				user.GetRewards(shipping.rewards);
 				Replace(shipping, next, onComplete);
 			});
@@ -78,9 +81,9 @@ namespace President.Models
 		/// </summary>
 		public void BoostWaitTime(UserModel user, ShippingModel shipping, PriceModel price, Action<ShippingModel> onComplete)
 		{
+			// The answer's currentGold brings the gold left after the boost.
 			HttpManager.Instance.BoostShipWaitTime(m_building, shipping, (int)price.gold, next =>
 			{
-				user.Pay(price);
 				Replace(shipping, next, onComplete);
 			});
 		}

@@ -74,7 +74,7 @@ namespace President.Tests
 			var data = NewDataFolder();
 			try
 			{
-				using (var player = StartInCity(data))
+				using (var player = StartInCity(data, 50))
 				{
 					// Two steels at the factory (10 coins each), collected from its balloon.
 					var coin = int.Parse(Status(player)["coin"]);
@@ -123,6 +123,18 @@ namespace President.Tests
 					player.Send("row shippings 0 OnShip");
 					WaitStatus(player, s => int.Parse(s["coin"]) == coin + 50 && s["items"] == "0");
 					WaitRequest(data, "POST /ajax/shipping/ship");
+					// The glass it lacks for the next order is paid in gold, and the wait for the order after it
+					// bought off: each charged once, the gold shown that of the record.
+					player.Send("row shippings 1 OnShip");
+					Expect(player, "panel: ConfirmUsedGoldForItemPanel");
+					player.Send("Ok");
+					WaitRequest(data, "POST /ajax/shipping/ship-with-gold");
+					player.Send("row shippings 1 OnBoost");
+					Expect(player, "panel: ConfirmBoostBuildingPanel");
+					player.Send("Ok");
+					WaitRequest(data, "POST /ajax/shipping/boost-with-gold");
+					var gold = WaitStatus(player, s => s["panel"] == "ShippingPanel" && int.Parse(s["gold"]) < 49)["gold"];
+					Assert.Equal((int)Record(data)["gold"], int.Parse(gold));
 					player.Send("back");
 					Expect(player, "state: InGameState");
 
