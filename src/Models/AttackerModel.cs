@@ -153,11 +153,16 @@ namespace President.Models
 		}
 
 		/// <summary>
-		/// Where the attacker stands, in cells; the view moves it along its path.
+		/// Where the attacker stands, in cells: along its path, at its speed in cells a second from
+		/// the time the path began; where it was put or stopped without one. The view follows it.
 		/// </summary>
 		public Vector2 gridPos
 		{
-			get { return new Vector2(m_x, m_y); }
+			get
+			{
+				if (m_path == null || m_path.Count == 0) return new Vector2(m_x, m_y);
+				return new global::President.Attackers.Path(m_path).GetByDistance((float)(TimeProvider.time - m_pathStartedAt).TotalSeconds * Speed);
+			}
 			set
 			{
 				m_x = value.x;
@@ -197,7 +202,7 @@ namespace President.Models
 		{
 			m_target = building != null ? building.Reference() : null;
 			m_targetAttacker = null;
-			m_path = null;
+			Stop();
 			m_targetChangedAt = TimeProvider.time;
 		}
 
@@ -210,7 +215,7 @@ namespace President.Models
 		{
 			m_targetAttacker = attacker != null ? new CollectionManager<AttackerModel>.Ref(attacker) : null;
 			m_target = null;
-			m_path = null;
+			Stop();
 			m_targetChangedAt = TimeProvider.time;
 		}
 
@@ -221,7 +226,7 @@ namespace President.Models
 		{
 			m_target = null;
 			m_targetAttacker = null;
-			m_path = null;
+			Stop();
 			m_targetChangedAt = TimeProvider.time;
 		}
 
@@ -304,8 +309,23 @@ namespace President.Models
 		/// </summary>
 		public void SetPath(List<Vector2> path, DateTime startedAt)
 		{
+			Stop();
 			m_path = path;
 			m_pathStartedAt = startedAt;
+		}
+
+		/// <summary>
+		/// The attacker stands where it is on its path, and has none.
+		/// </summary>
+		void Stop()
+		{
+			gridPos = gridPos;
+			m_path = null;
+		}
+
+		float Speed
+		{
+			get { return Mathf.Max(1, levelDef.speed); }
 		}
 
 		/// <summary>
@@ -330,16 +350,19 @@ namespace President.Models
 		}
 
 		/// <summary>
-		/// When the attacker may strike next: an attack interval after its last strike, from the
-		/// time it took its target before its first.
+		/// When the attacker may strike next: once it has walked its path (or taken its target), and
+		/// an attack interval after its last strike.
 		/// </summary>
 		public DateTime GetNextAttackableAt()
 		{
+			var arrivedAt = m_path == null || m_path.Count == 0 ? m_targetChangedAt
+				: m_pathStartedAt + TimeSpan.FromSeconds(new global::President.Attackers.Path(m_path).length / Speed);
 			if (!DateTimeUtil.IsValid(m_lastAttackAt))
 			{
-				return m_targetChangedAt;
+				return arrivedAt;
 			}
-			return m_lastAttackAt + levelDef.attackInterval;
+			var next = m_lastAttackAt + levelDef.attackInterval;
+			return next > arrivedAt ? next : arrivedAt;
 		}
 
 		/// <summary>

@@ -133,10 +133,11 @@ namespace President.Tests
 					WaitRequest(data, "POST /ajax/attack-plays/entry");
 					WaitRequest(data, "POST /ajax/users/show-rival-city");
 
-					// Three attackers chosen from the HUD's list and put down by the rival's head office, one on it.
+					// Three attackers chosen from the HUD's list and put down: by the rival's head office, on it, and far
+					// from every building (it walks its path first).
 					WaitRows(player, "attackers=1");
 					var clock = Stopwatch.StartNew();
-					foreach (var cell in new[] { "13 13", "12 12", "14 14" })
+					foreach (var cell in new[] { "13 13", "4 4", "14 14" })
 					{
 						var put = Actions(data).Count(a => a == "Attacker_put");
 						while (Actions(data).Count(a => a == "Attacker_put") == put)
@@ -154,6 +155,11 @@ namespace President.Tests
 					Expect(player, "panel: AttackResultPanel");
 					WaitRequest(data, "POST /ajax/attack-plays/finish");
 					Assert.Contains("Attacker_attack", Actions(data));
+					// The far one strikes once it has walked to its target, seconds after it was put.
+					var posted = Record(data)["log"].AsArray().SelectMany(entry => entry["data"]?["actions"] as JsonArray ?? new JsonArray()).ToList();
+					var far = posted.First(a => (string)a["action"] == "Attacker_put" && Math.Round((double)a["x"]) == 4);
+					var strike = posted.First(a => (string)a["action"] == "Attacker_attack" && (string)a["hash"] == (string)far["hash"]);
+					Assert.True((long)strike["time"] >= (long)far["time"] + 3, "the far attacker struck before it walked there");
 					player.Send("OnOk");
 					Expect(player, "state: ReLoginState");
 					Expect(player, "state: InGameState", CloseLoginBonus);
