@@ -80,8 +80,7 @@ namespace President.Models {
 
 		public override string GetErrorDetail() {
 			// PC環境はプロトタイプのためEmail欄を確保
-			// On Android the account comes from the device's list; with none chosen there is no address.
-			return Native.isAndroid ? ((this.account == null ? GameString.GetString(Message.Common_msg.REGISTER_ERROR_EMPTY_EMAIL) : null) ?? this.PasswordError()) : (this.EmailError() ?? this.PasswordError());
+			return Native.isAndroid ? this.PasswordError() : (this.EmailError() ?? this.PasswordError());
 		}
 
 		public AdvancedLoginGoogle CreateRequest(string deviceId) {

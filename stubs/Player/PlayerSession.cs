@@ -342,7 +342,7 @@ namespace PlayerStandIn
 		}
 
 		// What the player sees of the city's user: its money, level, buildings and items, the topmost panel, the
-		// city's grid mode and the building selected (its hash).
+		// city's grid mode, the building selected (its hash) and the user's id.
 		void Status()
 		{
 			var session = President.Models.Session.current;
@@ -356,11 +356,11 @@ namespace PlayerStandIn
 			var grid = SingletonBehaviour<GridFacade>.Instance != null ? SingletonBehaviour<GridFacade>.Instance.GetCurrentState() : null;
 			var input = SingletonBehaviour<GridInput>.Instance;
 			var selected = input != null && input.selectedBuilding != null && input.selectedBuilding.buildingModel != null ? input.selectedBuilding.buildingModel.hash : "none";
-			m_out.WriteLine(string.Format("status: coin={0} gold={1} point={2} level={3} buildings={4} storage={5} panel={6} items={7} grid={8} selected={9} people={10}",
+			m_out.WriteLine(string.Format("status: coin={0} gold={1} point={2} level={3} buildings={4} storage={5} panel={6} items={7} grid={8} selected={9} people={10} user={11}",
 				user.coin, user.gold, user.battlePoint, user.level != null ? user.level.value : 0,
 				session.buildings.Count(b => b.IsOwned(user)), user.storageBuildings.Sum(b => (int)b.count),
 				top != null ? NameOf(top) : "none", user.items.GetAll().Sum(i => (int)i.count), grid != null ? grid.GetType().Name : "none", selected,
-				user.population.currentPeople));
+				user.population.currentPeople, user.id));
 		}
 
 		// The lists of rows the topmost panel shows ("rows": each list and its count), and a tap on a row's button

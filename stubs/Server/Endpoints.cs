@@ -40,16 +40,44 @@ namespace ServerStandIn {
 				var code = call.Str("code");
 				var player = server.records.All().FirstOrDefault(r => !string.IsNullOrEmpty(code) && r.transferCode == code);
 				if (player == null) throw new CallError(ErrorType.WARNING, "The code is not valid.");
-				server.records.Update(player, r => r.transferCode = null);
+				// The player moves to the device that used the code.
+				server.records.Update(player, r => { r.transferCode = null; r.deviceId = call.Str("deviceId"); });
 				return SignIn(call, player);
 			};
-			// No platform or e-mail account is ever linked here: signing in with one finds nobody.
-			foreach (var path in new[] { "/ajax/registers/auth-bcity", "/ajax/registers/auth-google", "/ajax/registers/auth-facebook", "/ajax/registers/auth-game-center" }) {
-				map[path] = call => { throw new CallError(ErrorType.WARNING, "No account is registered with these details."); };
+			// The platform's (Game Center, Google) and Facebook's accounts linked to a record: linked by its create
+			// request, the status from the record, and the sign-in as the record linked (none: an error).
+			foreach (var service in new[] { "game-center", "google", "facebook" }) {
+				var link = service;
+				map["/ajax/registers/create-" + link + "-account"] = call => {
+					var player = call.Player();
+					var id = AccountId(call);
+					var other = Linked(server, link, id);
+					if (string.IsNullOrEmpty(id) || (other != null && other != player)) throw new CallError(ErrorType.WARNING, "This account is linked to another player.");
+					server.records.Update(player, r => r.accounts[link] = id);
+					return call.entry.responseType == typeof(President.Models.Apis.RegisterAccount.Result) ? PlainTree.Dic("succeeded", true) : ApiTable.EmptyTree(call.entry.responseType);
+				};
+				map["/ajax/registers/status-" + link + "-account"] = call => {
+					var player = Linked(server, link, AccountId(call));
+					if (player == null) return PlainTree.Dic("status", "NOT_REGISTERED");
+					return PlainTree.Dic("status", "REGISTERED", "userId", (long)player.userId, "name", player.name, "level", (long)player.levelId);
+				};
+				map["/ajax/registers/auth-" + link] = call => SignIn(call, Linked(server, link, AccountId(call)));
 			}
-			foreach (var path in new[] { "/ajax/registers/status-game-center-account", "/ajax/registers/status-google-account", "/ajax/registers/status-facebook-account" }) {
-				map[path] = call => PlainTree.Dic("status", "NOT_REGISTERED");
-			}
+			// An e-mail account: the address and the password's hash on the record (SettingEndpoints.Hash).
+			map["/ajax/registers/create-bcity-account"] = call => {
+				var player = call.Player();
+				var email = (call.Str("email") ?? "").Trim();
+				var password = call.Str("password");
+				if (email.Length == 0 || string.IsNullOrEmpty(password) || password != call.Str("confirmPassword")) throw new CallError(ErrorType.WARNING, "The e-mail or the password is not valid.");
+				var owner = ByEmail(server, email);
+				if (owner != null && owner != player) throw new CallError(ErrorType.WARNING, "This e-mail is registered already.");
+				server.records.Update(player, r => { r.email = email; r.emailPassword = SettingEndpoints.Hash(password); });
+				return ApiTable.EmptyTree(call.entry.responseType);
+			};
+			map["/ajax/registers/auth-bcity"] = call => {
+				var player = ByEmail(server, call.Str("email"));
+				return SignIn(call, player != null && player.emailPassword == SettingEndpoints.Hash(call.Str("password") ?? "") ? player : null);
+			};
 			map["/ajax/users/rename"] = call => {
 				var name = call.Str("name");
 				if (string.IsNullOrWhiteSpace(name)) throw new CallError(ErrorType.WARNING, "The name is empty.");
@@ -184,11 +212,28 @@ namespace ServerStandIn {
 			return time.Date.AddDays(-(((int)time.DayOfWeek + 6) % 7));
 		}
 
-		// The token and a new session in the headers, the key in the answer (AdvancedLoginResponse).
+		// The token and a new session in the headers, the key in the answer (AdvancedLoginResponse); no player: the
+		// error the game shows.
 		static Dictionary<string, object> SignIn(Call call, PlayerRecord player) {
+			if (player == null) throw new CallError(ErrorType.WARNING, "No account is registered with these details.");
 			call.headers[President.Networking.HTTP.TOKEN_HEADER] = player.token;
 			call.headers[President.Networking.HTTP.SESSION_HEADER] = Protocol.NewSecret();
 			return PlainTree.Dic("uh", player.key);
+		}
+
+		// The account a request names: its key, else its name (Facebook's has no key), else its id.
+		static string AccountId(Call call) {
+			return new[] { "accountKey", "account", "accountId" }.Select(call.Str).FirstOrDefault(id => !string.IsNullOrEmpty(id));
+		}
+
+		// The record that linked the service's account, or null.
+		static PlayerRecord Linked(GameServer server, string service, string id) {
+			string linked;
+			return id == null ? null : server.records.All().FirstOrDefault(r => r.accounts.TryGetValue(service, out linked) && linked == id);
+		}
+
+		static PlayerRecord ByEmail(GameServer server, string email) {
+			return string.IsNullOrEmpty(email) ? null : server.records.All().FirstOrDefault(r => string.Equals(r.email, email.Trim(), StringComparison.OrdinalIgnoreCase));
 		}
 
 		// SingleLoginModel: the template of Data/login.json with the player's user and city.

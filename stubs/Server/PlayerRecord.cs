@@ -40,6 +40,11 @@ namespace ServerStandIn {
 		public DateTime previousLoginAt { get; set; }   // the login before the last one
 		public List<LogEntry> log { get; set; } = new List<LogEntry>();
 		public string transferCode { get; set; }
+		// The accounts linked (/registers/create-*-account): the service ("game-center", "google", "facebook") and the
+		// account's id; an e-mail account's address and its password's SHA-256 hash (create-bcity-account).
+		public Dictionary<string, string> accounts { get; set; } = new Dictionary<string, string>();
+		public string email { get; set; }
+		public string emailPassword { get; set; }
 		// The avatar other players see (PassportModel): the first one until the player sets one.
 		public bool isSetPassport { get; set; }
 		public int passportId { get; set; } = 1;

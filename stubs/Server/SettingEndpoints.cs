@@ -47,6 +47,11 @@ namespace ServerStandIn {
 			setting["enablePushPvp"] = player.enablePushPvp;
 			setting["enableInAppNotification"] = player.enableInAppNotification;
 			setting["enableSecurity"] = player.parentalPassword != null;
+			// The accounts linked to the player.
+			setting["google"] = player.accounts.ContainsKey("google");
+			setting["gameCenter"] = player.accounts.ContainsKey("game-center");
+			setting["facebook"] = player.accounts.ContainsKey("facebook");
+			if (player.email != null) setting["email"] = player.email;
 		}
 
 		static object Set(GameServer server, Call call, Action<PlayerRecord> change) {
@@ -58,7 +63,7 @@ namespace ServerStandIn {
 			return player.parentalPassword != null && !string.IsNullOrEmpty(password) && player.parentalPassword == Hash(password);
 		}
 
-		static string Hash(string password) {
+		public static string Hash(string password) {
 			return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(password)));
 		}
 

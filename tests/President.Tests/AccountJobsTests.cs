@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
 using Xunit;
@@ -59,16 +62,12 @@ namespace President.Tests
 					Until(() => Requested(data, "POST /ajax/registers/auth-bcity -> No account is registered with these details."));
 					player.Send("Ok");
 
-					// Google: the device lists no account, so the form is refused before any request.
+					// Google: the device lists no account.
 					player.Send("OnRequestBack");
 					Expect(player, "panel: AdvancedLoginSelectPanel");
 					player.Send("OnGoogle");
 					Expect(player, "panel: AdvancedLoginPanel");
-					player.Send("OnInputPassword secret1");
-					player.Send("OnOk");
-					Expect(player, "panel: GeneralAlertPanel");
-					player.Send("Ok");
-					Assert.False(Requested(data, "POST /ajax/registers/auth-google"));
+					Assert.Contains("googleAccounts=0", Answer(player, "rows", "rows: "));
 
 					// Forgot password: the details go into a mail to support.
 					player.Send("OnForgotPassword");
@@ -259,6 +258,199 @@ namespace President.Tests
 			}
 		}
 
+		// With the device's account (UNITY_STANDIN_ACCOUNT): a new player's first login links it, the account menu links
+		// it again and links Facebook, and a transfer code shown there moves the player to a fresh data folder on the same
+		// server. Meanwhile, devices at the title log in as that player with Google and with Facebook; a device whose
+		// account is not linked gets the error; a fresh one whose account is linked logs in at boot. Last, a server
+		// started over these records, the player's with an e-mail and password (README), takes the e-mail login.
+		[Fact]
+		public void LinkedAccountsTransferCodeAndLogins()
+		{
+			const string mayor = "mayor@example.com,Mayor Mo", deputy = "deputy@example.com,Deputy", clerk = "clerk@example.com,Clerk";
+			var home = NewDataFolder();
+			var folders = new List<string> { home };
+			string Joined()
+			{
+				var folder = NewDataFolder();
+				folders.Add(folder);
+				Directory.CreateDirectory(Path.Combine(folder, "Server"));
+				File.WriteAllText(Path.Combine(folder, "Server", "join.txt"), home);
+				return folder;
+			}
+			try
+			{
+				string file;
+				using (var device = new PlayerProcess(home, mayor))
+				{
+					// Signed in at boot, the account is not linked yet: on to the title.
+					Expect(device, "panel: TitlePanel");
+					Assert.True(Requested(home, "POST /ajax/registers/status-google-account"));
+					using (var google = new PlayerProcess(Joined(), mayor))
+					using (var facebook = new PlayerProcess(Joined(), mayor))
+					{
+						Expect(google, "panel: TitlePanel");
+						Expect(facebook, "panel: TitlePanel");
+
+						device.Send("OnStart");
+						device.Send("OnSkipMovie");
+						Expect(device, "panel: SelectCompanyWindowPanel");
+						device.Send("OnSelectBill");
+						device.Send("OnOk");
+						Expect(device, "state: InGameState", CloseLoginBonus);
+						file = RecordFile(home);
+						Until(() => (string)Read(file)["accounts"]["google"] == "mayor@example.com");
+
+						// The account menu: signed out of the platform, then linked again (it is this player's).
+						device.Send("OnSetUp");
+						Expect(device, "panel: SetUpPanel");
+						device.Send("OnAccount");
+						Expect(device, "panel: AccountMenuPanel");
+						var checks = Requests(home).Count(x => x == "POST /ajax/registers/status-google-account");
+						device.Send("OnRegisterPlatform");
+						device.Send("OnRegisterPlatform");
+						Expect(device, "state: RegisterPlatformAccountState");
+						Expect(device, "state: AccountMenuState");
+						Assert.Equal(checks + 1, Requests(home).Count(x => x == "POST /ajax/registers/status-google-account"));
+						device.Send("OnRegisterFacebook");
+						Expect(device, "state: RegisterFacebookAccountState");
+						Expect(device, "state: AccountMenuState");
+						Assert.Equal("mayor@example.com", (string)Read(file)["accounts"]["facebook"]);
+
+						// At the title of two more devices: Google (the form lists the device's account), then Facebook.
+						google.Send("OnAdvanced");
+						Expect(google, "panel: AdvancedLoginSelectPanel");
+						google.Send("OnGoogle");
+						Expect(google, "panel: AdvancedLoginPanel");
+						Assert.Equal("mayor@example.com", Answer(google, "row googleAccounts 0 email", "row: googleAccounts 0 email="));
+						google.Send("OnInputPassword secret1");
+						google.Send("OnOk");
+						Expect(google, "panel: GeneralAlertPanel");
+						google.Send("Ok");
+						Expect(google, "state: PseudoOpeningState");
+						Expect(google, "state: InGameState", CloseLoginBonus);
+						Assert.Equal("1", Status(google)["user"]);
+						google.Quit();
+						facebook.Send("OnAdvanced");
+						Expect(facebook, "panel: AdvancedLoginSelectPanel");
+						facebook.Send("OnFacebook");
+						Expect(facebook, "panel: GeneralConfirmPanel");
+						facebook.Send("Ok");
+						Expect(facebook, "panel: GeneralAlertPanel");
+						facebook.Send("Ok");
+						Expect(facebook, "state: PseudoOpeningState");
+						Expect(facebook, "state: InGameState", CloseLoginBonus);
+						Assert.Equal("1", Status(facebook)["user"]);
+						facebook.Quit();
+					}
+
+					device.Send("OnRegisterDevice");
+					Expect(device, "panel: AccountMenuTransferPanel");
+					device.Send("OnOldDevice");
+					Expect(device, "panel: AccountMenuSelectDevicePanel");
+					device.Send("OnOtherDevice");
+					Expect(device, "panel: AccountMenuShowCodePanel");
+					var code = (string)Read(file)["transferCode"];
+
+					// A fresh device whose account nobody linked: Google and Facebook find no one. Its new player (the
+					// account linked at the first login) takes the code and opens the first player's city.
+					using (var target = new PlayerProcess(Joined(), deputy))
+					{
+						Expect(target, "panel: TitlePanel");
+						target.Send("OnAdvanced");
+						Expect(target, "panel: AdvancedLoginSelectPanel");
+						target.Send("OnGoogle");
+						Expect(target, "panel: AdvancedLoginPanel");
+						target.Send("OnInputPassword secret1");
+						target.Send("OnOk");
+						Expect(target, "panel: GeneralAlertPanel");
+						Until(() => Requested(home, "POST /ajax/registers/auth-google -> No account is registered with these details."));
+						target.Send("Ok");
+						target.Send("OnRequestBack");
+						Expect(target, "panel: AdvancedLoginSelectPanel");
+						target.Send("OnFacebook");
+						Expect(target, "panel: GeneralConfirmPanel");
+						target.Send("Ok");
+						Expect(target, "panel: GeneralAlertPanel");
+						Until(() => Requested(home, "POST /ajax/registers/auth-facebook -> No account is registered with these details."));
+						target.Send("Ok");
+						target.Send("OnRequestClose");
+						target.Send("OnStart");
+						target.Send("OnSkipMovie");
+						Expect(target, "panel: SelectCompanyWindowPanel");
+						target.Send("OnSelectBill");
+						target.Send("OnOk");
+						Expect(target, "state: InGameState", CloseLoginBonus);
+						Assert.Equal("2", Status(target)["user"]);
+						target.Send("OnSetUp");
+						Expect(target, "panel: SetUpPanel");
+						target.Send("OnAccount");
+						Expect(target, "panel: AccountMenuPanel");
+						target.Send("OnRegisterDevice");
+						Expect(target, "panel: AccountMenuTransferPanel");
+						target.Send("OnNewDevice");
+						Expect(target, "panel: AccountMenuInputCodePanel");
+						target.Send("OnInputCode \"" + code + "\"");
+						target.Send("OnOk");
+						Expect(target, "state: BootState");
+						Expect(target, "state: InGameState", CloseLoginBonus);
+						Assert.Equal("1", Status(target)["user"]);
+						Assert.Null(Read(file)["transferCode"]);
+						target.Quit();
+					}
+
+					// A fresh device whose account is linked: from the boot straight to the player's city.
+					using (var auto = new PlayerProcess(Joined(), mayor))
+					{
+						Expect(auto, "state: SwitchByAccountState");
+						Expect(auto, "state: PseudoOpeningState");
+						Expect(auto, "state: InGameState", CloseLoginBonus);
+						Assert.DoesNotContain("state: TitleState", auto.transcript);
+						Assert.True(Requested(home, "POST /ajax/registers/auth-google"));
+						Assert.Equal("1", Status(auto)["user"]);
+						auto.Quit();
+					}
+					device.Quit();
+				}
+
+				// The e-mail account, kept on the record's file: the address and the password's SHA-256.
+				var mail = NewDataFolder();
+				folders.Add(mail);
+				Directory.CreateDirectory(Path.Combine(mail, "Server", "records"));
+				foreach (var record in Directory.GetFiles(Path.Combine(home, "Server", "records"), "*.json"))
+					File.Copy(record, Path.Combine(mail, "Server", "records", Path.GetFileName(record)));
+				var player1 = Read(file);
+				player1["email"] = "mayor@example.com";
+				player1["emailPassword"] = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes("secret1")));
+				File.WriteAllText(Path.Combine(mail, "Server", "records", Path.GetFileName(file)), player1.ToJsonString());
+				using (var device = new PlayerProcess(mail, clerk))
+				{
+					Expect(device, "panel: TitlePanel");
+					device.Send("OnAdvanced");
+					Expect(device, "panel: AdvancedLoginSelectPanel");
+					device.Send("OnPresident");
+					Expect(device, "panel: AdvancedLoginPanel");
+					device.Send("OnInputEmail mayor@example.com");
+					device.Send("OnInputPassword secret2");
+					device.Send("OnOk");
+					Expect(device, "panel: GeneralAlertPanel");
+					Until(() => Requested(mail, "POST /ajax/registers/auth-bcity -> No account is registered with these details."));
+					device.Send("Ok");
+					device.Send("OnInputPassword secret1");
+					device.Send("OnOk");
+					Expect(device, "panel: GeneralAlertPanel");
+					device.Send("Ok");
+					Expect(device, "state: PseudoOpeningState");
+					Expect(device, "state: InGameState", CloseLoginBonus);
+					Assert.Equal("1", Status(device)["user"]);
+					device.Quit();
+				}
+			}
+			finally
+			{
+				folders.ForEach(DeleteDataFolder);
+			}
+		}
+
 		// Resume after a short pause (the hidden interface comes back), soft sleep after an hour untouched (the game
 		// reboots into the city), and logging in again on the way home from a rival's city.
 		[Fact]
@@ -334,6 +526,12 @@ namespace President.Tests
 		static bool Requested(string data, string line)
 		{
 			return Requests(data).Contains(line);
+		}
+
+		// A record file of the server (PlayerDriver.Record reads the one player's).
+		static JsonObject Read(string file)
+		{
+			return (JsonObject)JsonNode.Parse(ReadShared(file));
 		}
 
 		static bool Logged(string data, string text)

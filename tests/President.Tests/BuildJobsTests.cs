@@ -480,19 +480,6 @@ namespace President.Tests
 			}
 		}
 
-		// The rest of the console line the player answers with, starting with the prefix.
-		static string Answer(PlayerProcess player, string line, string prefix)
-		{
-			player.Send(line);
-			var clock = Stopwatch.StartNew();
-			while (clock.Elapsed < Wait)
-			{
-				var next = player.Next();
-				if (next != null && next.StartsWith(prefix)) return next.Substring(prefix.Length);
-			}
-			throw new TimeoutException("no answer to \"" + line + "\" in:\n" + string.Join("\n", player.transcript));
-		}
-
 		// The device's back button until no panel is up. A panel shows from the frame after it is asked for (the panel
 		// manager's queue); a back key before that would close it before it opened.
 		static void Back(PlayerProcess player)

@@ -22,7 +22,8 @@ namespace President.Tests
 			readonly BlockingCollection<string> m_lines = new BlockingCollection<string>();
 			public readonly List<string> transcript = new List<string>();
 
-			public PlayerProcess(string data)
+			// account: the device's account (UNITY_STANDIN_ACCOUNT, "identifier,display name"); null: none.
+			public PlayerProcess(string data, string account = null)
 			{
 				var start = new ProcessStartInfo("dotnet")
 				{
@@ -34,6 +35,7 @@ namespace President.Tests
 				start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
 				start.ArgumentList.Add("--data");
 				start.ArgumentList.Add(data);
+				if (account != null) start.Environment["UNITY_STANDIN_ACCOUNT"] = account;
 				m_process = Process.Start(start);
 				m_process.OutputDataReceived += (s, e) => { if (e.Data != null) m_lines.Add(e.Data); };
 				m_process.ErrorDataReceived += (s, e) => { };
@@ -122,6 +124,19 @@ namespace President.Tests
 				}
 			}
 			throw new TimeoutException("no status in:\n" + string.Join("\n", player.transcript));
+		}
+
+		// The rest of the console line the player answers with, starting with the prefix.
+		public static string Answer(PlayerProcess player, string line, string prefix)
+		{
+			player.Send(line);
+			var clock = Stopwatch.StartNew();
+			while (clock.Elapsed < Timeout)
+			{
+				var next = player.Next();
+				if (next != null && next.StartsWith(prefix)) return next.Substring(prefix.Length);
+			}
+			throw new TimeoutException("no answer to \"" + line + "\" in:\n" + string.Join("\n", player.transcript));
 		}
 
 		public static string NewDataFolder()

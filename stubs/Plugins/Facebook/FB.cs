@@ -1,5 +1,6 @@
-// Stand-in for the Facebook SDK's FB API. Facebook sign-in is a remote service that is not available here:
-// Init completes, but nobody is ever signed in, and every request answers its callback with an error.
+// Stand-in for the Facebook SDK's FB API. Facebook's service is not reachable here: Init completes, Login signs in
+// as the device's account (UNITY_STANDIN_ACCOUNT, see PlatformBridge) with a new access token, or fails without
+// one, and every other request answers its callback with an error.
 using System;
 using System.Collections.Generic;
 using Facebook;
@@ -22,9 +23,11 @@ public static class FB {
 	const string NotAvailable = "not available";
 
 	public static bool IsInitialized { get; private set; }
-	public static bool IsLoggedIn { get { return false; } }
-	public static string AccessToken { get { return ""; } }
-	public static string UserId { get { return ""; } }
+	static string s_accessToken;
+
+	public static bool IsLoggedIn { get { return s_accessToken != null; } }
+	public static string AccessToken { get { return s_accessToken ?? ""; } }
+	public static string UserId { get { return IsLoggedIn ? PlatformBridge.account[0] : ""; } }
 	public static string AppId { get { return ""; } }
 
 	public static void Init(Action onInitComplete, Action<bool> onHideUnity = null) {
@@ -36,10 +39,17 @@ public static class FB {
 	}
 
 	public static void Login(string scope, FacebookDelegate callback = null) {
-		Fail(callback);
+		if (PlatformBridge.account == null) {
+			Fail(callback);
+			return;
+		}
+		s_accessToken = Guid.NewGuid().ToString("N");
+		if (callback != null) callback(new FBResult(System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, string> {
+			{ "user_id", UserId }, { "access_token", s_accessToken }, { "granted_permissions", scope } })));
 	}
 
 	public static void Logout() {
+		s_accessToken = null;
 	}
 
 	public static void API(string query, HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null) {

@@ -1,10 +1,11 @@
 // Stand-in for the game's platform bridge, the Java/Objective-C plug-in behind the game's Native class: the
 // device's game service (sign-in, achievements), the store (item prices, purchases), push registration, local
-// notifications, sharing, installed apps, the install referrer and the analytics events. None of these services
-// is available here: sign-in fails, the store lists nothing and every purchase fails (nothing is ever paid),
-// nothing is shared or scheduled, and no push token is made. Like the real plug-in, it answers asynchronously
-// with a message (the name of a method and a string) sent, on the next frame, to the scene's objects; the
-// game's NativeReceiver takes them.
+// notifications, sharing, installed apps, the install referrer and the analytics events. The game service signs in
+// only as the device's account, set in UNITY_STANDIN_ACCOUNT ("identifier,display name"), which the device's
+// Google account list then holds; without it sign-in fails and the list is empty. The store lists nothing and every
+// purchase fails (nothing is ever paid), nothing is shared or scheduled, and no push token is made. Like the real
+// plug-in, it answers asynchronously with a message (the name of a method and a string) sent, on the next frame,
+// to the scene's objects; the game's NativeReceiver takes them.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,21 +20,37 @@ public static class PlatformBridge {
 	public static string versionName { get { return string.Empty; } }
 	public static string userAgent { get { return "Mozilla/5.0 (Linux; Android; Unity stand-in)"; } }
 
-	// Game service: never available, so never connected.
-	public static bool isGameServiceAvailable { get { return false; } }
-	public static bool isGameServiceConnected { get { return false; } }
-	public static string gameServiceUserIdentifier { get { return string.Empty; } }
-	public static string gameServiceUserKey { get { return string.Empty; } }
+	// The device's account: its identifier and display name; null when the device has none.
+	internal static readonly string[] account = ReadAccount();
+	// The game service's token of the current sign-in; null while signed out.
+	static string s_platformKey;
+
+	static string[] ReadAccount() {
+		var value = Environment.GetEnvironmentVariable("UNITY_STANDIN_ACCOUNT");
+		if (string.IsNullOrWhiteSpace(value)) return null;
+		var parts = value.Split(new[] { ',' }, 2);
+		return new[] { parts[0].Trim(), parts.Length > 1 ? parts[1].Trim() : parts[0].Trim() };
+	}
+
+	// Game service: available with the device's account, connected once signed in as it.
+	public static bool isGameServiceAvailable { get { return account != null; } }
+	public static bool isGameServiceConnected { get { return s_platformKey != null; } }
+	public static string gameServiceUserIdentifier { get { return isGameServiceConnected ? account[0] : string.Empty; } }
+	public static string gameServiceUserKey { get { return isGameServiceConnected ? account[0] : string.Empty; } }
 
 	public static void SignInGameService() {
-		Reply("onGameServiceSignIn", "{\"succeeded\":false}");
+		if (account != null) s_platformKey = Guid.NewGuid().ToString("N");
+		Reply("onGameServiceSignIn", "{\"succeeded\":" + (isGameServiceConnected ? "true" : "false") + "}");
 	}
 
 	public static void SignOutGameService() {
+		s_platformKey = null;
 	}
 
+	// The signed-in account as the game's AuthInfo reads it; empty while signed out.
 	public static void DeriveAuthInfo() {
-		Reply("DeriveAuthInfo", string.Empty);
+		Reply("DeriveAuthInfo", !isGameServiceConnected ? string.Empty : System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, string> {
+			{ "accountName", account[1] }, { "key", account[0] }, { "platformKey", s_platformKey }, { "url", string.Empty } }));
 	}
 
 	public static void UnlockAchievement(string key) {
@@ -43,7 +60,7 @@ public static class PlatformBridge {
 	}
 
 	public static string[] GetGoogleAccountNames() {
-		return new string[0];
+		return account != null ? new[] { account[0] } : new string[0];
 	}
 
 	// Store: no item has a price and every purchase fails.
