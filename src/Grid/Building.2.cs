@@ -26,5 +26,24 @@ namespace President.Grid
 				return GridFacade.GridToWorld(model.pos + (model.GetRotatedShape() - Vector2.one) * 0.5f);
 			}
 		}
+
+		/// <summary>
+		/// The skill balloon's message: the skill of the player's building, once it waits to be used, opens its
+		/// window (GridFacade.StartActiveSkill).
+		/// </summary>
+		public void UseActiveSkill()
+		{
+			var user = facade.currentUser;
+			if (buildingModel == null || !user.IsOwnerOf(buildingModel) || !facade.IsNormalMode() || !buildingModel.CanInvokeActiveSkill(user)) return;
+			facade.StartActiveSkill(buildingModel);
+		}
+
+		/// <summary>
+		/// The fishing balloon's message, as ProduceCollect is the product's: a fishing that is over gives its catch.
+		/// </summary>
+		public void FishingCollect()
+		{
+			if (buildingModel != null && !facade.session.isFriendView) buildingModel.CollectFishing();
+		}
 	}
 }

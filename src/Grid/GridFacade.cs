@@ -865,6 +865,27 @@ namespace President.Grid
 			this.State().Enter<BuyoutViewer>(s => s.Initialize());
 		}
 
+		/// <summary>
+		/// The building's skill, waiting to be used: the grid shows it and the HUD its window, whose use invokes the
+		/// skill (the skill's action plays the staff's effect and starts the cool time again) and whose cancel gives
+		/// it back.
+		/// </summary>
+		public void StartActiveSkill(BuildingModel building)
+		{
+			var viewer = this.State().Enter<ActiveSkillViewer>(s => s.SetUp(building));
+			GameUI.Instance.ActiveSkillView(building, () =>
+			{
+				viewer.Used();
+				GameUI.Instance.View();
+				StartNormal();
+				building.def.activeSkill.Invoke(currentUser, building);
+			}, () =>
+			{
+				GameUI.Instance.View();
+				StartNormal();
+			});
+		}
+
 		public void StartEventPanelEffect()
 		{
 			this.State().Enter<EventPanelEffectViewer>();

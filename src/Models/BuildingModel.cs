@@ -1409,8 +1409,24 @@ namespace President.Models
 			}
 		}
 
+		/// <summary>
+		/// The fishing here is over: its catch waits to be taken.
+		/// </summary>
+		public bool isFishingCollectable {
+			get {
+				var current = fish;
+				return current != null && current.remainingFishing <= TimeSpan.Zero;
+			}
+		}
+
+		/// <summary>
+		/// Starts a fishing; one under way, or whose catch is not taken yet, is not started again.
+		/// </summary>
 		public void StartFishing(FishingDef fishing)
 		{
+			if (fish != null) {
+				return;
+			}
 			var request = new FishingModel(this, fishing, TimeProvider.time);
 			HttpManager.Instance.FishingStart(request, response => {
 				SetFishing(response.fishing ?? request);
@@ -1440,6 +1456,31 @@ namespace President.Models
 			HttpManager.Instance.FishingFaster(current, tickets, response => {
 				owner.Pay(new PriceModel(0, 0, 0, tickets));
 				SetFishing(response.fishing);
+			});
+		}
+
+		/// <summary>
+		/// Takes the catch of a fishing that is over: its rewards go to the player, and a new fishing can start.
+		/// </summary>
+		public void CollectFishing()
+		{
+			var current = fish;
+			if (!isFishingCollectable) {
+				return;
+			}
+			HttpManager.Instance.FishingCollect(current, response => {
+				var login = Session.current.user;
+				if (response.rewards != null) {
+					foreach (var reward in response.rewards) {
+						reward.Apply(login);
+					}
+				}
+				if (response.events != null) {
+					foreach (var data in response.events) {
+						data.Invoke(login);
+					}
+				}
+				SetFishing(null);
 			});
 		}
 

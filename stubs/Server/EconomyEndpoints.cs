@@ -6,7 +6,8 @@
 // removal (BuildingObject_releaseObject, ...WithGold) takes to nothing is deleted (Building_delete).
 // A shipping building's orders (/ajax/shipping/*) are those of Data/shipping.json: one shipped or cancelled
 // gives way to the next of the file, ready a minute later (at once for gold or tickets). A fishing
-// (/ajax/fishing/*) starts when asked, and is over when bought with tickets. An area opened (Area_release)
+// (/ajax/fishing/*) starts when asked, and is over when bought with tickets; its catch (/ajax/fishing/complete) is
+// that of Data/fishing-catch.json for the fishing, its items added to the record. An area opened (Area_release)
 // joins the record's city, empty; moving there (/ajax/users/area-move) makes it the city's first area, the one the
 // login gives, with its own buildings. The queues, hit points and orders last as long as the server runs.
 using System;
@@ -56,6 +57,19 @@ namespace ServerStandIn {
 			map["/ajax/fishing/boost-with-ticket"] = call => {
 				var fishing = server.data.Rows("fishing").Cast<Dictionary<string, object>>().First(r => PlainTree.Long(r["id"]) == call.Int("fishingId"));
 				return PlainTree.Dic("fishing", Fishing(call, DateTime.UtcNow.AddSeconds(-PlainTree.Long(fishing["fishingTime"]))));
+			};
+			map["/ajax/fishing/complete"] = call => {
+				var rewards = ((List<object>)server.data.Template("fishing-catch")).Cast<Dictionary<string, object>>()
+					.Where(c => PlainTree.Long(c["fishingId"]) == call.Int("fishingId")).SelectMany(c => (List<object>)c["rewards"]).ToList();
+				server.records.Update(call.Player(), r => {
+					foreach (var reward in rewards.Cast<Dictionary<string, object>>().Where(x => PlainTree.Str(x["type"]) == "ITEM")) {
+						var id = (int)PlainTree.Long(reward["id"]);
+						var item = r.items.FirstOrDefault(i => i.itemId == id);
+						if (item == null) r.items.Add(new ItemCount { itemId = id, count = (int)PlainTree.Long(reward["value"]) });
+						else item.count += (int)PlainTree.Long(reward["value"]);
+					}
+				});
+				return PlainTree.Dic("rewards", rewards, "events", new List<object>());
 			};
 		}
 

@@ -13,8 +13,9 @@ namespace President.Tests
 	// The building jobs of the city (issue 14, item 2) through the start (stubs/Player), as a player types them: the
 	// shop (buildings, land, the event shop, coins and a shield for gold, a gold pack, the gacha), collecting, boosting
 	// and skipping timers, level-up and promotion, the info window, moving, storing, selling and cancelling, the
-	// storage and its rectangle, and the layout save slots. The new player's city (stubs/Server/Data/city.json) has a
-	// house at 10,12 and a shop at 10,14; the welcome present holds 50 gold.
+	// storage and its rectangle, the layout save slots, and a building's skill. The new player's city
+	// (stubs/Server/Data/city.json) has a house at 10,12, a shop at 10,14 and a city hall with a skill at 16,10; the
+	// welcome present holds 50 gold.
 	public class BuildJobsTests
 	{
 		[Fact]
@@ -56,6 +57,27 @@ namespace President.Tests
 					Buy(player, "BuildingList", "Blue Home", 8, 5);
 					WaitStatus(player, s => int.Parse(s["coin"]) == coin - 200 && int.Parse(s["buildings"]) == buildings + 2);
 					WaitAction(data, "Building_create", 2);
+
+					// The city hall's skill waits to be used: its balloon opens the skill window over the grid. Cancelled,
+					// the skill is offered again; used, its action pays 2 coins for each townsperson in reach (the
+					// headquarters' 50), its staff member's effect plays, and the cool time starts again.
+					Select(player, 16, 10, "building-15");
+					player.Send("UseActiveSkill");
+					WaitStatus(player, s => s["grid"] == "ActiveSkillViewer");
+					player.Send("OnCancel");
+					WaitStatus(player, s => s["grid"] == "GridViewer");
+					player.Send("UseActiveSkill");
+					WaitStatus(player, s => s["grid"] == "ActiveSkillViewer");
+					player.Send("OnUse");
+					Expect(player, "state: StaffInvokeEffectState");
+					Expect(player, "state: InGameState");
+					WaitStatus(player, s => int.Parse(s["coin"]) == coin - 100);
+					WaitAction(data, "BuildingSkill_getCoinRangePeople", 1);
+					Assert.DoesNotContain("StaffInvokeEffectState.", ReadShared(Path.Combine(data, "Player.log")));
+					Select(player, 16, 10, "building-15");
+					player.Send("UseActiveSkill");
+					Thread.Sleep(1000);
+					Assert.Equal("GridViewer", Status(player)["grid"]);
 					player.Quit();
 				}
 			}

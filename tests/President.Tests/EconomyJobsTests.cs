@@ -164,6 +164,8 @@ namespace President.Tests
 					Select(player, 22, 16, "building-14");
 					player.Send("fishing.OnFish 0");
 					WaitRequest(data, "POST /ajax/fishing/start");
+					// Its catch is not offered while it fishes.
+					player.Send("FishingCollect");
 					// The boost with gold: charged once, the client's gold is the record's.
 					player.Send("fishing.OnFishingBoost");
 					Expect(player, "panel: ConfirmBoostBuildingPanel");
@@ -172,6 +174,19 @@ namespace President.Tests
 					var gold = (int)Record(data)["gold"];
 					Assert.True(gold < 50);
 					WaitStatus(player, s => s["panel"] == "none" && s["gold"] == gold.ToString());
+
+					// Over, the fishing offers its catch as a finished product is offered; no other fishing starts until
+					// it is taken. Taken, its two fish are the player's, and the pier fishes again.
+					Select(player, 22, 16, "building-14");
+					player.Send("fishing.OnFish 0");
+					player.Send("FishingCollect");
+					WaitStatus(player, s => s["items"] == "2");
+					Select(player, 22, 16, "building-14");
+					player.Send("fishing.OnFish 0");
+					WaitRequests(data, "POST /ajax/fishing/start", 2);
+					Thread.Sleep(1000);
+					Assert.Equal(2, Requests(data, "POST /ajax/fishing/start"));
+					Assert.Equal(1, Requests(data, "POST /ajax/fishing/complete"));
 
 					// The arrow to the next area up: the area is opened for its points (none here).
 					player.Send("press LockedButton");
@@ -255,6 +270,22 @@ namespace President.Tests
 				var status = Status(player);
 				if (done(status)) return status;
 				Assert.True(clock.Elapsed < Wait, "status not reached in:\n" + string.Join("\n", player.transcript));
+				Thread.Sleep(300);
+			}
+		}
+
+		// The requests the server answered with that line (<data>/Server/requests.log).
+		static int Requests(string data, string line)
+		{
+			return ReadShared(Path.Combine(data, "Server", "requests.log")).Split('\n').Count(l => l.Trim() == line);
+		}
+
+		static void WaitRequests(string data, string line, int count)
+		{
+			var clock = Stopwatch.StartNew();
+			while (Requests(data, line) < count)
+			{
+				Assert.True(clock.Elapsed < Wait, "fewer than " + count + " requests " + line);
 				Thread.Sleep(300);
 			}
 		}
