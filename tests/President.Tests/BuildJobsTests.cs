@@ -14,8 +14,8 @@ namespace President.Tests
 	// shop (buildings, land, the event shop, coins and a shield for gold, a gold pack, the gacha), collecting, boosting
 	// and skipping timers, level-up and promotion, the info window, moving, storing, selling and cancelling, the
 	// storage and its rectangle, the layout save slots, and a building's skill. The new player's city
-	// (stubs/Server/Data/city.json) has a house at 10,12, a shop at 10,14 and a city hall with a skill at 16,10; the
-	// welcome present holds 50 gold.
+	// (stubs/Server/Data/city.json) has a house at 10,12 and a shop at 10,14, and here a city hall with a skill at
+	// 16,10; the welcome present holds 50 gold.
 	public class BuildJobsTests
 	{
 		[Fact]
@@ -57,27 +57,6 @@ namespace President.Tests
 					Buy(player, "BuildingList", "Blue Home", 8, 5);
 					WaitStatus(player, s => int.Parse(s["coin"]) == coin - 200 && int.Parse(s["buildings"]) == buildings + 2);
 					WaitAction(data, "Building_create", 2);
-
-					// The city hall's skill waits to be used: its balloon opens the skill window over the grid. Cancelled,
-					// the skill is offered again; used, its action pays 2 coins for each townsperson in reach (the
-					// headquarters' 50), its staff member's effect plays, and the cool time starts again.
-					Select(player, 16, 10, "building-15");
-					player.Send("UseActiveSkill");
-					WaitStatus(player, s => s["grid"] == "ActiveSkillViewer");
-					player.Send("OnCancel");
-					WaitStatus(player, s => s["grid"] == "GridViewer");
-					player.Send("UseActiveSkill");
-					WaitStatus(player, s => s["grid"] == "ActiveSkillViewer");
-					player.Send("OnUse");
-					Expect(player, "state: StaffInvokeEffectState");
-					Expect(player, "state: InGameState");
-					WaitStatus(player, s => int.Parse(s["coin"]) == coin - 100);
-					WaitAction(data, "BuildingSkill_getCoinRangePeople", 1);
-					Assert.DoesNotContain("StaffInvokeEffectState.", ReadShared(Path.Combine(data, "Player.log")));
-					Select(player, 16, 10, "building-15");
-					player.Send("UseActiveSkill");
-					Thread.Sleep(1000);
-					Assert.Equal("GridViewer", Status(player)["grid"]);
 					player.Quit();
 				}
 			}
@@ -237,6 +216,38 @@ namespace President.Tests
 					Expect(player, "state: InGameState");
 					WaitStatus(player, s => int.Parse(s["coin"]) == coin - 400);
 					WaitAction(data, "Building_createPromote", 1);
+
+					// The city hall's skill waits to be used: its balloon opens the skill window over the grid. Cancelled,
+					// the skill is offered again; used, its action pays 2 coins for each townsperson in reach (the
+					// headquarters' 50), its staff member's effect plays, and the cool time starts again, until it is
+					// bought off with gold.
+					coin = int.Parse(Status(player)["coin"]);
+					Select(player, 16, 10, "building-15");
+					player.Send("UseActiveSkill");
+					WaitStatus(player, s => s["grid"] == "ActiveSkillViewer");
+					player.Send("OnCancel");
+					WaitStatus(player, s => s["grid"] == "GridViewer");
+					player.Send("UseActiveSkill");
+					WaitStatus(player, s => s["grid"] == "ActiveSkillViewer");
+					player.Send("OnUse");
+					Expect(player, "state: StaffInvokeEffectState");
+					Expect(player, "state: InGameState");
+					WaitStatus(player, s => int.Parse(s["coin"]) == coin + 100);
+					WaitAction(data, "BuildingSkill_getCoinRangePeople", 1);
+					Assert.DoesNotContain("StaffInvokeEffectState.", ReadShared(Path.Combine(data, "Player.log")));
+					Select(player, 16, 10, "building-15");
+					player.Send("UseActiveSkill");
+					Thread.Sleep(1000);
+					Assert.Equal("GridViewer", Status(player)["grid"]);
+					gold = int.Parse(Status(player)["gold"]);
+					player.Send("OnSkillBoost");
+					Expect(player, "panel: ConfirmBoostBuildingPanel");
+					player.Send("Ok");
+					WaitStatus(player, s => int.Parse(s["gold"]) < gold && s["panel"] == "none");
+					WaitAction(data, "Building_boostSkillCoolTimeWithGold", 1);
+					Select(player, 16, 10, "building-15");
+					player.Send("UseActiveSkill");
+					WaitStatus(player, s => s["grid"] == "ActiveSkillViewer");
 					player.Quit();
 				}
 			}
@@ -392,6 +403,9 @@ namespace President.Tests
 			var missions = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "defs", "mission.json")));
 			record["missions"] = new JsonArray(missions.AsArray()
 				.Select(m => (JsonNode)new JsonObject { ["missionId"] = (int)m["id"], ["started"] = true, ["finished"] = true }).ToArray());
+			// A city hall (building 107, whose active skill has its staff member) built at 16,10.
+			((JsonArray)record["city"]["buildings"]).Add(new JsonObject { ["hash"] = "building-15", ["buildingId"] = 107, ["level"] = 1,
+				["x"] = 16, ["y"] = 10, ["rotation"] = false, ["completedAt"] = 1700000000 });
 			File.WriteAllText(RecordFile(data), record.ToJsonString());
 			player = new PlayerProcess(data);
 			Expect(player, "state: InGameState", CloseLoginBonus);
