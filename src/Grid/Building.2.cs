@@ -26,5 +26,29 @@ namespace President.Grid
 				return GridFacade.GridToWorld(model.pos + (model.GetRotatedShape() - Vector2.one) * 0.5f);
 			}
 		}
+
+		/// <summary>
+		/// The buyout bar's complete button: the buyer ends its buyout of this building once the
+		/// buyout's time is over.
+		/// </summary>
+		public void CompleteBuyout()
+		{
+			var buyout = Session.current.buyouts.GetLatestBuyoutModel(buildingModel);
+			if (buyout == null || buyout.completedAt > TimeProvider.time) return;
+			if (!buyout.GetUser(facade.currentUser.buildings).IsSameUser(facade.currentUser)) return;
+			facade.currentUser.BuyoutComplete(buyout);
+		}
+
+		/// <summary>
+		/// The buyout bar's buyout button: the owner of this building ends the buyout another
+		/// user runs on it once the buyout's time is over.
+		/// </summary>
+		public void CompleteBuyoutOtherUser()
+		{
+			var buyout = Session.current.buyouts.GetLatestBuyoutModel(buildingModel);
+			if (buyout == null || buyout.completedAt > TimeProvider.time) return;
+			if (!buildingModel.IsOwned(facade.currentUser)) return;
+			facade.currentUser.BuyoutComplete(buyout);
+		}
 	}
 }

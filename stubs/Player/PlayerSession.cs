@@ -492,6 +492,9 @@ namespace PlayerStandIn
 			var roots = new List<GameObject>();
 			if (TopPanel() != null) roots.Add(TopPanel().gameObject);
 			if (GameUI.Instance != null && GameUI.Instance.gameObject.activeInHierarchy) roots.Add(GameUI.Instance.gameObject);
+			// And the bars over the selected building (a buyout's), whose buttons send the building their messages.
+			var selected = SingletonBehaviour<GridInput>.Instance != null ? SingletonBehaviour<GridInput>.Instance.lastSelectedBuilding : null;
+			if (selected != null) roots.Add(selected.gameObject);
 			const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			foreach (var script in roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>()))
 			{

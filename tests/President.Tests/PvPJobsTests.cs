@@ -11,7 +11,7 @@ using static President.Tests.PlayerDriver;
 namespace President.Tests
 {
 	// The PvP jobs (issue 14, item 4, second half) through the start (stubs/Player), as a player types them: the
-	// deck, matchmaking, a match and its results. The server stand-in fills the other side of a match as a game
+	// deck, matchmaking, a match (a buyout of a rival's building in it) and its results. The server stand-in fills the other side of a match as a game
 	// server would (stubs/Server/MatchEndpoints.cs): the opponent is the most recently seen other player, or a rival
 	// made from the data files; its tournament's match lasts 20 s. Decks hold the buildings with a "stockCost"
 	// (building.json) up to the capacity /user-matchings/stock-capacity answers.
@@ -25,8 +25,14 @@ namespace President.Tests
 			var data = NewDataFolder();
 			try
 			{
-				using (var player = NewPlayerInCity(data))
+				using (var created = NewPlayerInCity(data)) created.Quit();
+				// The first start's tutorial (another job) counts as done: a tap in the match selects a building.
+				var record = Record(data);
+				record["scenes"] = new JsonArray();
+				File.WriteAllText(RecordFile(data), record.ToJsonString());
+				using (var player = new PlayerProcess(data))
 				{
+					Expect(player, "state: InGameState", CloseLoginBonus);
 					// The deck: two buildings of the city set into it from the tournament list's deck button.
 					player.Send("OnBattle");
 					Expect(player, "state: MatchingState");
@@ -52,6 +58,32 @@ namespace President.Tests
 					Expect(player, "state: InGameState");
 					WaitLog(data, "deck of user \\d+ for tournament 1: 2 buildings", 1);
 					WaitLog(data, "POST /ajax/user-multi-areas/show", 1);
+
+					// A buyout: the rival's shop (its building-7, beside the player's city) is selected and bought from the
+					// info window's buyout button (ShowNpcPurchase) for 400 coins; once its 2 s are over, the complete
+					// button of the bar over the shop hands it to the player.
+					var before = Status(player);
+					var clock = Stopwatch.StartNew();
+					while (Status(player)["selected"] != "rival-building-7")
+					{
+						Assert.True(clock.Elapsed < Wait, "the rival's shop not selected in:\n" + string.Join("\n", player.transcript));
+						player.Send("tap 40 14");
+						Thread.Sleep(500);
+					}
+					player.Send("ShowNpcPurchase");
+					player.Send("OnYes");
+					WaitLog(data, "Buyout_create from user", 1);
+					System.Collections.Generic.Dictionary<string, string> after;
+					while ((after = Status(player))["buildings"] == before["buildings"])
+					{
+						Assert.True(clock.Elapsed < Wait, "no buyout completed in:\n" + string.Join("\n", player.transcript));
+						player.Send("press CompleteButton");
+						Thread.Sleep(500);
+					}
+					Assert.Equal(int.Parse(before["buildings"]) + 1, int.Parse(after["buildings"]));
+					Assert.Equal(int.Parse(before["coin"]) - 400, int.Parse(after["coin"]));
+					WaitLog(data, "Buyout_complete from user", 1);
+					if (!player.transcript.Contains("alert: BUYOUT_SUCCESS_LOG")) Expect(player, "alert: BUYOUT_SUCCESS_LOG");
 
 					// The match ends: the results are asked for, shown, and the player goes home.
 					Expect(player, "state: ResultState");

@@ -108,6 +108,9 @@ namespace UnityEngine {
 					if (!typeof(Object).IsAssignableFrom(fieldType)) {
 						var value = field.GetValue(target);
 						if (value == null) field.SetValue(target, value = Empty(fieldType));
+						// The editor wired each slot of an array of engine objects that the script sizes itself.
+						if (value is Object[] slots && !fieldType.GetElementType().IsAbstract)
+							for (var i = 0; i < slots.Length; i++) if (slots[i] == null) slots[i] = Make(fieldType.GetElementType(), field.Name + i, owner);
 						// Unity serializes nested classes a few levels deep, not through cycles.
 						if (value != null && depth < 7 && IsSerializableClass(value.GetType())) Fill(value, value.GetType(), depth + 1, within, owner);
 						continue;
