@@ -31,6 +31,7 @@ namespace President.Grid
 		[SerializeField] private AnimationCurve m_holdScaleAnimation = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1.1f));
 		[SerializeField] private BuildingParameters m_buildingParameters = new BuildingParameters();
 		[SerializeField] private GameObject m_goldUseEffectPrefab;
+		[SerializeField] private SurpriseGoldMine m_goldMinePrefab;
 
 		private readonly Dictionary<IBuildingModel, Building> m_views = new Dictionary<IBuildingModel, Building>();
 		private readonly Dictionary<long, global::Grid> m_grids = new Dictionary<long, global::Grid>();
@@ -249,6 +250,10 @@ namespace President.Grid
 				{
 					m_session.user.OnEvent -= HandleUserEvent;
 				}
+				if (m_session.surpriseObject != null)
+				{
+					Destroy(m_session.surpriseObject.gameObject);
+				}
 			}
 
 			this.State().Leave();
@@ -336,6 +341,20 @@ namespace President.Grid
 		{
 			if (!m_initialized || !m_valid || m_session == null) return;
 			SyncViews();
+			PlaceSurprise();
+		}
+
+		/// <summary>
+		/// The session's surprise stands in the city as its gold mine until it is opened (a match
+		/// has none).
+		/// </summary>
+		private void PlaceSurprise()
+		{
+			var surprise = m_session.surprise;
+			if (surprise == null || surprise.isOpened || m_session.isMulti || m_session.surpriseObject != null || m_goldMinePrefab == null) return;
+			var mine = (SurpriseGoldMine)Instantiate(m_goldMinePrefab);
+			mine.transform.parent = transform;
+			m_session.surpriseObject = mine;
 		}
 
 		/// <summary>

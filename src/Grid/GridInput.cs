@@ -503,6 +503,7 @@ namespace President.Grid
 			var mobs = MobController.Instance;
 			if (mobs != null) candidates.AddRange(mobs.mobs.Cast<MonoBehaviour>());
 			candidates.AddRange(UnityEngine.Object.FindObjectsOfType<Visitor>().Cast<MonoBehaviour>());
+			if (facade.session != null && facade.session.surpriseObject != null) candidates.Add(facade.session.surpriseObject);
 
 			foreach (var c in candidates)
 			{
@@ -525,6 +526,12 @@ namespace President.Grid
 			if (mob != null)
 			{
 				mob.Tap();
+				return;
+			}
+			var mine = character as SurpriseGoldMine;
+			if (mine != null)
+			{
+				mine.Tap();
 				return;
 			}
 			var visitor = character as Visitor;

@@ -49,5 +49,28 @@ namespace President.Grid
 			if (m_mob) m_mob.OnMessageClosed();
 			Destroy(gameObject);
 		}
+
+		/// <summary>The visit a friend's townsperson invites to (TravelMobMessageState takes it).</summary>
+		public void OnTravel()
+		{
+			Emit(MobController.MobEvent.Type.TRAVEL);
+		}
+
+		/// <summary>The match a friend's townsperson challenges to.</summary>
+		public void OnChallenge()
+		{
+			Emit(MobController.MobEvent.Type.CHALLENGE);
+		}
+
+		/// <summary>The hunt helper's call to the friends (HuntHelpMobMessageState takes it).</summary>
+		public void OnHuntHelp()
+		{
+			Emit(MobController.MobEvent.Type.HUNT_HELP);
+		}
+
+		private void Emit(MobController.MobEvent.Type type)
+		{
+			if (!m_closed && m_mob) MobController.Instance.Emit(m_mob, type);
+		}
 	}
 }

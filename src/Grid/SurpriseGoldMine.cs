@@ -5,10 +5,10 @@ namespace President.Grid
 {
 	/// <summary>
 	/// The gold mine a surprise raises in the city. While it is in the scene it is the session's
-	/// surprise object: it stands on the cell the surprise names, the players' taps dig it, and it
-	/// goes away once the surprise has no digs left.
+	/// surprise object: it stands on the cell the surprise names and the players' taps dig it. Dug
+	/// out, its chest is tapped open for the surprise's rewards, and the mine goes away.
 	/// </summary>
-	public class SurpriseGoldMine : MonoBehaviour
+	public class SurpriseGoldMine : MonoBehaviour, ITapHandler
 	{
 		void Start()
 		{
@@ -17,12 +17,27 @@ namespace President.Grid
 			transform.position = GridFacade.GridToWorld(GetPosition(session.surprise.position));
 		}
 
+		void Update()
+		{
+			var session = Session.current;
+			if (session == null || session.surprise == null || session.surprise.isOpened)
+			{
+				Destroy(gameObject);
+			}
+		}
+
 		void OnDestroy()
 		{
 			if (Session.current != null && Session.current.surpriseObject == this)
 			{
 				Session.current.surpriseObject = null;
 			}
+		}
+
+		bool ITapHandler.RespondTo()
+		{
+			var session = Session.current;
+			return session != null && session.surprise != null && !session.surprise.isOpened;
 		}
 
 		/// <summary>
@@ -37,15 +52,36 @@ namespace President.Grid
 		}
 
 		/// <summary>
-		/// The players have tapped the mine totalCount times in all.
+		/// A tap digs once while digs are left; then it opens the chest. The player taps in the
+		/// city of its owner.
+		/// </summary>
+		public void Tap()
+		{
+			var facade = SingletonBehaviour<GridFacade>.Instance;
+			var surprise = Session.current.surprise;
+			if (surprise.remainingCount > 0)
+			{
+				facade.loginUser.SurpriseObjectTapped(surprise.id, facade.currentUser.id, 1);
+			}
+			else if (surprise.isCompleted)
+			{
+				facade.loginUser.OnOpenSurprise(surprise.id, facade.currentUser.id);
+			}
+		}
+
+		/// <summary>
+		/// The players have tapped the mine totalCount times in all. A count below the one known is
+		/// a tap the server has not counted yet. The tap that digs it out completes the surprise.
 		/// </summary>
 		public void OnAction(int userId, int totalCount)
 		{
 			var surprise = Session.current.surprise;
+			if (totalCount < surprise.totalCount) return;
 			surprise.OnAction(totalCount);
-			if (surprise.maxCount - surprise.totalCount <= 0)
+			if (surprise.maxCount - surprise.totalCount <= 0 && !surprise.isCompleted)
 			{
-				Destroy(gameObject);
+				var facade = SingletonBehaviour<GridFacade>.Instance;
+				facade.loginUser.OnCompleteSurprise(surprise.id, facade.currentUser.id);
 			}
 		}
 	}

@@ -35,6 +35,11 @@ namespace President.Models
 			get { return m_seed; }
 		}
 
+		public string buildingHash
+		{
+			get { return m_buildingHash; }
+		}
+
 		public override BuildingModel building
 		{
 			get { return Session.current != null ? Session.current.buildings.GetByHash(m_buildingHash) : null; }

@@ -1902,14 +1902,19 @@ namespace President.Models
 		#region Happenings and buyout
 
 		/// <summary>
-		/// The happening under way here, while the session still runs it.
+		/// The happening under way here, while the session still runs it; one the login brought is
+		/// found by this building's hash.
 		/// </summary>
 		public HappeningModel happening {
 			get {
-				if (m_happening == null || Session.current == null) {
+				var happenings = Session.current != null ? Session.current.happenings : null;
+				if (happenings == null) {
 					return null;
 				}
-				return Session.current.happenings.Contains(m_happening) ? m_happening : null;
+				if (m_happening == null || !happenings.Contains(m_happening)) {
+					m_happening = happenings.OfType<BuildingHappeningModel>().FirstOrDefault(x => x.buildingHash == hash);
+				}
+				return m_happening;
 			}
 		}
 

@@ -140,6 +140,14 @@ namespace President.Models
 		}
 
 		/// <summary>
+		/// A staff member comes to help against the trouble.
+		/// </summary>
+		public void Support(StaffDef staff)
+		{
+			m_supportStaff = staff != null ? staff.Reference : null;
+		}
+
+		/// <summary>
 		/// The trouble loses hit points; it never goes below zero.
 		/// </summary>
 		public void Damage(int value)

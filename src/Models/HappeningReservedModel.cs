@@ -44,6 +44,14 @@ namespace President.Models
 			get { return m_userHappeningId; }
 		}
 
+		/// <summary>
+		/// Picks the trouble's random choices (the building it breaks out in).
+		/// </summary>
+		public int seed
+		{
+			get { return m_seed; }
+		}
+
 		public HappeningParamDef happening
 		{
 			get { return m_happening.Value; }

@@ -5,8 +5,9 @@ using President.Grid;
 namespace President.Models
 {
 	/// <summary>
-	/// Skill that sends help to the happenings in reach of a building. The happenings it helps are
-	/// fixed when the skill is used; how each one ends comes with the happening's own actions.
+	/// Skill that sends help to the happenings in reach of a building: the skill's staff member
+	/// supports each of them. The happenings it helps are fixed when the skill is used; how each
+	/// one ends comes with the happening's own actions.
 	/// </summary>
 	[PresidentAction(ActionType.BuildingSkill_happeningSupport)]
 	[MultiPlayAction(false)]
@@ -29,6 +30,10 @@ namespace President.Models
 				.ToList();
 
 			var building = GetValue(user.buildings);
+			foreach (var target in targets)
+			{
+				target.happening.Support(building.def.activeSkill.descDef.staff);
+			}
 			building.SetActiveSkillCoolTimeStart(time);
 			user.Emit(UserModel.EventType.SKILL_INVOKE, new SkillInvokeContext(building, targets));
 			currentSession.SetDirty();

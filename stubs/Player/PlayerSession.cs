@@ -306,11 +306,20 @@ namespace PlayerStandIn
 				balloon.Value.Key.Invoke(balloon.Value.Value, null);
 				return;
 			}
+			// The buttons of a townsperson's open message (OnTravel, ...).
+			var talk = MobController.Instance != null ? MobController.Instance.mobs.Where(m => m).Select(m => m.mobMessage).FirstOrDefault(m => m) : null;
+			message = talk == null ? null : MobMessageButtons().FirstOrDefault(m => m.Name == line);
+			if (message != null)
+			{
+				message.Invoke(talk, null);
+				return;
+			}
 
 			var known = Contexts().SelectMany(Commands).ToList();
 			if (top != null) known.AddRange(Messages(top).Select(m => m.Name));
 			if (hud != null) known.AddRange(HudMessages().Select(m => m.Name));
 			if (selected != null) known.AddRange(BalloonMessages(selected).Select(m => m.Value.Key.Name));
+			if (talk != null) known.AddRange(MobMessageButtons().Select(m => m.Name));
 			known = known.Distinct().ToList();
 			known.Add("tap X Y");
 			known.Add("type TEXT");
@@ -356,11 +365,13 @@ namespace PlayerStandIn
 			var grid = SingletonBehaviour<GridFacade>.Instance != null ? SingletonBehaviour<GridFacade>.Instance.GetCurrentState() : null;
 			var input = SingletonBehaviour<GridInput>.Instance;
 			var selected = input != null && input.selectedBuilding != null && input.selectedBuilding.buildingModel != null ? input.selectedBuilding.buildingModel.hash : "none";
-			m_out.WriteLine(string.Format("status: coin={0} gold={1} point={2} level={3} buildings={4} storage={5} panel={6} items={7} grid={8} selected={9} people={10} user={11}",
+			// The surprise's gold mine: the digs left (0: its chest), none without one.
+			var surprise = session.surpriseObject != null ? ((int)session.surprise.remainingCount).ToString(CultureInfo.InvariantCulture) : "none";
+			m_out.WriteLine(string.Format("status: coin={0} gold={1} point={2} level={3} buildings={4} storage={5} panel={6} items={7} grid={8} selected={9} people={10} user={11} surprise={12}",
 				user.coin, user.gold, user.battlePoint, user.level != null ? user.level.value : 0,
 				session.buildings.Count(b => b.IsOwned(user)), user.storageBuildings.Sum(b => (int)b.count),
 				top != null ? NameOf(top) : "none", user.items.GetAll().Sum(i => (int)i.count), grid != null ? grid.GetType().Name : "none", selected,
-				user.population.currentPeople, user.id));
+				user.population.currentPeople, user.id, surprise));
 		}
 
 		// The lists of rows the topmost panel shows ("rows": each list and its count), and a tap on a row's button
@@ -560,6 +571,11 @@ namespace PlayerStandIn
 				.OrderBy(m => m.Name, StringComparer.Ordinal)
 				.Select(m => (KeyValuePair<MethodInfo, Component>?)new KeyValuePair<MethodInfo, Component>(m, handler)));
 			return own.Concat(handlers);
+		}
+
+		static IEnumerable<MethodInfo> MobMessageButtons()
+		{
+			return typeof(MobMessage).GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Where(IsButtonMessage);
 		}
 
 		static bool IsButtonMessage(MethodInfo method)

@@ -387,6 +387,7 @@ namespace ServerStandIn {
 				ProgressEndpoints.Apply(r, posted);
 			});
 			EconomyEndpoints.Reply(server, call, posted);
+			ProgressEndpoints.Reply(call, posted);
 			return PlainTree.Dic();
 		}
 

@@ -264,6 +264,10 @@ namespace ServerStandIn {
 		static Dictionary<string, object> MultiLogin(GameServer server, Room room) {
 			var tree = Endpoints.LoginTree(server, room.player);
 			tree.Remove("missions");
+			tree.Remove("hunt");
+			tree.Remove("surprise");
+			tree["reservedHappenings"] = new List<object>();
+			tree["happenings"] = new List<object>();
 			var rivalCity = Endpoints.City(room.rival);
 			foreach (Dictionary<string, object> area in (List<object>)rivalCity["areas"]) {
 				area["hash"] = "rival-" + area["hash"];

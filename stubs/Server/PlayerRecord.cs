@@ -62,6 +62,13 @@ namespace ServerStandIn {
 		public List<int> pictureBookRewards { get; set; } = new List<int>();
 		public List<int> finishedScenes { get; set; } = new List<int>();  // the scenes the player completed
 		public HuntRecord hunt { get; set; }        // the hunt going on in the player's city (/hunt/create), null when none
+		// The troubles the server has in store for the city (HappeningReservedModel, from login.json), and those
+		// under way in its buildings (BuildingHappeningModel): a reserve breaks out with Happening_create and ends
+		// with Happening_complete.
+		public JsonArray reservedHappenings { get; set; } = new JsonArray();
+		public JsonArray happenings { get; set; } = new JsonArray();
+		// The surprise in the player's city (SurpriseModel, from login.json): its taps counted, "opened" once opened.
+		public JsonObject surprise { get; set; }
 		// The settings of /user-settings/* (SettingEndpoints); the parental lock's password as a hash, null when off.
 		public bool enablePush { get; set; }
 		public bool enablePushPvp { get; set; }
@@ -89,16 +96,18 @@ namespace ServerStandIn {
 		public JsonNode progresses { get; set; }
 	}
 
-	// A hunt: the prey is tapped maxCount times; the last tap completes it.
+	// A hunt: the prey is tapped maxCount times; the last tap completes it. The login gives it while it goes on.
 	sealed class HuntRecord {
 		public int id { get; set; }
 		public int maxCount { get; set; }
 		public int count { get; set; }
+		public bool open { get; set; }              // friends were asked to help (Hunt_send)
 	}
 
 	sealed class ItemCount {
 		public int itemId { get; set; }
 		public int count { get; set; }
+		public bool open { get; set; }              // friends were asked to help (Hunt_send)
 	}
 
 	sealed class PresentRecord {

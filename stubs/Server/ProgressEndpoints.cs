@@ -35,13 +35,18 @@ namespace ServerStandIn {
 		const int HUNT_COMPLETE_REWARD = 100;
 
 		static object CreateHunt(GameServer server, PlayerRecord player, int huntId) {
-			var head = ((JsonArray)player.city["buildings"]).FirstOrDefault(b => (int)b["buildingId"] == 1);
 			server.records.Update(player, r => r.hunt = new HuntRecord { id = huntId, maxCount = HUNT_TAPS });
+			return Hunt(player);
+		}
+
+		// The record's hunt (HuntingModel), the prey in the headquarters.
+		static Dictionary<string, object> Hunt(PlayerRecord player) {
+			var head = ((JsonArray)player.city["buildings"]).FirstOrDefault(b => (int)b["buildingId"] == 1);
 			var coin = PlainTree.Dic("type", "COIN", "value", (long)HUNT_REWARD);
-			return PlainTree.Dic("id", (long)huntId, "ownerId", (long)player.userId, "buildingHash", head != null ? (string)head["hash"] : null,
-				"maxCount", (long)HUNT_TAPS, "currentCount", 0L, "rewards", Enumerable.Range(0, HUNT_TAPS).Select(i => PlainTree.Copy(coin)).ToList(),
+			return PlainTree.Dic("id", (long)player.hunt.id, "ownerId", (long)player.userId, "buildingHash", head != null ? (string)head["hash"] : null,
+				"maxCount", (long)player.hunt.maxCount, "currentCount", (long)player.hunt.count, "rewards", Enumerable.Range(0, player.hunt.maxCount).Select(i => PlainTree.Copy(coin)).ToList(),
 				"completeRewards", new List<object> { PlainTree.Dic("type", "COIN", "value", (long)HUNT_COMPLETE_REWARD) },
-				"characterImage", "", "completeTitle", "", "isOpen", false, "expiredAt", PlainTree.UnixSeconds(DateTime.UtcNow.AddDays(1)));
+				"characterImage", "", "completeTitle", "", "isOpen", player.hunt.open, "expiredAt", PlainTree.UnixSeconds(DateTime.UtcNow.AddDays(1)));
 		}
 
 		// The picture book (one capture event): a page for each townsperson with a rewarded message, the times the
@@ -89,15 +94,24 @@ namespace ServerStandIn {
 				"targets", items);
 		}
 
-		// A new player starts with the scenes of login.json's "scenes" still to run.
+		// A new player starts with the scenes of login.json's "scenes" still to run, its "reservedHappenings" and its
+		// "surprise".
 		public static void NewPlayer(GameServer server, PlayerRecord record) {
 			var template = (Dictionary<string, object>)server.data.Template("login");
 			record.scenes = ((List<object>)template["scenes"]).Select(id => (int)PlainTree.Long(id)).ToList();
+			record.reservedHappenings = (JsonArray)JsonNode.Parse(PlainTree.ToJson(template["reservedHappenings"]));
+			if (template.TryGetValue("surprise", out var surprise) && surprise != null) record.surprise = (JsonObject)JsonNode.Parse(PlainTree.ToJson(surprise));
 		}
 
-		// The record's part of SingleLoginModel: its missions and the scenes it has not finished.
+		// The record's part of SingleLoginModel: its missions, the scenes it has not finished and the hunt going on.
 		public static void Login(GameServer server, PlayerRecord player, Dictionary<string, object> tree) {
 			tree["missions"] = Missions(server, player);
+			if (player.hunt != null) tree["hunt"] = Hunt(player);
+			tree["reservedHappenings"] = PlainTree.FromNode(player.reservedHappenings);
+			tree["happenings"] = PlainTree.FromNode(player.happenings);
+			// The surprise until it is opened (SurpriseModel).
+			tree.Remove("surprise");
+			if (player.surprise != null && !(bool)(player.surprise["opened"] ?? false)) tree["surprise"] = PlainTree.FromNode(player.surprise);
 			tree["scenes"] = player.scenes.Concat(LevelScenes(server, player)).Distinct().Select(id => (object)(long)id).ToList();
 		}
 
@@ -111,10 +125,13 @@ namespace ServerStandIn {
 		}
 
 		// List<MissionModel>: every mission of the table the player has not finished, accepted or not, with the
-		// progress the client last sent.
+		// progress the client last sent. A row whose townsperson brings a visit or a challenge (balloonType TRAVEL,
+		// CHALLENGE) is a friend's invitation (the polling's events), not the player's own mission.
 		public static List<object> Missions(GameServer server, PlayerRecord player) {
 			var result = new List<object>();
 			foreach (Dictionary<string, object> row in server.data.Rows("mission")) {
+				var balloon = row.GetValueOrDefault("balloonType");
+				if (balloon != null && (PlainTree.Long(balloon) == (long)President.Models.Defs.FeelingType.TRAVEL || PlainTree.Long(balloon) == (long)President.Models.Defs.FeelingType.CHALLENGE)) continue;
 				var id = (int)PlainTree.Long(row["id"]);
 				var own = player.missions.FirstOrDefault(m => m.missionId == id);
 				if (own != null && own.finished) continue;
@@ -151,6 +168,31 @@ namespace ServerStandIn {
 						rewardType = "COIN", amount = HUNT_COMPLETE_REWARD, createdAt = DateTime.UtcNow,
 					});
 					break;
+				case "Happening_create":
+					// The reserve breaks out in the building.
+					var id = PlainTree.Long(action.GetValueOrDefault("userHappeningId"));
+					var reserve = record.reservedHappenings.FirstOrDefault(h => (long)h["userHappeningId"] == id);
+					if (reserve == null) break;
+					record.reservedHappenings.Remove(reserve);
+					record.happenings.Add(new JsonObject {
+						["happeningType"] = "BUILDING", ["userHappeningId"] = id, ["happeningParamId"] = PlainTree.Long(action.GetValueOrDefault("happeningParamId")),
+						["startedAt"] = PlainTree.Long(action.GetValueOrDefault("time")), ["seed"] = PlainTree.Long(action.GetValueOrDefault("seed")),
+						["buildingHash"] = PlainTree.Str(action.GetValueOrDefault("hash")), ["rewards"] = reserve["rewards"]?.DeepClone() });
+					break;
+				case "Happening_complete":
+					var done = record.happenings.FirstOrDefault(h => (long)h["userHappeningId"] == PlainTree.Long(action.GetValueOrDefault("userHappeningId")));
+					if (done != null) record.happenings.Remove(done);
+					break;
+				case "Surprise_tap":
+					if (record.surprise != null) record.surprise["totalCount"] = (long)record.surprise["totalCount"] + PlainTree.Long(action.GetValueOrDefault("count"));
+					break;
+				case "Surprise_open":
+					if (record.surprise != null) record.surprise["opened"] = true;
+					break;
+				case "Hunt_send":
+					// Friends were asked to help.
+					if (record.hunt != null) record.hunt.open = true;
+					break;
 				case "Mission_start":
 					Mission(record, action).started = true;
 					Progress(record, action);
@@ -168,6 +210,26 @@ namespace ServerStandIn {
 					record.levelId = Math.Max(record.levelId, (int)PlainTree.Long(action.GetValueOrDefault("levelId")));
 					break;
 				}
+			}
+		}
+
+		// What the server fills in of the posted surprise actions, sent back as its own actions: the taps of all
+		// (Surprise_tap's totalCount), the chest's time and rewards (Surprise_complete), the rewards opened
+		// (Surprise_open): the surprise's defaultReward. Called after Apply.
+		public static void Reply(Call call, object posted) {
+			var actions = posted is Dictionary<string, object> data && data.TryGetValue("actions", out var list) ? list as List<object> : null;
+			var surprise = call.record.surprise;
+			if (actions == null || surprise == null) return;
+			foreach (var action in actions.OfType<Dictionary<string, object>>()) {
+				var type = PlainTree.Str(action.GetValueOrDefault("action"));
+				if (type != "Surprise_tap" && type != "Surprise_complete" && type != "Surprise_open") continue;
+				var reply = (Dictionary<string, object>)PlainTree.Copy(action);
+				reply["actionHash"] = Guid.NewGuid().ToString("N");
+				if (type == "Surprise_tap") reply["totalCount"] = (long)surprise["totalCount"];
+				if (type == "Surprise_complete") reply["expire"] = PlainTree.UnixSeconds(DateTime.UtcNow.AddSeconds((long)surprise["duration"]));
+				if (type != "Surprise_tap") reply["rewards"] = new List<object> { PlainTree.FromNode(surprise["defaultReward"]) };
+				if (call.actions == null) call.actions = new List<object>();
+				call.actions.Add(reply);
 			}
 		}
 

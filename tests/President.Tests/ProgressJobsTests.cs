@@ -16,7 +16,8 @@ namespace President.Tests
 	// the review prompt (constant.json's requestReviewLevel), the townsperson who comes at level 2 with a rewarded
 	// message (mob 31 of mob-master.json), the picture book of the townspeople met and its reward, the city log, the
 	// rankings and their rewards (and the week's result at the next login), the web pages and the screenshot share
-	// (both end at the device: the browser, an SNS app that is not installed).
+	// (both end at the device: the browser, an SNS app that is not installed); the surprise's gold mine, the hunt's
+	// helper and a trouble with its fire station (issue 21, jobs 4 to 6).
 	public class ProgressJobsTests
 	{
 		static readonly TimeSpan Wait = TimeSpan.FromSeconds(40);
@@ -29,8 +30,22 @@ namespace President.Tests
 			{
 				using (var player = StartInCity(data))
 				{
-					// A park (row 5 of the shop, 50 coins) next to the headquarters: once built, its 50 people reach level 2.
+					// The login's surprise (login.json) shows its gold mine at cell 26,4: three taps dig it out, each
+					// counted by the server; the fourth opens its chest, whose 200 coins come with the server's answer.
 					var coin = int.Parse(Status(player)["coin"]);
+					Assert.Equal("3", Status(player)["surprise"]);
+					foreach (var left in new[] { "2", "1", "0" })
+					{
+						player.Send("tap 26 4");
+						WaitStatus(player, s => s["surprise"] == left);
+					}
+					player.Send("tap 26 4");
+					WaitStatus(player, s => s["surprise"] == "none" && int.Parse(s["coin"]) == coin + 200);
+					Assert.Equal(3, Actions(data).Count(a => a == "Surprise_tap"));
+					WaitRecord(data, r => (bool?)r["surprise"]["opened"] == true, "the surprise opened");
+
+					// A park (row 5 of the shop, 50 coins) next to the headquarters: once built, its 50 people reach level 2.
+					coin = int.Parse(Status(player)["coin"]);
 					player.Send("OnShop");
 					Expect(player, "panel: BuildPanel");
 					WaitRows(player, "BuildingList", 6);
@@ -178,6 +193,8 @@ namespace President.Tests
 				var weekAgo = DateTime.UtcNow.AddDays(-7).ToString("o");
 				record["lastLoginAt"] = weekAgo;
 				record["createdAt"] = weekAgo;
+				// A hunt is on again, as /hunt/create leaves it in the record: the login brings it.
+				record["hunt"] = JsonNode.Parse("{\"id\": 1, \"maxCount\": 2, \"count\": 0}");
 				File.WriteAllText(RecordFile(data), record.ToJsonString());
 				using (var player = new PlayerProcess(data))
 				{
@@ -192,6 +209,54 @@ namespace President.Tests
 					Expect(player, "panel: PlayerRankingPanel");
 					player.Send("RequestClose");
 					Expect(player, "state: InGameState");
+
+					// During the hunt its helper (mob 90) stands at the headquarters: its balloon asks to call the friends,
+					// and the call goes out (Hunt_send).
+					TapMob(player, 90, () => player.transcript.Contains("state: HuntHelpMobMessageState"));
+					player.Send("OnHuntHelp");
+					Expect(player, "alert: HUNT_HELP_MESSAGE");
+					WaitRecord(data, r => (bool)r["hunt"]["open"], "the friends called for the hunt");
+					Assert.DoesNotContain(Mobs(player), m => m.id == 90);
+
+					// Level 2 sets the city's troubles off (constant.json's happeningTriggerLevelId): at the login the fire
+					// the server reserved (login.json) breaks out in the house by the road.
+					WaitRecord(data, r => ((JsonArray)r["happenings"]).Any(h => (string)h["buildingHash"] == "building-6"), "the fire in the house");
+					Assert.Empty((JsonArray)Record(data)["reservedHappenings"]);
+					// Tapped, the house tells of its fire; its shop button opens the shop on the fire station, which is put
+					// beside the house and built.
+					Select(player, "10 12", "building-6");
+					player.Send("OnBadStatusShop");
+					Expect(player, "state: ShopState");
+					Expect(player, "panel: BuildPanel");
+					WaitRows(player, "BuildingList", 8);
+					var station = Enumerable.Range(0, Rows(player, "BuildingList")).First(i => Answer(player, "row BuildingList " + i + " name", "row: ").EndsWith("=Fire Station"));
+					player.Send("row BuildingList " + station + " OnClick");
+					WaitStatus(player, s => s["grid"] == "BuildingPlotter");
+					player.Send("tap 9 12");
+					Thread.Sleep(500);
+					player.Send("press Attept");
+					var fireStation = WaitStatus(player, s => s["grid"] == "GridViewer" && s["selected"] != "none")["selected"];
+					var built = Stopwatch.StartNew();
+					while (!Actions(data, "Building_complete").Any(a => (string)a["hash"] == fireStation))
+					{
+						Assert.True(built.Elapsed < Wait, "the fire station is not built");
+						player.Send("Complete");
+						Thread.Sleep(1000);
+					}
+					// Its skill sends its fire chief to the fire: supported, the fire loses its hit points and is put out,
+					// its end is shown and its 300 coins come.
+					var coin = int.Parse(Status(player)["coin"]);
+					Select(player, "9 12", fireStation);
+					player.Send("UseActiveSkill");
+					WaitStatus(player, s => s["grid"] == "ActiveSkillViewer");
+					player.Send("OnUse");
+					Expect(player, "state: StaffInvokeEffectState");
+					Expect(player, "state: HappeningCompleteState");
+					Expect(player, "panel: HappeningCompletePanel");
+					Repeat(player, "back", "state: InGameState");
+					WaitStatus(player, s => int.Parse(s["coin"]) == coin + 300);
+					WaitRecord(data, r => ((JsonArray)r["happenings"]).Count == 0, "the fire put out");
+					Assert.Contains("Happening_complete", Actions(data));
 					player.Quit();
 				}
 			}

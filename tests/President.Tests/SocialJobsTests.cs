@@ -12,7 +12,8 @@ namespace President.Tests
 {
 	// The social jobs (issue 14, item 4, first half) through the start (stubs/Player), as a player types them: the
 	// friend list, the search by invite code, follow and unfollow, a visit to a friend's city with a like and a chat
-	// message, block; an attack on a rival city with its result; the owner greeting a visitor. The other player is a
+	// message, the friend's townspeople from the polling (a challenge, an invitation to visit), block; an attack on a
+	// rival city with its result; the owner greeting a visitor. The other player is a
 	// second record on the same server (the server's data holding another city): a copy of the new player's record
 	// under user id 2, "Friend"; for the greeting, a second player running against the first one's server.
 	public class SocialJobsTests
@@ -96,6 +97,27 @@ namespace President.Tests
 					// The next poll brings the followed friend's open mission: its townsperson comes to the city.
 					player.Send("idle 31");
 					WaitMob(player, 22);
+					// The friend's challenge comes with the next poll (mission 5's townsperson): its balloon offers the
+					// match, which opens the matchmaking.
+					player.Send("idle 31");
+					TapMob(player, 24, "state: TravelMobMessageState");
+					player.Send("OnChallenge");
+					Expect(player, "state: MatchingState");
+					player.Send("back");
+					Expect(player, "state: InGameState");
+					// Then the friend's invitation (mission 4's townsperson): its balloon offers the visit to the friend.
+					player.Send("idle 31");
+					TapMob(player, 23, "state: TravelMobMessageState");
+					var visits = Requests(data).Count(l => l == "POST /ajax/users/show-friend");
+					player.Send("OnTravel");
+					Expect(player, "state: VisitFriendConnectionState");
+					Expect(player, "state: ShowLoginState");
+					Expect(player, "state: InGameState");
+					Assert.Equal(visits + 1, Requests(data).Count(l => l == "POST /ajax/users/show-friend"));
+					player.Send("OnHome");
+					Expect(player, "state: ConfirmReturnToSingleState");
+					player.Send("Ok");
+					Expect(player, "state: InGameState", CloseLoginBonus);
 
 					// Block the friend from the list: asked first, then gone from the follows.
 					player.Send("OnFriend");
@@ -264,7 +286,8 @@ namespace President.Tests
 			friend["userId"] = 2;
 			friend["name"] = "Friend";
 			friend["log"] = new JsonArray();
-			friend["missions"] = JsonNode.Parse("[{\"missionId\": 3, \"started\": true, \"finished\": false}]");
+			// The friend's open missions with a townsperson: the secretary's, a challenge and an invitation to visit.
+			friend["missions"] = JsonNode.Parse("[{\"missionId\": 3, \"started\": true, \"finished\": false}, {\"missionId\": 5, \"started\": true, \"finished\": false}, {\"missionId\": 4, \"started\": true, \"finished\": false}]");
 			File.WriteAllText(Path.Combine(data, "Server", "records", FriendToken + ".json"), friend.ToJsonString());
 			player = new PlayerProcess(data);
 			Expect(player, "state: InGameState", CloseLoginBonus);
@@ -299,6 +322,32 @@ namespace President.Tests
 				Assert.True(clock.Elapsed < Wait, "no mob " + id + " in:\n" + string.Join("\n", player.transcript));
 				Thread.Sleep(500);
 			}
+		}
+
+		// Taps the townsperson of that mob id where it stands until the console shows the line.
+		static void TapMob(PlayerProcess player, int id, string expected)
+		{
+			var clock = Stopwatch.StartNew();
+			while (true)
+			{
+				player.Send("mobs");
+				string line;
+				do line = player.Next(); while (line != null && !line.StartsWith("mobs:"));
+				var mob = line?.Split(' ').FirstOrDefault(m => m.StartsWith(id + "@"));
+				if (mob != null) player.Send("tap " + mob.Substring(mob.IndexOf('@') + 1).TrimEnd('!').Replace(',', ' '));
+				var quiet = Stopwatch.StartNew();
+				while (quiet.Elapsed < TimeSpan.FromSeconds(1.5))
+				{
+					if (player.Next() == expected) return;
+				}
+				Assert.True(clock.Elapsed < Wait, "no \"" + expected + "\" from mob " + id + " in:\n" + string.Join("\n", player.transcript));
+			}
+		}
+
+		// The lines of the server's request log (<data>/Server/requests.log).
+		static List<string> Requests(string data)
+		{
+			return ReadShared(Path.Combine(data, "Server", "requests.log")).Split('\n').Select(l => l.Trim()).ToList();
 		}
 
 		static int[] Follows(string data)
