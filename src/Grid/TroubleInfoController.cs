@@ -94,7 +94,7 @@ namespace President.Grid
 		/// </summary>
 		private void StartReservedTrouble(Session session, UserModel user)
 		{
-			foreach (var reserve in session.reservedHappenings.Where(x => !(x.happening.happeningDef is MonsterHappeningDef)).ToList())
+			foreach (var reserve in session.reservedHappenings.Where(x => x.happening != null && !(x.happening.happeningDef is MonsterHappeningDef)).ToList())
 			{
 				var building = HappeningDef.ChooseHappening(session, reserve.happening.happeningDef, reserve.seed, null, true);
 				if (building == null) continue;
@@ -117,7 +117,7 @@ namespace President.Grid
 			if (Time.time >= m_nextTroubleAt)
 			{
 				m_nextTroubleAt = Time.time + ConstantsDef.Instance.troubleInterval;
-				if (user.level != null && trigger != null && user.level.value >= trigger.value) StartReservedTrouble(session, user);
+				if (!user.isInTutorial && user.level != null && trigger != null && user.level.value >= trigger.value) StartReservedTrouble(session, user);
 			}
 
 			foreach (var happening in session.happenings.OfType<BuildingHappeningModel>().Where(x => x.isSupported && x.building != null).ToList())

@@ -113,7 +113,7 @@ namespace President.Tests
 
 					player.Send("OnShop");
 					Expect(player, "panel: BuildPanel");
-					WaitRows(player, "BuildingList=7");
+					WaitRows(player, "BuildingList=8");
 					player.Send("row BuildingList 6 OnSelect");
 					WaitStatus(player, s => s["grid"] == "BuildingPlotter");
 					player.Send("tap 22 12");
