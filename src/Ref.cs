@@ -8,6 +8,10 @@ namespace President {
 		public Ref() {
 		}
 
+		public Ref(XorInt id) {
+			m_id = id;
+		}
+
 		public int id { get { return m_id; } }
 	}
 }

@@ -20,7 +20,7 @@ namespace President.Models
 			get { return m_expandSize; }
 		}
 
-		protected override PresidentAction CreateAction(BuildingModel target)
+		protected override PresidentAction CreateAction(UserModel user, BuildingModel target)
 		{
 			return new EventPanelBombAction(this, target);
 		}

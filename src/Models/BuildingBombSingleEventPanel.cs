@@ -8,7 +8,7 @@ namespace President.Models
 	{
 		public override EventPanelType type { get { return EventPanelType.BUILDING_BOMB_SINGLE; } }
 
-		protected override PresidentAction CreateAction(BuildingModel target)
+		protected override PresidentAction CreateAction(UserModel user, BuildingModel target)
 		{
 			return new EventPanelBombAction(this, target);
 		}

@@ -23,10 +23,10 @@ namespace President.Models
 		{
 			var targets = EventPanelTargets.GetTargets(user).ToList();
 			if (targets.Count == 0) yield break;
-			yield return CreateAction(targets[UnityEngine.Random.Range(0, targets.Count)]);
+			yield return CreateAction(user, targets[UnityEngine.Random.Range(0, targets.Count)]);
 		}
 
-		protected abstract PresidentAction CreateAction(BuildingModel target);
+		protected abstract PresidentAction CreateAction(UserModel user, BuildingModel target);
 
 		/// <summary>
 		/// The buildings the panel hits when it stops on the target: the target alone.

@@ -10,14 +10,14 @@ namespace President.Models
 	{
 		/// <summary>
 		/// The finished buildings of the players other than the user and the user's team, head
-		/// offices and obstacles left out.
+		/// offices, obstacles, roads, bridges and waterways left out.
 		/// </summary>
 		public static IEnumerable<BuildingModel> GetTargets(UserModel user)
 		{
 			var session = Session.current;
 			if (session == null || user == null) return Enumerable.Empty<BuildingModel>();
 			return session.buildings.Where(x => x.user != null && x.user.id != 0 && !x.user.IsSameUserOrTeam(user)
-				&& x.completed && !x.IsHead() && !(x is BlankBuildingModel)).ToList();
+				&& x.completed && !x.IsHead() && !(x is BlankBuildingModel) && !x.isRoad && !x.isBridge && !x.isWaterway).ToList();
 		}
 
 		/// <summary>

@@ -2,6 +2,7 @@
 // Matchmaking and multiplayer. Matchmaking completes at once: the request that enters a match answers the
 // room, and the realtime channel then pushes MatchingCompleteMsg with a room of the player and an opponent,
 // the most recently seen other player, or a rival made from the data files when the server knows nobody else.
+// The match's login carries the event panels and the start's instructions of Data/multi-login.json.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +20,7 @@ namespace ServerStandIn {
 		// The opponent's city lies beside the player's in a multiplayer area.
 		const int RIVAL_OFFSET_X = 30;
 		// A match of the stand-in's tournament lasts this long (seconds): short, so that a run sees it end.
-		const long MATCH_SECONDS = 20;
+		const long MATCH_SECONDS = 35;
 		// The stock cost a deck may hold (building.json "stockCost").
 		const long DECK_CAPACITY = 5;
 
@@ -62,7 +63,12 @@ namespace ServerStandIn {
 			map["/ajax/user-matchings/show"] = call => Match(server, RoomOf(call.Player()));
 			map["/ajax/user-matchings/refresh"] = call => Match(server, RoomOf(call.Player()));
 			map["/ajax/multi-areas/show"] = call => RoomTree(RoomOf(call.Player()));
-			map["/ajax/user-multi-areas/show"] = call => MultiLogin(server, RoomOf(call.Player()));
+			map["/ajax/user-multi-areas/show"] = call => {
+				var tree = MultiLogin(server, RoomOf(call.Player()));
+				// The match's event panels and the instructions its start plays, from Data/multi-login.json.
+				foreach (var entry in (Dictionary<string, object>)server.data.Template("multi-login")) tree[entry.Key] = entry.Value;
+				return tree;
+			};
 			map["/ajax/user-multi-areas/reward"] = call => Finish(server, call);
 
 			// Visits: another player's city (or the rival's from the data files) as the visitor sees it.

@@ -13,7 +13,7 @@ namespace President.Tests
 	// The PvP jobs (issue 14, item 4, second half) through the start (stubs/Player), as a player types them: the
 	// deck, matchmaking, a match (a buyout of a rival's building in it) and its results. The server stand-in fills the other side of a match as a game
 	// server would (stubs/Server/MatchEndpoints.cs): the opponent is the most recently seen other player, or a rival
-	// made from the data files; its tournament's match lasts 20 s. Decks hold the buildings with a "stockCost"
+	// made from the data files; its tournament's match lasts 35 s. Decks hold the buildings with a "stockCost"
 	// (building.json) up to the capacity /user-matchings/stock-capacity answers.
 	public class PvPJobsTests
 	{
@@ -55,9 +55,21 @@ namespace President.Tests
 					player.Send("OnClose");
 					Expect(player, "state: MultiLoginState");
 					Expect(player, "state: PvPStartState");
+					// The start's effect, as the login names its instructions: the sides' buildings appear in turn, then
+					// a countdown of four 1 s steps.
+					var start = Stopwatch.StartNew();
+					var beforePanel = Status(player);
 					Expect(player, "state: InGameState");
+					Assert.True(start.Elapsed.TotalSeconds >= 4, "the start's effect lasted " + start.Elapsed);
 					WaitLog(data, "deck of user \\d+ for tournament 1: 2 buildings", 1);
 					WaitLog(data, "POST /ajax/user-multi-areas/show", 1);
+
+					// The start's instructions (src/Resources/PvPStart.json) invoke the rival's change-owner panel of the
+					// login's event panels: a building of the player becomes the rival's. The action goes to the match's
+					// room, which relays it to the other side; once its effect is over the player has one building less.
+					WaitLog(data, "room multi:\\d+: EventPanel_buildingChangeOwner from user \\d+", 1);
+					WaitStatus(player, s => s["grid"] == "GridViewer");
+					Assert.Equal(int.Parse(beforePanel["buildings"]) - 1, int.Parse(Status(player)["buildings"]));
 
 					// A buyout: the rival's shop (its building-7, beside the player's city) is selected and bought from the
 					// info window's buyout button (ShowNpcPurchase) for 400 coins; once its 2 s are over, the complete
