@@ -82,7 +82,7 @@ public class FriendSocialManager : SingletonBehaviour<FriendSocialManager>
 	private static string GetName(int userId, Visitor visitor)
 	{
 		if (visitor != null) return visitor.model.name;
-		var user = Session.current.user;
-		return user != null && user.id == userId ? user.name : string.Empty;
+		var user = Session.current.RetrieveUser(userId);
+		return user != null ? user.name : string.Empty;
 	}
 }

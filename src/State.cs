@@ -38,14 +38,12 @@ namespace President
 		{
 			isActiveState = false;
 			LeaveImpl();
+			// No more updates, also for a state destroyed at the frame's end.
+			enabled = false;
 
 			if (isDestroyable)
 			{
 				Destroy(this);
-			}
-			else
-			{
-				enabled = false;
 			}
 		}
 

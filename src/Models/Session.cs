@@ -46,11 +46,12 @@ namespace President.Models
 		public static Session current { get; private set; }
 
 		/// <summary>
-		/// True when a session with a user exists.
+		/// True when a session with a user exists. A bet's user is its viewer (BetMultiLoginModel), who
+		/// has no company, so a bet's session counts as none.
 		/// </summary>
 		public static bool userNotNull()
 		{
-			return current != null && current.user != null;
+			return current != null && current.user != null && !current.isBet;
 		}
 
 		readonly LoginModel m_login;

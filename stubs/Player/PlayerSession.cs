@@ -369,8 +369,8 @@ namespace PlayerStandIn
 			var surprise = session.surpriseObject != null ? ((int)session.surprise.remainingCount).ToString(CultureInfo.InvariantCulture) : "none";
 			m_out.WriteLine(string.Format("status: coin={0} gold={1} point={2} level={3} buildings={4} storage={5} panel={6} items={7} grid={8} selected={9} people={10} user={11} surprise={12}",
 				user.coin, user.gold, user.battlePoint, user.level != null ? user.level.value : 0,
-				session.buildings.Count(b => b.IsOwned(user)), user.storageBuildings.Sum(b => (int)b.count),
-				top != null ? NameOf(top) : "none", user.items.GetAll().Sum(i => (int)i.count), grid != null ? grid.GetType().Name : "none", selected,
+				session.buildings.Count(b => b.IsOwned(user)), user.storageBuildings != null ? user.storageBuildings.Sum(b => (int)b.count) : 0,
+				top != null ? NameOf(top) : "none", user.items != null ? user.items.GetAll().Sum(i => (int)i.count) : 0, grid != null ? grid.GetType().Name : "none", selected,
 				user.population.currentPeople, user.id, surprise));
 		}
 
@@ -548,14 +548,17 @@ namespace PlayerStandIn
 		}
 
 		// The messages the HUD's buttons send GameUI (SendMessage calls a method of that name whatever it returns):
-		// GameUI's own methods taking nothing or the button.
+		// GameUI's own methods taking nothing or the button. Those that act on the selected building come from the
+		// info buttons over it, which show only while a building is selected.
 		static IEnumerable<MethodInfo> HudMessages()
 		{
 			const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			var selected = SingletonBehaviour<GridInput>.Instance != null && SingletonBehaviour<GridInput>.Instance.selected;
 			return typeof(GameUI).GetMethods(members).Where(method =>
 			{
 				var parameters = method.GetParameters();
 				if (method.IsSpecialName || method.IsGenericMethodDefinition || method.Name.Contains("<") || s_unityMessages.Contains(method.Name)) return false;
+				if (!selected && ReadsSelection(method)) return false;
 				return parameters.Length == 0 || (parameters.Length == 1 && (parameters[0].ParameterType.IsAssignableFrom(typeof(ButtonBase))
 					|| typeof(ButtonBase).IsAssignableFrom(parameters[0].ParameterType)));
 			}).GroupBy(m => m.Name).Select(g => g.OrderBy(m => m.GetParameters().Length).First()).OrderBy(m => m.Name, StringComparer.Ordinal);
@@ -574,6 +577,40 @@ namespace PlayerStandIn
 				.OrderBy(m => m.Name, StringComparer.Ordinal)
 				.Select(m => (KeyValuePair<MethodInfo, Component>?)new KeyValuePair<MethodInfo, Component>(m, handler)));
 			return own.Concat(handlers);
+		}
+
+		static readonly MethodInfo[] s_selection = { typeof(GridInput).GetProperty("selectedBuilding").GetMethod, typeof(GridInput).GetProperty("lastSelectedBuilding").GetMethod };
+
+		// Whether the method's body calls GridInput's selectedBuilding or lastSelectedBuilding (a call's operand is
+		// the token of the method called).
+		static bool ReadsSelection(MethodInfo method)
+		{
+			var il = method.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+			for (int i = 0; i + 4 < il.Length; i++)
+			{
+				if (il[i] != 0x28 && il[i] != 0x6F) continue;  // call, callvirt
+				try
+				{
+					if (s_selection.Contains(method.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1)))) return true;
+				}
+				catch (ArgumentException)
+				{
+				}
+			}
+			return false;
+		}
+
+		// Whether the HUD shows the view: no GameUIElement over it is hidden (each keeps what its visibility controller
+		// last set).
+		static bool IsShown(Component view)
+		{
+			var visible = typeof(GameUIElement).GetField("m_visible", BindingFlags.Instance | BindingFlags.NonPublic);
+			for (var t = view.transform; t != null; t = t.parent)
+			{
+				var element = t.GetComponent<GameUIElement>();
+				if (element != null && !(bool)visible.GetValue(element)) return false;
+			}
+			return true;
 		}
 
 		static IEnumerable<MethodInfo> MobMessageButtons()
@@ -626,10 +663,11 @@ namespace PlayerStandIn
 			if (hud != null && hud.gameObject.activeInHierarchy)
 			{
 				var context = hud.GetComponent<BindingContext>();
-				// The views the HUD shows over the city (a selected building's info), then the HUD's own.
+				// The views the HUD shows over the city (a selected building's info), then the HUD's own. A window the
+				// HUD hides (a GameUIElement it set invisible) takes no tap.
 				foreach (var view in hud.GetComponentsInChildren<BindingContext>())
 				{
-					if (view != context && view.viewModel != null) yield return view;
+					if (view != context && view.viewModel != null && IsShown(view)) yield return view;
 				}
 				if (context != null && context.viewModel != null) yield return context;
 			}

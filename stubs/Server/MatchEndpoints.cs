@@ -13,7 +13,7 @@ using President.Networking;
 
 namespace ServerStandIn {
 	static class MatchEndpoints {
-		const long TOURNAMENT_ID = 1;
+		public const long TOURNAMENT_ID = 1;
 		// Gives the client time to read the answer that entered the match before the match completes.
 		const int COMPLETE_DELAY_MS = 500;
 		const int RIVAL_ID = 900001;

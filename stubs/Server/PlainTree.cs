@@ -35,7 +35,7 @@ namespace ServerStandIn {
 				foreach (var item in array) list.Add(FromNode(item));
 				return list;
 			}
-			var element = node.GetValue<JsonElement>();
+			var element = JsonSerializer.SerializeToElement(node);
 			switch (element.ValueKind) {
 			case JsonValueKind.String: return element.GetString();
 			case JsonValueKind.True: return true;

@@ -95,12 +95,16 @@ namespace ServerStandIn {
 		}
 
 		// List<FriendEventModel> of the polling: each open mission (started, not finished) with a townsperson of the
-		// players this player follows; the key holds the friend's user id, then the mission's id.
+		// players this player follows; the key holds the friend's user id, then the mission's id. A challenge's key
+		// holds the tournament, then the challenge (the friend's, by its user id), as DummyMissionModel reads them.
 		public static List<object> FriendEvents(GameServer server, PlayerRecord me) {
-			var withMob = server.data.Rows("mission").Cast<Dictionary<string, object>>().Where(row => row.ContainsKey("mobId")).Select(row => (int)PlainTree.Long(row["id"])).ToList();
+			var rows = server.data.Rows("mission").Cast<Dictionary<string, object>>().ToList();
+			var withMob = rows.Where(row => row.ContainsKey("mobId")).Select(row => (int)PlainTree.Long(row["id"])).ToList();
+			var challenges = rows.Where(row => PlainTree.Long(row.GetValueOrDefault("balloonType")) == (long)President.Models.Defs.FeelingType.CHALLENGE).Select(row => (int)PlainTree.Long(row["id"])).ToList();
 			return me.follows.Select(server.records.ById).Where(friend => friend != null)
 				.SelectMany(friend => friend.missions.Where(m => m.started && !m.finished && withMob.Contains(m.missionId))
-					.Select(m => (object)PlainTree.Dic("key", "friend-" + friend.userId + "-mission-" + m.missionId, "missionId", (long)m.missionId))).ToList();
+					.Select(m => (object)PlainTree.Dic("key", challenges.Contains(m.missionId) ? "tournament-" + MatchEndpoints.TOURNAMENT_ID + "-challenge-" + friend.userId
+						: "friend-" + friend.userId + "-mission-" + m.missionId, "missionId", (long)m.missionId))).ToList();
 		}
 
 		static object UserList(PlayerRecord me, IEnumerable<PlayerRecord> users) {
