@@ -605,10 +605,10 @@ namespace PlayerStandIn
 		static bool IsShown(Component view)
 		{
 			var visible = typeof(GameUIElement).GetField("m_visible", BindingFlags.Instance | BindingFlags.NonPublic);
+			// GetComponents: a blank object's GetComponent would make the element it asks for.
 			for (var t = view.transform; t != null; t = t.parent)
 			{
-				var element = t.GetComponent<GameUIElement>();
-				if (element != null && !(bool)visible.GetValue(element)) return false;
+				if (t.GetComponents<GameUIElement>().Any(element => !(bool)visible.GetValue(element))) return false;
 			}
 			return true;
 		}

@@ -279,6 +279,7 @@ namespace ServerStandIn {
 				"attackerItems", player.attackers.Select(i => (object)PlainTree.Dic("itemId", (long)i.itemId, "count", (long)i.count)).ToList(),
 				"birth", Birth(player),
 				"capacity", Capacity(player),
+				"storages", PlainTree.FromNode(player.storages),
 				"rating", PlainTree.Dic("id", 1L, "point", (long)player.point),
 				"passport", Passport(player));
 			if (firstArea != null) {
@@ -446,7 +447,7 @@ namespace ServerStandIn {
 
 		// --- gacha ---
 
-		// A row of the building table, drawn with System.Random (the headquarters excepted).
+		// A row of the building table that storage holds, drawn with System.Random.
 		static Dictionary<string, object> DrawBuilding(GameServer server) {
 			var rows = BuildableRows(server);
 			if (rows.Count == 0) throw new CallError(ErrorType.WARNING, "There is nothing to draw.");
@@ -454,9 +455,9 @@ namespace ServerStandIn {
 		}
 
 		static List<Dictionary<string, object>> BuildableRows(GameServer server) {
-			var heads = new HashSet<long>(server.data.Rows("building-type").Cast<Dictionary<string, object>>()
-				.Where(t => PlainTree.Bool(t["isHead"])).Select(t => PlainTree.Long(t["id"])));
-			return server.data.Rows("building").Cast<Dictionary<string, object>>().Where(b => !heads.Contains(PlainTree.Long(b["buildingTypeId"]))).ToList();
+			var storable = new HashSet<long>(server.data.Rows("building-type").Cast<Dictionary<string, object>>()
+				.Where(t => PlainTree.Bool(t.GetValueOrDefault("storable"))).Select(t => PlainTree.Long(t["id"])));
+			return server.data.Rows("building").Cast<Dictionary<string, object>>().Where(b => storable.Contains(PlainTree.Long(b["buildingTypeId"]))).ToList();
 		}
 
 		const long BOX_GACHA_ID = 1;
@@ -489,7 +490,8 @@ namespace ServerStandIn {
 			return PlainTree.Dic("gachaMasterList", new List<object> { gacha });
 		}
 
-		// GachaDrawModel: one building drawn with System.Random; the gold it costs leaves the record.
+		// GachaDrawModel: one building drawn with System.Random; the gold it costs leaves the record, the building goes
+		// into the record's storage.
 		static object GachaDraw(GameServer server, Call call) {
 			var player = call.Player();
 			var cost = call.Has("needGold") ? call.Int("needGold") : (int)BOX_GACHA_GOLD;
@@ -499,6 +501,10 @@ namespace ServerStandIn {
 			lock (server.random) drawn = items[server.random.Next(items.Count)];
 			server.records.Update(player, r => {
 				r.gold -= cost;
+				var buildingId = PlainTree.Long(((Dictionary<string, object>)drawn)["buildingId"]);
+				var stored = r.storages.FirstOrDefault(b => (long)b["buildingId"] == buildingId && (long)b["level"] == 1);
+				if (stored != null) stored["count"] = (long)stored["count"] + 1;
+				else r.storages.Add(new JsonObject { ["buildingId"] = buildingId, ["level"] = 1L, ["count"] = 1L });
 				r.log.Add(new LogEntry { time = DateTime.UtcNow, path = call.entry.path, data = JsonNode.Parse(PlainTree.ToJson(drawn)) });
 			});
 			return PlainTree.Dic("buildingGachaItem", new List<object> { drawn }, "isPresent", false, "list", GachaList(server));

@@ -37,7 +37,7 @@ namespace ServerStandIn {
 		static readonly Dictionary<int, Room> s_roomOf = new Dictionary<int, Room>();
 
 		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
-			map["/ajax/tournaments/index"] = call => new List<object> { Tournament() };
+			map["/ajax/tournaments/index"] = call => new List<object> { Tournament(server) };
 			// The player's PvP status, read on entering the city: in no match, no PvP played yet.
 			map["/ajax/multi-plays/show"] = call => PlainTree.Dic("type", "NONE", "mission", PlainTree.Dic("condition", PlainTree.Dic("pvpCount", 0L)));
 			map["/ajax/multi-plays/prepare"] = call => server.realtime.Setting(call.Player());
@@ -179,11 +179,11 @@ namespace ServerStandIn {
 				"self", Endpoints.UserTree(other));
 		}
 
-		// TournamentModel: one match of two players.
-		static Dictionary<string, object> Tournament() {
+		// TournamentModel: one match of two players, with the rewards of each rank (Data/match-reward.json).
+		static Dictionary<string, object> Tournament(GameServer server) {
 			return PlainTree.Dic(
 				"id", TOURNAMENT_ID, "name", "City Match", "capacity", 2L, "description", "Grow your city faster than your rival.",
-				"coin", 1000L, "standbyTime", 30L, "time", MATCH_SECONDS, "timeScale", 1L, "saftySize", 0L, "rewards", new List<object>());
+				"coin", 1000L, "standbyTime", 30L, "time", MATCH_SECONDS, "timeScale", 1L, "saftySize", 0L, "rewards", server.data.Template("match-reward"));
 		}
 
 		public static int RoomId(PlayerRecord player) {
@@ -229,7 +229,8 @@ namespace ServerStandIn {
 			};
 		}
 
-		// FinishModel: the two players ranked by the people of their areas that the client posted ("result").
+		// FinishModel: the two players ranked by the people of their areas that the client posted ("result"), and the
+		// rewards of the player's rank.
 		static object Finish(GameServer server, Call call) {
 			var room = RoomOf(call.Player());
 			var areas = (call.Arg("result") as IEnumerable<President.Models.AreaModel>) ?? Enumerable.Empty<President.Models.AreaModel>();
@@ -241,13 +242,15 @@ namespace ServerStandIn {
 				"passport", MatchingUser(u)["passport"],
 				"follow", room.player.follows.Contains(u.userId), "follower", u.follows.Contains(room.player.userId))).ToList();
 			server.Log("match {0}: {1}", room.id, string.Join(", ", ranked.Select((u, i) => (i + 1) + ". " + u.name + " " + peopleOf(u))));
-			return PlainTree.Dic("ranks", ranks, "rank", (long)(ranked.IndexOf(room.player) + 1), "rewards", new List<object>());
+			var rank = ranked.IndexOf(room.player) + 1;
+			var rewards = ((List<object>)server.data.Template("match-reward")).Where(r => PlainTree.Long(((Dictionary<string, object>)r)["rank"]) == rank).ToList();
+			return PlainTree.Dic("ranks", ranks, "rank", (long)rank, "rewards", rewards);
 		}
 
 		// MatchMakingModel.
 		static object Match(GameServer server, Room room) {
 			return PlainTree.Dic(
-				"multi", Tournament(),
+				"multi", Tournament(server),
 				"users", new List<object> { MatchingUser(room.player), MatchingUser(room.rival) },
 				"interval", 5L);
 		}
@@ -290,7 +293,9 @@ namespace ServerStandIn {
 			tree["multiAreaId"] = (long)room.id;
 			tree["version"] = (long)RoomEndpoints.Version("multi:" + room.id);
 			tree["others"] = new List<object> { Endpoints.UserTree(room.rival) };
-			tree["areaSetting"] = PlainTree.Dic("startAt", PlainTree.UnixSeconds(now), "endAt", PlainTree.UnixSeconds(now.AddSeconds(MATCH_SECONDS)), "timeScale", 1L);
+			// The match needs the client's own version ("acv"), as the single login takes it.
+			tree["areaSetting"] = PlainTree.Dic("startAt", PlainTree.UnixSeconds(now), "endAt", PlainTree.UnixSeconds(now.AddSeconds(MATCH_SECONDS)), "timeScale", 1L,
+				"acv", (long)President.App.Env.compatibilityVersion);
 			return tree;
 		}
 	}

@@ -53,6 +53,8 @@ namespace ServerStandIn {
 		public List<int> seenPassports { get; set; } = new List<int>();   // the avatars the player has looked at
 		public DateTime? birthday { get; set; }     // the month of birth the player gave (the shop asks before a purchase)
 		public int buildingCapacity { get; set; } = 20;   // storage room for buildings
+		// The buildings in storage that the server gave (a gacha's prize): StorageBuildingModel's buildingId, level, count.
+		public JsonArray storages { get; set; } = new JsonArray();
 		public int itemCapacity { get; set; } = 50;       // storage room for items
 		public List<int> scenes { get; set; } = new List<int>();          // the scenes (tutorials) not finished yet
 		public List<MissionRecord> missions { get; set; } = new List<MissionRecord>();

@@ -34,6 +34,8 @@ namespace ServerStandIn {
 		static readonly Dictionary<int, int> s_attacking = new Dictionary<int, int>();
 
 		public static void Register(GameServer server, Dictionary<string, Func<Call, object>> map) {
+			// Attack ids number on from the highest the records keep.
+			lock (s_lock) s_nextAttack = Math.Max(s_nextAttack, server.records.All().SelectMany(r => r.attacked).Select(a => a.id + 1).DefaultIfEmpty(1).Max());
 			// A visit, or the owner's greeting: the player joins the room of the city of "userId" and meets the players there.
 			map["/ajax/social-plays/join"] = call => {
 				var me = call.Player();

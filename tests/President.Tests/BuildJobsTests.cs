@@ -141,6 +141,15 @@ namespace President.Tests
 					Back(player);
 					player.Quit();
 				}
+				// The next login brings the prize in the storage, the gold spent.
+				using (var player = new PlayerProcess(data))
+				{
+					Expect(player, "state: InGameState", CloseLoginBonus);
+					var status = Status(player);
+					Assert.Equal("1", status["storage"]);
+					Assert.Equal("10", status["gold"]);
+					player.Quit();
+				}
 			}
 			finally
 			{

@@ -96,10 +96,39 @@ namespace President.Tests
 					Assert.Equal(int.Parse(before["coin"]) - 400, int.Parse(after["coin"]));
 					WaitLog(data, "Buyout_complete from user", 1);
 					if (!player.transcript.Contains("alert: BUYOUT_SUCCESS_LOG")) Expect(player, "alert: BUYOUT_SUCCESS_LOG");
+					// The buyout window is closed: its buttons buy nothing more.
+					player.Send("OnYes");
 
-					// The match ends: the results are asked for, shown, and the player goes home.
+					// A house (the shop's second row) finished in the match starts the event panels' roulette.
+					player.Send("OnShop");
+					Expect(player, "panel: BuildPanel");
+					WaitRows(player, "BuildingList=8");
+					player.Send("row BuildingList 1 OnSelect");
+					WaitStatus(player, s => s["grid"] == "BuildingPlotter");
+					player.Send("tap 22 12");
+					Thread.Sleep(500);
+					player.Send("press Attept");
+					WaitLog(data, "Building_create from user", 1);
+					player.Send("tap 22 12");
+					clock.Restart();
+					while (!Regex.IsMatch(ServerLog(data), "EventPanel_start from user"))
+					{
+						Assert.True(clock.Elapsed < Wait, "no roulette in:\n" + string.Join("\n", player.transcript));
+						player.Send("Complete");
+						Thread.Sleep(1000);
+					}
+
+					// The match ends: the results are asked for and shown, the reward of the player's rank
+					// (Data/match-reward.json) on the podium until a tap, and the player goes home.
 					Expect(player, "state: ResultState");
-					Expect(player, "panel: PvPResultRankingPanel");
+					Expect(player, "panel: PvPResultPodiumPanel");
+					WaitRows(player, "rewards=1");
+					clock.Restart();
+					for (string line = null; line != "panel: PvPResultRankingPanel"; line = player.Next())
+					{
+						Assert.True(clock.Elapsed < Wait, "the podium stays in:\n" + string.Join("\n", player.transcript));
+						if (line == null) player.Send("tap 0 0");
+					}
 					WaitLog(data, "POST /ajax/user-multi-areas/reward", 1);
 					WaitLog(data, "match \\d+: 1\\. .+ 2\\. Rival", 1);
 					// The final cities looked at, then the ranking again.
@@ -125,6 +154,9 @@ namespace President.Tests
 					player.Quit();
 					Assert.DoesNotContain(player.transcript, x => x.StartsWith("Unhandled"));
 				}
+				Assert.Single(ServerLog(data).Split('\n'), l => l.Contains("Buyout_create from user"));
+				// A state left (the tournament list for the deck) updates no more.
+				Assert.DoesNotContain(File.ReadAllLines(Path.Combine(data, "Player.log")), l => l.Contains("MatchingState.Update"));
 			}
 			finally
 			{
@@ -148,8 +180,10 @@ namespace President.Tests
 					player.Quit();
 					player.Dispose();
 					var record = Record(data);
-					// The first start's tutorial (another job) counts as done.
+					// The first start's tutorial (another job) counts as done; at level 2 the city has its troubles and
+					// the shop sells the fire station, whose skill has a staff member.
 					record["scenes"] = new JsonArray();
+					record["levelId"] = 2;
 					File.WriteAllText(RecordFile(data), record.ToJsonString());
 					player = new PlayerProcess(data);
 					Expect(player, "state: InGameState", CloseLoginBonus);
@@ -164,18 +198,27 @@ namespace President.Tests
 					Thread.Sleep(500);
 					player.Send("press Attept");
 					WaitStatus(player, s => int.Parse(s["coin"]) == coin - 300 && s["selected"] != "none");
+					// The login broke out the fire the server reserved: the record holds it.
+					var clock = Stopwatch.StartNew();
+					while (((JsonArray)Record(data)["happenings"]).Count == 0)
+					{
+						Assert.True(clock.Elapsed < Wait, "no fire in the record");
+						Thread.Sleep(500);
+					}
 					player.Send("OnCasino");
 					Expect(player, "state: BetMultiSelectState");
 					WaitLog(data, "POST /ajax/user-multi-areas/bet-list", 1);
 					Expect(player, "state: BetMultiLoginState");
 					WaitLog(data, "POST /ajax/user-multi-areas/show-bet", 1);
 					Expect(player, "state: BetMultiState");
+					// The bet's user is its viewer.
+					Assert.Equal("-1", Status(player)["user"]);
 					// "The bet match starts" (the game's own alert).
 					Expect(player, "panel: GeneralAlertPanel");
 					player.Send("Ok");
 
 					// The bet's chips come up when the first half of the match has played: 100 coins on the first side.
-					var clock = Stopwatch.StartNew();
+					clock.Restart();
 					while (ServerLog(data).IndexOf("POST /ajax/user-multi-areas/bet\n", StringComparison.Ordinal) < 0)
 					{
 						Assert.True(clock.Elapsed < Wait, "no bet in:\n" + string.Join("\n", player.transcript));
@@ -186,7 +229,7 @@ namespace President.Tests
 					WaitLog(data, "bet of user \\d+ in match \\d+: 100 coins on team 90000[12]", 1);
 
 					// "It is over": the player goes home, the stake gone from the coins (the login reads the record, which
-					// keeps no posted action: the casino's price is not on it).
+					// keeps no posted action: the casino's price is not on it), the fire in the city again.
 					Expect(player, "panel: GeneralAlertPanel");
 					player.Send("Ok");
 					Expect(player, "state: ReLoginState");
@@ -194,6 +237,8 @@ namespace President.Tests
 					Assert.Equal(coin - 100, int.Parse(Status(player)["coin"]));
 					player.Quit();
 					Assert.DoesNotContain(player.transcript, x => x.StartsWith("Unhandled"));
+					// Neither way reads the company of the bet's viewer, who has none.
+					Assert.DoesNotContain(File.ReadAllLines(Path.Combine(data, "Player.log")), l => l.Contains("UserModel.get_company"));
 				}
 				finally
 				{
@@ -235,6 +280,8 @@ namespace President.Tests
 				var record = Record(data);
 				record["scenes"] = new JsonArray();
 				record["follows"] = new JsonArray { 2 };
+				// An attack on the player's city a week ago, kept by the record as attack 7.
+				record["attacked"] = JsonNode.Parse("[{\"id\": 7, \"attackerId\": 2, \"time\": \"" + DateTime.UtcNow.AddDays(-7).ToString("o") + "\", \"actions\": []}]");
 				File.WriteAllText(RecordFile(data), record.ToJsonString());
 				var friend = PlayerDriver.Record(home);
 				friend["userId"] = 2;
@@ -280,6 +327,8 @@ namespace President.Tests
 					var attacks = (JsonArray)JsonNode.Parse(PlayerDriver.ReadShared(FriendFile(data)))["attacked"];
 					Assert.Single(attacks);
 					Assert.Equal(1, (int)attacks[0]["attackerId"]);
+					// The server started with the records: its attacks number on from theirs.
+					Assert.Equal(8, (int)attacks[0]["id"]);
 					// Each action keeps the time it was done at (seconds since 1970).
 					var times = attacks[0]["actions"].AsArray().Select(a => (long)a["time"]).ToList();
 					Assert.All(times, t => Assert.True(t > 0, "an action at " + t));

@@ -98,12 +98,13 @@ namespace President.Tests
 					player.Send("idle 31");
 					WaitMob(player, 22);
 					// The friend's challenge comes with the next poll (mission 5's townsperson): its balloon offers the
-					// match, which opens the matchmaking.
+					// match, which opens the matchmaking on the challenge's tournament, at the choice of its deck.
 					player.Send("idle 31");
 					TapMob(player, 24, "state: TravelMobMessageState");
 					player.Send("OnChallenge");
 					Expect(player, "state: MatchingState");
-					player.Send("back");
+					Expect(player, "panel: DeckSelectPanel");
+					player.Send("OnRequestBack");
 					Expect(player, "state: InGameState");
 					// Then the friend's invitation (mission 4's townsperson): its balloon offers the visit to the friend.
 					player.Send("idle 31");
@@ -250,6 +251,10 @@ namespace President.Tests
 						host.Send("type Welcome");
 						WaitAction(home, "Social_sendMessage");
 						WaitRows(visitor, "messages=2");
+						// The visitor sees who wrote each message: the host too.
+						var names = new[] { 0, 1 }.Select(i => Answer(visitor, "row messages " + i + " name", "row: messages " + i + " name=")).ToList();
+						Assert.Contains((string)record["name"], names);
+						Assert.Contains("Guest", names);
 						// And the visitor's answer after the greeting.
 						visitor.Send("press ChatInputButton");
 						visitor.Send("type Thanks");
