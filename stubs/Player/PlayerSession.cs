@@ -549,16 +549,16 @@ namespace PlayerStandIn
 
 		// The messages the HUD's buttons send GameUI (SendMessage calls a method of that name whatever it returns):
 		// GameUI's own methods taking nothing or the button. Those that act on the selected building come from the
-		// info buttons over it, which show only while a building is selected.
+		// info buttons over it: none while the building they read is not there.
 		static IEnumerable<MethodInfo> HudMessages()
 		{
 			const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			var selected = SingletonBehaviour<GridInput>.Instance != null && SingletonBehaviour<GridInput>.Instance.selected;
+			var input = SingletonBehaviour<GridInput>.Instance;
 			return typeof(GameUI).GetMethods(members).Where(method =>
 			{
 				var parameters = method.GetParameters();
 				if (method.IsSpecialName || method.IsGenericMethodDefinition || method.Name.Contains("<") || s_unityMessages.Contains(method.Name)) return false;
-				if (!selected && ReadsSelection(method)) return false;
+				if (SelectionRead(method).Any(getter => input == null || getter.Invoke(input, null) == null)) return false;
 				return parameters.Length == 0 || (parameters.Length == 1 && (parameters[0].ParameterType.IsAssignableFrom(typeof(ButtonBase))
 					|| typeof(ButtonBase).IsAssignableFrom(parameters[0].ParameterType)));
 			}).GroupBy(m => m.Name).Select(g => g.OrderBy(m => m.GetParameters().Length).First()).OrderBy(m => m.Name, StringComparer.Ordinal);
@@ -581,34 +581,43 @@ namespace PlayerStandIn
 
 		static readonly MethodInfo[] s_selection = { typeof(GridInput).GetProperty("selectedBuilding").GetMethod, typeof(GridInput).GetProperty("lastSelectedBuilding").GetMethod };
 
-		// Whether the method's body calls GridInput's selectedBuilding or lastSelectedBuilding (a call's operand is
+		static readonly Dictionary<MethodInfo, List<MethodInfo>> s_selectionRead = new Dictionary<MethodInfo, List<MethodInfo>>();
+
+		// Which of GridInput's selectedBuilding and lastSelectedBuilding the method's body calls (a call's operand is
 		// the token of the method called).
-		static bool ReadsSelection(MethodInfo method)
+		static List<MethodInfo> SelectionRead(MethodInfo method)
 		{
+			if (s_selectionRead.TryGetValue(method, out var read)) return read;
+			read = s_selectionRead[method] = new List<MethodInfo>();
 			var il = method.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
 			for (int i = 0; i + 4 < il.Length; i++)
 			{
 				if (il[i] != 0x28 && il[i] != 0x6F) continue;  // call, callvirt
 				try
 				{
-					if (s_selection.Contains(method.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1)))) return true;
+					var called = method.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1));
+					if (s_selection.Contains(called) && !read.Contains(called)) read.Add((MethodInfo)called);
 				}
 				catch (ArgumentException)
 				{
 				}
 			}
-			return false;
+			return read;
 		}
 
-		// Whether the HUD shows the view: no GameUIElement over it is hidden (each keeps what its visibility controller
-		// last set).
+		// Whether the HUD shows the view: the visibility controller of each GameUIElement over it lets the element show
+		// (the HUD applies that at its next LateUpdate). GetComponents: a blank object's GetComponent would make the
+		// element it asks for.
 		static bool IsShown(Component view)
 		{
-			var visible = typeof(GameUIElement).GetField("m_visible", BindingFlags.Instance | BindingFlags.NonPublic);
-			// GetComponents: a blank object's GetComponent would make the element it asks for.
+			var hud = GameUI.Instance;
 			for (var t = view.transform; t != null; t = t.parent)
 			{
-				if (t.GetComponents<GameUIElement>().Any(element => !(bool)visible.GetValue(element))) return false;
+				foreach (var element in t.GetComponents<GameUIElement>())
+				{
+					var controller = hud.GetVisibilityController(element.behaviour);
+					if (controller != null && !controller.forceUnlocked && (hud.visibilityLocker.isLocked || controller.locker.isLocked)) return false;
+				}
 			}
 			return true;
 		}
