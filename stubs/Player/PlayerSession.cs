@@ -616,7 +616,7 @@ namespace PlayerStandIn
 				foreach (var element in t.GetComponents<GameUIElement>())
 				{
 					var controller = hud.GetVisibilityController(element.behaviour);
-					if (controller != null && !controller.forceUnlocked && (hud.visibilityLocker.isLocked || controller.locker.isLocked)) return false;
+					if (controller != null && !controller.forceUnlocked && (hud.IsLocked() || controller.locker.isLocked)) return false;
 				}
 			}
 			return true;
@@ -673,7 +673,7 @@ namespace PlayerStandIn
 			{
 				var context = hud.GetComponent<BindingContext>();
 				// The views the HUD shows over the city (a selected building's info), then the HUD's own. A window the
-				// HUD hides (a GameUIElement it set invisible) takes no tap.
+				// HUD hides (a GameUIElement whose visibility controller keeps it hidden) takes no tap.
 				foreach (var view in hud.GetComponentsInChildren<BindingContext>())
 				{
 					if (view != context && view.viewModel != null && IsShown(view)) yield return view;

@@ -229,7 +229,7 @@ namespace President.Tests
 					WaitLog(data, "bet of user \\d+ in match \\d+: 100 coins on team 90000[12]", 1);
 
 					// "It is over": the player goes home, the stake gone from the coins (the login reads the record, which
-					// keeps no posted action: the casino's price is not on it), the fire in the city again.
+					// keeps no posted action: the casino's price is not on it); the login takes the record's fire with it.
 					Expect(player, "panel: GeneralAlertPanel");
 					player.Send("Ok");
 					Expect(player, "state: ReLoginState");
