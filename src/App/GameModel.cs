@@ -148,8 +148,18 @@ namespace President.App
 
 						ThreadPoolWrapper.QueueUserWorkItem(param =>
 						{
-							downloader.WriteToCache(path, encoding.GetBytes(m_text), version);
-							cached = true;
+							try
+							{
+								downloader.WriteToCache(path, encoding.GetBytes(m_text), version);
+							}
+							catch (Exception e)
+							{
+								logger.Error(e.ToString());
+							}
+							finally
+							{
+								cached = true;
+							}
 						});
 
 						while (!cached)
