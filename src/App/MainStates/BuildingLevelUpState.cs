@@ -103,9 +103,9 @@ namespace President.App.MainStates
 						p.goldCost = price.point;
 						p.currentGold = currentUser.battlePoint;
 						p.OnOk += () => {
-							// All items in the price are bought here, not just the missing ones,
+							// Only the missing items are bought here,
 							// and then removed from the price.
-							List<ItemModel> itemsToBuy = price.items.ToList();
+							var itemsToBuy = facade.currentUser.GetInsufficientPrice(price).items;
 							PriceModel itemPrice = new PriceModel(0, 0, 0, itemsToBuy);
 							var finalPrice = price.Sub(itemPrice);
 							ShowBuyItemPanel(itemsToBuy, goldPrice => LevelUp(finalPrice.Add(goldPrice)));
