@@ -91,7 +91,8 @@ namespace President.App.MainStates
 				SingletonBehaviour<ApiRequester>.Instance.cityRegion = prefs.region;
 			}
 
-			global::Debug.Log ("testUserId:" + model.user.id);
+			if (model != null && model.user != null)
+				global::Debug.Log ("testUserId:" + model.user.id);
 			base.OnLogin (error, model);
 
 		}
