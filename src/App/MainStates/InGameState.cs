@@ -793,8 +793,7 @@ namespace President.App.MainStates
         {
             if(facade.session.isPseudo) {
                 manager.State<Main>().Enter<PseudoResultState>();
-            }
-            if (facade.session.isTeamMulti) {
+            } else if (facade.session.isTeamMulti) {
                 manager.State<Main>().Enter<TeamFinishEffectState>();
             } else {
                 manager.State<Main>().Enter<ResultState>();
