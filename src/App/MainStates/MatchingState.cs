@@ -157,6 +157,7 @@ namespace President.App.MainStates
 		private void UseMultiPlay(MultiPlayManager.Usage usage, Action<Error> callback) {
 			// The handler is attached before Use, so no message sent right after the connection
 			// opens is missed. m_multiPlayUsed tells LeaveImpl to detach it.
+			multi.OnReceiveMsg -= OnReceiveMsg;
 			multi.OnReceiveMsg += OnReceiveMsg;
 			m_multiPlayUsed = true;
 			multi.Use(usage, (error) => {
@@ -530,6 +531,7 @@ namespace President.App.MainStates.MatchingStates
 			if (manager.reservedTournamentId != 0 && m_setting != TournamentStatusType.NONE) {
 				// Exit battle selection window first.
 				manager.Close();
+				return;
 			}
 			
 			switch (m_setting) {
