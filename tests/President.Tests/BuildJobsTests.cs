@@ -80,7 +80,9 @@ namespace President.Tests
 					Expect(player, "panel: PresentPanel");
 					Assert.Equal(2, WaitRows(player, "elements"));
 					player.Send("row elements 0 OnAccept");
+					Expect(player, "panel: PresentConfirmPanel");
 					WaitStatus(player, s => s["gold"] == "50" && int.Parse(s["coin"]) == coin);
+					player.Send("Ok");
 					Assert.Equal("Login bonus, day 1.", Answer(player, "row elements 0 description", "row: elements 0 description="));
 					Assert.Equal("Login bonus, day 1.", (string)Assert.Single(Record(data)["presents"].AsArray())["description"]);
 					Back(player);

@@ -109,14 +109,13 @@ namespace President.App.MainStates
 		private void OnAcceptFinish( AcceptModel model )
 		{
 			UpdateUser(model);
-			// The message is chosen for accpetNum at or below zero, but the dialog only opens at
-			// exactly zero; a successful single accept just plays a sound.
+			// The error message is chosen for accpetNum at or below zero; a successful single
+			// accept also plays a sound. The dialog opens in both cases.
 			var message = model.accpetNum <= 0 ? GameString.GetString( Message.Common_msg.PRESENT_ACCEPT_ITEM_ERROR ) : GameString.GetString( Message.Common_msg.PRESENT_ACCEPT_ITEM_CONFIRM );
-			if (model.accpetNum == 0) {
-				ShowPresentDialog( message, model );			
-			} else {
+			if (model.accpetNum > 0) {
 				SoundManager.Instance.PlaySE("182_e_get_present");
 			}
+			ShowPresentDialog( message, model );
 		}
 		
 		private void OnAcceptAllFinish( AcceptModel model )
