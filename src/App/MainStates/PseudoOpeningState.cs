@@ -121,6 +121,7 @@ namespace President.App.MainStates
 			while (AssetVersionManager.Instance.isLoading) {
 				yield return null;
 			}
+			TryShowTips();
 			// The opening flag is saved once the asset download ends, before login completion is
 			// awaited.
 			ObjSerializer.Dump();
