@@ -255,9 +255,9 @@ namespace President.App.MainStates
 			foreach (var effect in effects)
 			{
 				var effectName = effect;
-				// The check is for '.' but the split is on ','. The full original string is still
-				// kept as effectName, because it is the key into m_useEffectAssets.
-				if (effectName.IndexOf('.') != -1) { effectName = effectName.Split(',')[0]; }
+				// Anything from the first '.' on is cut off before parsing. The full original string
+				// is still kept as effectName, because it is the key into m_useEffectAssets.
+				if (effectName.IndexOf('.') != -1) { effectName = effectName.Split('.')[0]; }
 				var effectInfo		= new EffectInfo() { effectName = effect };
 				// Names shorter than 6 characters throw in the Substring calls below.
 				var effectPriority	= effectName.Substring(effectName.Length-2, 2);
