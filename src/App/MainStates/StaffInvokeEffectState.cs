@@ -273,11 +273,11 @@ namespace President.App.MainStates
 			foreach (var src in effects)
 			{
 			    var convertedStr = src;
-				// For names containing '.', only the part before the first ',' is parsed.
+				// For names containing '.', only the part before the first '.' is parsed.
 				// effectName still keeps the full string, because it is the asset key.
 				if (convertedStr.IndexOf('.') != -1)
 				{
-				    convertedStr = convertedStr.Split(',')[0];
+				    convertedStr = convertedStr.Split('.')[0];
 				}
 
 				var effectInfo = new EffectInfo { effectName = src };
@@ -317,7 +317,7 @@ namespace President.App.MainStates
 				var groupText = convertedStr.Substring(convertedStr.Length - 6, 2);
 				
 				int groupNum;
-				if (!int.TryParse(groupText, out groupNum))
+				if (!int.TryParse(groupText, out groupNum) || groupNum == -1)
 					continue;
 				
 				if (groupNum != -1 && !result.ContainsKey(groupNum))
