@@ -82,7 +82,7 @@ namespace President.App.MainStates.TitleStates{
 			);
 
 			// This hands the mail to the device's mail client; the game itself sends nothing.
-			Application.OpenURL("mailto:" + addr + "?subject="+subject+"&body="+body);
+			Application.OpenURL("mailto:" + addr + "?subject="+System.Uri.EscapeDataString(subject)+"&body="+System.Uri.EscapeDataString(body));
 		}
 		
 		/// <summary>
