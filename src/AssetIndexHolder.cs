@@ -28,6 +28,8 @@ namespace President {
 					logger.Error("error: {0}, {1}", location.url, www.error);
 				}
 				bytes = www.bytes;
+				path = AssetLoader.GenerateTemporaryPath();
+				File.WriteAllBytes(path, bytes);
 			}
 
 			var outPath = AssetLoader.GenerateTemporaryPath();

@@ -39,6 +39,8 @@ namespace President {
 				var www = WWWHelper.Create(location.url, location.GetLatestVersion());
 				yield return www;
 				bytes = www.bytes;
+				path = AssetLoader.GenerateTemporaryPath();
+				File.WriteAllBytes(path, bytes);
 			}
 
 			var outPath = AssetLoader.GenerateTemporaryPath();
