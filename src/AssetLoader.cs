@@ -129,10 +129,14 @@ namespace President {
 				return AssetLoadingContext.nullContext;
 			}
 
-			// An in-flight load reached here only when the new request has higher priority, so it
-			// moves to that priority's queue and keeps its earlier observers.
+			// An in-flight load reached here only when the new request has higher priority, so one
+			// still queued moves to that priority's queue and keeps its earlier observers.
 			if (m_loadings.ContainsKey(location.hash)) {
 				ctx = m_loadings[location.hash];
+				if (m_processings.ContainsKey(location.hash)) {
+					ctx.AddObserver(callback, timeout, label);
+					return ctx;
+				}
 				AcquireQueue(ctx.location.priority).Remove(ctx);
 				ctx.location.ChangePriority(location.priority);
 				ctx.AddObserver(callback, timeout, label);
@@ -236,6 +240,7 @@ namespace President {
 		/// </summary>
 		IEnumerator ProcessLoad(AssetLoadingContext context, LoadingPriority priority) {
 			this.numProcessing += 1;
+			this.m_processings[context.location.hash] = priority;
 
 			string path = null;
 			string lastBackingStore = null;
@@ -276,6 +281,7 @@ namespace President {
 
 				this.numProcessing -= 1;
 				this.m_loadings.Remove(context.location.hash);
+				this.m_processings.Remove(context.location.hash);
 
 				// Only holders with a valid asset are shared; observers of a failed load still get
 				// the holder, or NULL if none was created.
