@@ -46,17 +46,17 @@ namespace Assets.President.ViewModels
 			m_featureOrder = m_model.gachaItems.Where(i => i.featuredOrder > 0).OrderBy(i => i.featuredOrder).ToList();
 			if (m_featureOrder.Count == 0)
 			{
-				if (this.weeklySet != null && this.weeklySet.items.Count > 0)
+				if (this.weeklySet != null && this.weeklySet.items.Count > 0 && this.weeklySet.items[0].model != null)
 				{
 					m_featureOrder.Add(this.weeklySet.items[0].model);
 				}
 
-				if (this.monthlySet != null && this.monthlySet.items.Count > 0)
+				if (this.monthlySet != null && this.monthlySet.items.Count > 0 && this.monthlySet.items[0].model != null)
 				{
 					m_featureOrder.Add(this.monthlySet.items[0].model);
 				}
 
-				if (this.monthlySet != null && this.monthlySet.items.Count > 1)
+				if (this.monthlySet != null && this.monthlySet.items.Count > 1 && this.monthlySet.items[1].model != null)
 				{
 					m_featureOrder.Add(this.monthlySet.items[1].model);
 				}
