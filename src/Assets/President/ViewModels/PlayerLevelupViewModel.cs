@@ -54,9 +54,9 @@ namespace Assets.President.ViewModels
 
                 var upgraded = LevelBuildingGroupDef.GetAll().Where(x => x.level.id == levelDef.id).Select(x => x.group).ToList();
 
-                // Groups are kept only when no group upgraded at this level matches, and each
+                // Groups are kept only when a group upgraded at this level matches, and each
                 // group appears once because of Distinct.
-                var unlockedGroups = Def<BuildingGroupDef>.GetAll().Where(x => upgraded.All(g => g != x.group)).Where(x => !limitModel.isBlocked(x.building)).Select(x => x.group).Distinct();
+                var unlockedGroups = Def<BuildingGroupDef>.GetAll().Where(x => upgraded.Any(g => g == x.group)).Where(x => !limitModel.isBlocked(x.building)).Select(x => x.group).Distinct();
 
 				foreach (var levelGroup in unlockedGroups.Select(group => LevelBuildingGroupDef.Get(levelDef, group))) {
 					yield return new LevelupUnlockGroupViewModel(levelGroup);
