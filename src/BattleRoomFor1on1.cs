@@ -30,6 +30,7 @@ public class BattleRoomFor1on1 : BattleMiniPanel
     bool initialized;
     bool isFriendMatch;
     bool isTeamMatched;
+    int hideCount;
 
     void Init()
     {
@@ -137,6 +138,7 @@ public class BattleRoomFor1on1 : BattleMiniPanel
         // again.
         isFriendMatch = false;
         isTeamMatched = false;
+        hideCount++;
     }
     /// <summary>
     /// Example: a home y of 120 gives 40.
@@ -168,6 +170,8 @@ public class BattleRoomFor1on1 : BattleMiniPanel
             yield break;
         }
 
+        int startHideCount = hideCount;
+
         // Players reach home after 1 s. The effects grow from 0.5 s to 1.5 s, which the wait below
         // covers.
         iTween.MoveTo(Player1, iTween.Hash(
@@ -184,7 +188,10 @@ public class BattleRoomFor1on1 : BattleMiniPanel
         // 양쪽 유저가 들어오는 연출이 끝나고 매칭된 이펙트를 보여주기까지의 텀.
         yield return new WaitForSeconds(1.5f);
 
-        isTeamMatched = true;
+        if (startHideCount == hideCount)
+        {
+            isTeamMatched = true;
+        }
     }
 
     [ContextMenu("StartBattle")]

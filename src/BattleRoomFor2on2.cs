@@ -37,6 +37,7 @@ public class BattleRoomFor2on2 : BattleMiniPanel
     bool initialized;
     bool isFriendMatch;
     bool isTeamMatched;
+    int hideCount;
 
     void Init()
     {
@@ -167,6 +168,7 @@ public class BattleRoomFor2on2 : BattleMiniPanel
         // again.
         isFriendMatch = false;
         isTeamMatched = false;
+        hideCount++;
     }
 
     /// <summary>
@@ -199,6 +201,8 @@ public class BattleRoomFor2on2 : BattleMiniPanel
             yield break;
         }
 
+        int startHideCount = hideCount;
+
         // All four players reach home after 1 s. The effects grow from 0.5 s to 1.5 s, which the
         // wait below covers.
         iTween.MoveTo(Player1, iTween.Hash(
@@ -219,7 +223,10 @@ public class BattleRoomFor2on2 : BattleMiniPanel
         // 양쪽 유저가 들어오는 연출이 끝나고 매칭된 이펙트를 보여주기까지의 텀.
         yield return new WaitForSeconds(1.5f);
 
-        isTeamMatched = true;
+        if (startHideCount == hideCount)
+        {
+            isTeamMatched = true;
+        }
     }
 
     [ContextMenu("StartBattle")]
