@@ -50,6 +50,7 @@ public class BattleRoomFor3on3 : BattleMiniPanel
 	private bool initialized = false;
 	private bool isFriendMatch = false;
 	private bool isTeamMatched = false;
+	private Coroutine searchEnemyTeamRoutine;
 	
 	/// <summary>
 	/// Must run before any slide, because positions are read from the scene layout as placed, not
@@ -212,6 +213,10 @@ public class BattleRoomFor3on3 : BattleMiniPanel
 
 		// Flags are cleared here, so SetFriendMatch must be called again before the next Show if a
 		// friend match is wanted.
+		if (this.searchEnemyTeamRoutine != null) {
+			this.StopCoroutine(this.searchEnemyTeamRoutine);
+			this.searchEnemyTeamRoutine = null;
+		}
 		this.isFriendMatch = false;
 		this.isTeamMatched = false;
 	}
@@ -232,7 +237,7 @@ public class BattleRoomFor3on3 : BattleMiniPanel
 		{
 			UnityUtils.InvokeAfterSeconds(SingletonBehaviour<Main>.Instance, 0.1f, () => 
 			{
-				this.StartCoroutine(SearchEnemyTeamEffect());
+				this.searchEnemyTeamRoutine = this.StartCoroutine(SearchEnemyTeamEffect());
 			});
 		}
 	}
