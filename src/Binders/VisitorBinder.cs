@@ -46,9 +46,9 @@ namespace President.Binders {
 					Visitor.Create(passport, (v, holder, error) =>
 					{
 						if (currentIndex == index) {
-							// The visitor gets a placeholder model carrying only the passport id,
-							// for display.
-							v.model = new VisitorModel(string.Empty, 0, passport.passportId, 0, 0, new RatingModel().SetDummy(1), 1, false, false, false);
+							// The visitor gets a placeholder model carrying only the passport id and
+							// variation, for display.
+							v.model = new VisitorModel(string.Empty, 0, passport.passportId, passport.variationNum, 0, new RatingModel().SetDummy(1), 1, false, false, false);
 							visitor = v;
 							visitor.transform.parent = transform;
 							visitor.transform.localPosition = Vector3.zero;
