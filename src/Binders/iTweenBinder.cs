@@ -39,8 +39,8 @@ namespace President.Binders {
 				m_animation.Play(this.gameObject, 0.0f, false, m_reverse, null);
 
 				if (OnFinished != null) {
-					// The longest enabled animation time is worked out but not passed on;
-					// OnFinished is called right after Play starts.
+					// The longest enabled animation time is worked out and
+					// OnFinished is called once that time has passed.
 					float time = 0.0f;
 					if (m_animation.EnableColor) {
 						time = m_animation.Color.Time;
@@ -55,7 +55,7 @@ namespace President.Binders {
 						time = Mathf.Max(time, m_animation.Scale.Time);
 					}
 
-					OnFinished();
+					this.InvokeAfterSeconds(time, OnFinished);
 				}
 			}
 		}
