@@ -153,6 +153,7 @@ public class BuildingTab : Scroller.ScrollObject
 		TextCost[4].color = Color.white;
 		Images[0].color = new Color(1f, 1f, 1f, 1f);
 		canBuild = true;
+		TextBuyableCount.gameObject.SetActive(false);
 		BoxCollider[] componentsInChildren = GetComponentsInChildren<BoxCollider>();
 		foreach (BoxCollider boxCollider in componentsInChildren)
 		{
