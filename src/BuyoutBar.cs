@@ -91,7 +91,7 @@ public class BuyoutBar : BuildingBar {
             return;
         }
 
-        buyoutLabelSpriteRoot.SetActive(false);
+        EndBuyout();
         buyouStandBytLabelSpriteRoot.SetActive(true);
 
         StartCoroutine(PlayWave(buyoutStandByLabelSprites, buyoutStandByLabelSpriteDefaultPoss, color));
