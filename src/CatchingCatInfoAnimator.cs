@@ -60,17 +60,9 @@ public class CatchingCatInfoAnimator : MonoBehaviour
 		// Play call instead of joining this one.
 		Queue<string> playingQueue = messageQueue;
 		messageQueue = new Queue<string>();
-		// Waits for any running playback (bg still visible), then any fade and camera blur, so
-		// banners never overlap or show through a transition.
-		while (bg.gameObject.activeSelf)
-		{
-			yield return null;
-		}
-		while (SingletonBehaviour<Fade>.Instance.isEnabled)
-		{
-			yield return null;
-		}
-		while (SingletonBehaviour<GridCamera>.Instance.blur.isEnabled)
+		// Waits until no playback is running (bg still visible), no fade and no camera blur in the
+		// same frame, so banners never overlap or show through a transition.
+		while (bg.gameObject.activeSelf || SingletonBehaviour<Fade>.Instance.isEnabled || SingletonBehaviour<GridCamera>.Instance.blur.isEnabled)
 		{
 			yield return null;
 		}
