@@ -46,8 +46,8 @@ public class CityLogAdBanner : MonoBehaviour
 
 	public void SetBanner(string path)
 	{
-		// Loading the same path again does nothing. A different path starts a new load, but an
-		// earlier load can still finish and write its result afterwards.
+		// Loading the same path again does nothing. A different path starts a new load; an
+		// earlier load can still finish, but it only caches its own result.
 		if (m_loadingPath != path)
 		{
 			m_loadingPath = path;
@@ -59,14 +59,23 @@ public class CityLogAdBanner : MonoBehaviour
 
 	private IEnumerator Load(WWW www)
 	{
+		string path = m_loadingPath;
 		yield return new WaitForSeconds(0.23f);
 		while (!www.isDone)
 		{
 			yield return null;
 		}
-		if (!HasCache(m_loadingPath))
+		if (!string.IsNullOrEmpty(www.error))
 		{
-			string cachePath = GetCachePath(m_loadingPath);
+			if (m_loadingPath == path)
+			{
+				m_loadingPath = null;
+			}
+			yield break;
+		}
+		if (!HasCache(path))
+		{
+			string cachePath = GetCachePath(path);
 			var directoryPath = Path.GetDirectoryName(cachePath);
 			// The download is written to a _tmp file and then moved into place, so a partly
 			// written cache file is never taken for a finished one.
@@ -78,6 +87,10 @@ public class CityLogAdBanner : MonoBehaviour
 				File.Delete(cachePath);
 			}
 			File.Move(cacheTmpPath, cachePath);
+		}
+		if (m_loadingPath != path)
+		{
+			yield break;
 		}
 		// The old texture is destroyed explicitly because Unity does not free textures made at
 		// runtime.
