@@ -44,6 +44,7 @@ namespace President
 		private Texture m_fetchedTexture;
 		private string m_apiResult;
         private bool m_fetchingPictures;
+        private int m_pictureRequestId;
         private int m_lastScoreSent = -1;
 
         public static bool facebookEnabled = true;
@@ -381,6 +382,7 @@ namespace President
 			{
 				StopCoroutine("FetchPictures");
                 m_fetchingPictures = false;
+                m_pictureRequestId++;
 			}
 
 			foreach (var tex in friends.Select(x => x.profilePicture).Where(x => x != null))
@@ -628,8 +630,11 @@ namespace President
 
 		private IEnumerator LoadPictureEnumerator (string url)
 		{
+			int requestId = m_pictureRequestId;
 			var www = new WWW(url);
 			yield return www;
+			if (requestId != m_pictureRequestId)
+				yield break;
 			// m_apiRequest is cleared only after the texture is stored, so FetchPictures never
 			// reads a stale texture.
 			m_fetchedTexture = www.texture;
@@ -645,8 +650,11 @@ namespace President
 		private void LoadPictureAPI (string url)
 		{
 			m_apiRequest = true;
+			int requestId = m_pictureRequestId;
 			
 			FB.API(url, HttpMethod.GET, result => {
+				if (requestId != m_pictureRequestId)
+					return;
 				if (result.Error != null)
 				{
 					m_apiResult = null;
