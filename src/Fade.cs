@@ -165,6 +165,7 @@ namespace President
 				SetAlpha (1.0f);
 				ShowTips ();
 			}else {
+				SetAlpha (1.0f);
 				HideTips ();
 			}
 		}
