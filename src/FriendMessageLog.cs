@@ -176,7 +176,7 @@ public class FriendMessageLog : MonoBehaviour
                 OnTextChange(m_keyboard.text);
             }
 
-            if (m_keyboard.done == true)
+            if (m_keyboard != null && m_keyboard.done == true)
             {
                 OnEnter();
                 // Skips the template tap handling for this frame once the message has been
@@ -184,7 +184,7 @@ public class FriendMessageLog : MonoBehaviour
                 return;
             }
 
-            if (m_keyboard.wasCanceled == true)
+            if (m_keyboard != null && m_keyboard.wasCanceled == true)
             {
                 HideKeyboard();
             }
@@ -258,6 +258,7 @@ public class FriendMessageLog : MonoBehaviour
         if (string.IsNullOrEmpty(m_inputTextMesh.text) == true ||  m_inputTextMesh.text.Equals(defaultMessage) == true)
         {
             m_inputTextMesh.SetText(defaultMessage, string.Empty);
+            HideKeyboard();
             return;
         }
 
