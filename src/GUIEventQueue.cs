@@ -95,13 +95,21 @@ namespace President
 				this.delay = delay;
 			}
 			
+			Panel m_panel;
+			
+			void OnPanelHided()
+			{
+				m_panel.PanelHided -= OnPanelHided;
+				Finish();
+			}
+			
 			public override void Execute()
 			{
 				// The delay runs on the queue object. show must return a panel, and the event
 				// finishes when that panel is hidden.
 				SingletonBehaviour<GUIEventQueue>.Instance.InvokeAfterSeconds(delay, () => {
-					var panel = show ();
-					panel.PanelHided += Finish;
+					m_panel = show ();
+					m_panel.PanelHided += OnPanelHided;
 				});
 			}
 		}
