@@ -1703,7 +1703,7 @@ public class GameUI : Panel, IHasStateHolder
                         bool owned;
                         if (Session.current.areaSetting.buyoutByUser)
                         {
-                            owned = Session.current.buyouts.Any(x => x.IsOwned(facade.currentUser));
+                            owned = buyoutModel.IsOwned(facade.currentUser);
                         }
                         else
                         {
