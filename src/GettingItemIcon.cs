@@ -122,7 +122,7 @@ public class GettingItemIcon : MonoBehaviour
 
     private void SetupImpl(Vector3 screenPos, int count, bool isRare, bool isUI, bool isGet, bool isSRare)
     {
-        this.m_isRare = isRare;
+        this.m_isRare = isRare && this.GoalMarker.isValid;
         this.m_isSRare = isSRare;
         this.m_isGet = isGet;
         this.m_startPos = screenPos;
@@ -201,6 +201,7 @@ public class GettingItemIcon : MonoBehaviour
             }
             else
             {
+                this.m_boundCount = 2;
                 this.MoveToStrage(1f);
             }
         }
