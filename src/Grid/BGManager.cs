@@ -41,9 +41,10 @@ namespace President.Grid
                 return new President.Models.NullGroundInformationProvider();
             }
             
-            // Keyed by offset from the current area, not by absolute position, so this only
-            // matches while area.position equals an offset held in the map.
-            return m_bgsMap.ContainsKey(area.position) ? m_bgsMap[area.position] : null;
+            // Keyed by offset from the current area, not by absolute position, so the lookup
+            // uses area.position relative to the current area.
+            var offset = current != null ? area.position - current.area.position : area.position;
+            return m_bgsMap.ContainsKey(offset) ? m_bgsMap[offset] : null;
         }
 
         public void Preload(President.Models.LoginModel login) {
