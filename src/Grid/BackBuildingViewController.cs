@@ -417,6 +417,7 @@ namespace President.Grid
             isForcedAlpha = false;
             alpha = 1f;
             alphaOld = 1f;
+            Toggle(false);
             OnDestroy();
             m_registered = false;
             m_shouldIgnore = false;
