@@ -496,6 +496,7 @@ namespace President.Grid
 				this.model.OnEvent -= HandleEvent;
 				this.model = null;
 			}
+            ++m_context;
             this.m_assetHolder.Dispose();
 
             this.DestroyEffectAreaPlane();
