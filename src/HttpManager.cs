@@ -45,8 +45,8 @@ public class HttpManager : Singleton<HttpManager>
 	{
 		Debug.Log("NetWorkHealth:" + Application.internetReachability);
 		bool b1 = Application.internetReachability != NetworkReachability.NotReachable;
-		// Starts a coroutine that loops forever and yields each frame, so every call leaves one
-		// more such coroutine running on this object.
+		// Starts a coroutine that yields once and then ends, so no coroutine is left running on
+		// this object.
 		StartCoroutine (this.test ());
 		return b1;
 	}
@@ -55,6 +55,7 @@ public class HttpManager : Singleton<HttpManager>
 	{
 		while (true) {
 			yield return 10;
+			yield break;
 		}
 	}
 
