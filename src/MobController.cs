@@ -364,7 +364,7 @@ public class MobController : Singleton<MobController>, ILockable
             // when no helper exists.
             if (Session.current.reservedHunt == null)
             {
-                var targetMob = m_mobs.FirstOrDefault(x => x.def.id == helpDef.id);
+                var targetMob = helpDef == null ? null : m_mobs.FirstOrDefault(x => x.def.id == helpDef.id);
                 RemoveMob(targetMob, false);
             }
         }
