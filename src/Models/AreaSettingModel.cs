@@ -82,13 +82,13 @@ namespace President.Models {
         }
 
         /// <summary>
-        /// Copies the settings from src. The start time is TimeProvider.time, and the end is that
+        /// Copies the settings from src. The start time is the given startAt, and the end is that
         /// start plus duration.
         /// </summary>
         public AreaSettingModel(AreaSettingModel src, DateTime startAt, TimeSpan duration) {
-            // The start comes from TimeProvider.time. For example, at 10:00 with a duration of 2h,
+            // The start comes from startAt. For example, at 10:00 with a duration of 2h,
             // endAt is 12:00.
-            m_startAt = TimeProvider.time;
+            m_startAt = startAt;
             m_endAt = m_startAt + duration;
             m_timeScale = src.timeScale;
             m_leftBuildingTime = src.leftBuildingTime;
@@ -103,6 +103,7 @@ namespace President.Models {
             m_areaPrices = src.areaPrices;
             m_useChat = src.useChat;
             m_planningTime = src.planningTime;
+            m_progressDuration = src.progressDuration;
             m_compatibleVersion = src.compatibleVersion;
         }
 
