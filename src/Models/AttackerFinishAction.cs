@@ -38,8 +38,9 @@ namespace President.Models
             // combat does not decrement the count.
             if (attacker.hp > 0 && attacker.createBy != null)
             {
-                // Assumes the creating building still exists.
-                var ability = attacker.createBy.GetValue(currentSession.buildings).defenseBuildingAbility;
+                // The creating building may no longer exist.
+                var building = attacker.createBy.GetValue(currentSession.buildings);
+                var ability = building != null ? building.defenseBuildingAbility : null;
                 if (ability != null)
                 {
                     ability.createDefenderCount -= 1;
