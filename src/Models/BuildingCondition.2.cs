@@ -145,16 +145,14 @@ namespace President.Models
 			}
 			
 			/// <summary>
-			/// Orders by level first. When max is lower or equal in level, the result comes from
-			/// the people comparison instead, so equal levels are decided by current people.
+			/// Orders by level first. When the levels are equal, the result comes from the people
+			/// comparison instead, so equal levels are decided by current people.
 			/// </summary>
 			public int Compare (BuildingModel max, BuildingModel next)
 			{
 				int result = max.level.CompareTo (next.level);
-				// This also runs when max has the lower level, so a lower-level building with more
-				// people compares as greater. Keep that in mind before relying on level alone for
-				// the maximum.
-				if (result <= 0) {
+				// Only equal levels fall through to the people comparison.
+				if (result == 0) {
 					return max.GetCurrentPeople().CompareTo(next.GetCurrentPeople());
 				}
 				return result;
