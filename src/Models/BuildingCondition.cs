@@ -73,12 +73,14 @@ namespace President.Models
             else
             {
                 var format = GameString.GetString(Message.Common_msg.MISSION_AREA_USER_BUILDING_COUNT);
-                // The non-incrementable path reads m_building.Value and building.name directly, so
-                // it throws when no building id is set.
-                var value = mission.parent.user.buildings.completedBuildingsCounter.Count(m_building.Value);
+                // The non-incrementable path counts by building id when set, otherwise by the
+                // condition's own current value.
+                var value = m_building != null
+                    ? mission.parent.user.buildings.completedBuildingsCounter.Count(m_building.Value)
+                    : GetCurrentValue(mission.parent.user);
 
                 return StringExtensions.AddPlural(
-                    string.Format(format, building.name, value)
+                    string.Format(format, building == null ? string.Empty : building.name, value)
                     , value
                     , string.Empty);
             }
