@@ -58,7 +58,7 @@ namespace President.Models
 
         public string GetMatchName()
         {
-            return m_targetBuilding == null ? m_targetType.Value.name : m_targetBuilding.Value.name;
+            return (m_targetBuilding == null || m_targetBuilding.IsEmpty()) ? m_targetType.Value.name : m_targetBuilding.Value.name;
         }
 
         private bool MatchState(BuildingModel building)
