@@ -80,6 +80,8 @@ namespace President.Models
 		{
 			// GetBuyout must run first, because it sets m_target, which BuyoutCancel uses below.
 			BuyoutBuildingModel model = this.GetBuyout(user.buildings, currentSession.buyouts);
+			if (model == null)
+				return false;
 			currentSession.buyouts.Remove(model);
 			Users.Ref userRef = model.GetUser(user.buildings);
 			user.buildings.BuyoutCancel(m_target, userRef);

@@ -19,6 +19,8 @@ namespace President.Models
 		public override bool ExecuteImpl(UserModel user)
 		{
 			BuyoutBuildingModel model = this.GetBuyout(user.buildings, currentSession.buyouts);
+			if (model == null)
+				return false;
 			var shift = model.completedAt - time;
 			model.startedAt = model.startedAt - shift;
 			model.SetCompletedAt(time);

@@ -27,6 +27,8 @@ namespace President.Models
 		{
 			// GetBuyout sets m_target, the building bought out.
 			BuyoutBuildingModel model = this.GetBuyout(user.buildings, currentSession.buyouts);
+			if (model == null)
+				return false;
 			Users.Ref owner = m_target.user;
 			Users.Ref buyer = model.GetUser(user.buildings);
 			model.Finish();

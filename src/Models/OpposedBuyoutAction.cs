@@ -16,6 +16,8 @@ namespace President.Models
 		{
 			// GetBuyout sets m_target, the building that invokes the skill.
 			BuyoutBuildingModel model = this.GetBuyout(user.buildings, currentSession.buyouts);
+			if (model == null)
+				return false;
 			currentSession.buyouts.Remove(model);
 			Users.Ref buyer = model.GetUser(user.buildings);
 			m_target.Emit(BuildingModel.EventType.BUYOUT_OPPOSED, new BuildingModel.BuyoutEventArgs(m_target.user, buyer, false));
