@@ -17,9 +17,9 @@ namespace President.Models
 
         public ColorModel(int a, int r, int g, int b)
         {
-            // Color32 takes its arguments in r, g, b, a order, so the first parameter here, named
-            // a, ends up as red.
-            color = new Color32((byte)a, (byte)r, (byte)g, (byte)b);
+            // Color32 takes its arguments in r, g, b, a order, so they are passed in that order
+            // here.
+            color = new Color32((byte)r, (byte)g, (byte)b, (byte)a);
         }
 
         public ColorModel(Color color)
