@@ -110,9 +110,9 @@ namespace President.Grid
                 yield return 0;
             }
 
-            // Nine holders means the centre plus eight neighbours; releasing earlier could unload
+            // One holder for the centre and one for each neighbour; releasing earlier could unload
             // an asset another load still needs.
-            while(holders.Count < 9) {
+            while(holders.Count < 1 + area.GetNeighborings().Count()) {
                 yield return new ForceYield();
             }
 

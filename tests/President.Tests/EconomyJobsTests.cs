@@ -195,6 +195,10 @@ namespace President.Tests
 					WaitAction(data, "Area_release");
 					player.Quit();
 				}
+				// Area 11, above area 3, is opened too: it lies on the map's edge, with no areas above it.
+				var record = Record(data);
+				((JsonArray)record["city"]["areas"]).Add(JsonNode.Parse("{\"hash\":\"area-11\",\"areaId\":11,\"range\":[0,0,29,29],\"people\":0}"));
+				File.WriteAllText(RecordFile(data), record.ToJsonString());
 				// The area comes with the next login: its arrow takes the player there, to an empty city.
 				using (var player = new PlayerProcess(data))
 				{
@@ -205,6 +209,14 @@ namespace President.Tests
 					Expect(player, "state: InGameState", CloseLoginBonus);
 					WaitRequest(data, "POST /ajax/users/area-move");
 					WaitStatus(player, s => s["buildings"] == "0");
+					// Up again, to the edge area: its arrows show the neighbours that are there, the one down leads back.
+					for (var move = 2; move <= 3; move++)
+					{
+						player.Send("press ArrowButton");
+						Expect(player, "state: ChangeAreaState");
+						Expect(player, "state: InGameState", CloseLoginBonus);
+						WaitRequests(data, "POST /ajax/users/area-move", move);
+					}
 					player.Quit();
 				}
 			}

@@ -375,10 +375,15 @@ namespace President.Models.Defs
         /// <returns></returns>
         public IEnumerable<AreaDef> GetNeighborings()
         {
-            // Yields exactly eight areas, one per offset. On a map edge, GetAt throws lazily when
-            // that neighbor is reached during enumeration.
+            // Yields up to eight areas, one per offset. On a map edge, offsets with no area are
+            // skipped.
             for (int i = 0; i < 8; i++)
-                yield return GetAt(position + neighborings[i]);
+            {
+                var pos = position + neighborings[i];
+                var area = Def<AreaDef>.GetAll().FirstOrDefault(a => a.position == pos);
+                if (area != null)
+                    yield return area;
+            }
         }
         /// <summary>
         /// Areaを(x,y)座標から検索する
