@@ -464,7 +464,7 @@ namespace President.Models.Defs {
 		/// </summary>
 		/// <param name="rotation">回転させたかどうか</param>
 		public AssetLocation GetBrokenMaterialAsset (bool rotation, bool isLower) {
-			return AssetLocation.PrefabBundle ("BuildingMaterial", BrokenAssetName(GetTemporary().GetRawShape(), rotation, isLower), LoadingPriority.HIGH);
+			return AssetLocation.MaterialBundle ("BuildingMaterial", BrokenAssetName(GetTemporary().GetRawShape(), rotation, isLower));
 		}
 
 		/// <summary>
