@@ -50,7 +50,7 @@ namespace President.Models.Defs
 		public ItemDef item { get { return m_item.Value; } }
 		public ScalableTimeSpan time { get { return m_time; } }
 		public int count { get { return m_count; } }
-		public ItemDef bonusItem { get { return m_bonusItem.Value; } }
+		public ItemDef bonusItem { get { return m_bonusItem == null ? null : m_bonusItem.Value; } }
 		public float rate { get { return m_rate; } }
 		public string soundName { get { return m_soundName; } }
 		public int developmentPoint { get { return m_developmentPoint; } }
