@@ -208,7 +208,7 @@ namespace President.Models.Defs
 		//建設、レベルアップ、ランクアップにかかるアイテム
 		public IEnumerable<ItemModel> GetLevelUpItems()
 		{
-			return m_levelUpItems;
+			return m_levelUpItems ?? Enumerable.Empty<ItemModel>();
 		}
 		#endregion
 
