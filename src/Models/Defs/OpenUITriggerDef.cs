@@ -37,7 +37,7 @@ namespace President.Models.Defs
         /// </summary>
         public MissionDef missionId
         {
-            get { return m_missionId.Value; }
+            get { return m_missionId != null ? m_missionId.Value : null; }
         }
 
         /// <summary>
@@ -209,7 +209,10 @@ namespace President.Models.Defs
 
                 MissionModel condition = null;
                 // If the mission is absent from the user's missions, the UI stays locked.
-                user.missions.missionsAll.TryGetValue(data.missionId.id, out condition);
+                if (data.missionId != null)
+                {
+                    user.missions.missionsAll.TryGetValue(data.missionId.id, out condition);
+                }
                 if (condition == null)
                 {
                     return false;
