@@ -245,7 +245,7 @@ namespace President.Models.Defs
             if (!session.isMyCity)
             {
                 // Outside the player's own city, only scenes with an IsOtherCityCondition may run.
-                if (!scene.conditions.Any(y => y is IsOtherCityCondition))
+                if (scene.conditions == null || !scene.conditions.Any(y => y is IsOtherCityCondition))
                 {
                     return false;
                 }
