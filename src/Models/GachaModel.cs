@@ -181,6 +181,9 @@ namespace President.Models
         public bool Equals(GachaModel other) {     
             // other must not be null. Comparing the counts first keeps the index lookup below in
             // range.
+            if (gachaSets == null || other.gachaSets == null) {
+                return id == other.id && needGold == other.needGold && gachaSets == other.gachaSets;
+            }
             if (id != other.id || needGold != other.needGold || gachaSets.Count != other.gachaSets.Count) {
                 return false;
             }            
