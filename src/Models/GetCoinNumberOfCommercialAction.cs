@@ -29,7 +29,7 @@ namespace President.Models
 			var skill = building.def.activeSkill as GetCoinNumberOfCommercialSkill;
 			var id = skill.skillParam.buildingId;
 			// The query is lazy: Count here and ToList in Execute each re-evaluate it. It is not
-			// serialized and is set only by this constructor.
+			// serialized; when absent, Execute rebuilds it from the building.
 			buildings = Session.current.buildings.userBuildings[currentSession.user]
 				.Where(x => x.GetArea().IsCollided(area))
 				.Where(x => x.buildingId == id);
@@ -61,6 +61,12 @@ namespace President.Models
 			var buildingModel = GetValue(user.buildings);
 			buildingModel.SetActiveSkillCoolTimeStart(TimeProvider.time);
 
+			if (buildings == null)
+			{
+				var area = buildingModel.GetEffectArea();
+				var id = (buildingModel.def.activeSkill as GetCoinNumberOfCommercialSkill).skillParam.buildingId;
+				buildings = Session.current.buildings.userBuildings[user].Where(x => x.GetArea().IsCollided(area) && x.buildingId == id);
+			}
 			user.Emit(UserModel.EventType.SKILL_INVOKE, new SkillInvokeContext(buildingModel, buildings.ToList(), null, null));
 
 			return true;
