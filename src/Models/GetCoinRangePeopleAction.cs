@@ -56,6 +56,11 @@ namespace President.Models
         public override bool ExecuteImpl(UserModel user)
         {
             var building = GetValue(user.buildings);
+            if (buildings == null)
+            {
+                var area = building.GetEffectArea();
+                buildings = Session.current.buildings.userBuildings[user].Where(x => x.GetArea().IsCollided(area));
+            }
             building.SetActiveSkillCoolTimeStart(TimeProvider.time);
             user.Emit(
                 UserModel.EventType.SKILL_INVOKE,
