@@ -12,8 +12,8 @@ namespace President.Models
     public class HighSpeedCollectCoinAction : SingleTargetAction<BuildingModel>
     {
         /// <summary>
-        /// Set only by the building constructor, so a deserialized instance has no skill and
-        /// ExecuteImpl depends on the instance that was built locally.
+        /// Set by the building constructor; a deserialized instance resolves it from the target
+        /// building in ExecuteImpl.
         /// </summary>
         Skills.HighSpeedCollectCoinSkill skill;
 
@@ -45,6 +45,8 @@ namespace President.Models
 
         public override bool ExecuteImpl(UserModel user)
         {
+            if (skill == null)
+                skill = GetValue(user.buildings).def.activeSkill as Skills.HighSpeedCollectCoinSkill;
             foreach (var data in highSpeedCollectBuildingList)
             {
                 var targetBuilding = data.buildingHash.GetValue(user.buildings);
