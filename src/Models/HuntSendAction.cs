@@ -19,9 +19,10 @@ namespace President.Models
 
         public override bool ExecuteImpl(UserModel context)
         {
-            // Uses reservedHunt, though the creation guard also allows it to be null when hunt is
-            // set.
-            currentSession.reservedHunt.OpenHelp();
+            // Opens the help of the reserved hunt, if any; the creation guard also allows it to be
+            // null when hunt is set.
+            if (currentSession.reservedHunt != null)
+                currentSession.reservedHunt.OpenHelp();
             return true;
         }
     }
