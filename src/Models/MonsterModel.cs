@@ -279,6 +279,7 @@ namespace President.Models
 			// The building is broken before being recorded as current and collided.
 			building.Broken(abilityHash);
 			m_actBuilding = new CollectionManager<BuildingModel>.Ref(building);
+			m_x = pos.x;
 			m_lastExecTime = time;
 			m_collidedBuildings.Add(new CollectionManager<BuildingModel>.Ref(building));
 			OnEvent(new Event(EventType.PASS, this, building));
@@ -289,6 +290,7 @@ namespace President.Models
 		public void Attack(BuildingModel building, DateTime time)
 		{
 			// Resetting the last action time restarts the drift measured by movingDistance.
+			m_x = pos.x;
 			m_lastExecTime = time;
 			m_collidedBuildings.Add(new CollectionManager<BuildingModel>.Ref(building));
 			m_actBuilding = new CollectionManager<BuildingModel>.Ref(building);
