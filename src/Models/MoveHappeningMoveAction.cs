@@ -27,11 +27,14 @@ namespace President.Models
 			m_y = (int)happening.pos.y;
 		}
 		/// <summary>
-		/// Indexes without checking, so an unknown id throws here, unlike the guarded check in
-		/// execute.
+		/// Checks the id like execute does, so an unknown id fails here rather than throwing.
 		/// </summary>
 		public override bool PrepareImpl(UserModel context)
 		{
+			if (!currentSession.happenings.moveHappenings.ContainsKey(m_userHappeningId))
+			{
+				return false;
+			}
 			var moveHappening = currentSession.happenings.moveHappenings[m_userHappeningId];
 			Lock(moveHappening);
 			return true;
