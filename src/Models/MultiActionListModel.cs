@@ -29,8 +29,8 @@ namespace President.Models {
 			//戦闘で発生した全ユーザを列挙
 			foreach (var action in actions) {
 				userIds.Add(action.userId);
-				// Teams are collected only in team multiplayer. A user who is not found or has no
-				// team adds no team entry but still gets a user status.
+				// Teams are collected only in team multiplayer. A user who has no team adds no team
+				// entry but still gets a user status; a user who is not found gets neither.
 				if (session.isTeamMulti) {
 					var user = session.RetrieveUser(action.userId);
 					if (user == null) continue;
@@ -43,8 +43,9 @@ namespace President.Models {
 			// Snapshots each user's current coin and people count at build time.
 			m_statuses = userIds.Select(x => {
 				var user = session.RetrieveUser(x);
+				if (user == null) return null;
 				return new Status(x, user.coin, user.area.people);
-			}).ToList(); ;
+			}).Where(s => s != null).ToList(); ;
 
 			// Team totals come from TeamModel rather than from summing the user statuses.
 			m_teamStatuses = teamIds.Select(x => {
