@@ -25,8 +25,12 @@ namespace President.Models.Skills
 		/// <param name="building">対象建物</param>
 		public override void Invoke (UserModel user, BuildingModel building)
 		{
-			// The latest buyout recorded for the target building is the one that gets hurried.
-			var buyout = Session.current.buyouts.GetLatestBuyoutModel(building);
+			// The latest unfinished buyout of this building run by one of the user's suppliers is the
+			// one that gets hurried.
+			var suppliers = user.buildings.buyoutSuppliers[user];
+			var buyout = Session.current.buyouts
+			                 .Where(b => !b.isFinish && b.targetHash != null && b.targetHash.hash == building.hash && suppliers.Any(x => b.IsOwned(x)))
+			                 .OrderBy(b => b.startedAt).LastOrDefault();
 			user.BoostBuyoutComplete(building, buyout);
 		}
 		
@@ -39,10 +43,10 @@ namespace President.Models.Skills
 		public override bool IsInvocable(UserModel invoker, BuildingModel building)
 		{
 			// True only when one of the invoker's buyout suppliers has a buyout in progress whose
-			// latest target hash equals this building's hash.
+			// target hash equals this building's hash.
 			return invoker.buildings.buyoutSuppliers[invoker]
 			              .Where(x => Session.current.buyouts.IsBuyouting(x))
-			              .Any(x => building.hash == Session.current.buyouts.GetLatestBuyoutModel(x).targetHash.hash); 
+			              .Any(x => Session.current.buyouts.Any(b => !b.isFinish && b.IsOwned(x) && b.targetHash != null && building.hash == b.targetHash.hash)); 
 		}
 	}
 }
