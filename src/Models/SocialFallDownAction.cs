@@ -23,12 +23,12 @@ namespace President.Models
 
 		public override bool ExecuteImpl( UserModel context )
 		{
-			// The returned visitor is used without a null check, so the id must belong to a
+			// The returned visitor is null when the id no longer belongs to a
 			// current visitor.
 			var visitor = SingletonBehaviour< FriendSocialManager >.Instance.GetVisitor( m_falldownUserId );
 
-			// A visitor that can't move is left alone, yet the action still succeeds.
-			if( !visitor.isMovable ) {
+			// A missing visitor or one that can't move is left alone, yet the action still succeeds.
+			if( visitor == null || !visitor.isMovable ) {
 				return true;
 			}
 
