@@ -61,7 +61,7 @@ namespace President.Models
 
         public bool isFitted
         {
-            get { return GetFloat() - m_target < float.Epsilon; }
+            get { return Mathf.Abs(GetFloat() - m_target) < float.Epsilon; }
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace President.Models
             var elapsedDistance = System.Math.Abs(elapsedSeconds * m_speed);
             if (elapsedDistance > double.Epsilon)
             {
-                return TimeProvider.time.AddSeconds(remainDistance / elapsedDistance);
+                return m_lastUpdatedAt.AddSeconds(remainDistance / System.Math.Abs(m_speed));
             }
             else
             {
