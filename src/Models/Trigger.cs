@@ -82,18 +82,17 @@ namespace President.Models
     public class PeopleTrigger : Trigger
     {
         /// <summary>
-        /// Unlike SupportTrigger these have no -1 default, so an absent field stays 0 and still
-        /// counts as set.
+        /// Like SupportTrigger these default to -1, so an absent field counts as not set.
         /// </summary>
         [SerializableField("under", "未満"), Optional]
-        protected XorInt m_under;
+        protected XorInt m_under = -1;
 
         [Optional]
         [SerializableField("over", "より大きい")]
-        protected XorInt m_over;
+        protected XorInt m_over = -1;
 
         [SerializableField("value", "イコール"), Optional]
-        protected XorInt m_value;
+        protected XorInt m_value = -1;
 
         public PeopleTrigger() { }
 
