@@ -1013,8 +1013,12 @@ namespace President.Models
             LevelDef l = null;
             if (session.areaSetting.buyableByTeam)
             {
-                // With team buying, the team's level decides and _level is ignored. Unlike
-                // GetBuyableNum, there is no check for a missing team here.
+                // With team buying, the team's level decides and _level is ignored. As in
+                // GetBuyableNum, a missing team means zero may be bought, which is a limit.
+                if (this.GetTeam() == null)
+                {
+                    return true;
+                }
                 l = this.GetTeam().level.ToLevel();
             }
             else
