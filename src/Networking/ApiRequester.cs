@@ -154,6 +154,11 @@ namespace President.Networking
                 yield return 0;
             }
 
+            if (serialized == null) {
+                callback(null);
+                yield break;
+            }
+
             var encrypted = Encrypt(api, serialized);
 
             if (Credentials.Instance.dontEncrypt) {
@@ -211,6 +216,13 @@ namespace President.Networking
                 yield return 0;
             }
 
+            if (requestParams == null && api.HasPostParams())
+            {
+                OnError.SafeInvoke<Error>(Error.Unknown);
+                callback(Error.Unknown, default(T), null);
+                yield break;
+            }
+
             m_queue.Request(api.GetURL(), requestParams, (e, w) => {
                 www = w;
                 error = e;
@@ -231,6 +243,7 @@ namespace President.Networking
                         logger.Error("{0}, {1}", parseException, api);
                         OnError.SafeInvoke<Error>(parseException);
                         callback(parseException, default(T), null);
+                        return;
                     }
                     else if (response.error.hasError)
                     {
