@@ -33,11 +33,14 @@ namespace President.Networking
             action.OnCompleteSync += (act) =>
             {
                 // Phase: Execute
-                Do(() =>
+                if (!Try(ctx =>
                 {
                     return action.Execute(action.self);
                 }
-                );
+                , action))
+                {
+                    return;
+                }
 
                 action.Finish(context);
             };
