@@ -17,7 +17,7 @@ public class PanelMyProfile : BasicPanel
     {
         if (m_visitor != null)
         {
-            Destroy(m_visitor);
+            Destroy(m_visitor.gameObject);
             m_visitor = null;
         }
 
