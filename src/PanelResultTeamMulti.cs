@@ -487,8 +487,8 @@ namespace President
 				particle.enabled = true;
 			}
 			
-			// Rank 1 gives thinking, ranks 2 and 3 give idle, and rank 4 or lower gives jump.
-			m_playerAnim =  (m_finishModel.overallRank < 4) ? ((m_finishModel.overallRank < 2) ? "thinking" : "idle") : "jump";
+			// Rank 1 gives jump, ranks 2 and 3 give idle, and rank 4 or lower gives thinking.
+			m_playerAnim =  (m_finishModel.overallRank < 4) ? ((m_finishModel.overallRank < 2) ? "jump" : "idle") : "thinking";
 			
 			SoundManager.Instance.PlaySE("056_e_build_ex", -1f, 0f, false);
 			
