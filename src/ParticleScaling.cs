@@ -28,10 +28,10 @@ public class ParticleScaling : MonoBehaviour {
 			return;
 		}
 		
-		Vector3 size = Camera.current.worldToCameraMatrix * transform.lossyScale;
+		Vector3 size = transform.lossyScale;
 		
-		// Start size is the inspector value times the largest axis of the lossy scale after the
-		// current camera's view matrix, e.g. 0.5 at scale 3 gives 1.5.
+		// Start size is the inspector value times the largest axis of the lossy scale,
+		// e.g. 0.5 at scale 3 gives 1.5.
 		particleSystem.startSize = defaultSize * Mathf.Max(Mathf.Max(size.x, size.y), size.z);
 	}
 }
