@@ -19,8 +19,9 @@ namespace President{
 		}
 		
 		void LateUpdate(){
-			// Time wraps modulo the curve length, so the curve loops.
-			Sample(m_curve.Evaluate(Time.time % m_curve.length));
+			// Time wraps modulo the curve duration (time of the last key), so the curve loops.
+			float duration = m_curve.length > 0 ? m_curve[m_curve.length - 1].time : 0f;
+			Sample(m_curve.Evaluate(duration > 0f ? Time.time % duration : 0f));
 		}
 		
 		void OnApplicationQuit(){
