@@ -70,7 +70,7 @@ namespace President {
 
 			yield return 3;
 
-			if (m_autoRelease) {
+			if (m_autoRelease && m_bundle != null) {
 				m_bundle.Unload(false);
 				AssetLoader.RequestAutoRelease();
 			}
@@ -110,7 +110,7 @@ namespace President {
 
 			SetAsset();
 
-			if (m_autoRelease) {
+			if (m_autoRelease && m_bundle != null) {
 				m_bundle.Unload(false);
 				AssetLoader.RequestAutoRelease();
 			}
