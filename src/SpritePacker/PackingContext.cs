@@ -117,6 +117,10 @@ public class PackingContext{
 				// fits or Expand returns false, in which case slab stays null.
 				slab = parent.atlases.Select(x=>x.CreateSlab(height)).Where(x=>x != null).FirstOrDefault();
 			}while(slab == null && parent.Expand());
+			if(slab == null){
+				logger.Error("no slab available");
+				yield break;
+			}
 			slabs.Add(slab);
 			// Width of this strip: full SlabWidth except for the remainder in the last one.
 			int width = Mathf.Min(sprite.width-i*SlabPacker.SlabWidth,SlabPacker.SlabWidth);
