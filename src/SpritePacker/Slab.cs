@@ -7,7 +7,7 @@ public class Slab{
 	public Material material{get{return parent.material;}}
 	public Rect atlasRectInPixel{get{
 			// Pixel rect in the atlas: x range from the unit, y range from this slab.
-			return new Rect(parent.from,from,parent.to-parent.from,to-from);
+			return new Rect(parent.from,from,parent.to-parent.from,size);
 		}}
 
 	public Slab(SlabUnit parent,int from,int to){
@@ -30,7 +30,7 @@ public class Slab{
 		var rect = new Rect(0,0,1,1);
 		var sub = new Rect((float)parent.from/SlabPacker.AtlasSize,(float)from/SlabPacker.AtlasSize,
 		                   (float)(parent.to-parent.from)/SlabPacker.AtlasSize,
-		                   (float)(to-from)/SlabPacker.AtlasSize);
+		                   (float)size/SlabPacker.AtlasSize);
 		return rect.VFlip(sub);
 	}
 
