@@ -909,14 +909,18 @@ namespace President {
                 MemoryStream stream = new MemoryStream();
                 BinaryWriter writer = new BinaryWriter(stream);
                 // The type's serialize delegate writes into the BinaryWriter that is wrapped in
-                // the state object. Its bool result is ignored here, so failures only show up in
-                // that state.
-                cl.serializeMethod(val, SerializationState.serializeTo(writer));
+                // the state object. Its bool result is ignored here; a failure recorded in that
+                // state is thrown once the writer is closed.
+                Disposition state = SerializationState.serializeTo(writer);
+                cl.serializeMethod(val, state);
                 // The writer is closed before the bytes are read so that everything buffered
                 // reaches the stream. MemoryStream.ToArray still works after Close, which is why
                 // the read on the next lines is safe.
                 writer.Close();
                 stream.Close();
+                if (state.SerializationFailed) {
+                    throw new Exception(state.Reason);
+                }
                 // Each byte becomes an sbyte without an overflow check. Values from 0 to 127 stay
                 // the same, and values from 128 to 255 wrap to negative: 200 becomes -56 and 255
                 // becomes -1.
@@ -1017,7 +1021,9 @@ namespace President {
             if (typeTable.TryGetValue(id, out cl)) {
                 // A fresh instance from the type's create delegate is handed to its deserialize
                 // delegate, which fills it from state.
-                return cl.deserializeMethod(cl.init(), state);
+                object instance = cl.init();
+                cl.deserializeMethod(instance, state);
+                return instance;
             }
             else { 
               throw new Exception("UNKNOWN TYPE ID: " + id);
@@ -1045,9 +1051,9 @@ namespace President {
         }
 
         /// <summary>
-        /// Neither constructor sets DesktopStorable, so an instance produced through copy() starts
-        /// with DesktopStorable null. The other types that have only a DesktopStorable field share
-        /// this pattern.
+        /// The copy constructor takes DesktopStorable from the original, so an instance produced
+        /// through copy() shares its DesktopStorable array. The other types that have only a
+        /// DesktopStorable field share this pattern.
         /// </summary>
         public class MutantChooseMode {
 
@@ -1056,7 +1062,7 @@ namespace President {
             }
 
             public MutantChooseMode(MutantChooseMode original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1069,7 +1075,7 @@ namespace President {
             }
 
             public TestMutant(TestMutant original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1082,7 +1088,7 @@ namespace President {
             }
 
             public OpenCLImageInversion(OpenCLImageInversion original) {
-
+                Cells = original.Cells;
             }
 
             public Color32[] Cells;
@@ -1095,7 +1101,7 @@ namespace President {
             }
 
             public OpenCLImageTest(OpenCLImageTest original) {
-
+                Cells = original.Cells;
             }
 
             public Color32[] Cells;
@@ -1108,7 +1114,7 @@ namespace President {
             }
 
             public CellularAutomataChoose(CellularAutomataChoose original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1121,7 +1127,7 @@ namespace President {
             }
 
             public XORFieldTest(XORFieldTest original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1134,7 +1140,7 @@ namespace President {
             }
 
             public CellularAutomataLifeWithTestMutation(CellularAutomataLifeWithTestMutation original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1147,7 +1153,7 @@ namespace President {
             }
 
             public CellularAutomataLifeWithImageMutation(CellularAutomataLifeWithImageMutation original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1160,7 +1166,7 @@ namespace President {
             }
 
             public CellularAutomataLifeOpenCLImages(CellularAutomataLifeOpenCLImages original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1173,7 +1179,7 @@ namespace President {
             }
 
             public CellularAutomataParityWithImageMutation(CellularAutomataParityWithImageMutation original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1186,7 +1192,7 @@ namespace President {
             }
 
             public XORFieldWithTestMutation(XORFieldWithTestMutation original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1199,7 +1205,7 @@ namespace President {
             }
 
             public XORFieldOpenCLImages(XORFieldOpenCLImages original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1212,7 +1218,7 @@ namespace President {
             }
 
             public CellularAutomataParity(CellularAutomataParity original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1225,7 +1231,7 @@ namespace President {
             }
 
             public PetriNet(PetriNet original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1238,7 +1244,7 @@ namespace President {
             }
 
             public XORFieldTestMutant(XORFieldTestMutant original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1251,7 +1257,7 @@ namespace President {
             }
 
             public XORFieldWithImageMutation(XORFieldWithImageMutation original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1264,7 +1270,7 @@ namespace President {
             }
 
             public Test3Mutant(Test3Mutant original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1325,7 +1331,7 @@ namespace President {
             }
 
             public Test2Mutant(Test2Mutant original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1338,7 +1344,7 @@ namespace President {
             }
 
             public XORFieldGradientDesc(XORFieldGradientDesc original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1351,7 +1357,7 @@ namespace President {
             }
 
             public ImageMutantChooseMode(ImageMutantChooseMode original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1364,7 +1370,7 @@ namespace President {
             }
 
             public Test3(Test3 original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
@@ -1388,7 +1394,7 @@ namespace President {
             }
 
             public XORFieldTechnique(XORFieldTechnique original) {
-
+                DesktopStorable = original.DesktopStorable;
             }
 
             public sbyte[] DesktopStorable;
