@@ -120,8 +120,9 @@ public class StorageBuildingButton : ButtonBase {
 		// A mostly sideways drag gives the gesture back to the scroller: release this button and
 		// restore the hold range.
 		if (dx > m_gameUISqr) {
-			base.OnRelease(position);
+			this.OnRelease(position);
 			GameUI.Instance.HoldRangeSqr = m_gameUISqr;
+			return;
 		}
 		
 		var p = this.transform.localPosition;
