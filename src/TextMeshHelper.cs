@@ -107,6 +107,7 @@ public class TextMeshHelper : MonoBehaviour {
       // 32 becomes 0.25 at 64.
       m_TextMesh.fontSize = 64;
       m_TextMesh.characterSize = orgSize / 64.0f;
+      m_baseCharacterSize = m_TextMesh.characterSize;
 
       if (Singleton<GameString>.GetInstance() != null) {
         SetFont(Singleton<GameString>.GetInstance().GetFontInfomation());
@@ -304,8 +305,16 @@ public class TextMeshHelper : MonoBehaviour {
 
     Font.FontTextureRebuildCallback f = new Font.FontTextureRebuildCallback(CallBack);
     // On a texture rebuild, the key text is re-applied so that missing glyphs are requested again.
-    m_Font.textureRebuildCallback = f;
+    m_Font.textureRebuildCallback -= f;
+    m_Font.textureRebuildCallback += f;
 
+  }
+
+  private void OnDestroy()
+  {
+    if (m_Font != null) {
+      m_Font.textureRebuildCallback -= new Font.FontTextureRebuildCallback(CallBack);
+    }
   }
 
   /// <summary>
