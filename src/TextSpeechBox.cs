@@ -128,8 +128,8 @@ public class TextSpeechBox : MonoBehaviour {
 				j = 0;
 			}
 		}
-		// The index stops short of the end only when the line limit broke the loop.
-		if (index != text.Length) {
+		// The index stops before the last character only when the line limit cut the text.
+		if (index < text.Length - 1) {
 			cs[ci++] = '.';
 			cs[ci++] = '.';
 			cs[ci++] = '.';
