@@ -577,9 +577,9 @@ namespace President.Tutorial.Defs
 			{
 				var vm = binder.viewModel;
 				var fvm = vm as ViewModels.FriendViewModel;
-				// Yields a single frame at most while loading, so the wait can end before loading
+				// Yields once per frame while loading, so the wait ends only after loading
 				// has finished.
-				if(fvm.isLoading) {
+				while(fvm.isLoading) {
 					yield return 0;
 				}
 			}
