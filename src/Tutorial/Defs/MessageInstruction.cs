@@ -105,7 +105,10 @@ namespace President.Tutorial.Defs
 				// Needs a matcher whenever dismissOnCompletable is set.
 				var building = m_matcher.First(facade.currentUser.buildings);
 				if(building.completed)
+				{
+					UnlockInput(m_controller);
 					yield break;
+				}
 				System.Action<Models.BuildingModel.Event> handler = (evt) =>
 				{
 					if(evt.type == Models.BuildingModel.EventType.COMPLETABLE)
