@@ -23,7 +23,7 @@ namespace President.Tutorial.Defs
 
 		public override IEnumerator Wait()
 		{
-			if(m_controller.HasEvent)
+			while(m_controller.HasEvent)
 				yield return 0;
 
 			// Waits until the main state machine is in the in-game state.
