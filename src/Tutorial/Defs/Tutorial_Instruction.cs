@@ -276,7 +276,7 @@ namespace President.Tutorial.Defs
         
         public override void Execute(TutorialController controller)
         {
-            Building building = GridFacade.Instance.buildings.FirstOrDefault(x => x.buildingModel.completed && x.buildingModel.isConnectedToRoad && !x.buildingModel.waterSupplied && x.buildingModel.RequireWater() || !x.buildingModel.powerSupplied && x.buildingModel.RequireElectricity());
+            Building building = GridFacade.Instance.buildings.FirstOrDefault(x => x.buildingModel.completed && x.buildingModel.isConnectedToRoad && (!x.buildingModel.waterSupplied && x.buildingModel.RequireWater() || !x.buildingModel.powerSupplied && x.buildingModel.RequireElectricity()));
             // With no such building, the step logs an error and returns without running the
             // spotlight or moving the camera.
             if (building == null)
@@ -292,7 +292,7 @@ namespace President.Tutorial.Defs
 
         public override Vector2 GetPosition()
         {
-            Building building = GridFacade.Instance.buildings.FirstOrDefault(x => !x.buildingModel.waterSupplied && x.buildingModel.RequireWater() || !x.buildingModel.powerSupplied && x.buildingModel.RequireElectricity());
+            Building building = GridFacade.Instance.buildings.FirstOrDefault(x => x.buildingModel.completed && x.buildingModel.isConnectedToRoad && (!x.buildingModel.waterSupplied && x.buildingModel.RequireWater() || !x.buildingModel.powerSupplied && x.buildingModel.RequireElectricity()));
             if (building == null)
             {
                 logger.Error("fail FocusNeedEnergyBuilding");
@@ -352,7 +352,7 @@ namespace President.Tutorial.Defs
             
             foreach (var building in GridFacade.Instance.buildings)
             {
-                bool isMatch = matcher.Any(x => x.Match(building.buildingModel));
+                bool isMatch = matcher.Any(x => x != null && x.Match(building.buildingModel));
                 if (isMatch)
                 {
                     base.Execute(controller);
@@ -369,7 +369,7 @@ namespace President.Tutorial.Defs
 
             foreach (var building in GridFacade.Instance.buildings)
             {
-                bool isMatch = matcher.Any(x => x.Match(building.buildingModel));
+                bool isMatch = matcher.Any(x => x != null && x.Match(building.buildingModel));
                 if (isMatch)
                 {
                     var grid = GridFacade.GridToWorld(building.pos);
