@@ -39,9 +39,9 @@ namespace President.Tweening {
 			} else if (val01 >= 1f) {
 				targetTransform.localPosition = m_initialPosition;
 			} else {
-				// Each frame picks a fresh random point within the radius around the local origin,
-				// not around the rest position, and z is set to zero.
-				targetTransform.localPosition = new Vector3(Random.Range(-m_radius, m_radius), Random.Range(-m_radius, m_radius), 0f);
+				// Each frame picks a fresh random point within the radius around the rest position,
+				// and z keeps its rest value.
+				targetTransform.localPosition = m_initialPosition + new Vector3(Random.Range(-m_radius, m_radius), Random.Range(-m_radius, m_radius), 0f);
 			}
 		}
 
