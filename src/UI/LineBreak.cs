@@ -151,8 +151,8 @@ namespace President.UI {
 					if (lineWidth + calcWidth > maxTextWidth * 2) {
 						lineCount++;
 						resultTokens.Add(MarkupText.GetLineBreakToken());
-						lineWidth = 0;
-						isTheFirstWordInlineLonger = false;
+						lineWidth = tokenWidth;
+						isTheFirstWordInlineLonger = prohibitionWords && widthRemain > maxTextWidth * 2;
 						resultTokens.Add(token);
 						continue;
 					} else {
