@@ -68,6 +68,9 @@ namespace President.UI {
 		public void Process() {
 			float resultWidth = 0;
 			CharacterInfo ci;
+			if (textMesh == null) {
+				return;
+			}
 			Font font = textMesh.font;
 			// Glyph widths are scaled by characterSize/10, as in LineBreak.
 			float calcVariable = (textMesh == null ? 10 : textMesh.characterSize) / m_calcVariable;
