@@ -200,14 +200,13 @@ namespace President.ViewModels
 		{
 			get
 			{
-				// The water alert comes from the same presenter component as the electricity
-				// alert.
+				// The presenter's alert, narrowed to a lack of water.
 				Grid.PowerSupplyPresenter presenter = m_build.GetComponent<Grid.PowerSupplyPresenter>();
 				if (presenter == null)
 				{
 					return false;
 				}
-				return presenter.IsAlert();
+				return presenter.IsAlert() && m_build.buildingModel.RequireWater() && !m_build.buildingModel.waterSupplied;
 			}
 		}
 		
@@ -250,7 +249,7 @@ namespace President.ViewModels
 				{
 					return false;
 				}
-				return presenter.IsAlert();
+				return presenter.IsAlert() && m_build.buildingModel.RequireElectricity() && !m_build.buildingModel.powerSupplied;
 			}
 		}
 		
