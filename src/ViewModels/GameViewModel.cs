@@ -703,6 +703,10 @@ namespace President.ViewModels
 		
 		public string rateName {
 			get {
+				if (Session.current.self.rating == null)
+				{
+					return string.Empty;
+				}
 				return Session.current.self.rating.def.name + Session.current.self.rating.def.className;
 			}
 		}
