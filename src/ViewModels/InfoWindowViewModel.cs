@@ -220,9 +220,9 @@ namespace President.ViewModels
                 m_name = attacker.name;
                 m_icon = attacker.icon;
                 m_image = attacker.attacker.sprite;
-                // Damage per second uses whole seconds of the interval, e.g. 30 damage every 2.5 s
-                // gives 30 / 2 = 15; an interval under one second divides by zero.
-                m_damage = levelAsset.attackDamage / ((int)levelAsset.attackInterval.TotalSeconds);
+                // Damage per second uses the full interval, e.g. 30 damage every 2.5 s
+                // gives 30 / 2.5 = 12.
+                m_damage = (int)(levelAsset.attackDamage / levelAsset.attackInterval.TotalSeconds);
                 m_hp = levelAsset.hp;
                 m_description = attacker.attacker.description;
             }
@@ -238,7 +238,7 @@ namespace President.ViewModels
                     m_name = attacker.attacker.name;
                     m_icon = attacker.icon;
                     m_image = attacker.attacker.sprite;
-                    m_damage = def.attackDamage / ((int)def.attackInterval.TotalSeconds);
+                    m_damage = (int)(def.attackDamage / def.attackInterval.TotalSeconds);
                     m_hp = def.hp;
                     m_description = def.attacker.description;
                 }
