@@ -90,12 +90,12 @@ namespace President.ViewModels
 
 			public int winCoin { get { return !isTitle ? m_winReward.rewards.FirstOrDefault(r => r is CoinReward).GetAmount(Session.current.user) : 0; } }
 			/// <summary>
-			/// Needs a matching lose reward; GroupJoin can supply null when no lose entry shares
+			/// Gives 0 without a matching lose reward; GroupJoin can supply null when no lose entry shares
 			/// the win entry's minimum rank.
 			/// </summary>
-			public int loseCoin { get { return !isTitle ? m_loseReward.rewards.FirstOrDefault(r => r is CoinReward).GetAmount(Session.current.user) : 0; } }
+			public int loseCoin { get { return !isTitle && m_loseReward != null ? m_loseReward.rewards.FirstOrDefault(r => r is CoinReward).GetAmount(Session.current.user) : 0; } }
 			public bool hasWinCoin { get { return !isTitle && m_winReward.rewards.Any(r => r is CoinReward); } }
-			public bool hasLoseCoin { get { return !isTitle && m_loseReward.rewards.Any(r => r is CoinReward); } }
+			public bool hasLoseCoin { get { return !isTitle && m_loseReward != null && m_loseReward.rewards.Any(r => r is CoinReward); } }
 
 			public string rankText
 			{
@@ -129,12 +129,12 @@ namespace President.ViewModels
 			{
 				get
 				{
-					if (isTitle) return null;
+					if (isTitle || m_loseReward == null) return null;
 					return m_loseReward.rewards.Where(r => !(r is CoinReward || r is GoldReward)).Select(x => new RewardItemViewModel(x));
 				}
 			}
 
-			public bool hasLoseItem { get { return !isTitle && loseRewardItems.Any(); } }
+			public bool hasLoseItem { get { return !isTitle && m_loseReward != null && loseRewardItems.Any(); } }
 			
 		}
 
