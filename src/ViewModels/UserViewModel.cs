@@ -191,7 +191,7 @@ namespace President.ViewModels
             get
             {
                 var userModel = m_model as UserRelationshipModel;
-                return userModel.rateImage;
+                return userModel != null ? userModel.rateImage : null;
             }
         }
 
@@ -325,7 +325,7 @@ namespace President.ViewModels
                     m_collectableItemsCache = items.Select(x => new BattleRewardViewModel(x.Value, Session.current.user)).ToList();
                     return m_collectableItemsCache;
                 }
-                return null;
+                return new List<BattleRewardViewModel>();
             }
         }
 
