@@ -100,10 +100,11 @@ namespace President.Views
 			// After Discard or Freeze, visibility changes no longer fire callbacks.
 			if( m_discard )
 				return;
-			if( !m_enabled )
+			if( !m_enabled && !m_disablePending )
 			{
 				m_onEnable( this.gameObject );
 			}
+			m_disablePending = false;
 			m_enabled = true;
 		}
 
@@ -113,10 +114,14 @@ namespace President.Views
 				return;
 			if( m_enabled )
 			{
-				// Disabling is deferred by a frame; the flag below is cleared at once, so a quick
-				// re-show enables again before this runs.
+				// Disabling is deferred by a frame; a quick re-show before it runs cancels it and
+				// keeps the current content.
+				m_disablePending = true;
 				UnityUtils.InvokeAfterFrame( Main.Instance , () =>
 				{
+					if( this == null || !m_disablePending )
+						return;
+					m_disablePending = false;
 					m_onDisable( this.gameObject );
 				} );
 			}
@@ -126,8 +131,9 @@ namespace President.Views
 		public void Discard()
 		{
 			m_discard = true;
-			if( m_enabled )
+			if( m_enabled || m_disablePending )
 			{
+				m_disablePending = false;
 				// Content still shown gets its disable callback synchronously before the object is
 				// destroyed.
 				m_onDisable( this.gameObject );
@@ -145,6 +151,7 @@ namespace President.Views
 
         private bool m_discard = false;
         private bool m_enabled = false;
+        private bool m_disablePending = false;
         private Action<GameObject> m_onInitialize;
         private Action<GameObject> m_onEnable;
         private Action<GameObject> m_onDisable;
