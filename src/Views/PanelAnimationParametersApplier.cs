@@ -85,7 +85,7 @@ namespace President.Views
 		public void Sample( float time )
 		{
 			// Before the delay the start value is held; after the end the final value is held.
-			if( time <= this.delay )
+			if( time < this.delay )
 			{
 				this.SampleImpl( 0f );
 			}
