@@ -122,7 +122,7 @@ namespace President.Views
 			{
 				// Only the topmost panel is hidden; returns false when it is the excluded one.
 				var p = m_showingPanels.FirstOrDefault();
-				if(p == dontTarget)
+				if(p == null || p == dontTarget)
 					return false;
 				
 				p.Hide();
