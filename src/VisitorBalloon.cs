@@ -24,7 +24,7 @@ public class VisitorBalloon : MonoBehaviour
 	#region Methods
 	public void ReleaseAll ()
 	{
-		// Null slots from missing children would throw here, unlike in Update.
+		// Null slots from missing children are skipped, as in Update.
 		foreach (var i in this.balloons) {
 			this.Release (i);
 		}
@@ -41,7 +41,7 @@ public class VisitorBalloon : MonoBehaviour
 
 	private bool Release (Balloon balloon)
 	{
-		if (balloon.connected) {
+		if (balloon != null && balloon.connected) {
 			balloon.connected = false;
 			// The world position is captured before unparenting so the balloon keeps drifting from
 			// where it was.
