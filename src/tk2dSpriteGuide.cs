@@ -19,8 +19,11 @@ namespace President {
             transform.localScale=Vector3.one;
             transform.localPosition=Vector3.zero;
             transform.localRotation=Quaternion.identity;
+            enabled=false;
+            parent.SetActive(false);
             var runtime=parent.AddComponent<tk2dSpriteGuideRuntime>();
             runtime.SetSize(m_size);
+            parent.SetActive(true);
             Destroy(this);
         }
 
