@@ -12,7 +12,7 @@ using static President.Tests.PlayerDriver;
 
 namespace President.Tests
 {
-	// The jobs of start-up and the account (issue 14, items 1 and 5), typed into the start (stubs/Player) as a
+	// The jobs of start-up and the account, typed into the start (stubs/Player) as a
 	// player would, each checked on the console, in the server's record and request log, or in the engine's log.
 	public class AccountJobsTests
 	{

@@ -10,7 +10,7 @@ using static President.Tests.PlayerDriver;
 
 namespace President.Tests
 {
-	// The building jobs of the city (issue 14, item 2) through the start (stubs/Player), as a player types them: the
+	// The building jobs of the city through the start (stubs/Player), as a player types them: the
 	// shop (buildings, land, the event shop, coins and a shield for gold, a gold pack, the gacha), collecting, boosting
 	// and skipping timers, level-up and promotion, the info window, moving, storing, selling and cancelling, the
 	// storage and its rectangle, the layout save slots, and a building's skill. The new player's city

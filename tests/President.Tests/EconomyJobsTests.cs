@@ -10,7 +10,7 @@ using static President.Tests.PlayerDriver;
 
 namespace President.Tests
 {
-	// The economy jobs of the city (issue 14, item 2) through the start (stubs/Player), as a player types them: the
+	// The economy jobs of the city through the start (stubs/Player), as a player types them: the
 	// hub and friend polling, overlook, the staff list, buyout view, repair, release, producing and the product
 	// depot, shipping, the market, fishing and moving to another area. The buildings they need are in the new player's city
 	// (stubs/Server/Data/city.json): a factory at 17,13, a burnt house at 20,14, rocks at 20,20 and 22,20, a harbour

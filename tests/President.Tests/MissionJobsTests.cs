@@ -11,7 +11,7 @@ using static President.Tests.PlayerDriver;
 
 namespace President.Tests
 {
-	// The progression jobs (issue 14, item 3) through the start (stubs/Player), as a player types them: the first
+	// The progression jobs through the start (stubs/Player), as a player types them: the first
 	// start's tutorial, the missions (list, accept, claim) and the mission a townsperson brings, the city level, the
 	// present box, the rankings and their rewards, the city log, the web pages, the picture book and the screenshot
 	// share. The missions, the townspeople and the levels are rows of stubs/Server/Data/defs (mission.json,

@@ -11,13 +11,13 @@ using static President.Tests.PlayerDriver;
 
 namespace President.Tests
 {
-	// The progression jobs (issue 14, item 3) through the start (stubs/Player), as a player types them: the city's
+	// The progression jobs through the start (stubs/Player), as a player types them: the city's
 	// level-up (a park beside the headquarters brings the people to level 2 of stubs/Server/Data/defs/level.json) and
 	// the review prompt (constant.json's requestReviewLevel), the townsperson who comes at level 2 with a rewarded
 	// message (mob 31 of mob-master.json), the picture book of the townspeople met and its reward, the city log, the
 	// rankings and their rewards (and the week's result at the next login), the web pages and the screenshot share
 	// (both end at the device: the browser, an SNS app that is not installed); the surprise's gold mine, the hunt's
-	// helper and a trouble with its fire station (issue 21, jobs 4 to 6).
+	// helper and a trouble with its fire station.
 	public class ProgressJobsTests
 	{
 		static readonly TimeSpan Wait = TimeSpan.FromSeconds(40);

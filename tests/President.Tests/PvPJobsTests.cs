@@ -10,7 +10,7 @@ using static President.Tests.PlayerDriver;
 
 namespace President.Tests
 {
-	// The PvP jobs (issue 14, item 4, second half) through the start (stubs/Player), as a player types them: the
+	// The PvP jobs through the start (stubs/Player), as a player types them: the
 	// deck, matchmaking, a match (a buyout of a rival's building in it) and its results. The server stand-in fills the other side of a match as a game
 	// server would (stubs/Server/MatchEndpoints.cs): the opponent is the most recently seen other player, or a rival
 	// made from the data files; its tournament's match lasts 35 s. Decks hold the buildings with a "stockCost"

@@ -10,7 +10,7 @@ using static President.Tests.PlayerDriver;
 
 namespace President.Tests
 {
-	// The social jobs (issue 14, item 4, first half) through the start (stubs/Player), as a player types them: the
+	// The social jobs through the start (stubs/Player), as a player types them: the
 	// friend list, the search by invite code, follow and unfollow, a visit to a friend's city with a like and a chat
 	// message, the friend's townspeople from the polling (a challenge, an invitation to visit), block; an attack on a
 	// rival city with its result; the owner greeting a visitor. The other player is a
