@@ -512,7 +512,7 @@ namespace President.Grid
         void ChooseNext()
         {
             m_model.Unfreeze();
-            m_temporaryBuilding.sprite.offset = GetOffset(10);
+            m_temporaryBuilding.sprite.offset = GetOffset(HoverHeight);
             var buildings = facade.currentUser.buildings;
             var directions = new[]
             {

@@ -55,7 +55,7 @@ namespace President.Grid {
 			GameUI.Instance.StorageButton.LeavingBuilding = building;
 			GameUI.Instance.StorageButton.Reset();
 			m_enableTapMove = true;
-			m_temporaryBuilding.sprite.offset = GetOffset(10);
+			m_temporaryBuilding.sprite.offset = GetOffset(HoverHeight);
 			// The fixed start point may lie outside the placeable range, so it is clamped before
 			// the final Initialize refreshes state.
 			m_model.floatPos = ClampPosition(m_model.floatPos);
@@ -78,7 +78,7 @@ namespace President.Grid {
 			gridInput.StartMove(m_temporaryBuilding);
 			m_enableTapMove = false;
 			
-			m_temporaryBuilding.sprite.offset = GetOffset(10);
+			m_temporaryBuilding.sprite.offset = GetOffset(HoverHeight);
 			
 			Initialize();
 		}
@@ -164,7 +164,7 @@ namespace President.Grid {
 		/// </summary>
 		protected void ChooseNext() {
 			m_model.Unfreeze();
-			m_temporaryBuilding.sprite.offset = GetOffset(10);
+			m_temporaryBuilding.sprite.offset = GetOffset(HoverHeight);
 			
 			var buildings = facade.currentUser.buildings;
 			// Neighbours are checked in the order up, left, down, right. The first one still free

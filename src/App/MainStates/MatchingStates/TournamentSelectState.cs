@@ -382,7 +382,7 @@ namespace President.App.MainStates.MatchingStates
 					return;
 				}
 				// Fewer than five digits does nothing; the join only starts with a full code.
-				if (partyNumber.Length == 5)
+				if (partyNumber.Length == roomNum)
 				{
 					manager.partyNumber = partyNumber;
 					manager.State<MatchingState>().Enter<JoinState>();
