@@ -200,10 +200,10 @@ public class BuildingTab : Scroller.ScrollObject
 	/// </summary>
 	private void ToggleCost(GameObject target)
 	{
-		GameObject[] array = new GameObject[3] { Coin, Gold, BattlePoint };
-		foreach (GameObject gameObject in array)
+		GameObject[] costIcons = new GameObject[3] { Coin, Gold, BattlePoint };
+		foreach (GameObject icon in costIcons)
 		{
-			gameObject.SetActive(target == gameObject);
+			icon.SetActive(target == icon);
 		}
 	}
 
@@ -256,10 +256,10 @@ public class BuildingTab : Scroller.ScrollObject
 	/// </summary>
 	private void SetupLand(StoreLandDef store)
 	{
-		GameObject[] array = new GameObject[4] { ProductsRoot, Power, Water, Time };
-		foreach (GameObject gameObject in array)
+		GameObject[] detailRows = new GameObject[4] { ProductsRoot, Power, Water, Time };
+		foreach (GameObject row in detailRows)
 		{
-			gameObject.SetActive(false);
+			row.SetActive(false);
 		}
 	}
 
@@ -268,10 +268,10 @@ public class BuildingTab : Scroller.ScrollObject
 		UserModel currentUser = SingletonBehaviour<GridFacade>.Instance.currentUser;
 		BuildingDef buildingDef = store.building;
 		TemporaryBoundBuilding temporaryBoundBuilding = buildingDef.GetTemporary();
-		GameObject[] array = new GameObject[4] { ProductsRoot, Power, Water, Time };
-		foreach (GameObject gameObject in array)
+		GameObject[] detailRows = new GameObject[4] { ProductsRoot, Power, Water, Time };
+		foreach (GameObject row in detailRows)
 		{
-			gameObject.SetActive(true);
+			row.SetActive(true);
 		}
 		// Shows the net amount, supply minus demand, so 5 supplied and 8 needed reads "-3".
 		TextCost[1].SetText(FormatParam(temporaryBoundBuilding.GetWater() - temporaryBoundBuilding.GetNeedWater()), string.Empty);
@@ -298,14 +298,14 @@ public class BuildingTab : Scroller.ScrollObject
 		Vector2 rawShape = temporaryBoundBuilding.GetRawShape();
 		// Footprint area picks the grid picture, so 3x4 gives 12 and turns on ShapeGrid[5]. An
 		// area with no picture, such as 3, hides every grid.
-		int num = (int)(rawShape.x * rawShape.y);
-		ShapeGrid[0].SetActive(num == 1);
-		ShapeGrid[1].SetActive(num == 2);
-		ShapeGrid[2].SetActive(num == 4);
-		ShapeGrid[3].SetActive(num == 6);
-		ShapeGrid[4].SetActive(num == 9);
-		ShapeGrid[5].SetActive(num == 12);
-		ShapeGrid[6].SetActive(num == 16);
+		int footprintArea = (int)(rawShape.x * rawShape.y);
+		ShapeGrid[0].SetActive(footprintArea == 1);
+		ShapeGrid[1].SetActive(footprintArea == 2);
+		ShapeGrid[2].SetActive(footprintArea == 4);
+		ShapeGrid[3].SetActive(footprintArea == 6);
+		ShapeGrid[4].SetActive(footprintArea == 9);
+		ShapeGrid[5].SetActive(footprintArea == 12);
+		ShapeGrid[6].SetActive(footprintArea == 16);
 		int id = buildingDef.type.id;
 		TypeIcon[0].SetActive(id == 1);
 		TypeIcon[1].SetActive(id == 2);
@@ -316,21 +316,21 @@ public class BuildingTab : Scroller.ScrollObject
 
 		// Generated items go first and product items after them into the same three slots. A
 		// fourth item runs past the end of Products and throws.
-		int num2 = 0;
+		int filledSlots = 0;
 		foreach (BuildingGenerateItemDef generateItem in buildingDef.defaultParam.GetGenerateItems())
 		{
-			Products[num2].SetSprite(generateItem.item.icon);
-			num2++;
+			Products[filledSlots].SetSprite(generateItem.item.icon);
+			filledSlots++;
 		}
 
 		foreach (BuildingProductItemDef productItem in temporaryBoundBuilding.GetProductItems())
 		{
-			Products[num2].SetSprite(productItem.item.icon);
-			num2++;
+			Products[filledSlots].SetSprite(productItem.item.icon);
+			filledSlots++;
 		}
-		Products[0].gameObject.SetActive(num2 > 0);
-		Products[1].gameObject.SetActive(num2 > 1);
-		Products[2].gameObject.SetActive(num2 > 2);
+		Products[0].gameObject.SetActive(filledSlots > 0);
+		Products[1].gameObject.SetActive(filledSlots > 1);
+		Products[2].gameObject.SetActive(filledSlots > 2);
 		if (!canBuild)
 		{
 			// Only the first image is dimmed. Unity clamps color channels above 1 to full

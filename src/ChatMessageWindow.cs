@@ -115,13 +115,11 @@ public class ChatMessageWindow : MonoBehaviour
 		float x;
 		if (m_rightTimeText)
 		{
-			Vector2 dimensions = m_window.dimensions;
-			x = dimensions.x + m_timeTextOffset.x;
+			x = m_window.dimensions.x + m_timeTextOffset.x;
 		}
 		else
 		{
-			Vector2 dimensions2 = m_window.dimensions;
-			x = 0f - dimensions2.x - m_timeTextOffset.x;
+			x = 0f - m_window.dimensions.x - m_timeTextOffset.x;
 		}
 		float y = m_window.dimensions.y + m_timeTextOffset.y;
 		m_timeText.transform.localPosition = new Vector3(x, 0f - y, 0f) + m_window.transform.localPosition;

@@ -99,14 +99,14 @@ public class CityLogAdBanner : MonoBehaviour
 		m_material.mainTexture = texture;
 		// Height is scaled to a width of 650, so a 1300x400 image gives 200. The top edge stays at
 		// DEFAULT_Y.
-		float num = 650f * (float)texture.height / (float)texture.width;
+		float height = 650f * (float)texture.height / (float)texture.width;
 		Vector3 localScale = base.transform.localScale;
-		localScale.y = num;
+		localScale.y = height;
 		base.transform.localScale = localScale;
 		base.transform.localPosition = new Vector3(0f, DEFAULT_Y - localScale.y * 0.5f, -150f);
-		m_mask.size.y = num;
+		m_mask.size.y = height;
 		m_mask.Build();
-		m_height = num;
+		m_height = height;
 		this.OnUpdateBanner.SafeInvoke();
 	}
 
@@ -136,18 +136,17 @@ public class CityLogAdBanner : MonoBehaviour
 	/// </summary>
 	private string GetCachePath(string path)
 	{
-		string uRL = GetURL(path);
-		bool flag = uRL.StartsWith("file://");
-		string text;
-		if (flag)
+		string url = GetURL(path);
+		string relativePath;
+		if (url.StartsWith("file://"))
 		{
-			text = uRL.Substring(uRL.IndexOf("://") + 4);
+			relativePath = url.Substring(url.IndexOf("://") + 4);
 		}
 		else
 		{
-			int num = uRL.IndexOf('/', uRL.IndexOf("://") + 3);
-			text = uRL.Substring(num + 1);
+			int slashIndex = url.IndexOf('/', url.IndexOf("://") + 3);
+			relativePath = url.Substring(slashIndex + 1);
 		}
-		return Path.Combine(UnityEngine.Application.temporaryCachePath, text);
+		return Path.Combine(UnityEngine.Application.temporaryCachePath, relativePath);
 	}
 }

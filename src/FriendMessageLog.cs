@@ -285,8 +285,8 @@ public class FriendMessageLog : MonoBehaviour
 
         FriendSocialModel friend = new FriendSocialModel();
         bool isSystemMsg = system;
-        FriendMessageModel man = new FriendMessageModel(pName, message, self, visitor, false, isSystemMsg);
-        friend.messages.Insert(0, man);
+        FriendMessageModel messageModel = new FriendMessageModel(pName, message, self, visitor, false, isSystemMsg);
+        friend.messages.Insert(0, messageModel);
 
         m_viewModel.Update(friend);
 

@@ -349,11 +349,11 @@ namespace President
 				currentWheelDirection = Mathf.Sign(touchVectorDiff);
 				
 				// ガチャ回しきった
-				float da = Quaternion.Angle(main.gachaSphere.transform.localRotation, Quaternion.Euler(345, 0, 0));
+				float angleToTarget = Quaternion.Angle(main.gachaSphere.transform.localRotation, Quaternion.Euler(345, 0, 0));
 				// This is checked on every Moved event with no phase guard in this method. Once
 				// ShowResult sets FINAL, Update stops calling ProcessWheel, so the result fires
 				// only once.
-				if (diffRotation > requiredRotation && Mathf.Abs(da) < 10.0f) {
+				if (diffRotation > requiredRotation && Mathf.Abs(angleToTarget) < 10.0f) {
 					ShowResult();
 				}
 				
@@ -372,8 +372,8 @@ namespace President
 		}
 		
 		void ShowResult() {
-			int di = (int)GetBuildingType(electedModel.items[0]);
-			main.resultBallObjects [di].SetActive (true);
+			int ballIndex = (int)GetBuildingType(electedModel.items[0]);
+			main.resultBallObjects [ballIndex].SetActive (true);
 			animationPhase = AnimationPhase.FINAL;
 			main.CameraAnime.Play ("anim_gachaus_ballfollow");
 			main.OpenAnime.gameObject.SetActive (true);
@@ -481,9 +481,7 @@ namespace President
 			var dispId = GetBuildingType(model);
 			// The enum value is used as an index, so ballMeshes must be in TRADE, PARK, PUBLIC,
 			// GOLD order.
-			var result = main.ballMeshes[(int)dispId];
-
-			return result;
+			return main.ballMeshes[(int)dispId];
 		}
 		
 		/// <summary>

@@ -1929,10 +1929,7 @@ public class GameUI : Panel, IHasStateHolder
 
     public PanelMission ShowQuest(MissionModel model)
     {
-        var panel = panelManager.Show<PanelMission>("MissionPanel");
-
-
-        return panel;
+        return panelManager.Show<PanelMission>("MissionPanel");
     }
 
  
@@ -2303,7 +2300,7 @@ public class GameUI : Panel, IHasStateHolder
 
     public ConfirmGoldPanel ConfirmAreaRelease(AreaDef def, Action onOk, Action onCancel)
     {
-        var panel = panelManager.Show<ConfirmGoldPanel>("ConfirmAreaReleasePanel",
+        return panelManager.Show<ConfirmGoldPanel>("ConfirmAreaReleasePanel",
             delegate(ConfirmGoldPanel p)
             {
                 string areaName = "CONFIRM_AREA_RELEASE";  //エリア解放するけどいいですか？用
@@ -2315,7 +2312,6 @@ public class GameUI : Panel, IHasStateHolder
                 p.OnCancel += onCancel;
             }
         );
-        return panel;
     }
 
     public Panel ShowReviewPanel(string message, Action ok, Action later, Action never)
@@ -2330,7 +2326,7 @@ public class GameUI : Panel, IHasStateHolder
 
     public Panel ShowConfirmPanel(string message, System.Action onOk, System.Action onNo)
     {
-        var panel = panelManager.Show<PanelGeneralConfirm>("GeneralConfirmPanel",
+        return panelManager.Show<PanelGeneralConfirm>("GeneralConfirmPanel",
             p =>
             {
                 p.message = message;
@@ -2338,12 +2334,11 @@ public class GameUI : Panel, IHasStateHolder
                 p.OnCancel += onNo;
             }
         );
-        return panel;
     }
 
     public Panel ShowYesNoPanel(string message, System.Action onYes, System.Action onNo)
     {
-        var panel = panelManager.Show<PanelGeneralConfirm>("GeneralYesNoPanel",
+        return panelManager.Show<PanelGeneralConfirm>("GeneralYesNoPanel",
             p =>
             {
             	p.message = message;
@@ -2351,7 +2346,6 @@ public class GameUI : Panel, IHasStateHolder
             	p.OnCancel += onNo;
             }
         );
-        return panel;
     }
 
     public void ShowReleaseBuildingWithGold(Building building, PriceModel price)
@@ -2664,10 +2658,9 @@ public class GameUI : Panel, IHasStateHolder
             (building is System.Collections.Generic.IList<President.Grid.Building>) ? 
              (System.Collections.Generic.IList<President.Grid.Building>)building : building.ToList();
 
-        var source = list;
         // Storage over capacity is refused. Multiplayer shows only an alert, while single play
         // offers expansion. The callback runs in both cases.
-        if (!facade.currentUser.storageBuildings.Addable(source.Count))
+        if (!facade.currentUser.storageBuildings.Addable(list.Count))
         {
             if (facade.session.isMulti)
             {
@@ -2689,7 +2682,7 @@ public class GameUI : Panel, IHasStateHolder
             return;
         }
 
-        StartCoroutine(StorageActions(source, rect, callback));
+        StartCoroutine(StorageActions(list, rect, callback));
     }
 
     /// <summary>
@@ -2715,26 +2708,25 @@ public class GameUI : Panel, IHasStateHolder
     {
         // An external copy is created for the animation. Its power supply presenter is removed so
         // that the copy adds no power display.
-        Building temp = facade.CreateBuilding(building.buildingModel, BuildingConfig.External);
-        Destroy(temp.GetComponent<FloatingPowerSupplyPresenter>());
-        StartCoroutine(StorageAction(temp));
+        Building copy = facade.CreateBuilding(building.buildingModel, BuildingConfig.External);
+        Destroy(copy.GetComponent<FloatingPowerSupplyPresenter>());
+        StartCoroutine(StorageAction(copy));
     }
 
-    private IEnumerator StorageAction(Building temp)
+    private IEnumerator StorageAction(Building copy)
     {
-        temp.IsStorageAnimating = true;
+        copy.IsStorageAnimating = true;
         // The copy first rises 10 units over 0.5 s. That end point is converted to UI space, and
         // the copy then flies to STORAGE_GOAL over 0.3 s.
-        var orgWorld = temp.gameObject.transform.position;
+        var orgWorld = copy.gameObject.transform.position;
 
-        var world = temp.gameObject.transform.position + new Vector3(0, 10, 0);
+        var world = copy.gameObject.transform.position + new Vector3(0, 10, 0);
 
         this.Tween01(
             0.5f,
             v =>
             {
-                Vector3 vv = Vector3.Lerp(orgWorld, world, v);
-                temp.transform.position = vv;
+                copy.transform.position = Vector3.Lerp(orgWorld, world, v);
             },
             Methods.easeOutQuart);
 
@@ -2758,12 +2750,10 @@ public class GameUI : Panel, IHasStateHolder
                 // from then on.
                 if (v <= 0)
                 {
-                    temp.gameObject.SetLayerRecursively(LayerManager.GameUI);
+                    copy.gameObject.SetLayerRecursively(LayerManager.GameUI);
                 }
 
-                Vector3 gog = goal.transform.position;
-                Vector3 vv = Vector3.Lerp(start, gog, v);
-                temp.transform.position = vv;
+                copy.transform.position = Vector3.Lerp(start, goal.transform.position, v);
             },
             Methods.easeInCubic);
 
@@ -2773,7 +2763,7 @@ public class GameUI : Panel, IHasStateHolder
             yield return 0;
         }
 
-        Destroy(temp.gameObject);
+        Destroy(copy.gameObject);
 
         Singleton<SoundManager>.Instance.PlaySE("026_e_depot_building", -1f, 0f, false);
 
@@ -2885,8 +2875,7 @@ public class GameUI : Panel, IHasStateHolder
     public BasicPanel ShowBuildingInfo(BuildingDef def, BuildingModel model)
     {
         var vm = (model != null) ? new InfoWindowViewModel(facade.currentUser, model) : new InfoWindowViewModel(def.GetTemporary());
-        var panel = PanelManager.Instance.Show<BasicPanel>("InfoWindowPanel", vm);
-        return panel;
+        return PanelManager.Instance.Show<BasicPanel>("InfoWindowPanel", vm);
     }
 
     public Panel ShowRepair(BuildingModel building)
@@ -2907,19 +2896,19 @@ public class GameUI : Panel, IHasStateHolder
                 // checked again at confirm time against that gold price.
                 var insufficientItems = facade.currentUser.GetInsufficientPrice(building.RepairPrice()).items;
 
-                var vvm = new President.App.MainStates.UseGoldForItemViewModel(insufficientItems);
-                var p = ShowUsedGoldForItemConfirm(vvm);
+                var goldForItemVm = new President.App.MainStates.UseGoldForItemViewModel(insufficientItems);
+                var p = ShowUsedGoldForItemConfirm(goldForItemVm);
                 p.OnOk += () =>
                 {
-                    var p2 = facade.currentUser.IsPayable(insufficientItems.GetGoldPrice());
-                    if (p2)
+                    var goldCheck = facade.currentUser.IsPayable(insufficientItems.GetGoldPrice());
+                    if (goldCheck)
                     {
                         facade.currentUser.RepairBuilding(building);
                         panel.Hide();
                     }
                     else
                     {
-                        ShowInsufficient(p2);
+                        ShowInsufficient(goldCheck);
                     }
                 };
             }
@@ -3003,8 +2992,7 @@ public class GameUI : Panel, IHasStateHolder
 
     public Panel ShowAgeConfirm(DateTime time, Action act)
     {
-        var panel = ShowConfirmPanel(string.Format("{0}で設定します", time), act, null);
-        return panel;
+        return ShowConfirmPanel(string.Format("{0}で設定します", time), act, null);
     }
 
     public void ShowExpandItemStorage()

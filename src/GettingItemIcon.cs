@@ -155,12 +155,12 @@ public class GettingItemIcon : MonoBehaviour
             Vector3 focusPos = this.GetFocusPos();
             // The curve leans sideways early and upward late. For a start of (0,0) and a focus of
             // (100,100), the path passes (50,10) and then (90,50).
-            Vector3 vector = new Vector3(Mathf.Lerp(screenPos.x, focusPos.x, 0.5f), Mathf.Lerp(screenPos.y, focusPos.y, 0.1f), this.transform.position.z);
-            Vector3 vector2 = new Vector3(Mathf.Lerp(screenPos.x, focusPos.x, 0.9f), Mathf.Lerp(screenPos.y, focusPos.y, 0.5f), this.transform.position.z);
+            Vector3 earlyBend = new Vector3(Mathf.Lerp(screenPos.x, focusPos.x, 0.5f), Mathf.Lerp(screenPos.y, focusPos.y, 0.1f), this.transform.position.z);
+            Vector3 lateBend = new Vector3(Mathf.Lerp(screenPos.x, focusPos.x, 0.9f), Mathf.Lerp(screenPos.y, focusPos.y, 0.5f), this.transform.position.z);
             Vector3[] path = new Vector3[]
             {
-                screenPos, vector,
-                vector2,
+                screenPos, earlyBend,
+                lateBend,
                 focusPos
             };
             iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
@@ -420,12 +420,12 @@ public class GettingItemIcon : MonoBehaviour
         Vector3 focusPos = this.GetFocusPos();
         // Uses the same bend as the path to the focus point, now running from the focus point to
         // the marker.
-        Vector3 vector = new Vector3(Mathf.Lerp(focusPos.x, this.m_endPos.x, 0.5f), Mathf.Lerp(focusPos.y, this.m_endPos.y, 0.1f), this.transform.position.z);
-        Vector3 vector2 = new Vector3(Mathf.Lerp(focusPos.x, this.m_endPos.x, 0.9f), Mathf.Lerp(focusPos.y, this.m_endPos.y, 0.5f), this.transform.position.z);
+        Vector3 earlyBend = new Vector3(Mathf.Lerp(focusPos.x, this.m_endPos.x, 0.5f), Mathf.Lerp(focusPos.y, this.m_endPos.y, 0.1f), this.transform.position.z);
+        Vector3 lateBend = new Vector3(Mathf.Lerp(focusPos.x, this.m_endPos.x, 0.9f), Mathf.Lerp(focusPos.y, this.m_endPos.y, 0.5f), this.transform.position.z);
         Vector3[] path = new Vector3[]
         {
-            focusPos, vector,
-            vector2,
+            focusPos, earlyBend,
+            lateBend,
             this.m_endPos
         };
         iTween.MoveTo(base.gameObject, iTween.Hash(new object[]

@@ -44,11 +44,11 @@ public class HttpManager : Singleton<HttpManager>
 	public bool IsNetwork ()
 	{
 		Debug.Log("NetWorkHealth:" + Application.internetReachability);
-		bool b1 = Application.internetReachability != NetworkReachability.NotReachable;
+		bool reachable = Application.internetReachability != NetworkReachability.NotReachable;
 		// Starts a coroutine that yields once and then ends, so no coroutine is left running on
 		// this object.
 		StartCoroutine (this.test ());
-		return b1;
+		return reachable;
 	}
 
 	IEnumerator test ()

@@ -313,8 +313,8 @@ namespace President.Grid
                 var promo = this.buildingModel.basePromotionModel;
                 if (promo != null)
                 {
-                    var b1 = this.facade.Retrieve(promo);
-                    return b1.HasBalloon();
+                    var promoBuilding = this.facade.Retrieve(promo);
+                    return promoBuilding.HasBalloon();
                 }
                 else
                 {
@@ -349,8 +349,8 @@ namespace President.Grid
             var promo = this.buildingModel.basePromotionModel;
             if (promo != null)
             {
-                var b1 = this.facade.Retrieve(promo);
-                return b1.GetComponentInChildren<Button>();
+                var promoBuilding = this.facade.Retrieve(promo);
+                return promoBuilding.GetComponentInChildren<Button>();
             }
             return null;
         }

@@ -273,8 +273,8 @@ namespace President.Grid {
 		private void OnTap(Vector2 pos, Building building) {
 			// 聖域襲撃
 			if (Session.current.isRivalCity) {
-				var mom = SingletonBehaviour<GridCamera>.Instance.ScreenToWorld(pos);
-				var gridPos = GridFacade.WorldToGrid(mom);
+				var worldPos = SingletonBehaviour<GridCamera>.Instance.ScreenToWorld(pos);
+				var gridPos = GridFacade.WorldToGrid(worldPos);
 				Singleton<AttackerController>.I.Create(Session.current.user, gridPos);
 			}
 		}

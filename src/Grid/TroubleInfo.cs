@@ -84,19 +84,18 @@ namespace President.Grid {
                 // Recoveries without a mapped end type are consumed silently.
                 if (troubleEndInfoMap.ContainsKey(recover))
                 {
-                    InfoType eType = troubleEndInfoMap[recover];
-                    SetInfo(eType);
+                    SetInfo(troubleEndInfoMap[recover]);
                 }
                 return;
             }
 
-            bool[] ff = new bool[] { this.troubleInfo.happendModels[HappeningType.FIRE].Count > 0, 
+            bool[] hasTrouble = new bool[] { this.troubleInfo.happendModels[HappeningType.FIRE].Count > 0, 
                 this.troubleInfo.happendModels[HappeningType.DISEASE].Count > 0, 
                 this.troubleInfo.happendModels[HappeningType.CRIME].Count > 0
             };
             // With no active trouble the ticker hides and resets to NONE so the next event shows
             // immediately.
-            if (!ff[0] && !ff[1] && !ff[2]) {
+            if (!hasTrouble[0] && !hasTrouble[1] && !hasTrouble[2]) {
                 this.currentType = InfoType.NONE;
                 if (this.currentObject != null) {
                     this.currentObject.SetActive(false);
@@ -120,7 +119,7 @@ namespace President.Grid {
             int p = ((int)this.currentType + 1) % 3;
             int i = p;
             do {
-                if (ff[i]) {
+                if (hasTrouble[i]) {
                     // i is already the matching start value: 0 fire, 1 disease, 2 crime.
                     this.SetInfo((InfoType)(i - 1 + 1));
                     return;
@@ -174,8 +173,7 @@ namespace President.Grid {
 
         // 火事GO待ち
         private void OnFireGo() {
-            var tp = InfoType.FIRE_END;
-            this.CloseInfo(tp);
+            this.CloseInfo(InfoType.FIRE_END);
             var fires = this.troubleInfo.happendModels[HappeningType.FIRE];
             if (fires.Count == 0)
             {
@@ -197,8 +195,7 @@ namespace President.Grid {
             this.goIndex++;
         }
         private void OnDeseaseGo() {
-            var tp = InfoType.DISEASE_END;
-            this.CloseInfo(tp);
+            this.CloseInfo(InfoType.DISEASE_END);
             var deseases = this.troubleInfo.happendModels[HappeningType.DISEASE];
             if (deseases.Count == 0)
             {
@@ -218,8 +215,7 @@ namespace President.Grid {
             this.goIndex++;
         }
         private void OnCrimeGo() {
-            var tp = InfoType.CRIME_END;
-            this.CloseInfo(tp);
+            this.CloseInfo(InfoType.CRIME_END);
             var crimes = this.troubleInfo.happendModels[HappeningType.CRIME];
             if (crimes.Count == 0)
             {

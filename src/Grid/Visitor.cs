@@ -37,7 +37,7 @@ namespace President.Grid
 		[SerializeField]
 		private Transform m_NameTextTrans;
 
-		private Action die;
+		private Action m_onCompleteLoad;
 
 		public event Action OnCompleteLoad
 		{
@@ -45,7 +45,7 @@ namespace President.Grid
 			{
 				lock (this)
 				{
-					die += value;
+					m_onCompleteLoad += value;
 				}
 			}
 
@@ -53,7 +53,7 @@ namespace President.Grid
 			{
 				lock (this)
 				{
-					die -= value;
+					m_onCompleteLoad -= value;
 				}
 			}
 		}
@@ -675,7 +675,7 @@ namespace President.Grid
 		
 		private void CompleteLoad ()
 		{
-			this.die.SafeInvoke ();
+			this.m_onCompleteLoad.SafeInvoke ();
 		}
 
 		/// <summary>

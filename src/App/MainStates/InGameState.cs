@@ -769,10 +769,8 @@ namespace President.App.MainStates
         /// </summary>
         private void OnView()
         {
-            bool xx = true;
-            
             // XOR with true flips the back-building view on each press.
-            SingletonBehaviour<Grid.BackBuildingViewManager>.Instance.isActive ^= xx;
+            SingletonBehaviour<Grid.BackBuildingViewManager>.Instance.isActive ^= true;
 
             gameUI.viewModel.SetDirty();
             gameUI.viewModel.CloseMinorUI();

@@ -358,19 +358,19 @@ namespace President.App.MainStates
 				viewModel.state = BattleViewModel.BattleViewState.Room;
 				viewModel.isEnableClose = false;
 				if (tournament.Is3on3()) {
-					BattleRoomFor3on3 smp = panel.roomPanelFor3on3.GetComponent<BattleRoomFor3on3>();
+					BattleRoomFor3on3 battleRoom = panel.roomPanelFor3on3.GetComponent<BattleRoomFor3on3>();
 					// match must be set before showing a room. Create, Entry and Join store it
 					// before they enter WaitingState.
-					smp.SetFriendMatch(match.IsFriendMatch());
-					smp.Show();
+					battleRoom.SetFriendMatch(match.IsFriendMatch());
+					battleRoom.Show();
 				} else if (tournament.Is2on2()) {
-					BattleRoomFor2on2 smp = panel.roomPanelFor2on2.GetComponent<BattleRoomFor2on2>();
-					smp.SetFriendMatch(match.IsFriendMatch());
-					smp.Show();
+					BattleRoomFor2on2 battleRoom = panel.roomPanelFor2on2.GetComponent<BattleRoomFor2on2>();
+					battleRoom.SetFriendMatch(match.IsFriendMatch());
+					battleRoom.Show();
 				} else if (tournament.Is1on1()) {
-					BattleRoomFor1on1 smp = panel.roomPanelFor1on1.GetComponent<BattleRoomFor1on1>();
-					smp.SetFriendMatch(match.IsFriendMatch());
-					smp.Show();
+					BattleRoomFor1on1 battleRoom = panel.roomPanelFor1on1.GetComponent<BattleRoomFor1on1>();
+					battleRoom.SetFriendMatch(match.IsFriendMatch());
+					battleRoom.Show();
 				} else {
 					panel.roomPanel.GetComponent<BattleMiniPanel>().Show();
 				}

@@ -58,24 +58,24 @@ namespace President.Models.Skills
 
                 // A promoting building is represented by its base model, so that base is what gets
                 // completed.
-                IEnumerable<BuildingModel> collection = user.buildings.teamBuildings[user].Where(x => x.isPromoting && !x.isPromotionCompletable);
-                foreach (var tmp in collection)
+                IEnumerable<BuildingModel> promoting = user.buildings.teamBuildings[user].Where(x => x.isPromoting && !x.isPromotionCompletable);
+                foreach (var promotingBuilding in promoting)
                 {
                     // Duplicates are skipped here but not in the solo branch below, so a base
                     // model can appear twice there and weigh more in the random pick.
-                    if (!buildings.Contains(tmp.basePromotionModel))
-                        buildings.Add(tmp.basePromotionModel);
+                    if (!buildings.Contains(promotingBuilding.basePromotionModel))
+                        buildings.Add(promotingBuilding.basePromotionModel);
                 }
             }
             else
             {
                 buildings = Session.current.buildings.incompleteBuildings[user].Where(x => !x.isCompletable).ToList();
-                IEnumerable<BuildingModel> emumerable = user.buildings.promotingBuildings[user].Where(x => !x.isPromotionCompletable);
-                if (emumerable.Any())
+                IEnumerable<BuildingModel> promoting = user.buildings.promotingBuildings[user].Where(x => !x.isPromotionCompletable);
+                if (promoting.Any())
                 {
-                    foreach (var building2 in emumerable)
+                    foreach (var promotingBuilding in promoting)
                     {
-                        buildings.Add(building2.basePromotionModel);
+                        buildings.Add(promotingBuilding.basePromotionModel);
                     }
                 }
             }

@@ -81,13 +81,13 @@ namespace President.Models.Skills
 
             var bbmList = new List<BlankBuildingModel>();
 
-            var blms = user.buildings
+            var objectBuildings = user.buildings
                 .Where(s => s.def.isObject);
 
             // Contains compares BuildingDef instances from the resolved refs.
-            var bs = blms.Where(s => skillParam.buildingIds.Contains(s.def));
+            var targetObjects = objectBuildings.Where(s => skillParam.buildingIds.Contains(s.def));
 
-            foreach (var b in bs)
+            foreach (var b in targetObjects)
             {
                 // The as-cast yields null for a non-BlankBuildingModel, which would throw on the
                 // next line; the def filter assumes every object building is a BlankBuildingModel.
@@ -113,9 +113,9 @@ namespace President.Models.Skills
         /// </summary>
         public override void Invoke(UserModel user, BuildingModel building)
         {
-            var bs = GetDestroyBuildings(user, building);
+            var candidates = GetDestroyBuildings(user, building);
             
-            var count = bs.Count();
+            var count = candidates.Count();
             // With no candidates, an alert is shown and PrepareActiveSkill resets the building
             // instead of removing anything.
             if (count == 0)
@@ -129,7 +129,7 @@ namespace President.Models.Skills
             // The int overload excludes the max, so index is in 0..count-1; for example, count 3
             // yields 0, 1 or 2.
             var index = UnityEngine.Random.Range(0, count);
-            var target = bs.ElementAt(index);
+            var target = candidates.ElementAt(index);
 
             user.GetDestroyBuildingObjectRandomActiveSkill(building, target);
         }

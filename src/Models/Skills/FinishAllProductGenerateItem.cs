@@ -25,15 +25,12 @@ namespace President.Models.Skills
 
         public override bool HasEffect(UserModel user, BuildingModel building)
         {
-            var tuple      = GetBuildings(user, building);
-            var buildings  = tuple.first;
-            var buildings2 = tuple.second;
+            var tuple                   = GetBuildings(user, building);
+            var generateFinishBuildings = tuple.first;
+            var productFinishBuildings  = tuple.second;
             // For production, at least one qualifying producer is enough; generation needs a
             // non-empty list.
-            bool flag = buildings2.Any(x => x.HasProductItem());
-            {
-              return flag || buildings.Count > 0;
-            }
+            return productFinishBuildings.Any(x => x.HasProductItem()) || generateFinishBuildings.Count > 0;
         }
 
         /// <summary>
@@ -68,17 +65,17 @@ namespace President.Models.Skills
             {
                 // Solo mode uses the per-user generating and producing indexes instead of scanning
                 // every team building.
-                var collection1 = user.buildings.generatingBuildings[user.id].Where(s => s.available && s.GetCollectStatus() != BuildingModel.CollectStatus.COMPLETE).ToList();
-                var collection2 = user.buildings.producingBuildings[user.id].Where(s => s.available && s.GetCollectableProductCount() < s.productItem.GetItemNum()).ToList();
+                var generating = user.buildings.generatingBuildings[user.id].Where(s => s.available && s.GetCollectStatus() != BuildingModel.CollectStatus.COMPLETE).ToList();
+                var producing = user.buildings.producingBuildings[user.id].Where(s => s.available && s.GetCollectableProductCount() < s.productItem.GetItemNum()).ToList();
 
-                foreach (var bld in collection1)
+                foreach (var bld in generating)
                 {
                     if (bld.isPromoting || bld.isPromotionCompletable)
                         continue;
                     generateFinishBuildings.Add(bld);
                 }
 
-                foreach (var bld in collection2)
+                foreach (var bld in producing)
                 {
                     if (bld.isPromoting || bld.isPromotionCompletable)
                         continue;
@@ -91,13 +88,12 @@ namespace President.Models.Skills
 
         public override void Invoke(UserModel user, BuildingModel building)
 		{
-			var tuple      = GetBuildings(user, building);
-            var buildings  = tuple.first;
-            var buildings2 = tuple.second;
+			var tuple                   = GetBuildings(user, building);
+            var generateFinishBuildings = tuple.first;
+            var productFinishBuildings  = tuple.second;
 
-            bool flag = buildings2.Any(x => x.HasProductItem());
             // Same test as HasEffect, so the notice shows only when neither list has a target.
-            if (!flag && buildings.Count() == 0)
+            if (!productFinishBuildings.Any(x => x.HasProductItem()) && generateFinishBuildings.Count() == 0)
             {
                 var messages = this.descDef.staff.notInvokableMessages[0];
                 GameUI.Instance.ShowAlertDialog(messages, () => { });
@@ -105,7 +101,7 @@ namespace President.Models.Skills
 				return;
 			}
 
-            user.GetFinishAllProductGenerateItemSkill(building, buildings, buildings2);
+            user.GetFinishAllProductGenerateItemSkill(building, generateFinishBuildings, productFinishBuildings);
 		}
     }
 }
