@@ -582,8 +582,8 @@ public class PanelBuild : Panel
 				},
 				(tabGo) =>
 				{
-					var event_res = Resources.Load("Panels/EventTab") as GameObject;
-					tab = (GameObject)President.Singleton<PrefabCache>.Instance.Acquire(event_res, Vector3.zero, Quaternion.identity, false);
+					var eventTabPrefab = Resources.Load("Panels/EventTab") as GameObject;
+					tab = (GameObject)President.Singleton<PrefabCache>.Instance.Acquire(eventTabPrefab, Vector3.zero, Quaternion.identity, false);
 					tab.SetActiveWeak(true);
 					tab.transform.parent = tabGo.transform.GetChild(0);
 					tab.transform.localPosition = Vector3.zero;
@@ -592,10 +592,10 @@ public class PanelBuild : Panel
 					// adds tabs only for items from index 1 onward. An event with no store items
 					// makes First() throw here.
 					var first_building = event_vm.storeItems.First().storeDef;
-					var event_vm_vm = new EventStoreItemViewModel(current_user, event_vm, first_building, GridFacade.Instance.features);
-					event_vm_vm.OnSelect += () => Select(event_vm_vm);
-                    event_vm_vm.OnSelectEventAnnouncement += () => OnShowNews.SafeInvoke(event_vm.announcementUrl);
-					tab.GetComponent<BindingContext>().SetViewModel(event_vm_vm);
+					var eventItemViewModel = new EventStoreItemViewModel(current_user, event_vm, first_building, GridFacade.Instance.features);
+					eventItemViewModel.OnSelect += () => Select(eventItemViewModel);
+                    eventItemViewModel.OnSelectEventAnnouncement += () => OnShowNews.SafeInvoke(event_vm.announcementUrl);
+					tab.GetComponent<BindingContext>().SetViewModel(eventItemViewModel);
 				},
 				(tabGo) =>
 				{
@@ -1385,8 +1385,8 @@ public class PanelBuild : Panel
 
 		// All of the panel's own colliders are disabled first, then the marked tutorial item's
 		// collider as well; the locked state stays set, as nothing here resets m_locked.
-		var unlocked = TransformMarker.Retrieve("TutorialItem");
-		BoxCollider collider = unlocked.GetComponent<BoxCollider>();
+		var tutorialItemMarker = TransformMarker.Retrieve("TutorialItem");
+		BoxCollider collider = tutorialItemMarker.GetComponent<BoxCollider>();
 		collider.enabled = false;
 
 		// This item stays selectable through Select even while the panel is locked.
@@ -1397,8 +1397,8 @@ public class PanelBuild : Panel
     {
         tutorialAllLocker();
 
-        var unlocked = TransformMarker.Retrieve("TutorialItem");
-        BoxCollider collider = unlocked.GetComponent<BoxCollider>();
+        var tutorialItemMarker = TransformMarker.Retrieve("TutorialItem");
+        BoxCollider collider = tutorialItemMarker.GetComponent<BoxCollider>();
         collider.enabled = false;
     }
 
@@ -1425,8 +1425,8 @@ public class PanelBuild : Panel
     {
         tutorialAllLocker();
 
-        var unlocked = TransformMarker.Retrieve("TutorialItem");
-        BoxCollider collider = unlocked.GetComponent<BoxCollider>();
+        var tutorialItemMarker = TransformMarker.Retrieve("TutorialItem");
+        BoxCollider collider = tutorialItemMarker.GetComponent<BoxCollider>();
         collider.enabled = false;
     }
 

@@ -53,9 +53,8 @@ namespace President
 
             if (!m_instanceQueues.TryGetValue (instanceId, out queue))
             {
-                var temp = new Queue<Object> ();
-                m_instanceQueues [instanceId] = temp;
-                queue = temp;
+                queue = new Queue<Object> ();
+                m_instanceQueues [instanceId] = queue;
             }
 
             // Skips pooled entries that Unity has already destroyed, which compare as false.

@@ -19,7 +19,7 @@ public class SplashSprite : MonoBehaviour {
 		// boundsData[1] is taken as the sprite's size in world units.
 		var origSize = spriteDef.boundsData[1];
 
-		var ratio = Mathf.Min((float)required.x / origSize.x, (float)required.y / (float)origSize.y);
+		var ratio = Mathf.Min(required.x / origSize.x, required.y / origSize.y);
 		transform.localScale = Vector3.one * ratio;
 	}
 }

@@ -111,7 +111,7 @@ public class TextSpeechBox : MonoBehaviour {
 
 		int j = 0;
 		int ci = 0;
-		int num2 = 0;
+		int lineCount = 0;
 		for (index = 0; index < text.Length; index++) {
 			char c = text[index];
 
@@ -121,7 +121,7 @@ public class TextSpeechBox : MonoBehaviour {
 			cs[ci++] = c;
 			j++;
 			if (j == m_maxCharasPerLine) {
-				if( ++num2 == m_maxLines ){
+				if( ++lineCount == m_maxLines ){
 					break;
 				}
 				cs[ci++] = '\n';
@@ -182,8 +182,7 @@ public class TextSpeechBox : MonoBehaviour {
 			text = EmoticonManager.ConvertEmoticonText(m_emoticonTextMesh, text, out m_includeEmoticon, 2f );
 		}
 
-		var tempText = text;
-		Text = new President.UI.MarkupText( tempText );
+		Text = new President.UI.MarkupText( text );
 
 		Length = Text.length;
 
@@ -210,29 +209,29 @@ public class TextSpeechBox : MonoBehaviour {
 			Singleton<SoundManager>.I.PlaySE( "004_e_talk", -1f, 0, false );
 		m_lastValue = i;
 
-		string str = string.Empty;
-		string str2 = string.Empty;
+		string shownText = string.Empty;
+		string measuredText = string.Empty;
 		m_builder.Length = 0;
 		Text.Emit( m_builder, i );
-		str = m_builder.ToString();
+		shownText = m_builder.ToString();
 
-		var str3 = Text.ToString();
+		var fullText = Text.ToString();
 		m_tempBuilder.Length = 0;
 		// Measures lines beforeWordsAnime characters ahead, so the bubble grows before the text
 		// reaches the new line.
 		Text.Emit( m_tempBuilder, i + beforeWordsAnime );
-		str2 = m_tempBuilder.ToString();
+		measuredText = m_tempBuilder.ToString();
 
 		if( isSpeech ){
-			targetTextMesh.SetText( str, str3 );
+			targetTextMesh.SetText( shownText, fullText );
 		} else {
 			iTween.Stop( gameObject, "speech" );
 			targetTextMesh.SetText( Text.ToString(), string.Empty );
-			str2 = str3;
+			measuredText = fullText;
 		}
 
 		if (m_animator && Text.length >= i ) {
-			var lineNum = targetTextMesh.GetTextLineNum(str2, str3);
+			var lineNum = targetTextMesh.GetTextLineNum(measuredText, fullText);
 			m_animator.SetInteger( "lineNum", lineNum + 1 + m_offsetLineNum );
 		}
 	}

@@ -90,9 +90,7 @@ namespace President.TalkChara {
                 return null;
             }
 
-            var instance = Instantiate(prefab) as Character;
-
-            return instance;
+            return Instantiate(prefab) as Character;
         }
 
         /// <summary>

@@ -40,13 +40,11 @@ namespace President.Tweening {
 			// A masked axis keeps the angle read back from the current rotation; that value is
 			// always in the 0 to 360 range, whatever angle was set earlier.
 			if (!m_tweenX) {
-				var rotX = fromRot.eulerAngles;
-				rot.x = rotX.x;
+				rot.x = fromRot.eulerAngles.x;
 			}
 			
 			if (!m_tweenY) {
-				var rotY = fromRot.eulerAngles;
-				rot.y = rotY.y;
+				rot.y = fromRot.eulerAngles.y;
 			}
 			
 			if (!m_tweenZ) {

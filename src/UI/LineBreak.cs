@@ -109,7 +109,7 @@ namespace President.UI {
 					textMesh.font.GetCharacterInfo(token.GetChar(), out ci, textMesh.fontSize, textMesh.fontStyle);
 				}
 				// Glyph width to units: width 32 and characterSize 0.5 give 32*0.5/10 = 1.6.
-				return (float)(ci.width * textMesh.characterSize) / 10;
+				return (ci.width * textMesh.characterSize) / 10;
 			}).ToArray();
 			float[] tokenWidthRemain = new float[refTokens.Length];
 			float remainWidth = 0.0f;

@@ -62,7 +62,7 @@ namespace President.UI {
 					if (!textMesh.font.GetCharacterInfo(token.GetChar(), out ci, textMesh.fontSize, textMesh.fontStyle)) {
 						Logging.Debug ("text.linebreak", string.Format("'{0}' is not contained in font texture.", token.GetChar()));
 					}
-					float charWidth = (float)(ci.width * textMesh.characterSize) / 10;
+					float charWidth = (ci.width * textMesh.characterSize) / 10;
 					currentLineWidth += charWidth;
 					// resultWidth is the widest line, not the total of all lines.
 					if (currentLineWidth > resultWidth) {

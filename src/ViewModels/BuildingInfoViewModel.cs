@@ -65,20 +65,20 @@ namespace President.ViewModels
 		{
 			get
 			{
-				int productDiff = m_build.buildingModel.buildingParam.GetPeople();
+				int definedPeople = m_build.buildingModel.buildingParam.GetPeople();
 				int people = m_build.buildingModel.GetPeopleSupply();
 				
 				string statedBase = GameString.GetString(Common_msg.BUILDING_IFNO_PEOPLE);
-				string stated = string.Format(statedBase, productDiff.ToString("+#,0;-#,0;0")); 
+				string stated = string.Format(statedBase, definedPeople.ToString("+#,0;-#,0;0")); 
 				// The extra text appears only when actual supply differs from the defined value
 				// and the building is available.
-				if (productDiff != people && m_build.buildingModel.available)
+				if (definedPeople != people && m_build.buildingModel.available)
 				{
 					// A defined value at or above the actual supply is shown as a shortage; the
 					// number shown is actual minus defined, so a shortage gives a negative value.
-					string der = GameString.GetString(productDiff >= people ? Common_msg.BUILDING_STATE_PEOPLE_SHORTAGE : Common_msg.BUILDING_STATE_PEOPLE_SURPLUS);
-					der = string.Format(der, (people - productDiff));
-					stated += der;
+					string stateText = GameString.GetString(definedPeople >= people ? Common_msg.BUILDING_STATE_PEOPLE_SHORTAGE : Common_msg.BUILDING_STATE_PEOPLE_SURPLUS);
+					stateText = string.Format(stateText, (people - definedPeople));
+					stated += stateText;
 				}
 				
 				return stated;
@@ -564,8 +564,7 @@ namespace President.ViewModels
 
 				// RoundUp to prevent tracing format like [...][...][...][00][...]. so ...sec/0 is not reach forever.
 				var remains = m_build.buildingModel.promotion.GetRemainingTime(m_build.buildingModel);
-				var result = TimeSpan.FromSeconds(remains.TotalSeconds + 1.0);
-				return result;
+				return TimeSpan.FromSeconds(remains.TotalSeconds + 1.0);
 			}
 		}
 
@@ -586,8 +585,7 @@ namespace President.ViewModels
 				var remains = m_build.buildingModel.buildingTimeRemainings;
 				// One second is added for the same whole-second display reason as the promotion
 				// countdown.
-				var result = TimeSpan.FromSeconds(remains.TotalSeconds + 1.0);
-				return result;
+				return TimeSpan.FromSeconds(remains.TotalSeconds + 1.0);
 			}
 		}
 

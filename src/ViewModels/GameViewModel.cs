@@ -354,8 +354,7 @@ namespace President.ViewModels
 		{
 			get
 			{
-				var exp = m_user.level.people;
-				return (nextLevelPeople - exp);
+				return (nextLevelPeople - m_user.level.people);
 			}
 		}
 
@@ -365,13 +364,13 @@ namespace President.ViewModels
 			{
 				// currentPeople includes the visualization offset, so progress follows the
 				// displayed population rather than the stored one.
-				float exp = currentPeople - m_user.level.people;
+				float progress = currentPeople - m_user.level.people;
 				// Progress is clamped to the span of the current level, so the result stays
 				// between 0 and currentLevelRequire. For example, with a level start of 1000
 				// people, a next level at 1500 and 1700 current people, the progress is 500 rather
 				// than 700.
-				exp   = Mathf.Clamp(exp, 0, currentLevelRequire);
-				return (int)exp;
+				progress   = Mathf.Clamp(progress, 0, currentLevelRequire);
+				return (int)progress;
 			}
 		}
 

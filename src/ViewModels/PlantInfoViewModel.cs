@@ -93,12 +93,12 @@ namespace President.ViewModels
         {
             get
             {
-                var item0 = m_build.buildingModel.productItem;
-                if (item0 == null || item0.GetItemNum() == 0)
+                var productItem = m_build.buildingModel.productItem;
+                if (productItem == null || productItem.GetItemNum() == 0)
                 {
                     return 0;
                 }
-                return (int)item0.GetItem(0).time.TotalSeconds;
+                return (int)productItem.GetItem(0).time.TotalSeconds;
             }
         }
 
@@ -106,14 +106,14 @@ namespace President.ViewModels
         {
             get
             {
-                var item0 = m_build.buildingModel.productItem;
-                if (item0 == null || item0.GetItemNum() == 0)
+                var productItem = m_build.buildingModel.productItem;
+                if (productItem == null || productItem.GetItemNum() == 0)
                 {
                     return 0;
                 }
                 // Elapsed time is scaled by the building's production speed. Example: 10 s elapsed
                 // at speed 2 counts as 20 s.
-                return (int)(TimeProvider.time - item0.GetStartedAt(m_build.buildingModel)).Mul(m_build.buildingModel.speedForProduce).TotalSeconds;
+                return (int)(TimeProvider.time - productItem.GetStartedAt(m_build.buildingModel)).Mul(m_build.buildingModel.speedForProduce).TotalSeconds;
             }
         }
 
@@ -121,8 +121,8 @@ namespace President.ViewModels
         {
             get
             {
-                var item0 = m_build.buildingModel.productItem;
-                if (item0 == null)
+                var productItem = m_build.buildingModel.productItem;
+                if (productItem == null)
                 {
                     return string.Empty;
                 }

@@ -20,9 +20,9 @@ namespace President.Tutorial.Defs {
 
         public override void Execute( TutorialController controller ) {
             //Balloon Hide
-            var buildgins = GridFacade.Instance.buildings
+            var building = GridFacade.Instance.buildings
                 .Where( x => m_matcher.Match( x.buildingModel ) ).First();
-            buildgins.gameObject.transform.FindChild("balloonRoot").gameObject.SetActive( false );
+            building.gameObject.transform.FindChild("balloonRoot").gameObject.SetActive( false );
         }
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using mazX = President.Models.Defs;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,8 +48,7 @@ namespace President.Tutorial.Defs
 							Vector3 tmp = obj.transform.position;
 							// Moves the spotlight 10 units right and 20 units down from the first
 							// land item in the scroller.
-							Vector3 firstPosition = new Vector3(tmp.x + 10.0f, tmp.y - 20.0f, tmp.z);
-							return firstPosition;	
+							return new Vector3(tmp.x + 10.0f, tmp.y - 20.0f, tmp.z);
 						}
 					}
 				}
@@ -90,8 +88,8 @@ namespace President.Tutorial.Defs
 			if(mob != null){
 				// Projects the mob from grid camera space to screen, then into the UI camera's
 				// world space.
-				Vector2 posc = GridCamera.Instance.WorldToScreen(mob.transform.position); 
-				return President.Views.UICamera.Instance.mainCamera.camera.ScreenToWorldPoint(posc);
+				Vector2 screenPos = GridCamera.Instance.WorldToScreen(mob.transform.position); 
+				return President.Views.UICamera.Instance.mainCamera.camera.ScreenToWorldPoint(screenPos);
 			}
 			// When no mob with the given definition exists, the spotlight is placed at the origin.
 			return Vector2.zero;
@@ -212,7 +210,7 @@ namespace President.Tutorial.Defs
 		/// When the request returns, stores the resulting surprise on the session; the wait steps
 		/// below poll the session's surprise object.
 		/// </summary>
-		private static Action<Error, SurpriseModel> kin = (e, model) =>
+		private static Action<Error, SurpriseModel> storeSurprise = (e, model) =>
 		{
 			Session.current.SetSurprize(model);
 		};
@@ -220,7 +218,7 @@ namespace President.Tutorial.Defs
 		public override void Execute(TutorialController controller)
 		{
 			var api = new Models.Apis.CreateSurprise(1);
-			api.Request(kin);
+			api.Request(storeSurprise);
 		}
 	}
 	
@@ -309,9 +307,9 @@ namespace President.Tutorial.Defs
 		public override Vector2 GetPosition()
 		{
 			var mine = GetMinePos();
-			var posc = GridCamera.Instance.WorldToScreen(GridFacade.GridToWorld(mine));
+			var screenPos = GridCamera.Instance.WorldToScreen(GridFacade.GridToWorld(mine));
 			
-			return President.Views.UICamera.Instance.mainCamera.camera.ScreenToWorldPoint(posc);
+			return President.Views.UICamera.Instance.mainCamera.camera.ScreenToWorldPoint(screenPos);
 		}
 		
 		private Vector3 GetMinePos()

@@ -449,8 +449,8 @@ namespace President.Tutorial.Defs
     /// </summary>
     public class SpotlightAnimateInstruction : SpotlightInstruction
     {
-        SpotlightInstruction m_inst1;
-        SpotlightInstruction m_inst2;
+        SpotlightInstruction m_from;
+        SpotlightInstruction m_to;
 
         float m_startAt;
         float m_duration;
@@ -460,10 +460,10 @@ namespace President.Tutorial.Defs
 
         }
 
-        public SpotlightAnimateInstruction(SpotlightInstruction inst1, SpotlightInstruction inst2, float duration)
+        public SpotlightAnimateInstruction(SpotlightInstruction from, SpotlightInstruction to, float duration)
         {
-            m_inst1 = inst1;
-            m_inst2 = inst2;
+            m_from = from;
+            m_to = to;
             m_startAt = Time.time;
             m_duration = duration;
         }
@@ -484,7 +484,7 @@ namespace President.Tutorial.Defs
             {
                 // The shape is not blended: it switches to the target shape at once, while size
                 // and position interpolate.
-                return m_inst2.shape;
+                return m_to.shape;
             }
         }
         
@@ -492,7 +492,7 @@ namespace President.Tutorial.Defs
         {
             get
             {
-                return Vector2.Lerp(m_inst1.size, m_inst2.size, value);
+                return Vector2.Lerp(m_from.size, m_to.size, value);
             }
         }
         
@@ -500,7 +500,7 @@ namespace President.Tutorial.Defs
         {
             get
             {
-                return Vector3.Lerp(m_inst1.position, m_inst2.position, value);
+                return Vector3.Lerp(m_from.position, m_to.position, value);
             }
         }
     }
@@ -522,8 +522,7 @@ namespace President.Tutorial.Defs
             // member breaks the lookup unless the marker key changes too.
             if(TransformMarker.Retrieve(m_componentType.ToString()) != null)
             {
-                Vector3 tutorialPosition = TransformMarker.Retrieve(m_componentType.ToString()).myTransform.position;
-                return tutorialPosition;
+                return TransformMarker.Retrieve(m_componentType.ToString()).myTransform.position;
             }
             return invalidPosition;
         }
@@ -637,8 +636,7 @@ namespace President.Tutorial.Defs
                             Vector3 itempos =item.transform.position;
                             // Nudges the spotlight 7 units right and 24 units down from the cell's
                             // pivot. A cell at (100, 50, 0) gives (107, 26, 0).
-                            Vector3 tutorialPos = new Vector3(itempos.x + 7f, itempos.y - 24f,itempos.z);
-                            return tutorialPos;
+                            return new Vector3(itempos.x + 7f, itempos.y - 24f,itempos.z);
                         }
                     }
                 }
@@ -698,11 +696,10 @@ namespace President.Tutorial.Defs
                     {
                         // The as cast turns contexts that are not building definitions, such as
                         // land items, into null, and these are skipped.
-                        StoreBuildingDef stre = item.GetDynamicScrollContext() as StoreBuildingDef;
-                        if (stre != null && store == stre)
+                        StoreBuildingDef itemStore = item.GetDynamicScrollContext() as StoreBuildingDef;
+                        if (itemStore != null && store == itemStore)
                         {
-                            var tutorialPos = item.transform.position;
-                            return tutorialPos;
+                            return item.transform.position;
                         }
                     }
                 }
@@ -735,8 +732,7 @@ namespace President.Tutorial.Defs
             // invalidPosition is returned.
             if(TransformMarker.Retrieve("PRODUCE_PANEL") != null)
             {
-                Vector3 tutorialPosition = TransformMarker.Retrieve("PRODUCE_PANEL").myTransform.position;
-                return tutorialPosition;
+                return TransformMarker.Retrieve("PRODUCE_PANEL").myTransform.position;
             }
             return invalidPosition;
         }
