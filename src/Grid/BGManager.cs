@@ -7,7 +7,7 @@ using System;
 namespace President.Grid
 {
     /// <summary>
-    /// Keeps the background of the current area and its eight neighbours, keyed by offset from the
+    /// Keeps the background of the current area and its neighbours (up to eight), keyed by offset from the
     /// current area, and shares one material per renderer-name prefix across all of them.
     /// </summary>
     public class BGManager : SingletonBehaviour<BGManager>	
@@ -103,8 +103,8 @@ namespace President.Grid
                 }
                 m_managedBGs.Add(createArea);
 
-                // Progress runs from 0 to 7/8 over the eight neighbours; the finish mark is set
-                // after the loop.
+                // Progress steps by 1/8 per neighbour, up to 7/8 with all eight; the finish mark is
+                // set after the loop.
                 loading.Set(MainLoadingContext.PTStartBGManager, MainLoadingContext.PTFinishBGManager, cnt / 8f);
                 ++cnt;
                 yield return 0;
