@@ -33,7 +33,7 @@ namespace President.Tests
 					Expect(player, "state: TitleState");
 					Expect(player, "panel: TitlePanel");
 					Assert.True(Requested(data, "GET /ajax/settings/region"));
-					Assert.True(Requested(data, "GET /ajax/defs/index"));
+					Assert.True(Requested(data, "POST /ajax/defs/index"));
 					Assert.True(Directory.EnumerateFileSystemEntries(Path.Combine(data, "Cache")).Any());
 
 					// Delete the cache: confirmed, the game reboots.

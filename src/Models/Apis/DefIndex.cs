@@ -12,9 +12,7 @@ namespace President.Models.Apis
 	public class DefIndex : Api<DefIndex.Response>
 	{
 		
-		/// <summary>
-		/// Not marked as a post parameter, so the version is kept only on this object.
-		/// </summary>
+		[PostParam("version")]
 		private int m_version;
 		
 		public DefIndex(int version)
