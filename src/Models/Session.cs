@@ -697,6 +697,7 @@ namespace President.Models
 		public bool recoverInfraDown { get; private set; }
 		public bool robCoin { get; private set; }
 		public bool robItem { get; private set; }
+		public bool harvestVegetables { get; private set; }
 		public bool doRevenge { get; private set; }
 		public bool visitFriendTown { get; private set; }
 		public bool useViewmode { get; private set; }

@@ -198,7 +198,7 @@ namespace President.Models
     {
 		public override int GetCurrentValue(UserModel user)
         {
-            return Session.current.robCoin ? 1 : 0;
+            return Session.current.harvestVegetables ? 1 : 0;
         }
 
         public override string GetDescription() 
