@@ -42,7 +42,7 @@ namespace President.Models.Defs
 						false,
 						false,
 						false,
-						Message.Common_msg.BUILD_ERROR_FAILED_BY_BUYABLE_LIMIT,
+						Message.Common_msg.BUILDING_ERROR_FAILED_BY_GROUND,
 						string.Format (
 							GameString.GetString (Message.Common_msg.CANNOT_PUT_BUILDING),
 							type.name));
