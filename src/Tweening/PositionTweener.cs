@@ -54,6 +54,10 @@ namespace President.Tweening {
 			var pos = m_posFrom * (1 - val01) + m_posTo * val01;
 			var originalPos = transform.localPosition;
 			
+			if (m_offsetMode) {
+				pos += m_initialPosition;
+			}
+			
 			if (!m_tweenX) {
 				pos.x = originalPos.x;
 			}
@@ -64,12 +68,6 @@ namespace President.Tweening {
 			
 			if (!m_tweenZ) {
 				pos.z = originalPos.z;
-			}
-			
-			// Applied after the axis masks, so a masked axis still gets the initial offset added
-			// on top of its current value.
-			if (m_offsetMode) {
-				pos += m_initialPosition;
 			}
 			
 			transform.localPosition = pos;
