@@ -169,8 +169,11 @@ namespace President.Tweening {
 		/// </summary>
 		/// <returns>The invoke.</returns>
 		public TweeningContext<T> Invoke() {
-			// Each call starts another coroutine on the owner; two running on one context both
-			// drive the same callback.
+			// A new call replaces the coroutine of the last one and ends a pause.
+			if (instruction != null) {
+				m_owner.StopCoroutine((Coroutine)instruction);
+			}
+			m_paused = false;
 			instruction = m_owner.StartCoroutine(Start());
 			return this;
 		}
