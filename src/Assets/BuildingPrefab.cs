@@ -23,7 +23,7 @@ namespace President.Assets
         }
 
         public ModelEntry[] models;
-        public ModelEntry[] skinnedModels;
+        public SkinnedModelEntry[] skinnedModels;
 
     }
 }
