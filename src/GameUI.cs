@@ -2303,7 +2303,7 @@ public class GameUI : Panel, IHasStateHolder
         return panelManager.Show<ConfirmGoldPanel>("ConfirmAreaReleasePanel",
             delegate(ConfirmGoldPanel p)
             {
-                string areaName = "CONFIRM_AREA_RELEASE";  //エリア解放するけどいいですか？用
+                string areaName = GameString.GetString(Message.Common_msg.CONFIRM_AREA_RELEASE);  //エリア解放するけどいいですか？用
                 p.message = string.Format(areaName, def.name);
                 p.goldCost = def.point;
                 p.currentGold = Session.current.user.battlePoint;
