@@ -1011,7 +1011,7 @@ namespace President {
               if (state.storable[state.i] == typeToId[typeof(Cell)] && state.typeStream.Count > 0) {
                   return deserialize(state);
               }
-              throw new Exception("UNKNOWN TYPE ID: " + deserialize(state) + ": Array length " + state.storable.Length + " | Index " + state.i + "\ntypeStream.Count: " + state.typeStream.Count + "\n " + new System.Diagnostics.StackTrace().ToString());
+              throw new Exception("UNKNOWN TYPE ID: " + state.storable[state.i] + ": Array length " + state.storable.Length + " | Index " + state.i + "\ntypeStream.Count: " + state.typeStream.Count + "\n " + new System.Diagnostics.StackTrace().ToString());
             }
             // The id is read as an object and unboxed. This throws InvalidCastException if the
             // value read is not a boxed int, and it throws NullReferenceException if the value is
