@@ -47,6 +47,29 @@ namespace President.Tests {
 		}
 
 		[Fact]
+		public void InvokedAgainOrAfterPauseATweenRunsOnceToItsEndAndAMaskedAxisStays() {
+			var owner = NewOwner();
+			var completed = 0;
+			var context = new TweeningContext<float>(owner).Value(0f, 1f).Duration(0.5f).OnUpdate(v => { })
+				.Curve(Methods.linear).OnComplete(c => completed++);
+			context.Invoke();
+			EngineLoop.Run(10);
+			context.Invoke();
+			context.Pause();
+			context.Invoke();
+			EngineLoop.Run(60);
+			Assert.Equal(1, completed);
+
+			var tweener = new GameObject("tweener").AddComponent<PositionTweener>();
+			GameWorld.Wire(tweener, "m_posTo", new Vector3(10f, 10f, 0f));
+			GameWorld.Wire(tweener, "m_tweenY", false);
+			tweener.transform.localPosition = new Vector3(1f, 5f, 0f);
+			tweener.Play();
+			EngineLoop.Run(90);
+			Assert.Equal(new Vector3(11f, 5f, 0f), tweener.transform.localPosition);
+		}
+
+		[Fact]
 		public void EaseTypeGivesTheMethodOfItsName() {
 			Assert.Equal(Methods.easeInCubic(2f, 4f, 0.3f), EaseType.easeInCubic.ToMethod()(2f, 4f, 0.3f));
 		}
