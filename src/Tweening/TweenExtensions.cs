@@ -96,8 +96,8 @@ namespace President.Tweening {
 			foreach (var t in behaviour.GetComponentsInChildren<Tweener>()) {
 				if (t.group == group) {
 					// Stop comes first so Play builds a fresh context that starts from zero and
-					// captures the start state again, instead of running a second coroutine on the
-					// old one.
+					// captures the start state again, instead of restarting the old one with the
+					// start state it captured before.
 					t.Stop();
 					t.Play();
 				}
